@@ -1,0 +1,29 @@
+using System.IO.Ports;
+using System.Resources;
+using System.Windows.Forms;
+using DevExpress.Utils;
+using DevExpress.XtraEditors;
+using DevExpress.XtraPrinting;
+using Solbetec.Win.License;
+
+namespace IOTester
+{
+	public partial class Display : Form
+	{
+		/// <summary>
+		/// Each signature must match the method that re-invokes itself through Invoke when called
+		/// off the UI thread.
+		/// </summary>
+		public delegate void updateStatusBarCallBack(string val);
+
+		public delegate void updateUICallBack();
+
+		public delegate void updateMessagesCallBack(IOMessage m);
+
+		public delegate void updateTrackBarCallBack(int i);
+
+		public delegate void setTrackBarCallBack(int i);
+
+		public delegate void setReplayButtonsCallBack();
+	}
+}

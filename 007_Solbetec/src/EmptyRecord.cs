@@ -1,0 +1,12 @@
+using System;
+
+#pragma warning disable 1591
+#pragma warning disable CS3019
+
+/// <summary>
+/// This type declares no members and holds no state.
+/// </summary>
+[Obsolete]
+public class EmptyRecord
+{
+}

@@ -1,0 +1,21 @@
+using System;
+
+public class GridLease : IDisposable
+{
+    /// <summary>
+    /// The private constructor allows instances to be created only inside this class.
+    /// </summary>
+    private GridLease()
+    {
+    }
+
+    protected virtual void Dispose(bool disposing)
+    {
+    }
+
+    public void Dispose()
+    {
+        Dispose(true);
+        GC.SuppressFinalize(this);
+    }
+}

@@ -1,0 +1,54 @@
+using System;
+
+public unsafe class NativeGridHandle3 : IDisposable
+{
+    private SoundingGridDocument _grid;
+    private NativeGrid* _native;
+
+    public NativeGridHandle3(SoundingGridDocument grid)
+    {
+        _grid = grid;
+        // If the allocation fails, no construction happens and _native stays null.
+        NativeGrid* memory = (NativeGrid*)Module1.AllocateNative(152u);
+        NativeGrid* native;
+        bool constructed = false;
+        try
+        {
+            if (memory != null)
+            {
+                native = Module1.ConstructNativeGrid(memory, grid.GridHandle.GetHandle());
+            }
+            else
+            {
+                native = null;
+            }
+            // Set only when construction returns. If it throws, the finally frees the raw block
+            // before the exception propagates.
+            constructed = true;
+        }
+        finally
+        {
+            if (!constructed)
+            {
+                Module1.FreeNative((void*)memory);
+            }
+        }
+        _native = native;
+    }
+
+    public TimedSample Sample
+    {
+        get { return new TimedSample(); }
+        set { }
+    }
+
+    protected virtual void Dispose16(bool disposing)
+    {
+    }
+
+    public void Dispose()
+    {
+        Dispose16(true);
+        GC.SuppressFinalize(this);
+    }
+}

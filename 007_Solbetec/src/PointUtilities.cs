@@ -1,0 +1,9 @@
+/// <summary>
+/// Holds no state.
+/// </summary>
+public class PointUtilities
+{
+  public PointUtilities()
+  {
+  }
+}

@@ -1,0 +1,17 @@
+/// <summary>
+/// Cast straight to the native row field and stored as an int at row offset 8.
+/// </summary>
+public enum NodeField
+{
+	Value0 = 0,
+	Value1 = 1,
+	Value2 = 2,
+	Value3 = 3,
+	Value4 = 4,
+	Value5 = 5,
+	Value6 = 6,
+	Value7 = 7,
+	Value8 = 8,
+	Value9 = 9,
+	Value10 = 0xA
+}

@@ -1,0 +1,18 @@
+/// <summary>
+/// Stored as a raw int at record offset 48, with no range check.
+/// </summary>
+public enum NodeType
+{
+	Kind0 = 0,
+	Kind1 = 1,
+	Kind2 = 2,
+	Kind3 = 3,
+	Kind4 = 4,
+	Kind5 = 5,
+	Kind6 = 6,
+	Kind7 = 7,
+	Kind8 = 8,
+	Kind9 = 9,
+	Kind10 = 0xA,
+	Kind11 = 0xB
+}

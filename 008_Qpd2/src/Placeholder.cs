@@ -1,0 +1,6 @@
+/// <summary>
+/// Empty type with no members, state or behaviour.
+/// </summary>
+public class Placeholder
+{
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Declares no fields, so instances carry no state beyond identity.
+/// </summary>
+public class EmptyRecord
+{
+public EmptyRecord()
+        {
+        }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Declares no members, so instances carry no data.
+/// </summary>
+public class LayerDefaults
+{
+}

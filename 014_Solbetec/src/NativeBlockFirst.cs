@@ -1,0 +1,14 @@
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+
+/// <summary>
+/// Opaque 12-byte native layout. Initialize leaves the memory untouched.
+/// </summary>
+[StructLayout(LayoutKind.Sequential, Size = 12), NativeCppClass]
+internal struct NativeBlockFirst
+{
+	[SpecialName]
+	public unsafe static void Initialize(NativeBlockFirst* block)
+	{
+	}
+}

@@ -1,0 +1,6 @@
+public class PlainMarker
+{
+    public PlainMarker()
+    {
+    }
+}

@@ -1,0 +1,45 @@
+using System.Runtime.InteropServices;
+
+public class StationContext
+{
+    public TideStation Station;
+    public bool IsEnabled;
+    public bool IsSealed;
+    public bool IsLocked;
+
+    /// <summary>
+    /// Each factory fixes a flag combination. Only Create attaches a station, and only CreateLocked
+    /// sets IsLocked.
+    /// </summary>
+    public static StationContext Create(TideStation station)
+    {
+        return new StationContext(station, true, true, false);
+    }
+
+    public static StationContext CreateEmpty()
+    {
+        return new StationContext(null, false, true, false);
+    }
+
+    public static StationContext CreateBlank()
+    {
+        return new StationContext(null, false, false, false);
+    }
+
+    public static StationContext CreateLocked()
+    {
+        return new StationContext(null, true, true, true);
+    }
+
+    /// <summary>
+    /// Parameter names differ from the fields: nodal sets IsEnabled, constit sets IsSealed and
+    /// harmonic sets IsLocked.
+    /// </summary>
+    private StationContext(TideStation station, [MarshalAs(UnmanagedType.U1)] bool nodal, [MarshalAs(UnmanagedType.U1)] bool constit, [MarshalAs(UnmanagedType.U1)] bool harmonic)
+    {
+        this.Station = station;
+        this.IsSealed = constit;
+        this.IsEnabled = nodal;
+        this.IsLocked = harmonic;
+    }
+}

@@ -55,7 +55,7 @@ namespace Solbetec.File
                 root = Path.GetPathRoot(path);
                 // The root counts toward the limit, clamped at zero. For example,
                 // "C:\aa\bb\cc\dd.txt" with 12 gives "C:\..\dd.txt".
-                length = Math.Max(0, length - root.Length);
+                length = System.Math.Max(0, length - root.Length);
                 tmpPath = tmpPath.Substring(root.Length);
             }
 

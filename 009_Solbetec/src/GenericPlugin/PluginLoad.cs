@@ -7,6 +7,8 @@ using System.Diagnostics;
 
 namespace Solbetec.GenericPlugin
 {
+    using Assembly = System.Reflection.Assembly;
+
     public class PluginResolveEventArgs : ResolveEventArgs
     {
         Assembly resultingAssembly = null;
@@ -171,7 +173,7 @@ namespace Solbetec.GenericPlugin
 		private static Assembly LoadDLL(string wantedPath)
 		{
 			// A missing file gives null, not an exception, so the caller reports "No dll or exe".
-			if (!File.Exists(wantedPath)) return null;
+			if (!System.IO.File.Exists(wantedPath)) return null;
 			// File names starting with "Solbetec." (any case) go through LoadFile. All others use
 			// LoadFrom, which can then resolve their dependencies by path.
 			if (!Path.GetFileName(wantedPath).StartsWith("Solbetec.", StringComparison.InvariantCultureIgnoreCase))
@@ -267,7 +269,7 @@ namespace Solbetec.GenericPlugin
 					if (isError)
 					{ 
 						string filenamewithpath = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "plugin_load_error.txt");
-						File.AppendAllText(filenamewithpath, ss);
+						System.IO.File.AppendAllText(filenamewithpath, ss);
 					}
 				}
                 System.Diagnostics.Trace.WriteLine(ss);

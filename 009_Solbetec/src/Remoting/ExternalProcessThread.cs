@@ -291,7 +291,7 @@ namespace Solbetec.Remoting
 			
 				// Empty output does not overwrite an earlier result.
 				if (this.ProcessInfo.getProcessOutput() != null && this.ProcessInfo.getProcessOutput() != "")
-					this.Result = this.ProcessInfo.getProcessOutput();
+					this.Results = this.ProcessInfo.getProcessOutput();
 				 
 				// The flag is cleared after reading, so each change is forwarded once.
 				this.ProcessInfo.setChanged(false);

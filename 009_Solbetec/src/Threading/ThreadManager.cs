@@ -119,7 +119,7 @@ namespace Solbetec.Threading
             get { return _maximumNumberOfTasks; }
             set
             {
-                _maximumNumberOfTasks = Math.Max(value, 1); // At least one thread
+                _maximumNumberOfTasks = System.Math.Max(value, 1); // At least one thread
             }
         }
 
@@ -290,7 +290,7 @@ namespace Solbetec.Threading
             for (int i = _runningTasks.Count - 1; i >= 0; i--)
             {
                 ThreadBase task = _runningTasks[i];
-                if (task.Status == StatusState.Running)
+                if (task.Status == StatusState.InProgress)
                 {
                     if (ThreadProgress != null)
                     {

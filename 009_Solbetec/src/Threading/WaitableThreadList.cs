@@ -15,7 +15,7 @@ namespace Solbetec.Threading
         {
             int lastUpdate = 0;
             int maxItems = threads.Count();
-            // The loop repeats while any thread reports Unknown or Unstarted. An empty list never
+            // The loop repeats while any thread reports Unstarted or InProgress. An empty list never
             // enters the loop, so maxItems is never zero when it is used as a divisor.
             while (threads.Any(IsWorking))
             {   
@@ -52,7 +52,7 @@ namespace Solbetec.Threading
             try
             {
                 Monitor.Enter(threadBase, ref lockTaken);
-                return (threadBase.Status == StatusState.Unknown || threadBase.Status == StatusState.Unstarted);
+                return (threadBase.Status == StatusState.InProgress || threadBase.Status == StatusState.Unstarted);
             }
             finally
             {
@@ -78,7 +78,7 @@ namespace Solbetec.Threading
         {
             // The callback runs once before each sleep, so it fires at least once if the thread
             // has not finished yet.
-            while (thread.Status == StatusState.Unstarted || thread.Status == StatusState.Unknown)
+            while (thread.Status == StatusState.Unstarted || thread.Status == StatusState.InProgress)
             {
                 if (callback != null)
                 {

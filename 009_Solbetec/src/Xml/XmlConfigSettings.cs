@@ -19,7 +19,7 @@ namespace Solbetec.Xml
             // loading.
             _doc.XmlResolver = null;
 
-            if (File.Exists(_fileName))
+            if (System.IO.File.Exists(_fileName))
             {
                 try
                 {

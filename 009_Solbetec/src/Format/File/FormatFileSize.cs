@@ -5,9 +5,9 @@ namespace Solbetec.Format.File
 	public class FormatFileSize
 	{
 		public static double _kb = 1024;
-		public static double _mb = Math.Pow(_kb, 2);
-		public static double _gb = Math.Pow(_kb, 3);
-		public static double _tb = Math.Pow(_kb, 4);
+		public static double _mb = System.Math.Pow(_kb, 2);
+		public static double _gb = System.Math.Pow(_kb, 3);
+		public static double _tb = System.Math.Pow(_kb, 4);
 
 		private FormatFileSize() { }
 

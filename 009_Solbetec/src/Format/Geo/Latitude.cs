@@ -136,11 +136,11 @@ namespace Solbetec.Format.Geo
                 case FormatGeoEnumerations.DDD:
                     {
                         // The sign moves into the letter, e.g. -33.5 prints as "33.500000S".
-                        return String.Format("{0:F6}{1}", Math.Abs(_value), IsNorth() ? "N" : "S");
+                        return String.Format("{0:F6}{1}", System.Math.Abs(_value), IsNorth() ? "N" : "S");
                     }
                 case FormatGeoEnumerations.DDD_MM:
                     {
-                        return String.Format("{0:F8}{1}", Math.Abs(_value), IsNorth() ? "N" : "S");
+                        return String.Format("{0:F8}{1}", System.Math.Abs(_value), IsNorth() ? "N" : "S");
                     }
                 case FormatGeoEnumerations.DDD_NH:
                     {
@@ -211,7 +211,7 @@ namespace Solbetec.Format.Geo
                                         // Convert.ToInt32 rounds to nearest, which would turn
                                         // 30.75 into 31. Example: 30.75 gives minutes 30 and
                                         // seconds 0.75 * 60 = 45.
-                                        Int32 minutesInt = Convert.ToInt32(Math.Floor(decimalMinutes));
+                                        Int32 minutesInt = Convert.ToInt32(System.Math.Floor(decimalMinutes));
                                         Double seconds = (decimalMinutes - minutesInt) * 60.0;
                                         DMS dms = new DMS { Degrees = degrees, Minutes = minutesInt, Seconds = seconds, Hemisphere = hemisphere };
                                         latitude = new Latitude(dms);

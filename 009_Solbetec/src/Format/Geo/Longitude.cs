@@ -137,11 +137,11 @@ namespace Solbetec.Format.Geo
                 case FormatGeoEnumerations.DDD:
                 {
                         // The sign moves into the letter, e.g. -122.25 prints as "122.250000W".
-                        return String.Format("{0:F6}{1}", Math.Abs(_value), IsEast() ? "E" : "W");
+                        return String.Format("{0:F6}{1}", System.Math.Abs(_value), IsEast() ? "E" : "W");
                 }
                 case FormatGeoEnumerations.DDD_MM:
                 {
-                        return String.Format("{0:F8}{1}", Math.Abs(_value), IsEast() ? "E" : "W");
+                        return String.Format("{0:F8}{1}", System.Math.Abs(_value), IsEast() ? "E" : "W");
                     }
                 case FormatGeoEnumerations.DDD_NH:
                 {
@@ -210,7 +210,7 @@ namespace Solbetec.Format.Geo
                                         // Floor comes before the conversion because
                                         // Convert.ToInt32 rounds to nearest. Example: 12.5 gives
                                         // minutes 12 and seconds 0.5 * 60 = 30.
-                                        Int32 minutesInt = Convert.ToInt32(Math.Floor(decimalMinutes));
+                                        Int32 minutesInt = Convert.ToInt32(System.Math.Floor(decimalMinutes));
                                         Double seconds = (decimalMinutes - minutesInt) * 60.0;
                                         DMS dms = new DMS { Degrees = degrees, Minutes = minutesInt, Seconds = seconds, Hemisphere = hemisphere };
                                         longitude = new Longitude(dms);

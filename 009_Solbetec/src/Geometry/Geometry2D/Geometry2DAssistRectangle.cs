@@ -199,10 +199,10 @@ namespace Solbetec.Geometry.Geometry2D
             // Works from a copy because each assignment overwrites a field that the following
             // lines still read.
             RectangleDouble normalizedRectangle = new RectangleDouble(this);
-            Left = Math.Min(normalizedRectangle.Left, normalizedRectangle.Right);
-            Right = Math.Max(normalizedRectangle.Left, normalizedRectangle.Right);
-            Top = Math.Max(normalizedRectangle.Top, normalizedRectangle.Bottom);
-            Bottom = Math.Min(normalizedRectangle.Top, normalizedRectangle.Bottom);
+            Left = System.Math.Min(normalizedRectangle.Left, normalizedRectangle.Right);
+            Right = System.Math.Max(normalizedRectangle.Left, normalizedRectangle.Right);
+            Top = System.Math.Max(normalizedRectangle.Top, normalizedRectangle.Bottom);
+            Bottom = System.Math.Min(normalizedRectangle.Top, normalizedRectangle.Bottom);
         }
 
         /// <summary>

@@ -28,8 +28,8 @@ namespace Solbetec.Geometry.Geometry2D
 
             // Cell counts round up: a range of 0..10 with step 3 gives 4 columns. With step 1
             // there are 10 columns, and x = 10 falls outside.
-            _rowLength = (int)Math.Ceiling((maxX - minX) / stepSizeX);
-            _rowCount = (int)Math.Ceiling((maxY - minY) / stepSizeY);
+            _rowLength = (int)System.Math.Ceiling((maxX - minX) / stepSizeX);
+            _rowCount = (int)System.Math.Ceiling((maxY - minY) / stepSizeY);
 
             // Cells are created on first insert, and null means empty.
             _data = new List<PositionedData<T>>[_rowLength * _rowCount];
@@ -124,9 +124,9 @@ namespace Solbetec.Geometry.Geometry2D
 
         private int GetIndex(double x, double y)
         {
-            int i = (int)Math.Floor((x - _minX) / _stepX);
+            int i = (int)System.Math.Floor((x - _minX) / _stepX);
             if (i >= _rowLength || i < 0) return -1;
-            int j = (int)Math.Floor((y - _minY) / _stepY);
+            int j = (int)System.Math.Floor((y - _minY) / _stepY);
             if (j >= _rowCount || j < 0) return -1;
             // Row-major order: with _rowLength 4, the cell i=1, j=2 is index 9.
             int ret = j * _rowLength + i;
@@ -135,10 +135,10 @@ namespace Solbetec.Geometry.Geometry2D
 
         private IEnumerable<int> GetIndices(double minX, double maxX, double minY, double maxY)
         {
-            int Xstart = (int)Math.Floor((minX - _minX) / _stepX);
-            int Xend = (int)Math.Floor((maxX - _minX) / _stepX);
-            int Ystart = (int)Math.Floor((minY - _minY) / _stepY);
-            int Yend = (int)Math.Floor((maxY - _minY) / _stepY);
+            int Xstart = (int)System.Math.Floor((minX - _minX) / _stepX);
+            int Xend = (int)System.Math.Floor((maxX - _minX) / _stepX);
+            int Ystart = (int)System.Math.Floor((minY - _minY) / _stepY);
+            int Yend = (int)System.Math.Floor((maxY - _minY) / _stepY);
 
             for (int i = Xstart; i <= Xend; i++)
             {

@@ -6,6 +6,8 @@ namespace Solbetec.IO.TCP
 
     /// <summary>
     /// Every event below is raised on a worker or thread-pool thread, never on the caller of Start.
+    /// ClosedEventHandler carries plain EventArgs; the other handlers carry their own specific
+    /// argument types.
     /// </summary>
     public delegate void ClientConnectedEventHandler(object sender, ClientDataEventArgs args);
     public delegate void ClosedEventHandler(object sender, EventArgs args);

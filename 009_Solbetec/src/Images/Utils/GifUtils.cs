@@ -64,7 +64,7 @@ namespace Solbetec.Images.Utils
 
             map.UnlockBits(data);
 
-            var quantizer = new OctreeQuantizer(255, ditherLevel);
+            var quantizer = new OctreeAlphaQuantizer(255, ditherLevel);
             return quantizer.Quantize(map);
         }
 

@@ -62,7 +62,7 @@ namespace Solbetec.Windows.Forms
                 // FormDisplaySettings._corrupt_yyyyMMddHHmmss.XML, and an empty store starts in
                 // its place.
                 String newFileName=Path.ChangeExtension(xmlFileName,("_corrupt_"+DateTime.Now.ToString("yyyyMMddHHmmss")+".XML"));
-                File.Move(xmlFileName, newFileName);
+                System.IO.File.Move(xmlFileName, newFileName);
                 _xmlSerializer = new XmlSettingsSerializer();
              }
         }

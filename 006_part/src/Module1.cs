@@ -14,55 +14,6 @@ internal partial class Module1
     private const uint MaxRecordsPerBlock = 38347922u;
     private const uint RecordSize = 56u;
 
-    /// <summary>
-    /// ThisCall passes the first pointer argument as the native object. ReleaseNativeHandle uses
-    /// Cdecl, and the two error reporters use StdCall.
-    /// </summary>
-    [DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
-    [SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe void DestroyState(NativeStateObject* state);
-
-    [DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
-    [SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe NativeCollectionNode* GetFileInfo(NativeCollection* view);
-
-    [DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
-    [SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe void* ReleaseNativeHandle(uint handle);
-
-    [DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
-    [SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe uint ReadRecordCount(NativeStream* stream);
-
-    [DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
-    [SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe void WriteRecordCount(NativeStream* stream, uint count);
-
-    [DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall)]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
-    [SuppressUnmanagedCodeSecurity]
-    internal static extern void ReportInvalidArgument();
-
-    [DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
-    [SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe void WriteBlock(NativeStream* stream, void* data, uint size);
-
-    [DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
-    [SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe uint WriteBytes(NativeStream* stream, void* data, uint size);
-
-    [DllImport("", EntryPoint = "", SetLastError = true, CallingConvention = CallingConvention.StdCall)]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
-    [SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe void RaiseStreamError(int code, sbyte* message);
-
     internal static unsafe void ReleaseNativeState(NativeState* state)
     {
         DestroyState((NativeStateObject*)state);
@@ -451,7 +402,7 @@ internal partial class Module1
         }
         // This reads offsets 4 and 8 only after the resize, so the transfer uses the pointer and
         // count that the resize may have changed.
-        TransferRecords(stream, *(int*)((byte*)recordSet + 4), *(int*)((byte*)recordSet + 8));
+        WriteRecords(stream, (NativeRecord*)*(int*)((byte*)recordSet + 4), *(int*)((byte*)recordSet + 8));
     }
 
     internal static unsafe void WriteRecords(NativeStream* stream, NativeRecord* records, int count)

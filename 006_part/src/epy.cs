@@ -47,7 +47,7 @@ public class BitmapRenderer : IDisposable
 	}
 }
 
-public class ImageHandle : IDisposable
+public partial class ImageHandle : IDisposable
 {
 	private String fileName;
 
@@ -67,6 +67,7 @@ public class ImageHandle : IDisposable
 
 	private void ReleaseManaged()
 	{
+		this.NativeHandle.Dispose();
 	}
 
 	private void ReleaseUnmanaged()
@@ -246,14 +247,14 @@ public struct NativeBuffer
 	{
 		*(int*)((byte*)bufferPointer + 16) = 0;
 		*(int*)((byte*)bufferPointer + 20) = 0;
-		Module1.std__Mtree_unchecked_clear_0(bufferPointer, false, 0u);
-		Module1.std__Mtree_unchecked_copy_0(bufferPointer, sourcePointer, 0u, uint.MaxValue);
+		Module1.TidyString(bufferPointer, false, 0u);
+		Module1.AssignString(bufferPointer, sourcePointer, 0u, uint.MaxValue);
 	}
 
 	[SpecialName]
 	unsafe public static void Release(NativeBuffer* bufferPointer)
 	{
-		Module1.std__Mtree_unchecked_clear_0(bufferPointer, true, 0u);
+		Module1.TidyString(bufferPointer, true, 0u);
 	}
 }
 
@@ -933,7 +934,7 @@ public class WorldFileReader
 			string str = streamReader.ReadLine();
 			if (str != null)
 			{
-				this.pixelSize.SetX(Convert.ToDouble(str, numberFormatInfo));
+				this.pixelSize.X = Convert.ToDouble(str, numberFormatInfo);
 				str = streamReader.ReadLine();
 				if (str != null)
 				{
@@ -943,15 +944,15 @@ public class WorldFileReader
 						str = streamReader.ReadLine();
 						if (str != null)
 						{
-							this.pixelSize.SetY(Convert.ToDouble(str, numberFormatInfo));
+							this.pixelSize.Y = Convert.ToDouble(str, numberFormatInfo);
 							str = streamReader.ReadLine();
 							if (str != null)
 							{
-								this.origin.SetX(Convert.ToDouble(str, numberFormatInfo));
+								this.origin.X = Convert.ToDouble(str, numberFormatInfo);
 								str = streamReader.ReadLine();
 								if (str != null)
 								{
-									this.origin.SetY(Convert.ToDouble(str, numberFormatInfo));
+									this.origin.Y = Convert.ToDouble(str, numberFormatInfo);
 									this.isValid = true;
 								}
 							}
@@ -1015,15 +1016,15 @@ public class WorldFileReader
 							// With a 48-byte value, the fourth double lands at byte 16 and the
 							// fifth at byte 8, so these offsets only line up for that length.
 							Array.Reverse(value);
-							this.origin.SetX(BitConverter.ToDouble(value, 16));
-							this.origin.SetY(BitConverter.ToDouble(value, 8));
+							this.origin.X = BitConverter.ToDouble(value, 16);
+							this.origin.Y = BitConverter.ToDouble(value, 8);
 						}
 						else
 						{
 							// In little-endian order the fourth and fifth doubles of the value
 							// become the origin.
-							this.origin.SetX(BitConverter.ToDouble(propertyItem.Value, 24));
-							this.origin.SetY(BitConverter.ToDouble(propertyItem.Value, 32));
+							this.origin.X = BitConverter.ToDouble(propertyItem.Value, 24);
+							this.origin.Y = BitConverter.ToDouble(propertyItem.Value, 32);
 						}
 						hasTiePoint = true;
 					}
@@ -1037,15 +1038,15 @@ public class WorldFileReader
 						// Same reversal for a 24-byte value: the first double ends up at byte 16
 						// and the second at byte 8.
 						Array.Reverse(scale);
-						this.pixelSize.SetX(BitConverter.ToDouble(scale, 16));
+						this.pixelSize.X = BitConverter.ToDouble(scale, 16);
 						// Y is negated so the Y extent runs downward from the origin, the same
 						// sign a world file gives.
-						this.pixelSize.SetY(BitConverter.ToDouble(scale, 8) * -1);
+						this.pixelSize.Y = BitConverter.ToDouble(scale, 8) * -1;
 					}
 					else
 					{
-						this.pixelSize.SetX(BitConverter.ToDouble(propertyItem.Value, 0));
-						this.pixelSize.SetY(BitConverter.ToDouble(propertyItem.Value, 8) * -1);
+						this.pixelSize.X = BitConverter.ToDouble(propertyItem.Value, 0);
+						this.pixelSize.Y = BitConverter.ToDouble(propertyItem.Value, 8) * -1;
 					}
 					hasPixelScale = true;
 				}
@@ -1076,13 +1077,13 @@ public class WorldFileReader
 		if (this.isValid)
 		{
 			double width = this.imageSize.Width;
-			double extentX = this.pixelSize.GetX() * width;
+			double extentX = this.pixelSize.X * width;
 			double height = this.imageSize.Height;
-			double extentY = this.pixelSize.GetY() * height;
-			double minX = Math.Min(this.origin.GetX(), this.origin.GetX() + extentX);
-			double maxX = Math.Max(this.origin.GetX(), this.origin.GetX() + extentX);
-			double maxY = Math.Max(this.origin.GetY(), this.origin.GetY() + extentY);
-			double minY = Math.Min(this.origin.GetY(), this.origin.GetY() + extentY);
+			double extentY = this.pixelSize.Y * height;
+			double minX = Math.Min(this.origin.X, this.origin.X + extentX);
+			double maxX = Math.Max(this.origin.X, this.origin.X + extentX);
+			double maxY = Math.Max(this.origin.Y, this.origin.Y + extentY);
+			double minY = Math.Min(this.origin.Y, this.origin.Y + extentY);
 			// Arguments are passed in the order maxY, minX, minY, maxX.
 			this.bounds = new GeoBounds(maxY, minX, minY, maxX);
 		}

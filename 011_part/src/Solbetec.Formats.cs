@@ -285,14 +285,14 @@ public partial class AsciiFormat : ResourceBase
     }
 
     /// <summary>
-    /// CategoryIndex is set to the category's position in the Categories list, not to its Id. If
-    /// the category is not in the list, the field is left unchanged.
+    /// CategoryIndex is set to the category's Id, the number the factories give it. If the
+    /// category is not in the list, the field is left unchanged.
     /// </summary>
     public void SetCategory(FormatField field, Category category)
     {
         if (Categories.Contains(category))
         {
-            field.CategoryIndex = Categories.IndexOf(category);
+            field.CategoryIndex = category.Id;
         }
     }
 
@@ -434,7 +434,7 @@ public partial class AsciiFormat : ResourceBase
     }
 }
 
-public class StringMarshal
+public partial class StringMarshal
 {
     public StringMarshal()
     {

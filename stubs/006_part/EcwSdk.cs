@@ -28,22 +28,28 @@ internal static unsafe class EcwSdk
     /// <summary>Opens a file view; returns its handle, or 0 when the file can't be read.</summary>
     public static uint OpenFileView(string fileName)
     {
-        Bitmap image;
+        Bitmap image = null;
+        double[] world = null;
         try
         {
             image = new Bitmap(fileName);
+            string extension = Path.GetExtension(fileName);
+            string worldFile = extension.Length > 2 ? Path.ChangeExtension(fileName, extension.Substring(1, 1) + extension.Substring(extension.Length - 1) + "w") : "";
+            // Lines: cell size X, two rotations, cell size Y, centre of the top-left cell X and Y.
+            world = File.Exists(worldFile)
+                ? File.ReadAllLines(worldFile).Where(l => l.Trim().Length > 0).Select(l => double.Parse(l, CultureInfo.InvariantCulture)).ToArray()
+                : new[] { 1.0, 0.0, 0.0, 1.0, 0.5, 0.5 };
         }
         catch (Exception)
         {
+        }
+        if (world == null || world.Length != 6)
+        {
+            if (image != null)
+                image.Dispose();
             return 0u;
         }
         int[] pixels = Pixels(image, null);
-        string extension = Path.GetExtension(fileName);
-        string worldFile = extension.Length > 2 ? Path.ChangeExtension(fileName, extension.Substring(1, 1) + extension.Substring(extension.Length - 1) + "w") : "";
-        // Lines: cell size X, two rotations, cell size Y, centre of the top-left cell X and Y.
-        double[] world = File.Exists(worldFile)
-            ? File.ReadAllLines(worldFile).Where(l => l.Trim().Length > 0).Take(6).Select(l => double.Parse(l, CultureInfo.InvariantCulture)).ToArray()
-            : new[] { 1.0, 0.0, 0.0, 1.0, 0.5, 0.5 };
         byte* info = (byte*)Crt.malloc(48u);
         *(int*)info = image.Width;
         *(int*)(info + 4) = image.Height;

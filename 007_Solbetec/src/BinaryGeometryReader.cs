@@ -66,7 +66,7 @@ public class BinaryGeometryReader
 
                                 // The first double read is passed as the first Vertex argument.
                                 Vertex point = new Vertex(yyyy, xxxx);
-                                contour.Points().Add(point);
+                                contour.GetVertices().Add(point);
                             }
                             // Entities with two or fewer points are dropped, but their points were
                             // still read, so the stream stays aligned.

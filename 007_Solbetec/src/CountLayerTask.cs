@@ -17,7 +17,7 @@ public class CountLayerTask : BackgroundTask, IDisposable
     public CountLayerTask(string fileName) : base()
     {
         _path = fileName;
-        SetCancelable(true);
+        IsCancellable = true;
         _progressMonitor = new ProgressReporter();
         // The progress callback is wired before the task runs, so every report reaches the task's
         // progress.
@@ -61,7 +61,7 @@ public class CountLayerTask : BackgroundTask, IDisposable
     private void OnProgressChange(Object sender, ProgressEventArgs eventArgs)
     {
         // The fraction becomes a truncated percent, e.g. 0.456 gives 45.
-        SetProgress((int)(eventArgs.GetFractionOfCompletion() * 100d));
+        ProgressPercent = (int)(eventArgs.GetFractionOfCompletion() * 100d);
         SetProgressMessage(eventArgs.GetFormattedProgressInformation());
     }
 

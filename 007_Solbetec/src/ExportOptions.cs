@@ -2,6 +2,7 @@ using System;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 using Solbetec.SharedFiles.SoundingGrid;
+using Solbetec.Geometry;
 
 public partial class ExportOptions : IDisposable
 {

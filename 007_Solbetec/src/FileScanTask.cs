@@ -17,7 +17,7 @@ public unsafe class FileScanTask : BackgroundTask, IDisposable {
 		this.fileName = filename;
 		setMemoryObject(true);
 		this.progressReporter = new ProgressReporter();
-		this.progressReporter.AddCallback(new ProgressReporter.ProgressCallback(OnProgress));
+		this.progressReporter.SetProgressChanged(new ProgressReporter.ProgressCallback(OnProgress));
 		FileInfo fi = new FileInfo(this.fileName);
 		// Reserves four times the file size, so a 50 MB file gives 200 MB. FileInfo.Length throws
 		// FileNotFoundException for a missing file, so construction fails.
@@ -42,8 +42,8 @@ public unsafe class FileScanTask : BackgroundTask, IDisposable {
 	}
 	void OnProgress(object sender, ProgressEventArgs args) {
 		// The fraction becomes a truncated whole percent, so 0.257 gives 25.
-		SetProgress((int)(args.GetFraction() * 100));
-		SetStatusText(args.GetMessage());
+		ProgressPercent = (int)(args.GetFractionOfCompletion() * 100);
+		SetProgressMessage(args.GetFormattedProgressInformation());
 	}
 	[HandleProcessCorruptedStateExceptions]
 	protected virtual void ReleaseResources([MarshalAs(UnmanagedType.I1)] bool disposing) {

@@ -54,11 +54,11 @@ public class GeometryLoader : IDisposable
                 {
                     GeometryBuilder aPoly = new GeometryBuilder();
                     Vertex3DList pts = new Vertex3DList();
-                    foreach (Vertex v in VertexList.ToVertices(pline.Points()))
+                    foreach (Vertex v in pline.GetVertices())
                     {
                         // Every vertex of a contour takes the entity's single elevation as Z, so
                         // (10, 20) at level 5 becomes (10, 20, 5).
-                        Vertex3D newPoint = new Vertex3D(v.GetX(), v.GetY(), level);
+                        Vertex3D newPoint = new Vertex3D(v.X, v.Y, level);
                         pts.Add(newPoint);
                     }
 

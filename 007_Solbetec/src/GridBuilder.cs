@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
+using Solbetec.Geometry;
 
 public partial class GridBuilder : IDisposable
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Threading;
 using Solbetec.SharedFiles.SoundingGrid;
 using Solbetec.Math.Operations;
+using Solbetec.Geometry;
 
 public partial class GridBuilder2 : IDisposable
 {

@@ -61,10 +61,10 @@ public class GridCreator : BackgroundTask, IDisposable
     _cellSize = 1.0;
     _tag = null;
 
-    SetCancelable(true);
+    IsCancellable = true;
 
     _progressController = new ProgressReporter();
-    _progressController.SetCallback(new ProgressReporter.ProgressCallback(OnReporterProgress));
+    _progressController.SetProgressChanged(new ProgressReporter.ProgressCallback(OnReporterProgress));
 
     Prepare();
   }
@@ -117,8 +117,8 @@ public class GridCreator : BackgroundTask, IDisposable
   private void OnReporterProgress(object s, ProgressEventArgs a)
   {
     // The fraction is truncated to a whole percent, so 0.999 gives 99.
-    SetProgress((int)(a.GetFraction() * 100.0));
-    SetStatusText(a.GetMessage());
+    ProgressPercent = (int)(a.GetFractionOfCompletion() * 100.0);
+    SetProgressMessage(a.GetFormattedProgressInformation());
     RaiseProgress(s, a);
   }
 

@@ -6,7 +6,7 @@ using Solbetec.DataSource;
 /// <summary>
 /// Zusammenfassung für GridFileSettings.
 /// </summary>
-public class GridFileSettings : GridFillOperation
+public partial class GridFileSettings : GridFillOperation
 {
 	private FileType						_FileType;
 	private List<string>					_FileNames;

@@ -1,5 +1,6 @@
 using global::System;
 using global::Solbetec.SharedFiles.SoundingGrid;
+using Solbetec.Geometry;
 
 public partial class GridMerger : IDisposable
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
+using Solbetec.Geometry;
 
 /// <summary>
 /// Merges survey grids into one target grid through partition files. The target must be valid and

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using Solbetec.SharedFiles.SoundingGrid;
+using Solbetec.Geometry;
 
 public partial class GridMerger3 : IDisposable
 {

@@ -95,14 +95,14 @@ public partial class GridSampler : GridSamplerBase, IDisposable
     {
         // The polygon becomes the area filter. It stays set for later calls, including overloads
         // that take no polygon.
-        _polygonAreaFilter = new Entity(poly.GetPoints());
+        _polygonAreaFilter = new Entity(poly.GetVertices());
         return Sample(level, gridDataMode, poly.GetFilter(), lod);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     public bool Sample(int level, SoundingGridAttribute gridDataMode, ContourSet poly)
     {
-        _polygonAreaFilter = new Entity(poly.GetPoints());
+        _polygonAreaFilter = new Entity(poly.GetVertices());
         return Sample(level, gridDataMode, poly.GetFilter());
     }
 
@@ -166,7 +166,7 @@ public partial class GridSampler : GridSamplerBase, IDisposable
         return true;
     }
 
-    public override Vertex3D GetAnchor()
+    public override Vertex3D GetCurrentPosition()
     {
         return _clashVertex;
     }
@@ -174,7 +174,7 @@ public partial class GridSampler : GridSamplerBase, IDisposable
     /// <summary>
     /// Only the clash flag is cleared; the anchor vertex keeps its last value.
     /// </summary>
-    public override void Reset()
+    public override void Restart()
     {
         _isClashPost = false;
     }

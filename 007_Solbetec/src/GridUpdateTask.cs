@@ -31,9 +31,9 @@ public class GridUpdateTask : BackgroundTask, IDisposable
         _priority = 0;
         _updateExisting = false;
         _updateUncertainty = false;
-        SetUseProgressMonitor(true);
+        SendEvents = true;
         _progress = new ProgressReporter();
-        _progress.SetCallback(new ProgressReporter.ProgressCallback(_ProgressMethod));
+        _progress.SetProgressChanged(new ProgressReporter.ProgressCallback(_ProgressMethod));
         UpdatingGridFileName();
     }
 
@@ -96,8 +96,8 @@ public class GridUpdateTask : BackgroundTask, IDisposable
     {
         // GetPercent is scaled as a fraction. 0.42 becomes 42, and the cast truncates, so 0.999
         // becomes 99.
-        SetProgress((int)(e.GetPercent() * 100));
-        SetMessage(e.GetMessage());
+        ProgressPercent = (int)(e.GetFractionOfCompletion() * 100);
+        SetProgressMessage(e.GetFormattedProgressInformation());
     }
 
     /// <summary>
@@ -139,7 +139,7 @@ public class GridUpdateTask : BackgroundTask, IDisposable
 
     private void UpdatingGridFileName()
     {
-        SetTitle(string.Format("Update Grid: {0}", Path.GetFileNameWithoutExtension(_fileName)));
+        SetCaption(string.Format("Update Grid: {0}", Path.GetFileNameWithoutExtension(_fileName)));
     }
 
     /// <summary>
@@ -148,7 +148,7 @@ public class GridUpdateTask : BackgroundTask, IDisposable
     /// </summary>
     public void ReportStep(string aFile)
     {
-        SetTitle(string.Format("Update Grid: {0} - {1}", Path.GetFileNameWithoutExtension(_fileName), aFile));
+        SetCaption(string.Format("Update Grid: {0} - {1}", Path.GetFileNameWithoutExtension(_fileName), aFile));
     }
 
     #region Dispose

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using Solbetec.SharedFiles.SoundingGrid;
+using Solbetec.Geometry;
 
 public partial class GridUpdateTask2 : BackgroundTask, IDisposable
 {
@@ -33,9 +34,9 @@ public partial class GridUpdateTask2 : BackgroundTask, IDisposable
         m_Files = new List<string>();
         m_Mode = Mode.Option1;
         m_Options = null;
-        SetReportsProgress(true);
+        SendEvents = true;
         m_ProgressReporter = new ProgressReporter();
-        m_ProgressReporter.AddCallback(new ProgressReporter.ProgressCallback(OnReporterProgress));
+        m_ProgressReporter.SetProgressChanged(new ProgressReporter.ProgressCallback(OnReporterProgress));
         Initialize();
         m_bOwnsGrid = false;
     }
@@ -50,9 +51,9 @@ public partial class GridUpdateTask2 : BackgroundTask, IDisposable
         m_Grid = null;
         m_Files = new List<string>();
         m_Mode = Mode.Option1;
-        SetReportsProgress(true);
+        SendEvents = true;
         m_ProgressReporter = new ProgressReporter();
-        m_ProgressReporter.AddCallback(new ProgressReporter.ProgressCallback(OnReporterProgress));
+        m_ProgressReporter.SetProgressChanged(new ProgressReporter.ProgressCallback(OnReporterProgress));
         Initialize();
         m_bOwnsGrid = true;
     }
@@ -104,7 +105,7 @@ public partial class GridUpdateTask2 : BackgroundTask, IDisposable
                     // Progress is taken before the increment. With 4 files this reports 0, 25, 50
                     // and 75, never 100. With no files the loop body never runs, so there is no
                     // division by zero.
-                    SetProgress((int)(index * 100d / total));
+                    ProgressPercent = (int)(index * 100d / total);
                     index++;
                     Trace.WriteLine(string.Format("Sounding grid update thread {0} of {1}", index, total));
                     SoundingGridDocument source = new SoundingGridDocument();
@@ -256,8 +257,8 @@ public partial class GridUpdateTask2 : BackgroundTask, IDisposable
     /// </summary>
     private void OnReporterProgress(object sender, ProgressEventArgs e)
     {
-        SetProgress((int)(e.GetFraction() * 100d));
-        SetMessage(e.GetMessage());
+        ProgressPercent = (int)(e.GetFractionOfCompletion() * 100d);
+        SetProgressMessage(e.GetFormattedProgressInformation());
     }
 
     protected virtual void Dispose(bool disposing)

@@ -29,7 +29,7 @@ public class GridUpdateWorker : BackgroundTask, IDisposable
 		this._ResultHandler = new ProgressReporter();
 		// The callback must be set before progress arrives. Reporter events reach
 		// UpdateGridEventHandler, which forwards them as position and value.
-		this._ResultHandler.SetCallback(new ProgressReporter.ProgressCallback(this.UpdateGridEventHandler));
+		this._ResultHandler.SetProgressChanged(new ProgressReporter.ProgressCallback(this.UpdateGridEventHandler));
 		this.SetCaption();
 	}
 
@@ -77,15 +77,15 @@ public class GridUpdateWorker : BackgroundTask, IDisposable
 	{
 		// Shows the file name without folder or extension, so "survey.grd" gives "Update Grid:
 		// survey".
-		this.SetText(string.Format("Update Grid: {0}", Path.GetFileNameWithoutExtension(this._FileName)));
+		this.SetCaption(string.Format("Update Grid: {0}", Path.GetFileNameWithoutExtension(this._FileName)));
 	}
 	public void ReportStatus(string paintValue)
 	{
-		this.SetText(string.Format("Update Grid: {0} - {1}", Path.GetFileNameWithoutExtension(this._FileName), paintValue));
+		this.SetCaption(string.Format("Update Grid: {0} - {1}", Path.GetFileNameWithoutExtension(this._FileName), paintValue));
 	}
 	private void UpdateGridEventHandler(object sender, ProgressEventArgs progressEventArgs)
 	{
-		this.SetPosition((int) progressEventArgs.ActProgress);
+		this.ProgressPercent = (int) progressEventArgs.ActProgress;
 		this.SetValue(progressEventArgs.ActValue);
 	}
 

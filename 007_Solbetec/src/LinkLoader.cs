@@ -1,8 +1,9 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using Solbetec.Geometry;
 
-public class LinkLoader : GridSamplerBase, IDisposable
+public partial class LinkLoader : GridSamplerBase, IDisposable
 {
     private Solbetec.Geometry.Vertex3D _position;
     private PatchEnumerable _patches;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Solbetec.Geometry;
 
 /// <summary>
 /// Plain holder for grid file metadata.

@@ -434,7 +434,7 @@ internal partial class Module1
         return iterator;
     }
 
-    internal static unsafe TreeNode* AllocateTreeNodes(uint count, TreeNode* hint)
+    internal static unsafe TreeNode* AllocateTreeNodes48(uint count, TreeNode* hint)
     {
         void* memory = null;
         if (count != 0u)

@@ -5,7 +5,7 @@ using Solbetec.DataSource;
 /// <summary>
 /// OffsetSettings-Klasse.
 /// </summary>
-public class OffsetSettings : GridFillOperation
+public partial class OffsetSettings : GridFillOperation
 {
 	private double _Tolerance;
 

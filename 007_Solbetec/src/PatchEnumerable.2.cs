@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
+using Solbetec.Geometry;
 
 public partial class PatchEnumerable : IEnumerable, IDisposable
 {
@@ -38,7 +39,7 @@ public partial class PatchEnumerable : IEnumerable, IDisposable
 			set
 			{
 				// A null value throws NullReferenceException.
-				boundary = new Entity((System.Collections.Generic.IEnumerable<Solbetec.Geometry.Vertex>)value.a());
+				boundary = new Entity((System.Collections.Generic.IEnumerable<Solbetec.Geometry.Vertex>)value.GetVertices());
 			}
 		}
 

@@ -7,7 +7,7 @@ using Solbetec.Geometry;
 /// Streams vertices from a GridSource. It releases the source only when it opened the source
 /// itself.
 /// </summary>
-public class PointSourceReader : GridSamplerBase, IDisposable
+public partial class PointSourceReader : GridSamplerBase, IDisposable
 {
   private Vertex3D _current;
   private VertexRingEnumerable _rings;
@@ -76,12 +76,12 @@ public class PointSourceReader : GridSamplerBase, IDisposable
     _dirty = true;
   }
 
-  public override Vertex3D Current()
+  public override Vertex3D GetCurrentPosition()
   {
     return _current;
   }
 
-  public override void Reset()
+  public override void Restart()
   {
     VertexRingEnumerable rings = _rings;
     if (rings != null)

@@ -19,9 +19,9 @@ public class QtmImportTask : BackgroundTask, IDisposable
         _fileName = string.Empty;
         _targetPath = string.Empty;
         _userData = null;
-        SetUseProgressMonitor(true);
+        SendEvents = true;
         _progress = new ProgressReporter();
-        _progress.SetCallback(new ProgressReporter.ProgressCallback(OnProgress));
+        _progress.SetProgressChanged(new ProgressReporter.ProgressCallback(OnProgress));
         UpdateTitle();
     }
 
@@ -71,8 +71,8 @@ public class QtmImportTask : BackgroundTask, IDisposable
     private void OnProgress(object sender, ProgressEventArgs e)
     {
         // A fraction of 0.42 is shown as 42; the cast truncates.
-        SetProgress((int)(e.GetPercent() * 100));
-        SetMessage(e.GetMessage());
+        ProgressPercent = (int)(e.GetFractionOfCompletion() * 100);
+        SetProgressMessage(e.GetFormattedProgressInformation());
         RaiseProgressChanged(sender, e);
     }
 
@@ -82,7 +82,7 @@ public class QtmImportTask : BackgroundTask, IDisposable
     /// </summary>
     private void UpdateTitle()
     {
-        SetTitle(string.Format("Qtm Import : {0}", Path.GetFileNameWithoutExtension(_importPath)));
+        SetCaption(string.Format("Qtm Import : {0}", Path.GetFileNameWithoutExtension(_importPath)));
     }
 
     protected virtual void Dispose14(bool disposing)

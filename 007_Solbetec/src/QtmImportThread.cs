@@ -52,10 +52,10 @@ public class QtmImportThread : BackgroundTask, IDisposable
 
     _qtgFileName = String.Empty;
 
-    SetCancelable(true);
+    IsCancellable = true;
 
     _progressController = new ProgressReporter();
-    _progressController.SetCallback(new ProgressReporter.ProgressCallback(OnReporterProgress));
+    _progressController.SetProgressChanged(new ProgressReporter.ProgressCallback(OnReporterProgress));
 
     Prepare();
   }
@@ -127,7 +127,7 @@ public class QtmImportThread : BackgroundTask, IDisposable
           ++counter;
           // Percent of files done. With 3 files this gives 33, 66, 100. An empty list never enters
           // the loop, so there is no division.
-          SetProgress((int)(counter * 100.0 / numNames));
+          ProgressPercent = (int)(counter * 100.0 / numNames);
         }
 
         _qtmModel.ReleaseHandle();
@@ -190,11 +190,11 @@ public class QtmImportThread : BackgroundTask, IDisposable
   void OnReporterProgress(object s, ProgressEventArgs a)
   {
     // The fraction is scaled to a percent and truncated, so 0.456 gives 45.
-    int value = (int)(a.GetFraction() * 100.0);
-    SetProgress(value);
+    int value = (int)(a.GetFractionOfCompletion() * 100.0);
+    ProgressPercent = value;
 
-    string test = a.GetMessage();
-    SetStatusText(test);
+    string test = a.GetFormattedProgressInformation();
+    SetProgressMessage(test);
 
     RaiseProgress(s, a);
   }

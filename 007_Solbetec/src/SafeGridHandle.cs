@@ -1,7 +1,7 @@
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 
-public class SafeGridHandle : SoundingGridReaderBase
+public partial class SafeGridHandle : SoundingGridReaderBase
 {
 	private string _fileName;
 

@@ -6,6 +6,7 @@ using System.Runtime.InteropServices;
 
 using Solbetec.Math.Operations;
 using Solbetec.SharedFiles.SoundingGrid;
+using Solbetec.Geometry;
 
 #endregion
 

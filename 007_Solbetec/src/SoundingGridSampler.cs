@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 using Solbetec.SharedFiles.SoundingGrid;
+using Solbetec.Geometry;
 
 public partial class SoundingGridSampler : IEnumerable, IDisposable
 {

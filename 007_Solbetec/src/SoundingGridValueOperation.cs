@@ -34,12 +34,12 @@ public class SoundingGridValueOperation : Solbetec.Math.Operations.ValueOperatio
 	{
 	}
 
-	public override object GetSettings()
+	protected override object GetSettings()
 	{
 		return this._settings;
 	}
 
-	public override void SetSettings(object settings)
+	protected override void SetSettings(object settings)
 	{
 		// A null settings object, or one of another type, is replaced by fresh defaults, so
 		// _settings is never null for the property accessors.
@@ -121,7 +121,7 @@ public class SoundingGridValueOperation : Solbetec.Math.Operations.ValueOperatio
 		}
 	}
 
-	public sealed override void Dispose()
+	public void Dispose()
 	{
 		this.DisposeCore(true);
 		GC.SuppressFinalize(this);

@@ -1,5 +1,6 @@
 using System;
 using Solbetec.SharedFiles.SoundingGrid;
+using Solbetec.Geometry;
 
 public abstract partial class SoundingGridWalker : IDisposable
 {

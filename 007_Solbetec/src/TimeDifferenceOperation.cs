@@ -59,12 +59,12 @@ public class TimeDifferenceOperation : ValueOperation, ICloneable, IDisposable
         return sourceValue;
     }
 
-    public override object GetSettings()
+    protected override object GetSettings()
     {
         return this._settings;
     }
 
-    public override void SetSettings(object settings)
+    protected override void SetSettings(object settings)
     {
         // A null or wrong-typed argument is replaced by fresh defaults, so _settings is never null
         // after this call.
@@ -103,7 +103,7 @@ public class TimeDifferenceOperation : ValueOperation, ICloneable, IDisposable
         }
     }
 
-    public sealed override void Dispose()
+    public void Dispose()
     {
         this.Dispose3(true);
         GC.SuppressFinalize(this);

@@ -50,11 +50,11 @@ public class TriangulationBuilder : IDisposable
     OutlineBuilder outline = new OutlineBuilder();
     foreach (Vertex3D point in points)
     {
-      Vertex vertex = Vertex3D.ToVertex(point);
+      Vertex vertex = point;
       outline.Add(vertex);
     }
     // Inflates by 20% of each extent. A 100 by 50 outline gets amounts of 20 and 10.
-    outline.Inflate(outline.GetWidth() * 0.2, outline.GetHeight() * 0.2);
+    outline.Inflate(outline.Width * 0.2, outline.Height * 0.2);
     return outline;
   }
 

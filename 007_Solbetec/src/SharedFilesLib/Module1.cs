@@ -1,5 +1,3 @@
-namespace SharedFilesLib;
-
 internal unsafe partial class Module1
 {
     internal static void RunNativeCallback()

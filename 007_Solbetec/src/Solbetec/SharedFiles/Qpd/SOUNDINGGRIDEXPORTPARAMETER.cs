@@ -1048,11 +1048,11 @@ public class GridCreationTask : BackgroundTask, IDisposable
 		this._PreFilterFlags = uint.MaxValue;
 		this._UsePreFilterFlag = false;
 		this._DataSource = null;
-		base.Enable(true);
+		base.IsCancellable = true;
 		this._Progress = new ProgressReporter();
 		// The callback is wired before the first job name is set. Progress from _Progress is
 		// forwarded to the background job.
-		this._Progress.SetCallback(new ProgressReporter.ProgressCallback(this.ProgressCreator));
+		this._Progress.SetProgressChanged(new ProgressReporter.ProgressCallback(this.ProgressCreator));
 		this.InitGUIParameter();
 	}
 	
@@ -1173,9 +1173,9 @@ public class GridCreationTask : BackgroundTask, IDisposable
 	private void ProgressCreator(object sender, ProgressEventArgs e)
 	{
 		// The fraction is truncated to a whole percent. For example, 0.996 gives 99.
-		int percent = (int)(e.GetFraction() * 100.0);
-		base.UpdateJob(percent);
-		base.SetDisplay(e.GetDisplay());
+		int percent = (int)(e.GetFractionOfCompletion() * 100.0);
+		base.ProgressPercent = percent;
+		base.SetProgressMessage(e.GetFormattedProgressInformation());
 	}
 	
 	private void InitGUIParameter()
@@ -1183,7 +1183,7 @@ public class GridCreationTask : BackgroundTask, IDisposable
 		// The job name uses the file name without its extension. For example, "survey.grd" gives
 		// "Grid Creation: survey", and an empty name gives "Grid Creation: ".
 		StringBuilder stringBuilder = new StringBuilder(string.Format("Grid Creation: {0}", Path.GetFileNameWithoutExtension(this._Filename)));
-		base.SetJobName(stringBuilder.ToString());
+		base.SetCaption(stringBuilder.ToString());
 	}
 	
 	[HandleProcessCorruptedStateExceptions]

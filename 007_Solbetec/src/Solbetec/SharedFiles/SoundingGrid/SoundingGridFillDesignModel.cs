@@ -1,6 +1,6 @@
 namespace Solbetec.SharedFiles.SoundingGrid
 {
-    public class SoundingGridFillDesignModel : GridFillOperation
+    public partial class SoundingGridFillDesignModel : GridFillOperation
     {
         private string _designModel;
         private int _designLayer;

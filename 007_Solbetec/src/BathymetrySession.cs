@@ -10,7 +10,7 @@ using Solbetec.Core;
 /// Wraps a native survey system handle and tracks open, modified, loaded and locked state. Dispose,
 /// whether managed or not, calls Close, which disposes the handle.
 /// </summary>
-public unsafe class BathymetrySession : IDisposable {
+public unsafe partial class BathymetrySession : IDisposable {
 	private string sessionName;
 	private bool isOpen;
 	private bool isModified;

@@ -2,6 +2,7 @@ using System;
 using System.Runtime.InteropServices;
 using System.Runtime.ExceptionServices;
 using Solbetec.SharedFiles.CadLib;
+using Solbetec.Geometry;
 
 #pragma warning disable 1591
 #pragma warning disable CS3019

@@ -26,7 +26,7 @@ public partial class ColumnWriter : IDisposable
         }
         // The layer count is read again on each pass, so it reflects any change made by the
         // writes.
-        for (int layer = 0; layer < (int)Module1.GetLayerCount(_grid.GridHandle.GetGrid()); layer++)
+        for (int layer = 0; layer < (int)Module1.GetLayerCount(_grid.GridHandle.GetPointer()); layer++)
         {
             WriteColumn(area, layer, value);
         }

@@ -44,7 +44,7 @@ public class FileTypeDetector
         }
         if (fi.Extension.Equals(".xml", StringComparison.CurrentCultureIgnoreCase))
         {
-            return CadLibFileTypes.XML;
+            return CadLibFileTypes.LandXml;
         }
         // Also returned for names with no extension at all.
         return CadLibFileTypes.Unknown;

@@ -94,7 +94,7 @@ public partial class GridBuilder : IDisposable
         {
             return false;
         }
-        NativeGrid* nativeGrid = _grid.GridHandle.GetGrid();
+        NativeGrid* nativeGrid = _grid.GridHandle.GetPointer();
         if (nativeGrid == null)
         {
             return false;
@@ -160,12 +160,12 @@ public partial class GridBuilder : IDisposable
     {
         if (_envelope == null)
         {
-            // The Envelope constructor takes maxX, minX, minY, maxY in that order.
-            _envelope = new Envelope(maxX, minX, minY, maxY);
+            // The Envelope constructor takes west, north, east, south in that order.
+            _envelope = new Envelope(minX, maxY, maxX, minY);
         }
         else
         {
-            _envelope = Envelope.Union(_envelope, new Envelope(maxX, minX, minY, maxY));
+            _envelope = Envelope.Union(_envelope, new Envelope(minX, maxY, maxX, minY));
         }
     }
 

@@ -1,4 +1,5 @@
 using System.IO;
+using Solbetec.Geometry;
 
 public partial class GridFileInfoReader
 {

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using Solbetec.Geometry;
-using Solbetec.Grid;
-using Solbetec.DataSource;
 
 /// <summary>
 /// Zusammenfassung für GridFileSettings.

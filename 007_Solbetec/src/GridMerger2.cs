@@ -161,7 +161,7 @@ public class GridMerger2 : IDisposable
         SoundingGridDocument grid = new SoundingGridDocument();
         if (grid.LoadFileWithFlag(gridPath))
         {
-            Module1.VoidGridArrays(grid.GridHandle.GetGrid(), ProcessFlags.AllLayers);
+            Module1.VoidGridArrays(grid.GridHandle.GetPointer(), ProcessFlags.AllLayers);
             return grid;
         }
         return null;

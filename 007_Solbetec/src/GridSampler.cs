@@ -58,7 +58,7 @@ public partial class GridSampler : GridSamplerBase, IDisposable
                     _sampler = null;
                     if (samplerMemory != null)
                     {
-                        _sampler = Module1.ConstructSampler(samplerMemory, _grid.GridHandle.GetGrid());
+                        _sampler = Module1.ConstructSampler(samplerMemory, _grid.GridHandle.GetPointer());
                     }
                 }
                 catch (Exception)
@@ -119,7 +119,7 @@ public partial class GridSampler : GridSamplerBase, IDisposable
     /// </summary>
     public unsafe void PrepareRow(int row)
     {
-        NativeRowHandle* handle = Module1.GetRow(_grid.GridHandle.GetGrid(), (uint)row);
+        NativeRowHandle* handle = Module1.GetRow(_grid.GridHandle.GetPointer(), (uint)row);
         _row = handle;
         Module1.ResetRow(handle);
         Module1.SetRowMode(_row, 1);

@@ -1,6 +1,6 @@
 using System;
 
-public class GridSource : IDisposable
+public partial class GridSource : IDisposable
 {
     private string m_strFilePath;
     public NativeHandleHolder Handle = new NativeHandleHolder();

@@ -47,7 +47,7 @@ public class GridUpdateTask : BackgroundTask, IDisposable
             {
                 using (var q = new GridMerger2(_sounding_grid))
                 {
-                    q.MergeGrids(_priority, _dataCollection, _qualifierList, _uncertaintyList);
+                    q.MergeGrids(_priority, _qualifierList, _dataCollection, _uncertaintyList);
                 }
 
             }

@@ -82,11 +82,11 @@ public class ImportMetadataMapper
             systemType = session.GetSystemType(system.Key);
             switch (systemType)
             {
-                case Solbetec.Core.BathymetricSystemType.SingleBeam:
-                case Solbetec.Core.BathymetricSystemType.MultiBeam:
-                case Solbetec.Core.BathymetricSystemType.BathymetricLidar:
-                case Solbetec.Core.BathymetricSystemType.Track:
-                case Solbetec.Core.BathymetricSystemType.Photogrammetry:
+                case Solbetec.Core.BathymetricSystemType.typeSingleBeam:
+                case Solbetec.Core.BathymetricSystemType.typeMultiBeam:
+                case Solbetec.Core.BathymetricSystemType.typeLaser:
+                case Solbetec.Core.BathymetricSystemType.typeTrack:
+                case Solbetec.Core.BathymetricSystemType.typePhotogrammetry:
                     metadata.GetSystems().Add(new SystemEntry(system.Key, system.Value, systemType, -1));
                     found = true;
                     break;

@@ -90,7 +90,7 @@ public partial class LinkCollection : System.Collections.IEnumerable, System.IDi
         /// </summary>
         private uint SurfaceCount()
         {
-            int* table = (int*)((byte*)_grid.NativeSystem.GetHandle() + SurfaceTableOffset);
+            int* table = (int*)((byte*)_grid.NativeSystem.GetPointer() + SurfaceTableOffset);
             return (uint)((table[1] - table[0]) >> 2);
         }
 
@@ -126,7 +126,7 @@ public partial class LinkCollection : System.Collections.IEnumerable, System.IDi
             // count.
             while ((uint)i < SurfaceCount())
             {
-                ModuleRecord* inputGrid = Module1.GetGridSurface(_grid.NativeSystem.GetHandle(), i);
+                ModuleRecord* inputGrid = Module1.GetGridSurface(_grid.NativeSystem.GetPointer(), i);
 
                 if (inputGrid != null &&
                     HasDimensions(inputGrid) &&
@@ -162,7 +162,7 @@ public partial class LinkCollection : System.Collections.IEnumerable, System.IDi
                 i = _surfaceIndex;
                 while ((uint)i < SurfaceCount())
                 {
-                    ModuleRecord* inputGrid = Module1.GetGridSurface(_grid.NativeSystem.GetHandle(), i);
+                    ModuleRecord* inputGrid = Module1.GetGridSurface(_grid.NativeSystem.GetPointer(), i);
 
                     if (inputGrid != null &&
                         HasDimensions(inputGrid) &&

@@ -59,13 +59,13 @@ public partial class LinkLoader : GridSamplerBase, IDisposable
     /// </summary>
     public void Load(Dictionary<int, List<int>> groups, ContourSet contours)
     {
-        _patches.Contours = contours;
+        _patches.Sequence = contours;
         _loaded = _patches.SetGroups(groups);
     }
 
     public void Load(Dictionary<int, List<int>> groups, Envelope extent)
     {
-        _patches.Extent = extent;
+        _patches.Bounds = extent;
         _loaded = _patches.SetGroups(groups);
     }
 
@@ -76,13 +76,13 @@ public partial class LinkLoader : GridSamplerBase, IDisposable
 
     public void Load(int surface, int group, ContourSet contours)
     {
-        _patches.Contours = contours;
+        _patches.Sequence = contours;
         _loaded = _patches.AddGroup(surface, group);
     }
 
     public void Load(int surface, int group, Envelope extent)
     {
-        _patches.Extent = extent;
+        _patches.Bounds = extent;
         _loaded = _patches.AddGroup(surface, group);
     }
 

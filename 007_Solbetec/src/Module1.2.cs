@@ -1,5 +1,4 @@
 using System;
-using Cg = Solbetec.Cg;
 using System.Windows.Forms;
 using Solbetec.Core;
 

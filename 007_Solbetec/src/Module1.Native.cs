@@ -468,10 +468,9 @@ internal unsafe partial class Module1
         StdString.Tidy((byte*)record + 28, true, 0);
     }
 
-    internal static void DestroyNodeRange(EntitySet* set, void* first, void* last)
+    /// <summary>The set's nodes are plain 12-byte records: nothing to destroy.</summary>
+    internal static void DestroyNodeRange(NodeSet* set, void* first, void* last)
     {
-        for (byte* node = (byte*)first; node != last; node += 32)
-            ClearPointerList((PointerList*)(node + 20));
     }
 
     internal static void DestroyBase(void* state)
@@ -539,9 +538,9 @@ internal unsafe partial class Module1
     }
 
     /// <summary>Copies a chain node (72 bytes) with its links cleared.</summary>
-    internal static ChainNode* CloneNode(ChainNodeAllocator* allocator, ChainNode* source)
+    internal static ChainNode* CloneNode(ChainAllocator* allocator, ChainNode* source)
     {
-        ChainNode* node = AllocateNode(allocator);
+        ChainNode* node = AllocateNode((ChainNodeAllocator*)allocator);
         Crt.memcpy(node, source, 64);
         *(int*)((byte*)node + 64) = 0;
         *(int*)((byte*)node + 68) = 0;
@@ -680,5 +679,207 @@ internal unsafe partial class Module1
     internal static void ApplyValue(MarkupWriter* writer, int value)
     {
         *(int*)((byte*)writer + 24) = value;
+    }
+
+    // ---- serializers: a writer is a byte vector (first +0, last +4, end +8) -----------------------
+
+    private static void WriteBytes(void* writer, void* data, uint size)
+    {
+        GrowVector(writer, size, 1);
+        byte* last = (byte*)*(int*)((byte*)writer + 4);
+        Crt.memcpy(last, data, size);
+        *(int*)((byte*)writer + 4) = (int)(last + size);
+    }
+
+    private static void WriteString(void* writer, NativeBuffer* text)
+    {
+        uint length = StdString.Length(text);
+        WriteBytes(writer, &length, 4);
+        WriteBytes(writer, StdString.Data(text), length);
+    }
+
+    internal static void WriteValues(DispatchWriter* writer, bool* values, int count)
+    {
+        WriteBytes(writer, values, (uint)count);
+    }
+
+    internal static void WriteValues(DispatchWriter* writer, int* values, int count)
+    {
+        WriteBytes(writer, values, (uint)count * 4);
+    }
+
+    internal static void WriteValues(DispatchWriter* writer, double* values, int count)
+    {
+        WriteBytes(writer, values, (uint)count * 8);
+    }
+
+    internal static void WriteValues(DispatchWriter* writer, NativeBuffer* values, int count)
+    {
+        for (int i = 0; i < count; i++)
+            WriteString(writer, (NativeBuffer*)((byte*)values + i * 24));
+    }
+
+    /// <summary>Each vector as its count, then its doubles.</summary>
+    internal static void WriteValues(DispatchWriter* writer, DoubleVector* values, int count)
+    {
+        for (int i = 0; i < count; i++)
+        {
+            byte* vector = (byte*)values + i * 12;
+            uint bytes = (uint)(*(int*)(vector + 4) - *(int*)vector);
+            uint doubles = bytes / 8;
+            WriteBytes(writer, &doubles, 4);
+            WriteBytes(writer, (void*)*(int*)vector, bytes);
+        }
+    }
+
+    internal static void WriteValues(Serializer.Writer* writer, int* values, int count)
+    {
+        WriteBytes(writer, values, (uint)count * 4);
+    }
+
+    internal static void WriteValues(Serializer.Writer* writer, float* values, int count)
+    {
+        WriteBytes(writer, values, (uint)count * 4);
+    }
+
+    internal static void WriteValues(Serializer.Writer* writer, NativeBuffer* values, int count)
+    {
+        for (int i = 0; i < count; i++)
+            WriteString(writer, (NativeBuffer*)((byte*)values + i * 24));
+    }
+
+    /// <summary>Each list as its count, then its strings.</summary>
+    internal static void WriteValues(Serializer.Writer* writer, StringList* values, int count)
+    {
+        for (int i = 0; i < count; i++)
+        {
+            byte* list = (byte*)values + i * 12;
+            uint strings = (uint)(*(int*)(list + 4) - *(int*)list) / 24;
+            WriteBytes(writer, &strings, 4);
+            for (uint n = 0; n < strings; n++)
+                WriteString(writer, (NativeBuffer*)(*(int*)list + n * 24));
+        }
+    }
+
+    internal static void WriteValues(Serializer.Writer* writer, SerialItemA* values, int count)
+    {
+        WriteBytes(writer, values, (uint)(count * sizeof(SerialItemA)));
+    }
+
+    internal static void WriteValues(Serializer.Writer* writer, SerialItemB* values, int count)
+    {
+        WriteBytes(writer, values, (uint)(count * sizeof(SerialItemB)));
+    }
+
+    /// <summary>A dispatch value holding a double: kind 2 +0, the value +8.</summary>
+    internal static void AssignValue(DispatchValue* target, double* value)
+    {
+        *(int*)target = 2;
+        *(double*)((byte*)target + 8) = *value;
+    }
+
+    // ---- raw records ---------------------------------------------------------------------------
+
+    /// <summary>
+    /// Merges the sorted runs [first, middle) and [middle, last) of 352-byte records in place, in
+    /// the order of their first value (+8); equal records keep their order. Returns last.
+    /// </summary>
+    internal static RawRecord* MergeNodesCore(RawRecord* first, RawRecord* middle, RawRecord* last, RawRecordComparer* comparer, MergeTag tag)
+    {
+        const int size = 352;
+        uint bytes = (uint)((byte*)last - (byte*)first);
+        if (bytes == 0)
+            return last;
+        byte* merged = (byte*)Crt.malloc(bytes);
+        byte* left = (byte*)first, right = (byte*)middle, to = merged;
+        while (left < (byte*)middle || right < (byte*)last)
+        {
+            bool takeRight = left >= (byte*)middle
+                || right < (byte*)last && *(double*)(right + 8) < *(double*)(left + 8);
+            byte* from = takeRight ? right : left;
+            Crt.memcpy(to, from, size);
+            to += size;
+            if (takeRight)
+                right += size;
+            else
+                left += size;
+        }
+        Crt.memcpy(first, merged, bytes);
+        Crt.free(merged);
+        return last;
+    }
+
+    // ---- segment builder: tree +4, segment list +12; outline and path are point vectors --------
+
+    /// <summary>Cuts the path into two-point segments, keeping those inside the outline.</summary>
+    internal static void BuildSegments(SegmentBuilder* builder, Segment* outline, Segment* path)
+    {
+        SegmentList* segments = (SegmentList*)((byte*)builder + 12);
+        NativePoint* first = (NativePoint*)*(int*)path;
+        int points = (*(int*)((byte*)path + 4) - (int)first) / 16;
+        byte* segment = stackalloc byte[12];
+        for (int i = 0; i + 1 < points; i++)
+        {
+            NativePoint* a = (NativePoint*)((byte*)first + i * 16);
+            NativePoint* b = (NativePoint*)((byte*)a + 16);
+            if (!IsInsideOutline(outline, a) || !IsInsideOutline(outline, b))
+                continue;
+            *(int*)segment = 0;
+            *(int*)(segment + 4) = 0;
+            *(int*)(segment + 8) = 0;
+            AppendPoint((Segment*)segment, a);
+            AppendPoint((Segment*)segment, b);
+            AppendSegment(segments, (Segment*)segment);
+        }
+    }
+
+    /// <summary>Joins each segment that starts where the one before it ends.</summary>
+    internal static void LinkSegments(SegmentBuilder* builder, Segment* outline, Segment* path)
+    {
+        SegmentList* segments = (SegmentList*)((byte*)builder + 12);
+        byte* first = (byte*)*(int*)segments;
+        int count = (*(int*)((byte*)segments + 4) - (int)first) / 12;
+        int kept = 0;
+        for (int i = 0; i < count; i++)
+        {
+            Segment* current = (Segment*)(first + i * 12);
+            Segment* previous = kept > 0 ? (Segment*)(first + (kept - 1) * 12) : null;
+            if (previous != null)
+            {
+                NativePoint* end = (NativePoint*)(*(int*)((byte*)previous + 4) - 16);
+                NativePoint* start = (NativePoint*)*(int*)current;
+                if (*(double*)end == *(double*)start && *(double*)((byte*)end + 8) == *(double*)((byte*)start + 8))
+                {
+                    AppendPoint(previous, (NativePoint*)((byte*)start + 16));
+                    ClearSegment(current);
+                    continue;
+                }
+            }
+            if (kept != i)
+                MoveSegment((Segment*)(first + kept * 12), current);
+            kept++;
+        }
+        *(int*)((byte*)segments + 4) = (int)(first + kept * 12);
+    }
+
+    internal static void FinishSegments(SegmentBuilder* builder)
+    {
+    }
+
+    /// <summary>Even-odd test of a point against the outline polygon.</summary>
+    private static bool IsInsideOutline(Segment* outline, NativePoint* point)
+    {
+        double x = *(double*)point, y = *(double*)((byte*)point + 8);
+        byte* first = (byte*)*(int*)outline;
+        int count = (*(int*)((byte*)outline + 4) - (int)first) / 16;
+        bool inside = false;
+        for (int i = 0, j = count - 1; i < count; j = i++)
+        {
+            double xi = *(double*)(first + i * 16), yi = *(double*)(first + i * 16 + 8);
+            double xj = *(double*)(first + j * 16), yj = *(double*)(first + j * 16 + 8);
+            if ((yi > y) != (yj > y) && x < (xj - xi) * (y - yi) / (yj - yi) + xi)
+                inside = !inside;
+        }
+        return inside;
     }
 }

@@ -16,7 +16,7 @@ public unsafe class NativeGridHandle3 : IDisposable
         {
             if (memory != null)
             {
-                native = Module1.ConstructNativeGrid(memory, grid.GridHandle.GetHandle());
+                native = Module1.ConstructNativeGrid(memory, grid.GridHandle.GetPointer());
             }
             else
             {

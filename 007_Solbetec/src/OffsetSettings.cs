@@ -1,6 +1,3 @@
-using Solbetec.Cg;
-using Solbetec.Grid;
-using Solbetec.DataSource;
 
 /// <summary>
 /// OffsetSettings-Klasse.

@@ -48,7 +48,7 @@ public partial class PartitionWriter : IDisposable
     [return: MarshalAs(UnmanagedType.U1)]
     public unsafe bool WriteGrid(SoundingGridDocument grid, int layer)
     {
-        return Module1.WritePartition(_partitionData, grid.GridHandle.GetGrid(), layer);
+        return Module1.WritePartition(_partitionData, grid.GridHandle.GetPointer(), layer);
     }
 
     public unsafe NativeGridHandle4* GetHandle()

@@ -103,12 +103,12 @@ public partial class PatchEnumerable : IEnumerable, IDisposable
 				return false;
 			}
 			uint index = 0u;
-			IndexTable* table = (IndexTable*)((nint)session.NativeSystem.c() + 300);
+			IndexTable* table = (IndexTable*)((nint)session.NativeSystem.GetPointer() + 300);
 			// The count is the difference divided by 4; for example 16 gives 4 modules. It is
 			// re-read on each pass.
 			while (index < (uint)(*(int*)((nint)table + 4) - *(int*)table >> 2))
 			{
-				ModuleRecord* module = Module1.b(session.NativeSystem.c(), (int)index);
+				ModuleRecord* module = Module1.b(session.NativeSystem.GetPointer(), (int)index);
 				// Skips a null module, one whose difference at offsets 84 and 80 is zero, and one
 				// where Module1.dbh is not positive.
 				if (module != null && (uint)(*(int*)((nint)module + 84) - *(int*)((nint)module + 80) >> 2) > 0u && Module1.dbh(module) > 0)
@@ -127,7 +127,7 @@ public partial class PatchEnumerable : IEnumerable, IDisposable
 					}
 				}
 				index++;
-				table = (IndexTable*)((nint)session.NativeSystem.c() + 300);
+				table = (IndexTable*)((nint)session.NativeSystem.GetPointer() + 300);
 			}
 			return false;
 		}
@@ -143,10 +143,10 @@ public partial class PatchEnumerable : IEnumerable, IDisposable
 			// row.
 			moduleIndex++;
 			uint index = moduleIndex;
-			IndexTable* table = (IndexTable*)((nint)session.NativeSystem.c() + 300);
+			IndexTable* table = (IndexTable*)((nint)session.NativeSystem.GetPointer() + 300);
 			while (index < (uint)(*(int*)((nint)table + 4) - *(int*)table >> 2))
 			{
-				ModuleRecord* module = Module1.b(session.NativeSystem.c(), (int)index);
+				ModuleRecord* module = Module1.b(session.NativeSystem.GetPointer(), (int)index);
 				if (module != null && (uint)(*(int*)((nint)module + 84) - *(int*)((nint)module + 80) >> 2) > 0u && Module1.dbh(module) > 0)
 				{
 					int key = *(int*)((nint)module + 44);
@@ -165,7 +165,7 @@ public partial class PatchEnumerable : IEnumerable, IDisposable
 					}
 				}
 				index++;
-				table = (IndexTable*)((nint)session.NativeSystem.c() + 300);
+				table = (IndexTable*)((nint)session.NativeSystem.GetPointer() + 300);
 			}
 			return false;
 		}

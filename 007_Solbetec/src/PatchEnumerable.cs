@@ -65,9 +65,9 @@ public unsafe partial class PatchEnumerable : IEnumerable, IDisposable {
 	public virtual IEnumerator GetEnumerator() {
 		PatchEnumerable.PatchEnumerator en =
 			new PatchEnumerable.PatchEnumerator(session, groups);
-		en.IncludeSelected = includeSelected;
+		en.IncludeProjection = includeSelected;
 		if (sequence != null)
-			en.Sequence = sequence;
+			en.Boundary = sequence;
 		return en;
 	}
 	[HandleProcessCorruptedStateExceptions]

@@ -3,7 +3,7 @@ using System;
 /// <summary>
 /// The private constructor means it is used only through its static members.
 /// </summary>
-public class PointImporter : IDisposable
+public partial class PointImporter : IDisposable
 {
   private PointImporter()
   {

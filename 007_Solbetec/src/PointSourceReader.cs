@@ -60,14 +60,14 @@ public partial class PointSourceReader : GridSamplerBase, IDisposable
 
   public void SetFilter(ContourSet filter)
   {
-    _rings.Filter = filter;
+    _rings.Contour = filter;
     // Filter or outline changes mark the reader dirty.
     _dirty = true;
   }
 
   public void SetOutline(Envelope outline)
   {
-    _rings.Outline = outline;
+    _rings.Extent = outline;
     _dirty = true;
   }
 

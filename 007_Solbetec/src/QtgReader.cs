@@ -3,7 +3,7 @@ using System;
 /// <summary>
 /// The private constructor means it is used only through its static DoImport.
 /// </summary>
-public class QtgReader : IDisposable
+public partial class QtgReader : IDisposable
 {
   private QtgReader()
   {

@@ -1,7 +1,7 @@
 /// <summary>
 /// Used through its static DoImport. The instance holds no state.
 /// </summary>
-public class QtmFileImporter
+public partial class QtmFileImporter
 {
   public QtmFileImporter()
   {

@@ -94,13 +94,13 @@ public unsafe partial class QuadrantSplitter : GridFillOperation
 			// Teile das Unterrechteck zwischen zwei Paaren von Unterrechtecken
 			if (droppedTile.Height > droppedTile.Width)
 			{
-				upper = new Envelope(droppedTile.West, droppedTile.North, droppedTile.East, center.X);
-				lower = new Envelope(droppedTile.West, center.X, droppedTile.East, droppedTile.South);
+				upper = new Envelope(droppedTile.West, droppedTile.North, droppedTile.East, center.Y);
+				lower = new Envelope(droppedTile.West, center.Y, droppedTile.East, droppedTile.South);
 			}
 			else
 			{
-				upper = new Envelope(droppedTile.West, droppedTile.North, center.Y, droppedTile.South);
-				lower = new Envelope(center.Y, droppedTile.North, droppedTile.East, droppedTile.South);
+				upper = new Envelope(droppedTile.West, droppedTile.North, center.X, droppedTile.South);
+				lower = new Envelope(center.X, droppedTile.North, droppedTile.East, droppedTile.South);
 			}
 			// Erzeuge den Baum für das erste children Paar
 			result.AddRange(MakeQuadTree(upper));

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Solbetec.Geometry;
-using Solbetec.Grid;
-using Solbetec.DataSource;
 
 /// <summary>
 /// RadialCandidateGenerator.
@@ -41,7 +39,7 @@ public unsafe partial class RadialCandidateGenerator : IDisposable
 			return false;
 
 		// Gehe alle Tiles durch
-		for (int i = 0; i < (int) Module1.GetTileCount(this._DataManager.GridHandle.GetGrid()); i++)
+		for (int i = 0; i < (int) Module1.GetTileCount(this._DataManager.GridHandle.GetPointer()); i++)
 		{
 			CreateQuadTree(entity, i);
 		}
@@ -54,7 +52,7 @@ public unsafe partial class RadialCandidateGenerator : IDisposable
 	private List<Bounds> CalcCentre(Vertex tileMember, int level)
 	{
 		List<Bounds> result = new List<Bounds>();
-		double rel = Module1.GetNormedTileSize(this._DataManager.GridHandle.GetGrid(), level);
+		double rel = Module1.GetNormedTileSize(this._DataManager.GridHandle.GetPointer(), level);
 
 		Bounds newLeftUpper = CreateUpper(0, rel, tileMember, level);
 		if (newLeftUpper != null)
@@ -77,7 +75,7 @@ public unsafe partial class RadialCandidateGenerator : IDisposable
 	private List<Bounds> CalcCorner(Vertex tileMember, int level)
 	{
 		List<Bounds> result = new List<Bounds>();
-		double rel = Module1.GetNormedTileSize(this._DataManager.GridHandle.GetGrid(), level);
+		double rel = Module1.GetNormedTileSize(this._DataManager.GridHandle.GetPointer(), level);
 
 		Bounds newLeftUpper = CreateUpper(rel, rel, tileMember, level);
 		if (newLeftUpper != null)

@@ -6,4 +6,9 @@ using Solbetec.SharedFiles.Qpd;
 public unsafe class ReservedMarker {
 	public ReservedMarker() {
 	}
+
+	/// <summary>The text of a native string.</summary>
+	public static string ToText(NativeBuffer* text) {
+		return StdString.Get(text);
+	}
 }

@@ -1,7 +1,7 @@
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 
-public class SafeGridHandle2 : SoundingGridWalker
+public partial class SafeGridHandle2 : SoundingGridWalker
 {
     public SafeGridHandle2(SoundingGridDocument grid) : base(grid)
     {

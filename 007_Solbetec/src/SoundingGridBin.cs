@@ -5,7 +5,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 
-using Solbetec.Geodetic;
 using Solbetec.Geometry;
 using Solbetec.SharedFiles.SoundingGrid;
 

@@ -32,14 +32,14 @@ public partial class SoundingGridEvaluator : IDisposable
 	{
 		// The default render options carry only the attribute to evaluate.
 		SoundingGridRenderOptions soundingGridRenderOptions = new SoundingGridRenderOptions();
-		soundingGridRenderOptions.ActiveAttribute = attribute;
+		soundingGridRenderOptions.ActiveGridAttribute = SoundingGridColumn.FromAttribute(attribute);
 		return SoundingGridEvaluator.Evaluate(document, layerId, levelOfDetail, soundingGridRenderOptions, envelope, valueOperation, out resultEnvelope, 2000000);
 	}
 
 	public static GridResult<double> EvaluateAttribute(SoundingGridDocument document, int layerId, SoundingGridAttribute attribute, SoundingGridLevelOfDetail levelOfDetail, Envelope envelope, ValueOperation valueOperation, out Envelope resultEnvelope, int maxCells)
 	{
 		SoundingGridRenderOptions soundingGridRenderOptions = new SoundingGridRenderOptions();
-		soundingGridRenderOptions.ActiveAttribute = attribute;
+		soundingGridRenderOptions.ActiveGridAttribute = SoundingGridColumn.FromAttribute(attribute);
 		return SoundingGridEvaluator.Evaluate(document, layerId, levelOfDetail, soundingGridRenderOptions, envelope, valueOperation, out resultEnvelope, maxCells);
 	}
 
@@ -50,7 +50,7 @@ public partial class SoundingGridEvaluator : IDisposable
 	/// </summary>
 	private static Vertex GetCellPosition(int column, int row, Vertex origin, double cellSize, double offset)
 	{
-		Vertex result = new Vertex(origin.a() + column * cellSize + offset, origin.b() + row * cellSize + offset);
+		Vertex result = new Vertex(origin.X + column * cellSize + offset, origin.Y + row * cellSize + offset);
 		return result;
 	}
 

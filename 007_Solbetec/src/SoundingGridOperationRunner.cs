@@ -3,12 +3,7 @@ using System.Xml.Schema;
 using System.Xml.Serialization;
 using Solbetec.Collections.Generic;
 using Solbetec.Cad;
-using Solbetec.Colors;
-using Solbetec.DataSource;
 using Solbetec.Geometry;
-using Solbetec.Geodetic;
-using Solbetec.Grid;
-using Solbetec.Resource;
 using Solbetec.Formats;
 using Solbetec.SharedFiles.SoundingGrid;
 

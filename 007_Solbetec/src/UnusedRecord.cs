@@ -9,4 +9,9 @@ using System;
 [Obsolete]
 public class UnusedRecord
 {
+    /// <summary>A native record as an object: its address.</summary>
+    public static unsafe object ToObject(void* record)
+    {
+        return (IntPtr)record;
+    }
 }

@@ -8,12 +8,11 @@ namespace Solbetec.Geometry
     }
 
     /// <summary>
-    /// An area feature: its boundary contours and its attributes.
+    /// An area feature: its boundary contours; its attributes are keyed by AttributeKey.
     /// </summary>
-    public class Entity
+    public class Entity : CadEntity
     {
         private readonly List<ContourSet> _boundaries = new List<ContourSet>();
-        private readonly Dictionary<AttributeKey, object> _attributes = new Dictionary<AttributeKey, object>();
 
         public Entity()
         {
@@ -28,11 +27,6 @@ namespace Solbetec.Geometry
         public List<ContourSet> Boundaries()
         {
             return _boundaries;
-        }
-
-        public Dictionary<AttributeKey, object> GetAttributes()
-        {
-            return _attributes;
         }
     }
 

@@ -328,12 +328,12 @@ namespace Solbetec.SharedFiles.Digipol
 		/// </summary>
 		public bool UseContours
 		{
-			get { return (File.Exists(_contourFile) && _contourLines.Count > 0); }
+			get { return (System.IO.File.Exists(_contourFile) && _contourLines.Count > 0); }
 		}
 
 		public bool UseIsos
 		{
-			get { return (File.Exists(_isoFile) && _isoLines.Count > 0); }
+			get { return (System.IO.File.Exists(_isoFile) && _isoLines.Count > 0); }
 		}
 
 		public bool UseContourZValues

@@ -446,15 +446,15 @@ public class SoundingGridConversions
 	public static int ToLodIndex(SoundingGridLevelOfDetail lod)
 	{
 		switch (lod) {
-			case SoundingGridLevelOfDetail.MinimumDetail:
+			case SoundingGridLevelOfDetail.Level16:
 				return 1;
-			case SoundingGridLevelOfDetail.LowDetail:
+			case SoundingGridLevelOfDetail.Level8:
 				return 2;
-			case SoundingGridLevelOfDetail.MediumDetail:
+			case SoundingGridLevelOfDetail.Level4:
 				return 3;
-			case SoundingGridLevelOfDetail.HighDetail:
+			case SoundingGridLevelOfDetail.Level2:
 				return 4;
-			case SoundingGridLevelOfDetail.MaximumDetail:
+			case SoundingGridLevelOfDetail.Lowest:
 				return 5;
 		}
 		// An unknown level of detail gives 0, which no listed level uses.
@@ -662,7 +662,7 @@ public partial class NativeGridSurface : GridSurfaceBase, IDisposable
 		if (this._Surface == null) {
 			throw new NullReferenceException();
 		}
-		Module1.AddSurfaceSample(this._Surface, v.GetX(), v.GetY(), v.GetZ(), value, 0.0, 0.0);
+		Module1.AddSurfaceSample(this._Surface, v.X, v.Y, v.Z, value, 0.0, 0.0);
 	}
 	
 	public override unsafe void AddPoint(Vertex3D v)
@@ -670,7 +670,7 @@ public partial class NativeGridSurface : GridSurfaceBase, IDisposable
 		if (this._Surface == null) {
 			throw new NullReferenceException();
 		}
-		Module1.AddSurfacePoint(this._Surface, v.GetX(), v.GetY(), v.GetZ(), 0.0, 0.0);
+		Module1.AddSurfacePoint(this._Surface, v.X, v.Y, v.Z, 0.0, 0.0);
 	}
 	
 	public override unsafe double GetTotal()
@@ -688,8 +688,8 @@ public partial class NativeGridSurface : GridSurfaceBase, IDisposable
 		if (surface == null) {
 			throw new NullReferenceException();
 		}
-		double x = v.GetX();
-		double y = v.GetY();
+		double x = v.X;
+		double y = v.Y;
 		return Module1.GetSurfaceValueAt(surface, x, y);
 	}
 	
@@ -717,7 +717,7 @@ public partial class NativeGridSurface : GridSurfaceBase, IDisposable
 		if (this._Surface == null) {
 			throw new NullReferenceException();
 		}
-		return Module1.EvaluateSurface(this._Surface, v.GetX(), v.GetY(), 0.0);
+		return Module1.EvaluateSurface(this._Surface, v.X, v.Y, 0.0);
 	}
 	
 	public override unsafe int GetCount()
@@ -1245,7 +1245,7 @@ public partial class NativeRegionChecker : IDisposable
 		RegionCheckerNative* created;
 		try {
 			if (memory != null) {
-				created = Module1.ConstructRegionChecker(memory, document.GridHandle.GetNative());
+				created = Module1.ConstructRegionChecker(memory, document.GridHandle.GetPointer());
 				constructed = true;
 			} else {
 				created = null;
@@ -1311,7 +1311,7 @@ public partial class NativeGridIndex : IDisposable
 		GridIndexNative* created;
 		try {
 			if (memory != null) {
-				created = Module1.ConstructGridIndex(memory, document.GridHandle.GetNative(), option, (int)lod);
+				created = Module1.ConstructGridIndex(memory, document.GridHandle.GetPointer(), option, (int)lod);
 				constructed = true;
 			} else {
 				created = null;

@@ -8,13 +8,7 @@ using Solbetec.Collections.Generic;
 using Solbetec.Geometry;
 using Solbetec.Core;
 using Solbetec.Cad;
-using Solbetec.Cg;
-using Solbetec.Colors;
-using Solbetec.DataSource;
-using Solbetec.Grid;
-using Solbetec.Resource;
 using Solbetec.Formats;
-using Solbetec.Qernel.Cad;
 
 
 namespace Solbetec.SharedFiles.SoundingGrid

@@ -24,7 +24,7 @@ namespace Solbetec.SharedFiles.SoundingGrid
             Add(SoundingGridAttribute.Count, new SoundingGridAttributeRange(0, 5));
             Add(SoundingGridAttribute.StandardDeviation, new SoundingGridAttributeRange(0, 1));
             var now = System.DateTime.Now;
-            var nowDouble = DateTimeConverter.GetSwigTime(now);
+            var nowDouble = DateTimeUtility.DateToSeconds(now);
             // 3600 * 24 * 30 = 2,592,000, which is 30 days in seconds. The DateTime range covers
             // the last month only if GetSwigTime counts in seconds.
             var monthAgoDouble = nowDouble - (3600.0 * 24.0 * 30.0);

@@ -177,8 +177,8 @@ namespace Solbetec.SharedFiles.SoundingGrid
       {
         _enable = false;
         // For example, Range(5, 2) stores minimum 2 and maximum 5.
-        _minimum = Math.Min(min, max);
-        _maximum = Math.Max(min, max);
+        _minimum = System.Math.Min(min, max);
+        _maximum = System.Math.Max(min, max);
       }
 
       public Range()
@@ -211,7 +211,7 @@ namespace Solbetec.SharedFiles.SoundingGrid
           return false;
         }
         // Both ends are inclusive: with 2..5 enabled, IsInside(5) is true.
-        return value >= Math.Min(_minimum, _maximum) && value <= Math.Max(_minimum, _maximum);
+        return value >= System.Math.Min(_minimum, _maximum) && value <= System.Math.Max(_minimum, _maximum);
       }
 
       public bool Enable
@@ -222,7 +222,7 @@ namespace Solbetec.SharedFiles.SoundingGrid
 
       public double Minimum
       {
-        get { return Math.Min(_minimum, _maximum); }
+        get { return System.Math.Min(_minimum, _maximum); }
         // The setters store raw values: after Minimum = 8 on 2..5, Minimum reads 5 and Maximum
         // reads 8.
         set { _minimum = value; }
@@ -230,7 +230,7 @@ namespace Solbetec.SharedFiles.SoundingGrid
 
       public double Maximum
       {
-        get { return Math.Max(_minimum, _maximum); }
+        get { return System.Math.Max(_minimum, _maximum); }
         set { _maximum = value; }
       }
     }

@@ -110,12 +110,12 @@ namespace Solbetec.SharedFiles.SoundingGrid
 					valueOperation = new SoundingGridValueOperation();
 					break;
 				case SoundingGridReferenceTypes.Value:
-					valueOperation = new ValueConstantOperation();
+					valueOperation = new SingleValueOperation();
 					break;
 				case SoundingGridReferenceTypes.DesignModel:
-					valueOperation = new DesignModelOperation();
+					valueOperation = new CadValueOperation();
 					break;
-				case SoundingGridReferenceTypes.TimeDifference:
+				case SoundingGridReferenceTypes.DateTime:
 					valueOperation = new TimeDifferenceOperation();
 					break;
 				}
@@ -226,7 +226,7 @@ namespace Solbetec.SharedFiles.SoundingGrid
 				// Extents are stored per colour value mode, so the range returned follows
 				// ColorValueMode.
 				Vertex vertex = _colorExtents[_colorValueMode];
-				return vertex.a();
+				return vertex.X;
 			}
 			set
 			{
@@ -244,7 +244,7 @@ namespace Solbetec.SharedFiles.SoundingGrid
 			get
 			{
 				Vertex vertex = _colorExtents[_colorValueMode];
-				return vertex.b();
+				return vertex.Y;
 			}
 			set
 			{

@@ -1,0 +1,222 @@
+// The native entry points that this part's managed wrappers call: heap objects, audit lookups and
+// CAD attributes are written here; the grid engine, the QPD data access, the QTM model and the
+// sample surface go to the engine stand-in (stubs/007_Solbetec/NativeEngine.cs).
+using System;
+
+/// <summary>What a grid's VoidGridArrays clears.</summary>
+public enum ProcessFlags
+{
+    AllLayers = 1
+}
+
+/// <summary>The emptiness of a QTM model: None when it holds points.</summary>
+public enum NativeStatus
+{
+    None = 0,
+    Empty = 1
+}
+
+internal unsafe partial class Module1
+{
+    // ---- heap objects ----------------------------------------------------------------------------
+
+    internal static void* AllocateObject(uint size)
+    {
+        return Crt.operator_new(size);
+    }
+
+    internal static void DeleteObject(void* block)
+    {
+        Crt.operator_delete(block);
+    }
+
+    internal static void* Allocate(uint size)
+    {
+        return Crt.malloc(size);
+    }
+
+    internal static void Free(void* block)
+    {
+        Crt.free(block);
+    }
+
+    internal static void* AllocateNative(uint size)
+    {
+        return Crt.malloc(size);
+    }
+
+    internal static void FreeNative(void* block)
+    {
+        Crt.free(block);
+    }
+
+    // ---- audit log -----------------------------------------------------------------------------------
+
+    internal static AuditEntry FindFirstEntry(AuditEntryList entries, AuditEntry.AuditAction action)
+    {
+        foreach (AuditEntry entry in entries)
+        {
+            if (entry.Action == action)
+                return entry;
+        }
+        return null;
+    }
+
+    // ---- CAD attributes: a block holds a pointer to [count][capacity] and 16-byte entries of key
+    // +0, kind +4 (0 int, 1 float, 2 string) and value +8 (for a string, a std::string pointer) -----
+
+    private static byte* FindAttribute(NativeAttributeBlock* block, int key)
+    {
+        byte* table = (byte*)*(int*)block;
+        if (table == null)
+            return null;
+        int count = *(int*)table;
+        for (int i = 0; i < count; i++)
+        {
+            byte* entry = table + 8 + i * 16;
+            if (*(int*)entry == key)
+                return entry;
+        }
+        return null;
+    }
+
+    internal static bool HasAttribute(NativeAttributeBlock* block, int key)
+    {
+        return FindAttribute(block, key) != null;
+    }
+
+    /// <summary>The attribute's value; null when the block does not hold it.</summary>
+    internal static void* GetAttribute(NativeAttributeBlock* block, int key)
+    {
+        byte* entry = FindAttribute(block, key);
+        return entry == null ? null : entry + 8;
+    }
+
+    internal static int AttributeKind(NativeAttributeBlock* block, int key)
+    {
+        byte* entry = FindAttribute(block, key);
+        return entry == null ? -1 : *(int*)(entry + 4);
+    }
+
+    internal static int* AsInt(void* value)
+    {
+        return (int*)value;
+    }
+
+    internal static float* AsFloat(void* value)
+    {
+        return (float*)value;
+    }
+
+    // ---- grid engine -------------------------------------------------------------------------------
+
+    internal static bool a(NativeGrid* grid) => NativeEngine.IsValid(grid);
+
+    internal static bool b(NativeGrid* grid) => NativeEngine.IsLoaded(grid);
+
+    internal static void c(NativeGrid* grid) => NativeEngine.Reset(grid);
+
+    internal static void g(NativeGrid* grid) => NativeEngine.Flush(grid);
+
+    internal static int f(NativeGrid* grid) => NativeEngine.GetCount(grid);
+
+    internal static uint j(NativeGrid* grid) => NativeEngine.GetRowCount(grid);
+
+    internal static void a(NativeGrid* grid, bool locked) => NativeEngine.SetLocked(grid, locked);
+
+    internal static bool a(NativeGrid* grid, uint layer) => NativeEngine.SelectLayer(grid, layer);
+
+    internal static int a(NativeGrid* grid, uint layer, int option) => NativeEngine.FindLayer(grid, layer, option);
+
+    internal static double a(NativeGrid* grid, int level) => NativeEngine.GetResolution(grid, level);
+
+    internal static uint GetLayerCount(NativeGrid* grid) => NativeEngine.GetLayerCount(grid);
+
+    internal static uint GetTileCount(NativeGrid* grid) => NativeEngine.GetTileCount(grid);
+
+    internal static double GetNormedTileSize(NativeGrid* grid, int level) => NativeEngine.GetNormedTileSize(grid, level);
+
+    internal static NativeGrid* ConstructNativeGrid(NativeGrid* memory, NativeGrid* source) => NativeEngine.ConstructNativeGrid(memory, source);
+
+    internal static void VoidGridArrays(NativeGrid* grid, ProcessFlags flags) => NativeEngine.VoidGridArrays(grid, flags);
+
+    internal static NativeRowHandle* GetRow(NativeGrid* grid, uint row) => NativeEngine.GetRow(grid, row);
+
+    internal static void ResetRow(NativeRowHandle* row) => NativeEngine.ResetRow(row);
+
+    internal static void SetRowMode(NativeRowHandle* row, int mode) => NativeEngine.SetRowMode(row, mode);
+
+    internal static void ProcessRow(NativeRowHandle* row) => NativeEngine.ProcessRow(row);
+
+    internal static void ResizeRow(NativeRowHandle* row, int columns) => NativeEngine.ResizeRow(row, columns);
+
+    internal static void FillRow(NativeRowHandle* row, int first, int count) => NativeEngine.FillRow(row, first, count);
+
+    internal static double ReadCellValue(NativeRowHandle* rows, byte* rowStart, int column) => NativeEngine.ReadCellValue(rows, rowStart, column);
+
+    internal static NativeSampler* ConstructSampler(NativeSampler* memory, NativeGrid* grid) => NativeEngine.ConstructSampler(memory, grid);
+
+    internal static NativeSampler* InitializeSampler(NativeSampler* memory, NativeGrid* grid) => NativeEngine.ConstructSampler(memory, grid);
+
+    internal static void ConfigureSampler(NativeSampler* sampler, int level, bool sorted, bool closed) => NativeEngine.ConfigureSampler(sampler, level, sorted, closed);
+
+    internal static NativeGridBuilder* ConstructGridBuilder(NativeGridBuilder* memory, NativeGrid* grid) => NativeEngine.ConstructGridBuilder(memory, grid);
+
+    internal static bool BuildGrid(NativeGridBuilder* builder, int layer, NativeGrid.GridBounds* bounds) => NativeEngine.BuildGrid(builder, layer, bounds);
+
+    internal static void DestroyGridBuilder(NativeGridBuilder* builder) => NativeEngine.DestroyGridBuilder(builder);
+
+    internal static NativeGridHandle4* ConstructPartition(NativeGridHandle4* memory) => NativeEngine.ConstructPartition(memory);
+
+    internal static bool WritePartition(NativeGridHandle4* partition, NativeGrid* grid, int layer) => NativeEngine.WritePartition(partition, grid, layer);
+
+    internal static void AddPartition(NativeGridHandle4* target, NativeGridHandle4* partition) => NativeEngine.AddPartition(target, partition);
+
+    internal static RegionCheckerNative* ConstructRegionChecker(RegionCheckerNative* memory, NativeGrid* grid) => NativeEngine.ConstructRegionChecker(memory, grid);
+
+    internal static GridIndexNative* ConstructGridIndex(GridIndexNative* memory, NativeGrid* grid, int option, int level) => NativeEngine.ConstructGridIndex(memory, grid, option, level);
+
+    internal static void DestroyGridIndex(GridIndexNative* index) => NativeEngine.DestroyGridIndex(index);
+
+    // ---- QTM model ---------------------------------------------------------------------------------
+
+    internal static bool IsOpen(NativeGridHandle2* model) => NativeEngine.IsOpen(model);
+
+    internal static NativeStatus GetEmptyState(NativeGridHandle2* model) => NativeEngine.GetEmptyState(model);
+
+    internal static void SetReadOnly(NativeGridHandle2* model, bool readOnly) => NativeEngine.SetReadOnly(model, readOnly);
+
+    internal static int ContainsPoint(NativeGridHandle2* model, double x, double y, double z, short layer) => NativeEngine.ContainsPoint(model, x, y, z, layer);
+
+    internal static void DestroyGridHandle(NativeGridHandle2* model) => NativeEngine.DestroyModel(model);
+
+    // ---- QPD data ------------------------------------------------------------------------------------
+
+    internal static bool IsEmpty(NativeSystemData* system) => NativeEngine.IsEmpty(system);
+
+    internal static ModuleRecord* GetModuleRecord(NativeSystemData* system, int index) => NativeEngine.GetModuleRecord(system, index);
+
+    internal static ModuleRecord* b(NativeSystemData* system, int index) => NativeEngine.GetModuleRecord(system, index);
+
+    internal static ModuleRecord* GetGridSurface(NativeSystemData* system, int index) => NativeEngine.GetModuleRecord(system, index);
+
+    internal static int dbh(ModuleRecord* module) => NativeEngine.GetElementCount(module);
+
+    // ---- sample surface --------------------------------------------------------------------------
+
+    internal static void AddSurfaceSample(NativeSurface* surface, double x, double y, double z, double value, double sigma, double weight) => NativeEngine.AddSurfaceSample(surface, x, y, z, value);
+
+    internal static void AddSurfacePoint(NativeSurface* surface, double x, double y, double z, double sigma, double weight) => NativeEngine.AddSurfaceSample(surface, x, y, z, z);
+
+    internal static double GetSurfaceTotal(NativeSurface* surface) => NativeEngine.GetSurfaceTotal(surface);
+
+    internal static double GetSurfaceValueAt(NativeSurface* surface, double x, double y) => NativeEngine.GetSurfaceValueAt(surface, x, y);
+
+    internal static double GetSurfaceMinimum(NativeSurface* surface, int component) => NativeEngine.GetSurfaceMinimum(surface, component);
+
+    internal static double GetSurfaceMaximum(NativeSurface* surface, int component) => NativeEngine.GetSurfaceMaximum(surface, component);
+
+    internal static double EvaluateSurface(NativeSurface* surface, double x, double y, double z) => NativeEngine.GetSurfaceValueAt(surface, x, y);
+
+    internal static void FlushSurface(NativeSurface* surface) => NativeEngine.FlushSurface(surface);
+}

@@ -1,0 +1,424 @@
+// Members of the QPD data, QTM model and CAD classes that the first commit calls and does not
+// hold. The ones that only keep managed or native state are written here; reading QPD data, QTM
+// models and CAD drawings is the native engine's work, which its stand-in does not do yet
+// (stubs/007_Solbetec/NativeEngine.cs).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using Solbetec.Geometry;
+using Solbetec.SharedFiles.CadLib;
+
+public unsafe partial class NativeSystemHandle
+{
+    private void ReleaseUnmanagedResources()
+    {
+        if (data != null && isOwner)
+            Module1.FreeNative(data);
+        data = null;
+    }
+}
+
+public unsafe partial class BathymetrySession
+{
+    public bool Open(string fileName)
+    {
+        throw NativeEngine.Pending("open QPD data");
+    }
+
+    /// <summary>The bathymetric systems of the data by number.</summary>
+    public Dictionary<int, string> GetSystemNames()
+    {
+        throw NativeEngine.Pending("list QPD systems");
+    }
+}
+
+public unsafe partial class AuditLogReader
+{
+    /// <summary>
+    /// One 96-byte audit record: the action +0, the start and end times +8 and +24 (day number
+    /// +4 and seconds +8 in each, see Module1.ToUnixSeconds), the user +40 and the comment +64.
+    /// </summary>
+    private static AuditEntry ReadEntry(int address)
+    {
+        byte* record = (byte*)address;
+        return new AuditEntry((AuditEntry.AuditAction)(*(int*)record),
+            FromSeconds(Module1.ToUnixSeconds((OleDate*)(record + 8))),
+            FromSeconds(Module1.ToUnixSeconds((OleDate*)(record + 24))),
+            StdString.Get(record + 40), StdString.Get(record + 64));
+    }
+
+    private static DateTime FromSeconds(double seconds)
+    {
+        return new DateTime(1970, 1, 1).AddSeconds(seconds);
+    }
+}
+
+public partial class LinkCollection
+{
+    private unsafe partial class LinkEnumerator
+    {
+        private void PrepareIteration()
+        {
+            _surfaceIndex = -1;
+            _soundingIndex = -1;
+            _dimensionIndex = -1;
+        }
+
+        private bool StartIteration()
+        {
+            return FindFirstSurface();
+        }
+
+        private bool MoveToNextSounding()
+        {
+            throw NativeEngine.Pending("read QPD soundings");
+        }
+
+        private void ReadSounding()
+        {
+            throw NativeEngine.Pending("read QPD soundings");
+        }
+    }
+}
+
+public partial class LinkLoader
+{
+    public override bool MoveNext()
+    {
+        if (_atStart)
+        {
+            Restart();
+            _atStart = false;
+        }
+        if (_enumerator == null || !_enumerator.MoveNext())
+            return false;
+        _position = ((PointRecord)_enumerator.Current).Position;
+        return true;
+    }
+}
+
+public partial class PointSourceReader
+{
+    public override bool MoveNext()
+    {
+        if (_dirty || _enumerator == null)
+        {
+            Restart();
+            _dirty = false;
+        }
+        if (!_active || _enumerator == null || !_enumerator.MoveNext())
+            return false;
+        _current = ((VertexRecord)_enumerator.Current).Position;
+        return true;
+    }
+}
+
+public unsafe partial class PatchEnumerable
+{
+    private partial class PatchEnumerator
+    {
+        private BathymetrySession session;
+        private Dictionary<int, List<int>> groups;
+        private Entity boundary;
+        private bool includeProjection;
+        private bool started;
+        private bool finished;
+        private uint moduleIndex;
+        private uint blockIndex;
+        private uint groupIndex;
+        private uint recordIndex;
+        private PointRecord record;
+        private ModuleRecord* currentModule;
+        private ElementBlock* currentHeader;
+        private ElementBlock* currentBlock;
+        private Projection* projection;
+
+        public object Current
+        {
+            get { return record; }
+        }
+
+        public bool MoveNext()
+        {
+            if (finished)
+                return false;
+            if (!started)
+            {
+                started = true;
+                if (includeProjection && projection == null)
+                    projection = (Projection*)Module1.AllocateObject(224);
+                if (!TryFindFirst() || !TryAdvanceElement())
+                {
+                    finished = true;
+                    return false;
+                }
+            }
+            else if (!TryAdvance())
+            {
+                finished = true;
+                return false;
+            }
+            throw NativeEngine.Pending("read QPD points");
+        }
+
+        private bool TryAdvanceElement()
+        {
+            throw NativeEngine.Pending("read QPD points");
+        }
+
+        private bool TryAdvanceBlock()
+        {
+            throw NativeEngine.Pending("read QPD points");
+        }
+
+        private void ReleaseNativeState()
+        {
+            if (projection != null)
+            {
+                Module1.DeleteObject(projection);
+                projection = null;
+            }
+        }
+    }
+}
+
+public partial class GridSource
+{
+    public bool Open(string fileName)
+    {
+        throw NativeEngine.Pending("open a QTM model");
+    }
+
+    public bool Import(string qtmFileName)
+    {
+        throw NativeEngine.Pending("import a QTM model");
+    }
+
+    public bool Import(string qtmFileName, string qtgFileName)
+    {
+        throw NativeEngine.Pending("import a QTM model");
+    }
+}
+
+public partial class QtmImporter
+{
+    public static bool Import(GridSource source, string fileName, DateTime time)
+    {
+        throw NativeEngine.Pending("import into a QTM model");
+    }
+}
+
+public partial class PointImporter
+{
+    public static bool DoImport(GridSource model, string fileName)
+    {
+        throw NativeEngine.Pending("import QPD points into a QTM model");
+    }
+
+    public static bool DoImportAsReference(GridSource model, string fileName, List<int> referenceData, bool generateAtImport, bool useExistingQtg, uint option)
+    {
+        throw NativeEngine.Pending("import QPD reference points into a QTM model");
+    }
+}
+
+public partial class QtgReader
+{
+    public static bool DoImport(GridSource model, string fileName)
+    {
+        throw NativeEngine.Pending("import a QTG file into a QTM model");
+    }
+}
+
+public partial class QtmFileImporter
+{
+    public static bool DoImport(GridSource model, string fileName)
+    {
+        throw NativeEngine.Pending("import a QTM file into a QTM model");
+    }
+}
+
+public partial class VertexRingEnumerable
+{
+    private unsafe partial class RingEnumerator
+    {
+        private ContourSet m_Contour;
+
+        public RingEnumerator(string filePath)
+        {
+            m_strFilePath = filePath;
+            m_iIndex = -1;
+        }
+
+        public RingEnumerator(string filePath, ContourSet contour)
+            : this(filePath)
+        {
+            m_Contour = contour;
+        }
+
+        public virtual bool MoveNext()
+        {
+            throw NativeEngine.Pending("read QTM model points");
+        }
+
+        private void ReleaseCursor()
+        {
+            if (m_pCursor != null)
+            {
+                Module1.DeleteObject(m_pCursor);
+                m_pCursor = null;
+            }
+            if (m_Source != null)
+            {
+                m_Source.ReleaseHandle();
+                m_Source = null;
+            }
+        }
+    }
+}
+
+public partial class CadDocument
+{
+    private readonly EntityIndex m_entities = new EntityIndex();
+
+    /// <summary>The features added to the document, by feature code.</summary>
+    public EntityIndex Entities
+    {
+        get { return m_entities; }
+    }
+
+    public bool Open(string fileName, CadLibFileTypes fileType)
+    {
+        throw NativeEngine.Pending("open a CAD drawing");
+    }
+
+    public bool Reopen(string fileName)
+    {
+        return Open(fileName);
+    }
+
+    public void AddEntity(int featCode, TextEntity feat)
+    {
+        Add(featCode, feat);
+    }
+
+    public void AddEntity(int featCode, ShapeEntity feat)
+    {
+        Add(featCode, feat);
+    }
+
+    public void AddEntity(int featCode, Entity feat)
+    {
+        Add(featCode, feat);
+    }
+
+    private void Add(int featCode, CadEntity feat)
+    {
+        List<CadEntity> features;
+        if (!m_entities.TryGetValue(featCode, out features))
+        {
+            features = new List<CadEntity>();
+            m_entities.Add(featCode, features);
+        }
+        features.Add(feat);
+    }
+}
+
+public unsafe partial class NativeHandle
+{
+    private void Destroy()
+    {
+        if (m_pNativeList != null)
+        {
+            Module1.FreeNative(m_pNativeList);
+            m_pNativeList = null;
+        }
+    }
+}
+
+/// <summary>
+/// The entity pointers of a native list: their count +48 and the array of them +52.
+/// </summary>
+internal unsafe partial class NativeArrayEnumerator
+{
+    public virtual object Current
+    {
+        get { return UnusedRecord.ToObject((void*)((int*)*(int*)((byte*)list + 52))[position]); }
+    }
+}
+
+internal unsafe partial class EntityEnumerator
+{
+    public EntityEnumerator(NativeList* list, List<int> featCodes)
+    {
+        m_pList = list;
+        _FeatCodes = featCodes;
+        nLayer = -1;
+        nElement = -1;
+    }
+
+    private bool Begin()
+    {
+        throw NativeEngine.Pending("walk a CAD drawing");
+    }
+
+    private bool Advance()
+    {
+        throw NativeEngine.Pending("walk a CAD drawing");
+    }
+}
+
+internal unsafe partial class FilteredEntityEnumerator
+{
+    public FilteredEntityEnumerator(NativeList* list, List<int> featCodes)
+    {
+        m_pList = list;
+        _FeatCodes = featCodes;
+        nLayer = -1;
+        nElement = -1;
+    }
+
+    private bool Begin()
+    {
+        throw NativeEngine.Pending("walk a CAD drawing");
+    }
+
+    private bool Advance()
+    {
+        throw NativeEngine.Pending("walk a CAD drawing");
+    }
+}
+
+public unsafe partial class AttributeResolver
+{
+    /// <summary>The entity's own attribute, boxed by its kind: int, float or text.</summary>
+    private static bool TryGetAttribute(NativeEntity* entity, int key, out object value)
+    {
+        NativeAttributeBlock* attributes = (NativeAttributeBlock*)((byte*)entity + 4);
+        value = null;
+        void* stored = Module1.GetAttribute(attributes, key);
+        if (stored == null)
+            return false;
+        switch (Module1.AttributeKind(attributes, key))
+        {
+            case 0:
+                value = *Module1.AsInt(stored);
+                break;
+            case 1:
+                value = *Module1.AsFloat(stored);
+                break;
+            default:
+                value = StdString.Get((void*)*(int*)stored);
+                break;
+        }
+        return true;
+    }
+}
+
+public partial class SoundingGridBinComparer
+{
+    /// <summary>Orders bins by their index.</summary>
+    public int Compare(SoundingGridBin x, SoundingGridBin y)
+    {
+        return x.Index.CompareTo(y.Index);
+    }
+}

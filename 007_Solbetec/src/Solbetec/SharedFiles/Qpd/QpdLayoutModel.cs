@@ -1,0 +1,7 @@
+namespace Solbetec.SharedFiles.Qpd
+{
+    /// <summary>The layout of the QPD track records that an import reads.</summary>
+    public class QpdLayoutModel
+    {
+    }
+}

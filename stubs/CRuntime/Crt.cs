@@ -154,7 +154,13 @@ public static unsafe class Crt
 
     public static void* memmove(void* destination, void* source, uint count)
     {
-        return memcpy(destination, source, count);
+        byte* d = (byte*)destination;
+        byte* s = (byte*)source;
+        if (d <= s || d >= s + count)
+            return memcpy(destination, source, count);
+        for (uint i = count; i > 0; i--)
+            d[i - 1] = s[i - 1];
+        return destination;
     }
 
     public static void* memset(void* destination, int value, uint count)

@@ -124,17 +124,18 @@ public partial class NativeList : NativeObject, IList<NativeObject>
 	public virtual unsafe void CopyTo(NativeObject[] Dest, int Count)
 	{
 		// Each copy is built with the non-owning constructor, so the array's wrappers never own
-		// the list's elements.
-		NativeObjectHandle** items = *(NativeObjectHandle***)((byte*)NativePointer + 4);
+		// the list's elements. The begin pointer and the elements are 32-bit, as the x86 layout
+		// holds them.
+		int* items = (int*)*(int*)((byte*)NativePointer + 4);
 		for (int index = 0; index < Count; index++)
 		{
-			Dest[index] = new NativeObject(items[index], 0);
+			Dest[index] = new NativeObject((NativeObjectHandle*)items[index], 0);
 		}
 	}
 
 	public virtual IEnumerator GetNonGenericEnumerator()
 	{
-		return null;
+		return GetEnumerator();
 	}
 
 	IEnumerator IEnumerable.GetEnumerator()
@@ -144,7 +145,10 @@ public partial class NativeList : NativeObject, IList<NativeObject>
 
 	public virtual IEnumerator<NativeObject> GetEnumerator()
 	{
-		return null;
+		// Borrowing wrappers of the elements as they stand now, as CopyTo gives them.
+		NativeObject[] items = new NativeObject[Count];
+		CopyTo(items, items.Length);
+		return ((IEnumerable<NativeObject>)items).GetEnumerator();
 	}
 
 	public virtual NativeObject this[int index]
@@ -469,12 +473,12 @@ public partial class NativeShape : ICloneable, IDisposable
 
 	public Solbetec.Geometry.Vertex3D Transform(Solbetec.Geometry.Vertex3D point)
 	{
-		return a(point.b(), point.c(), point.d());
+		return a(point.X, point.Y, point.Z);
 	}
 
 	public Solbetec.Geometry.Vertex3D InverseTransform(Solbetec.Geometry.Vertex3D point)
 	{
-		return b(point.b(), point.c(), point.d());
+		return b(point.X, point.Y, point.Z);
 	}
 
 	public unsafe NativeShapeData* ShapePointer
@@ -548,6 +552,16 @@ public class Placeholder
 public class NativeViewport : IDisposable
 {
 	private unsafe NativeViewportData* data;
+
+	/// <summary>
+	/// Keeps its own copy of the viewport, which lies inside a scene node, so Release frees only
+	/// that copy.
+	/// </summary>
+	public unsafe NativeViewport(NativeViewportData* source)
+	{
+		data = (NativeViewportData*)Module1.a(48u);
+		*data = *source;
+	}
 
 	public unsafe NativeViewportData* Data
 	{

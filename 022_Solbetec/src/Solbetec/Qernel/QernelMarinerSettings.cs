@@ -15,9 +15,9 @@ namespace Solbetec.Qernel
     {
         private static int Version_1 = 1;
         /// <summary>
-        /// Version 2 adds ShowOverRadar at the end of the stream.
+        /// Version 2 adds ShowOverRadar at the end of the stream, version 3 Tide after it.
         /// </summary>
-        private static int CurrentVersion = 2;
+        private static int CurrentVersion = 3;
 
         #region Enumerations
         /// <summary>
@@ -261,6 +261,7 @@ namespace Solbetec.Qernel
             _safetyContour = 20.0;
             _safetyDepth = 20.0;
             _intertidalContour = 0.0;
+            _tide = 0.0;
 
             // Both lists start empty, so every group is visible until something hides it.
             _hiddenViewGroups = new List<ViewGroups>();
@@ -327,10 +328,11 @@ namespace Solbetec.Qernel
                 writer.Write((int)group);
             }
 
-            // This is written last so the version 1 layout stays a prefix of the current one. Any
-            // new field must be appended after it, with CurrentVersion raised and a matching
+            // These are written last so the version 1 layout stays a prefix of the current one.
+            // Any new field must be appended after them, with CurrentVersion raised and a matching
             // version check added in Deserialize.
             writer.Write(_showOverRadar);
+            writer.Write(_tide);
         }
 
         /// <summary>
@@ -348,7 +350,7 @@ namespace Solbetec.Qernel
             {
                 // Only the 1-or-later split is tested. A stream with a version above
                 // CurrentVersion is read with the current layout, and anything it adds after
-                // ShowOverRadar stays unread in the reader.
+                // Tide stays unread in the reader.
                 int version = reader.ReadInt32();
 
                 // Enum casts are unchecked, so any stored int is accepted even if it names no
@@ -400,6 +402,10 @@ namespace Solbetec.Qernel
                 {
                     _showOverRadar = reader.ReadBoolean();
                 }
+                if (version > 2)
+                {
+                    _tide = reader.ReadDouble();
+                }
 
                 return true;
             }
@@ -447,6 +453,7 @@ namespace Solbetec.Qernel
             SafetyContour = source._safetyContour;
             SafetyDepth = source._safetyDepth;
             IntertidalContour = source._intertidalContour;
+            Tide = source._tide;
 
             // The field is assigned directly, as the ShowOverRadar setter does. Either way, change
             // tracking comes from the flag raised at the top of Copy.

@@ -73,6 +73,23 @@ namespace Solbetec.Qernel
       set { this._featureSettings[GridType.ProjectionXY] = value; }
     }
 
+    /// <summary>
+    /// Layout: tag, version 1, ShowNorthArrow, entry count, then per entry the GridType as Int32
+    /// and its properties; Deserialize reads in the same order.
+    /// </summary>
+    public void Serialize(BinaryWriter writer)
+    {
+      writer.Write("QernelViewportFeatureSettings");
+      writer.Write((int)1);
+      writer.Write(this._showNorthArrow);
+      writer.Write(this._featureSettings.Count);
+      foreach (KeyValuePair<GridType, QernelViewportFeatureSettingsProperties> entry in this._featureSettings)
+      {
+        writer.Write((int)entry.Key);
+        entry.Value.Serialize(writer);
+      }
+    }
+
     public bool Deserialize(BinaryReader reader)
     {
       string tag = reader.ReadString();

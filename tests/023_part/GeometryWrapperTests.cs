@@ -50,12 +50,12 @@ namespace Tests.Part023
             Assert.Equal(new[] { 4, 4, 1, 3 }, list.Select(o => items.FindIndex(i => i.Pointer == o.Pointer)));
             var copies = new NativeObject[list.Count];
             list.CopyTo(copies, copies.Length);
-            Assert.Equal(list.IndexOf(items[3]), 3);
+            Assert.Equal(3, list.IndexOf(items[3]));
             Assert.True(copies.All(list.Contains));
             Assert.Throws<System.ArgumentOutOfRangeException>(() => list[4] = items[0]);
 
             owner.Clear();
-            Assert.Equal(0, list.Count);
+            Assert.Empty(list);
             owner.Dispose();
             items.ForEach(i => i.Dispose());
             Assert.True(items[0].Pointer == null);

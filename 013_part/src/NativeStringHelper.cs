@@ -6,4 +6,9 @@ public class NativeStringHelper
     public NativeStringHelper()
     {
     }
+
+    public static unsafe string ToManagedString(NativeBuffer* buffer)
+    {
+        return StdString.Get(buffer);
+    }
 }

@@ -2,9 +2,9 @@
 /// Both conversions go through the boxed epoch. DateTime subtraction ignores Kind, so local and UTC
 /// inputs with equal ticks give equal results.
 /// </summary>
-public class UnixTimeConverter
+public partial class UnixTimeConverter
 {
-    private static System.ValueType epoch;
+    private static System.ValueType epoch = new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc);
 
     public static double ToUnixSeconds(
       System.DateTime dateTime)

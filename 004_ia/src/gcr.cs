@@ -1,0 +1,22 @@
+/// <summary>
+/// A context's or entry list's parameters: owns the native parameter block that b() hands out.
+/// </summary>
+public unsafe class gcr
+{
+    private readonly f5b* block;
+
+    public gcr()
+    {
+        block = (f5b*)Crt.operator_new((uint)sizeof(f5b));
+    }
+
+    ~gcr()
+    {
+        Crt.operator_delete(block);
+    }
+
+    internal void* b()
+    {
+        return block;
+    }
+}

@@ -104,11 +104,21 @@ public partial class ColorBandList : cvy, IList<ColorBand>, IDisposable
 
     public virtual unsafe ColorBand this[int index]
     {
+        get
+        {
+            if (index < 0 || index >= Count)
+            {
+                throw new ArgumentOutOfRangeException("index");
+            }
+
+            return new ColorBand(Band(index));
+        }
         set
         {
             int count = (*(int*)((byte*)_nativeList + 8 + 4) - *(int*)((byte*)_nativeList + 8)) / 48;
             if (index >= 0 && index < count)
             {
+                Write(Band(index), value);
                 return;
             }
 
@@ -154,6 +164,7 @@ public partial class ColorBandList : cvy, IList<ColorBand>, IDisposable
 
     public virtual void Add(ColorBand value)
     {
+        Insert(Count, value);
     }
 
     public virtual unsafe void Clear()
@@ -165,11 +176,19 @@ public partial class ColorBandList : cvy, IList<ColorBand>, IDisposable
     [return: MarshalAs(UnmanagedType.U1)]
     public virtual bool Contains(ColorBand value)
     {
-        return true;
+        return IndexOf(value) >= 0;
     }
 
-    public virtual int IndexOf(ColorBand value)
+    public virtual unsafe int IndexOf(ColorBand value)
     {
+        for (int index = 0; index < Count; index++)
+        {
+            if (SameBand(Band(index), value))
+            {
+                return index;
+            }
+        }
+
         return -1;
     }
 
@@ -180,11 +199,22 @@ public partial class ColorBandList : cvy, IList<ColorBand>, IDisposable
         {
             throw new ArgumentOutOfRangeException("index");
         }
+
+        cun.a band;
+        Write(&band, value);
+        Module1.Insert(&_nativeList->Bands, index, &band);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     public virtual bool Remove(ColorBand value)
     {
+        int index = IndexOf(value);
+        if (index < 0)
+        {
+            return false;
+        }
+
+        RemoveAt(index);
         return true;
     }
 
@@ -195,6 +225,8 @@ public partial class ColorBandList : cvy, IList<ColorBand>, IDisposable
         {
             throw new ArgumentOutOfRangeException("index");
         }
+
+        Module1.Erase(&_nativeList->Bands, index);
     }
 
     public virtual IEnumerator<ColorBand> GetEnumerator()

@@ -1,0 +1,4 @@
+/// <summary>Where a ColorBandList's bands come from; the list only stores it.</summary>
+public class cv2
+{
+}

@@ -1,0 +1,5 @@
+/// <summary>The sixteen colour codes that NamedColorMapper names.</summary>
+public enum cwd
+{
+    a, b, c, d, e, f, g, h, i, j, k, l, m, n, o, p
+}

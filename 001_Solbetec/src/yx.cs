@@ -1,0 +1,26 @@
+/// <summary>A grid of values: a() columns wide, b() rows high, a(column, row) the value.</summary>
+public class yx<T>
+{
+    private readonly T[,] _values;
+
+    /// <summary>The grid of values[row, column].</summary>
+    public yx(T[,] values)
+    {
+        _values = values;
+    }
+
+    public int a()
+    {
+        return _values.GetLength(1);
+    }
+
+    public int b()
+    {
+        return _values.GetLength(0);
+    }
+
+    public T a(int column, int row)
+    {
+        return _values[row, column];
+    }
+}

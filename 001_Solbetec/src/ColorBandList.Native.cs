@@ -18,7 +18,7 @@ public partial class ColorBandList
     {
         if (_nativeList != null)
         {
-            Crt.free((void*)_nativeList->Bands.Begin);
+            StdVector.Free(&_nativeList->Bands);
             Crt.operator_delete(_nativeList);
             Crt.operator_delete(_nativeRange);
             Crt.operator_delete(_nativeType);

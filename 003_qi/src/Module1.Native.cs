@@ -19,13 +19,9 @@ internal static unsafe class Module1
     internal static bool ua(NativeSetHandle* set, NativeHandle* item)
     {
         int index = IndexOf(set, item);
-        if (index < 0)
-            return false;
-        int* items = (int*)set->Begin;
-        int count = (set->End - set->Begin) / 4;
-        Crt.memmove(items + index, items + index + 1, (uint)((count - index - 1) * 4));
-        set->End -= 4;
-        return true;
+        if (index >= 0)
+            StdVector.Erase(set, index, sizeof(int));
+        return index >= 0;
     }
 
     /// <summary>Puts the item in the set; false when it was already in it.</summary>
@@ -33,30 +29,22 @@ internal static unsafe class Module1
     {
         if (IndexOf(set, item) >= 0)
             return false;
-        if (set->End == set->Capacity)
-        {
-            int count = (set->End - set->Begin) / 4;
-            int begin = (int)Crt.realloc((void*)set->Begin, (uint)(Math.Max(4, count * 2) * 4));
-            set->Begin = begin;
-            set->End = begin + count * 4;
-            set->Capacity = begin + Math.Max(4, count * 2) * 4;
-        }
-        *(int*)set->End = (int)item;
-        set->End += 4;
+        int address = (int)item;
+        StdVector.Insert(set, StdVector.Count(set, sizeof(int)), &address, sizeof(int));
         return true;
     }
 
     internal static void Delete(NativeSetHandle* set)
     {
-        Crt.free((void*)set->Begin);
+        StdVector.Free(set);
         Crt.operator_delete(set);
     }
 
     private static int IndexOf(NativeSetHandle* set, NativeHandle* item)
     {
-        for (int at = set->Begin, index = 0; at < set->End; at += 4, index++)
+        for (int index = 0; index < StdVector.Count(set, sizeof(int)); index++)
         {
-            if (*(int*)at == (int)item)
+            if (*(int*)StdVector.At(set, index, sizeof(int)) == (int)item)
                 return index;
         }
         return -1;
@@ -68,22 +56,21 @@ internal static unsafe class Module1
         NativeHandle* item = (NativeHandle*)Crt.operator_new((uint)sizeof(NativeHandle));
         item->Time = unixSeconds;
         item->State = state;
-        byte* strings = (byte*)Crt.malloc((uint)(values.Length * StdString.Size));
         for (int i = 0; i < values.Length; i++)
         {
-            StdString.Tidy(strings + i * StdString.Size, false, 0u);
-            StdString.Set(strings + i * StdString.Size, values[i]);
+            NativeRecord value;
+            StdString.Tidy(&value, false, 0u);
+            StdString.Set(&value, values[i]);
+            StdVector.Insert(&item->Values, i, &value, StdString.Size);
         }
-        item->Values.Begin = (int)strings;
-        item->Values.End = item->Values.Capacity = (int)(strings + values.Length * StdString.Size);
         return item;
     }
 
     internal static void Delete(NativeHandle* item)
     {
-        for (int at = item->Values.Begin; at < item->Values.End; at += StdString.Size)
-            NativeRecord.Release((NativeRecord*)at);
-        Crt.free((void*)item->Values.Begin);
+        for (int i = 0; i < StdVector.Count(&item->Values, StdString.Size); i++)
+            NativeRecord.Release((NativeRecord*)StdVector.At(&item->Values, i, StdString.Size));
+        StdVector.Free(&item->Values);
         Crt.operator_delete(item);
     }
 

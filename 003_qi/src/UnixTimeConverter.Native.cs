@@ -4,8 +4,8 @@ public partial class UnixTimeConverter
     internal static unsafe System.Collections.Generic.List<string> a(NativeStringList* list)
     {
         var values = new System.Collections.Generic.List<string>();
-        for (int at = list->Begin; at < list->End; at += StdString.Size)
-            values.Add(StdString.Get((void*) at));
+        for (int i = 0; i < StdVector.Count(list, StdString.Size); i++)
+            values.Add(StdString.Get(StdVector.At(list, i, StdString.Size)));
         return values;
     }
 }

@@ -60,28 +60,15 @@ internal static unsafe class Module1
     internal static void a(f7k* list) => a(&list->Entries);
 
     /// <summary>Empties the entries, keeping their storage.</summary>
-    internal static void a(f7r* entries) => entries->End = entries->Begin;
+    internal static void a(f7r* entries) => StdVector.Clear(entries);
 
     /// <summary>Appends a copy of the context to the entries.</summary>
-    internal static void Add(f7r* entries, f4a* context)
-    {
-        int size = sizeof(f4a);
-        if (entries->End == entries->Capacity)
-        {
-            int count = (entries->End - entries->Begin) / size;
-            int capacity = System.Math.Max(4, count * 2);
-            int begin = (int)Crt.realloc((void*)entries->Begin, (uint)(capacity * size));
-            entries->Begin = begin;
-            entries->End = begin + count * size;
-            entries->Capacity = begin + capacity * size;
-        }
-        Crt.memcpy((void*)entries->End, context, (uint)size);
-        entries->End += size;
-    }
+    internal static void Add(f7r* entries, f4a* context) =>
+        StdVector.Insert(entries, StdVector.Count(entries, sizeof(f4a)), context, sizeof(f4a));
 
     internal static void Delete(f7k* list)
     {
-        Crt.free((void*)list->Entries.Begin);
+        StdVector.Free(&list->Entries);
         Crt.operator_delete(list);
     }
 

@@ -30,7 +30,7 @@ public class ShiftDataSettings : OperationSetting
 
 	public override string ToString()
 	{
-		return string.Format("Shift data x:{0} y:{1} z:{2}", translation.b(), translation.c(), translation.d());
+		return string.Format("Shift data x:{0} y:{1} z:{2}", translation.X, translation.Y, translation.Z);
 	}
 
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]

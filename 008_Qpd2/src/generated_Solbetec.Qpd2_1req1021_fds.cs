@@ -8,6 +8,7 @@ public partial class SampleRecordReader : System.IDisposable {
             if (ptr != null)
             {
                 Module1.DYNAMIC_QPDF_ALIGNMENT_UNCERTAINTY_Delete(ptr);
+                this.__reader = null;
             }
         }
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]

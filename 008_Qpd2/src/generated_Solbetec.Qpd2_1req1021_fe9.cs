@@ -3,7 +3,7 @@
 /// same instance.
 /// </summary>
 public class RangeFlagSettings : OperationSetting {
-    private System.Collections.Generic.List<Solbetec.Qpd2.Operations.RangeSetting> _rangeSettings;
+    private System.Collections.Generic.List<Solbetec.Qpd2.Operations.RangeSetting> _rangeSettings = new System.Collections.Generic.List<Solbetec.Qpd2.Operations.RangeSetting>();
  
 //     <summary>
 //     Information stored in this property exposes the range setting data

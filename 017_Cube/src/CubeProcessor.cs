@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.ExceptionServices;
 using Solbetec.Grid.Cube;
+using Solbetec.Progress;
 
 /// <summary>
 /// Runs cube processing with a set of cube parameters and reports its progress.

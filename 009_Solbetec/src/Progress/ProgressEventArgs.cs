@@ -10,6 +10,7 @@ namespace Solbetec.Progress
         private int _percentage;
         private string _description;
         private bool _finished;
+        private int _taskSize;
 
         public ProgressEventArgs()
         {
@@ -44,6 +45,27 @@ namespace Solbetec.Progress
         {
             get { return _finished; }
             set { _finished = value; }
+        }
+
+        /// <summary>
+        /// The size of the task being reported, as native progress callbacks give it.
+        /// </summary>
+        public int TaskSize
+        {
+            get { return _taskSize; }
+        }
+
+        /// <summary>
+        /// Adds a line to the description.
+        /// </summary>
+        public void AddMessage(string message)
+        {
+            _description = string.IsNullOrEmpty(_description) ? message : _description + Environment.NewLine + message;
+        }
+
+        public void AddTask(int size)
+        {
+            _taskSize += size;
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Runtime.ExceptionServices;
+using Solbetec.Xml;
 
 
 namespace Solbetec.Grid.Cube
@@ -174,7 +175,7 @@ namespace Solbetec.Grid.Cube
         unsafe public void ReadXml(string xmlFileName)
         {
             // get a CubeParameters object and deserialize it from the file...
-            CubeParameters temp = new XmlDocumentStore(xmlFileName).Deserialize("CubeParameters") as CubeParameters;
+            CubeParameters temp = new XmlSettingsSerializer(xmlFileName).Load("CubeParameters") as CubeParameters;
             // If deserialization yields null or another type, this object stays unchanged. Values
             // are copied slot by slot, so each object keeps its own native block.
             if (temp != null)
@@ -195,8 +196,8 @@ namespace Solbetec.Grid.Cube
         /// </summary>
         public void WriteXml(string xmlFileName)
         {
-            XmlDocumentStore xml = new XmlDocumentStore(xmlFileName);
-            xml.Serialize("CubeParameters", this);
+            XmlSettingsSerializer xml = new XmlSettingsSerializer(xmlFileName);
+            xml.Store("CubeParameters", this);
         }
 
 

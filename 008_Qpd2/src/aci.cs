@@ -1,0 +1,37 @@
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+
+/// <summary>Range text: values and runs separated by commas, such as "1-3,7".</summary>
+internal static class aci
+{
+	/// <summary>The values of the text; a part that is not a number or a run throws FormatException.</summary>
+	public static IEnumerable<int> a(string text)
+	{
+		var values = new List<int>();
+		foreach (string part in (text ?? string.Empty).Split(new[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries))
+		{
+			string[] ends = part.Split(new[] { '-' }, 2);
+			int first = int.Parse(ends[0].Trim(), CultureInfo.InvariantCulture);
+			int last = ends.Length > 1 ? int.Parse(ends[1].Trim(), CultureInfo.InvariantCulture) : first;
+			for (int value = first; value <= last; value++)
+				values.Add(value);
+		}
+		return values;
+	}
+
+	/// <summary>The set as text, each run of consecutive values written first-last.</summary>
+	public static string b(SortedSet<int> values)
+	{
+		var parts = new List<string>();
+		int[] sorted = values.ToArray();
+		for (int i = 0; i < sorted.Length; i++)
+		{
+			int first = sorted[i];
+			while (i + 1 < sorted.Length && sorted[i + 1] == sorted[i] + 1)
+				i++;
+			parts.Add(first == sorted[i] ? first.ToString(CultureInfo.InvariantCulture) : first + "-" + sorted[i]);
+		}
+		return string.Join(",", parts);
+	}
+}

@@ -155,7 +155,7 @@ internal class UnmanagedString : RuntimeFlags, IDisposable
     }
 }
 
-public class ByteMarshal
+public partial class ByteMarshal
 {
     /// <summary>
     /// A null source or zero length returns an empty array, never null. A negative length passes

@@ -67,10 +67,20 @@ public class RenderSettings : IDisposable
     }
 
     /// <summary>
-    /// Write-only, and hidden from the designer property grid by Browsable(false).
+    /// Write-only, and hidden from the designer property grid by Browsable(false). Hands the
+    /// settings on to the layer given.
     /// </summary>
     [Browsable(false)]
-    public unsafe NativeLayer* Layer { set { } }
+    public unsafe NativeLayer* Layer
+    {
+        set
+        {
+            value->IsEnabled = this.isEnabled ? 1 : 0;
+            value->PrimaryKey = (int)this.primaryKey;
+            value->Factor = this.factor;
+            value->Level = this.level;
+        }
+    }
 
     /// <summary>
     /// Maps indexes 0 to 8 to codes, e.g. 0 gives 0x11 and 4 gives 8. Any other index gives 0, the

@@ -7,7 +7,7 @@ using System.Runtime.InteropServices;
 /// Owns the scene's wrappers in typed lists. The list getters return the live lists, so changes
 /// made by callers show up here.
 /// </summary>
-public class SceneDocument : IDisposable
+public partial class SceneDocument : IDisposable
 {
     private unsafe NativeSceneCore* sceneCore;
     private NativeObjectWrapper rootObject;

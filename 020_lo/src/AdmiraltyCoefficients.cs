@@ -3,10 +3,10 @@ using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 
 /// <summary>
-/// Holds a mean level and twelve coefficient fields, but only MeanLevel has an accessor in this
-/// class.
+/// Holds a mean level and twelve coefficient fields; the coefficients' accessors are in
+/// AdmiraltyCoefficients.Accessors.cs.
 /// </summary>
-public class AdmiraltyCoefficients : IDisposable
+public partial class AdmiraltyCoefficients : IDisposable
 {
     private double _meanLevel;
     /// <summary>

@@ -31,15 +31,11 @@ public class StationContext
         return new StationContext(null, true, true, true);
     }
 
-    /// <summary>
-    /// Parameter names differ from the fields: nodal sets IsEnabled, constit sets IsSealed and
-    /// harmonic sets IsLocked.
-    /// </summary>
-    private StationContext(TideStation station, [MarshalAs(UnmanagedType.U1)] bool nodal, [MarshalAs(UnmanagedType.U1)] bool constit, [MarshalAs(UnmanagedType.U1)] bool harmonic)
+    private StationContext(TideStation station, [MarshalAs(UnmanagedType.U1)] bool isEnabled, [MarshalAs(UnmanagedType.U1)] bool isSealed, [MarshalAs(UnmanagedType.U1)] bool isLocked)
     {
         this.Station = station;
-        this.IsSealed = constit;
-        this.IsEnabled = nodal;
-        this.IsLocked = harmonic;
+        this.IsSealed = isSealed;
+        this.IsEnabled = isEnabled;
+        this.IsLocked = isLocked;
     }
 }

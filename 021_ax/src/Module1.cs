@@ -46,16 +46,17 @@ internal partial class Module1
 
 	/// <summary>
 	/// Holds an EncodePointer result, not a raw address, so it must go through DecodePointer before
-	/// use.
+	/// use. A table of delegate*&lt;void&gt; entries, typed void* as Mono cannot lay out a static field
+	/// of a pointer to a function pointer.
 	/// </summary>
 	[FixedAddressValueType]
-	internal static unsafe delegate*<void>* PrimaryTable;
+	internal static unsafe void* PrimaryTable;
 
 	/// <summary>
 	/// Starts equal to PrimaryTable.
 	/// </summary>
 	[FixedAddressValueType]
-	internal static unsafe delegate*<void>* PrimaryTableCopy;
+	internal static unsafe void* PrimaryTableCopy;
 
 	[FixedAddressValueType]
 	internal static unsafe void* HandlePointer;
@@ -105,29 +106,21 @@ internal partial class Module1
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe void* GetNativeHandle();
 
-	[DllImport("", SetLastError = true, EntryPoint = "", CallingConvention = CallingConvention.Cdecl)]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-	internal static extern void SetNativeFlag(int p0);
+	internal static partial void SetNativeFlag(int p0);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	internal static extern void ResetNativeState();
 
-	[DllImport("", SetLastError = true, EntryPoint = "", CallingConvention = CallingConvention.StdCall)]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-	internal static extern void SetNativeMask(uint p0);
-
-	[DllImport("", SetLastError = true, EntryPoint = "", CallingConvention = CallingConvention.Cdecl)]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[SuppressUnmanagedCodeSecurity]
-	internal static extern void NativeShutdown();
+	internal static partial void SetNativeMask(uint p0);
 
 	[SuppressUnmanagedCodeSecurity]
-	[DllImport("", SetLastError = true, EntryPoint = "", CallingConvention = CallingConvention.Cdecl)]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	internal static extern unsafe int NativeQuery(cpq* p0);
+	internal static partial void NativeShutdown();
+
+	[SuppressUnmanagedCodeSecurity]
+	internal static unsafe partial int NativeQuery(cpq* p0);
 
 	/// <summary>
 	/// Maps a library status to a fixed message and returns the text as written, trailing spaces

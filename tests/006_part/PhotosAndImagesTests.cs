@@ -119,6 +119,8 @@ namespace Tests.Part006
             watcher.Changed += (s, e) => Interlocked.Increment(ref changes);
             watcher.FolderToWatch = folder;
             Assert.Equal(new[] { "a.png" }, watcher.Photos.Select(p => p.Name));
+            // Mono's watcher starts listening on a thread of its own, a moment after this call.
+            Thread.Sleep(500);
 
             Func<string, bool> waitFor = names =>
             {

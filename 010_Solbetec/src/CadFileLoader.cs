@@ -118,7 +118,7 @@ public class CadFileLoader
     }
 
     /// <summary>
-    /// Terramodel, SolbetecQGF and CsvString have no case and return null. DXF and DWG share one
+    /// Terramodel, SolbetecGeometryFile and ASCII have no case and return null. DXF and DWG share one
     /// reader.
     /// </summary>
     public static ChildCollection LoadByFormat(string pathname, CadFileFormats selFormat, ConversionOptions drawBack)

@@ -6,7 +6,7 @@ public class CadFormatDetector
 {
     /// <summary>
     /// Matching is done on the lower-cased extension. An unknown or missing extension yields
-    /// CsvString. A null path makes GetExtension return null, so ToLower throws.
+    /// ASCII. A null path makes GetExtension return null, so ToLower throws.
     /// </summary>
     public static CadFileFormats FormatFromExtension(string filePath)
     {
@@ -42,13 +42,13 @@ public class CadFormatDetector
         }
         if (str.Equals(".qgf"))
         {
-            return CadFileFormats.SolbetecQGF;
+            return CadFileFormats.SolbetecGeometryFile;
         }
-        return CadFileFormats.CsvString;
+        return CadFileFormats.ASCII;
     }
 
     /// <summary>
-    /// Returns true only for DXF and DWG. Every other format, including CsvString and SolbetecQGF,
+    /// Returns true only for DXF and DWG. Every other format, including ASCII and SolbetecGeometryFile,
     /// returns false.
     /// </summary>
     public static bool IsTextFormat(CadFileFormats Format)
@@ -70,7 +70,7 @@ public class CadFormatDetector
     }
 
     /// <summary>
-    /// DXF and DWG count as both text and binary here, and CsvString counts as neither.
+    /// DXF and DWG count as both text and binary here, and ASCII counts as neither.
     /// </summary>
     public static bool IsBinaryFormat(CadFileFormats Format)
     {
@@ -85,7 +85,7 @@ public class CadFormatDetector
             case CadFileFormats.AutoCadDWG:
             case CadFileFormats.LandXML:
             case CadFileFormats.EsriShape:
-            case CadFileFormats.SolbetecQGF:
+            case CadFileFormats.SolbetecGeometryFile:
                 return true;
         }
         return false;

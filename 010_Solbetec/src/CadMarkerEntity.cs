@@ -8,6 +8,16 @@ using System.Runtime.InteropServices;
 /// </summary>
 public class CadMarkerEntity : AttributedGeometry
 {
+    public unsafe CadMarkerEntity(NativeMarkerRecord* record, GeometryBase.NativeMarker marker)
+        : base((NativeLabelData*)record, marker)
+    {
+    }
+
+    public unsafe CadMarkerEntity(NativeMarkerRecord* record)
+        : base((NativeLabelData*)record)
+    {
+    }
+
     public unsafe NativeMarkerRecord* MarkerRecord
     {
         get
@@ -33,8 +43,8 @@ public class CadMarkerEntity : AttributedGeometry
         {
             NativeSlot2* textPtr1 = (NativeSlot2*) ((nint) this.nativeHandle + 0x58);
             double num2;
-            double axis = value.a();
-            num2 = value.b();
+            double axis = value.X;
+            num2 = value.Y;
             *((double*) textPtr1) = axis;
             *((double*) ((nint) textPtr1 + 8)) = num2;
         }

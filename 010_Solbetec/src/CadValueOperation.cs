@@ -26,12 +26,12 @@ public partial class CadValueOperation : ValueOperation, ICloneable, IDisposable
 		this.Release();
 	}
 
-	public override object GetSettings()
+	protected override object GetSettings()
 	{
 		return this.settings;
 	}
 
-	public override void SetSettings(object settings)
+	protected override void SetSettings(object settings)
 	{
 		// A null or wrongly typed argument is replaced with fresh default settings, so the
 		// properties below never see null.
@@ -90,7 +90,7 @@ public partial class CadValueOperation : ValueOperation, ICloneable, IDisposable
 		}
 	}
 
-	public sealed override void Dispose()
+	public void Dispose()
 	{
 		this.Dispose21(true);
 		GC.SuppressFinalize(this);

@@ -30,8 +30,8 @@ public class CircleGeometry : AttributedGeometry
     }
 
     /// <summary>
-    /// Centre is two doubles at offsets 88 and 96 and radius a double at 104. The setter writes a()
-    /// to the first double and b() to the second.
+    /// Centre is two doubles at offsets 88 and 96 and radius a double at 104. The setter writes X
+    /// to the first double and Y to the second.
     /// </summary>
     public unsafe Vertex Center
     {
@@ -45,8 +45,8 @@ public class CircleGeometry : AttributedGeometry
         {
             NativeSlot2* slot = (NativeSlot2*)((byte*)nativeHandle + 88);
             double y;
-            double x = value.a();
-            y = value.b();
+            double x = value.X;
+            y = value.Y;
             *(double*)slot = x;
             *(double*)((byte*)slot + 8) = y;
         }

@@ -4,7 +4,7 @@ using Solbetec.Cad;
 public class GeometryQueries
 {
     /// <summary>
-    /// A null argument matches no test and yields Invalid. Tests run in this order, so a type
+    /// A null argument matches no test and yields Unknown. Tests run in this order, so a type
     /// matching several checks gets the first match.
     /// </summary>
     public static PrimitiveType GetPrimitiveType(RecordBase d)
@@ -33,7 +33,7 @@ public class GeometryQueries
         {
             return PrimitiveType.Group;
         }
-        return PrimitiveType.Invalid;
+        return PrimitiveType.Unknown;
     }
 
     /// <summary>

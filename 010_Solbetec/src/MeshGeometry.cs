@@ -61,9 +61,9 @@ public class MeshGeometry : RecordBase
         NativeRecord* vertex = (NativeRecord*)(p0 * 24 + *(int*)((byte*)nativeHandle + 88));
         double z;
         double y;
-        double x = p1.b();
-        y = p1.c();
-        z = p1.d();
+        double x = p1.X;
+        y = p1.Y;
+        z = p1.Z;
         *(double*)vertex = x;
         *(double*)((byte*)vertex + 8) = y;
         *(double*)((byte*)vertex + 16) = z;

@@ -50,7 +50,7 @@ public partial class PathNode : NativeCollection, ICloneable, IDisposable
 		this.Release();
 	}
 
-	public sealed override void Dispose()
+	public void Dispose()
 	{
 		this.Dispose2(true);
 		GC.SuppressFinalize(this);

@@ -16,6 +16,12 @@ public class PointGeometry : RecordBase
     {
     }
 
+    public unsafe PointGeometry(Vertex3D position)
+        : this((NativePointData*)Module1.NewRecord(Solbetec.Cad.PrimitiveType.Point))
+    {
+        Position = position;
+    }
+
     public override void Accept(GeometryVisitor visitor)
     {
         visitor.VisitPoint(this);
@@ -30,8 +36,8 @@ public class PointGeometry : RecordBase
     }
 
     /// <summary>
-    /// The position is three consecutive doubles at offsets 88, 96 and 104. The setter stores b(),
-    /// c() and d() into them in that order.
+    /// The position is three consecutive doubles at offsets 88, 96 and 104. The setter stores X,
+    /// Y and Z into them in that order.
     /// </summary>
     public unsafe Vertex3D Position
     {
@@ -46,9 +52,9 @@ public class PointGeometry : RecordBase
             NativeRecord* position = (NativeRecord*)((byte*)nativeHandle + 88);
             double z;
             double y;
-            double x = value.b();
-            y = value.c();
-            z = value.d();
+            double x = value.X;
+            y = value.Y;
+            z = value.Z;
             *(double*)position = x;
             *(double*)((byte*)position + 8) = y;
             *(double*)((byte*)position + 16) = z;
@@ -63,9 +69,9 @@ public class PointGeometry : RecordBase
         NativeRecord* position = (NativeRecord*)((byte*)nativeHandle + 88);
         double z;
         double y;
-        double x = p.b();
-        y = p.c();
-        z = p.d();
+        double x = p.X;
+        y = p.Y;
+        z = p.Z;
         *(double*)position = x;
         *(double*)((byte*)position + 8) = y;
         *(double*)((byte*)position + 16) = z;

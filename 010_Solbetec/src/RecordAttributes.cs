@@ -17,6 +17,17 @@ public class RecordAttributes
         }
     }
 
+    /// <summary>
+    /// Sets the line colour attribute, the colour that GetLineColor reads.
+    /// </summary>
+    public static void c(RecordBase p_p, Color p_color)
+    {
+        if (p_p != null)
+        {
+            p_p[Attr.line_color] = p_color;
+        }
+    }
+
     public static void SetRecordIdAttr(RecordBase p_p, uint p_id)
     {
         if (p_p != null)

@@ -88,11 +88,11 @@ public partial class StyledVertexList : NativeObject, IList<Vertex>
 				// Same bound as Count. Negative indexes skip this check and throw.
 				if (index < (*(int*)((byte*)line + 184 + 4) - *(int*)((byte*)line + 184)) >> 4)
 				{
-					// The slot is begin plus index times 16. Latitude goes at offset 0 and
-					// longitude at 8.
+					// The slot is begin plus index times 16. X goes at offset 0 and
+					// Y at 8.
 					NativeSlot2* nativePtr = (NativeSlot2*)(index * 16 + *(int*)((byte*)handle + 184));
-					double latitude = value.Latitude;
-					double longitude = value.Longitude;
+					double latitude = value.X;
+					double longitude = value.Y;
 					*(double*)nativePtr = latitude;
 					*(double*)((byte*)nativePtr + 8) = longitude;
 					return;

@@ -85,14 +85,14 @@ public partial class Vertex3DBuffer : AttributedGeometry, IList<Vertex3D>, IColl
                 // check above.
                 if (index < (*(int*)((byte*)list + 72 + 4) - *(int*)((byte*)list + 72)) / 24)
                 {
-                    // Element address = begin + index * 24. b(), c() and d() fill the first,
+                    // Element address = begin + index * 24. X, Y and Z fill the first,
                     // second and third doubles in that order.
                     NativeRecord* vertex = (NativeRecord*)(index * 24 + *(int*)((byte*)data + 72));
                     double z;
                     double y;
-                    double x = value.b();
-                    y = value.c();
-                    z = value.d();
+                    double x = value.X;
+                    y = value.Y;
+                    z = value.Z;
                     *(double*)vertex = x;
                     *(double*)((byte*)vertex + 8) = y;
                     *(double*)((byte*)vertex + 16) = z;

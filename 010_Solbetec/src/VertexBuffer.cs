@@ -88,12 +88,12 @@ public partial class VertexBuffer : AttributedGeometry, IList<Vertex>, ICollecti
                 // getter.
                 if (index < *(int*)((byte*)list + 72 + 4) - *(int*)((byte*)list + 72) >> 4)
                 {
-                    // Element address = begin + index * 16. The a() value goes to the first double
-                    // and the b() value to the second.
+                    // Element address = begin + index * 16. The X value goes to the first double
+                    // and the Y value to the second.
                     NativeSlot2* slot = (NativeSlot2*)(index * 16 + *(int*)((byte*)data + 72));
                     double y;
-                    double x = value.a();
-                    y = value.b();
+                    double x = value.X;
+                    y = value.Y;
                     *(double*)slot = x;
                     *(double*)((byte*)slot + 8) = y;
                     return;

@@ -192,12 +192,12 @@ public partial class Vertex3DList : RecordBase, IList<Vertex3D>
 				// Same bound as Count. Negative indexes skip this check and throw.
 				if (index < (*(int*)((byte*)range + 92 + 4) - *(int*)((byte*)range + 92)) / 24)
 				{
-					// The point address is begin plus index times 24. Latitude, longitude and
-					// height go at offsets 0, 8 and 16.
+					// The point address is begin plus index times 24. X, Y and
+					// Z go at offsets 0, 8 and 16.
 					NativeRecord* vertex = (NativeRecord*)(index * 24 + *(int*)((byte*)handle + 92));
-					double latitude = value.Latitude;
-					double longitude = value.Longitude;
-					double height = value.Height;
+					double latitude = value.X;
+					double longitude = value.Y;
+					double height = value.Z;
 					*(double*)vertex = latitude;
 					*(double*)((byte*)vertex + 8) = longitude;
 					*(double*)((byte*)vertex + 16) = height;
@@ -215,12 +215,12 @@ public partial class Vertex3DList : RecordBase, IList<Vertex3D>
 
 	public virtual IEnumerator<Vertex3D> GetEnumerator()
 	{
-		return null;
+		return this.Enumerate();
 	}
 
 	public virtual IEnumerator GetEnumeratorUntyped()
 	{
-		return null;
+		return this.Enumerate();
 	}
 
 	IEnumerator IEnumerable.GetEnumerator()

@@ -46,7 +46,7 @@ public partial class VertexView : IList<Vertex>
 		get
 		{
 			NativeTable.NativeRow* vertices = this.row;
-			// Byte span divided by 16, one latitude and longitude pair per vertex. Begin 100 and
+			// Byte span divided by 16, one X and Y pair per vertex. Begin 100 and
 			// end 148 gives 3.
 			return (*(int*)((byte*)vertices + 4) - *(int*)vertices) >> 4;
 		}
@@ -79,11 +79,11 @@ public partial class VertexView : IList<Vertex>
 				NativeTable.NativeRow* vertices = this.row;
 				if (index < (*(int*)((byte*)vertices + 4) - *(int*)vertices) >> 4)
 				{
-					// The slot address is begin plus index times 16. Latitude goes at offset 0 and
-					// longitude at 8.
+					// The slot address is begin plus index times 16. X goes at offset 0 and
+					// Y at 8.
 					NativeSlot2* slot = (NativeSlot2*)(index * 16 + *(int*)vertices);
-					double latitude = value.Latitude;
-					double longitude = value.Longitude;
+					double latitude = value.X;
+					double longitude = value.Y;
 					*(double*)slot = latitude;
 					*(double*)((byte*)slot + 8) = longitude;
 					return;

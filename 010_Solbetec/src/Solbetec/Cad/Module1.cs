@@ -1,6 +1,6 @@
-namespace Solbetec.Cad
-{
-    using System.Runtime.InteropServices;
+using System.Runtime.InteropServices;
+
+// The global Module1, as the other Module1 files.
 
     internal unsafe partial class Module1
     {
@@ -1318,4 +1318,3 @@ namespace Solbetec.Cad
             return first;
         }
     }
-}

@@ -469,8 +469,8 @@ public class VertexFeature : NativeObject
             NativeSlot2* pointer;
             double y;
             pointer = (NativeSlot2*)((byte*)nativePointer + 184);
-            double x = value.a();
-            y = value.b();
+            double x = value.X;
+            y = value.Y;
             *(double*)pointer = x;
             *(double*)((byte*)pointer + 8) = y;
         }
@@ -700,7 +700,7 @@ public partial class NativeLayerAccessor : System.IDisposable
         get
         {
             // The int at offset 84 is passed to the RecordBase constructor.
-            return new RecordBase(*(int*)((byte*)_filter + 84));
+            return new RecordBase((BindingSet*)*(int*)((byte*)_filter + 84));
         }
     }
 
@@ -757,9 +757,9 @@ public class TextLabel : RecordBase
             double z;
             double y;
             pointer = (NativeRecord*)((byte*)nativeHandle + 88);
-            double x = value.b();
-            y = value.c();
-            z = value.d();
+            double x = value.X;
+            y = value.Y;
+            z = value.Z;
             *(double*)pointer = x;
             *(double*)((byte*)pointer + 8) = y;
             *(double*)((byte*)pointer + 16) = z;
@@ -835,9 +835,9 @@ public class TextLabel : RecordBase
     {
         // This writes the same offsets as the Position setter.
         NativeRecord* pointer = (NativeRecord*)((byte*)nativeHandle + 88);
-        double x = position.b();
-        double y = position.c();
-        double z = position.d();
+        double x = position.X;
+        double y = position.Y;
+        double z = position.Z;
         *(double*)pointer = x;
         *(double*)((byte*)pointer + 8) = y;
         *(double*)((byte*)pointer + 16) = z;

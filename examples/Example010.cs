@@ -1,5 +1,6 @@
+extern alias p010;
 using System;
-using Solbetec.Cad;
+using p010::Solbetec.Cad;
 
 namespace Examples
 {
@@ -23,8 +24,8 @@ namespace Examples
         /// <summary>The CAD format of a file name, and whether it is read as text or binary.</summary>
         private static void Detect(string file)
         {
-            CadFileFormats format = CadFormatDetector.FormatFromExtension(file);
-            Console.WriteLine("{0}: {1} text={2} binary={3}", file, format, CadFormatDetector.IsTextFormat(format), CadFormatDetector.IsBinaryFormat(format));
+            CadFileFormats format = p010::CadFormatDetector.FormatFromExtension(file);
+            Console.WriteLine("{0}: {1} text={2} binary={3}", file, format, p010::CadFormatDetector.IsTextFormat(format), p010::CadFormatDetector.IsBinaryFormat(format));
         }
     }
 }

@@ -1,4 +1,5 @@
-using Solbetec.Cad;
+extern alias p010;
+using p010::Solbetec.Cad;
 using Xunit;
 
 namespace Tests.SolbetecCad
@@ -8,11 +9,11 @@ namespace Tests.SolbetecCad
         [Fact]
         public void FormatFromExtensionKnowsTheCadExtensionsAndFallsBackToAscii()
         {
-            Assert.Equal(CadFileFormats.AutoCadDXF, CadFormatDetector.FormatFromExtension("plan.DXF"));
-            Assert.Equal(CadFileFormats.SolbetecGeometryFile, CadFormatDetector.FormatFromExtension("grid.qgf"));
-            Assert.Equal(CadFileFormats.ASCII, CadFormatDetector.FormatFromExtension("points.csv"));
-            Assert.True(CadFormatDetector.IsBinaryFormat(CadFileFormats.SolbetecGeometryFile));
-            Assert.False(CadFormatDetector.IsTextFormat(CadFileFormats.SolbetecGeometryFile));
+            Assert.Equal(CadFileFormats.AutoCadDXF, p010::CadFormatDetector.FormatFromExtension("plan.DXF"));
+            Assert.Equal(CadFileFormats.SolbetecGeometryFile, p010::CadFormatDetector.FormatFromExtension("grid.qgf"));
+            Assert.Equal(CadFileFormats.ASCII, p010::CadFormatDetector.FormatFromExtension("points.csv"));
+            Assert.True(p010::CadFormatDetector.IsBinaryFormat(CadFileFormats.SolbetecGeometryFile));
+            Assert.False(p010::CadFormatDetector.IsTextFormat(CadFileFormats.SolbetecGeometryFile));
         }
     }
 }

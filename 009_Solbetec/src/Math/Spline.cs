@@ -32,6 +32,17 @@ namespace Solbetec.Math
 			1/6d, 0d, 0d, 0d
 		};
 
+        /// <summary>
+        /// Cubic Lagrange weights through the four points at t = -1, 0, 1 and 2, so each segment
+        /// passes through its two middle control points. Example: row 1 is (t³-2t²-t+2)/2.
+        /// </summary>
+        private static double[] LagrangeMatrix = new[]{
+			-1/6d, 1/2d, -1/3d, 0d,
+			1/2d, -1d, -1/2d, 1d,
+			-1/2d, 1/2d, 1d, 0d,
+			1/6d, 0d, -1/6d, 0d
+		};
+
         private static double[] HermiteSplineMatrix = new[]{
 			2d,	-2d, 1d,	1d,
             -3d, 3d, -2d,  -1d,
@@ -40,7 +51,8 @@ namespace Solbetec.Math
 		};
 
         /// <summary>
-        /// Only three types have a matrix. Lagrange and BSplineNonUniform return null.
+        /// BSplineNonUniform has no fixed matrix and returns null; GenerateCubicSpline hands it to
+        /// BSpline.NonUniformBSpline.
         /// </summary>
         private static MatrixD GetMatrix(SplineTypes splineType)
         {
@@ -52,6 +64,8 @@ namespace Solbetec.Math
                     return new MatrixD(4, 4, UniformCubicBSplineMatrix);
                 case SplineTypes.HermiteSpline:
                     return new MatrixD(4, 4, HermiteSplineMatrix);
+                case SplineTypes.Lagrange:
+                    return new MatrixD(4, 4, LagrangeMatrix);
                 default:
                     return null;
             }
@@ -59,6 +73,10 @@ namespace Solbetec.Math
 
         public static VertexList GenerateCubicSpline(VertexList controlPoints, SplineTypes splineType, int pointsPerSegment)
         {
+            // The non-uniform B-spline is clamped to the first and last control points and
+            // samples its own parameter steps, so pointsPerSegment does not apply to it.
+            if (splineType == SplineTypes.BSplineNonUniform)
+                return BSpline.NonUniformBSpline(controlPoints, 3);
             var m = GetMatrix(splineType);
             // The weights depend only on t, so they are computed once and reused for every
             // segment.

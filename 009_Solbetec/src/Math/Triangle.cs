@@ -207,25 +207,17 @@ namespace Solbetec.Math
                         bool v2High = (vertex2.Z >= reference);
                         bool v3High = (vertex3.Z >= reference);
 
+                        // Walking the outline 1, 2, 3, each vertex goes to its side and each
+                        // crossing of edges 1-2, 2-3 and 3-1 into both lists, so both pieces keep
+                        // their outline order and a four-point piece splits into (0,1,2) and
+                        // (0,2,3). Differing flags mean differing Z, so lambda's denominator is
+                        // never zero. A vertex at the reference gives lambda 0 or 1 and repeats
+                        // that vertex, which only adds a zero-area piece.
                         if (v1High)
                             verticesHigher.Add(vertex1);
                         else
                             verticesLower.Add(vertex1);
 
-                        if (v2High)
-                            verticesHigher.Add(vertex2);
-                        else
-                            verticesLower.Add(vertex2);
-
-                        if (v3High)
-                            verticesHigher.Add(vertex3);
-                        else
-                            verticesLower.Add(vertex3);
-
-                        // Crossing points go into both lists: vertices first, then the crossings
-                        // of edges 1-2, 2-3 and 3-1. Differing flags mean differing Z, so lambda's
-                        // denominator is never zero. A vertex at the reference gives lambda 0 or 1
-                        // and repeats that vertex, which only adds a zero-area piece.
                         if (v1High != v2High)
                         {
                             double lambda = (reference - vertex1.Z) / (vertex2.Z - vertex1.Z);
@@ -233,6 +225,12 @@ namespace Solbetec.Math
                             verticesHigher.Add(p);
                             verticesLower.Add(p);
                         }
+
+                        if (v2High)
+                            verticesHigher.Add(vertex2);
+                        else
+                            verticesLower.Add(vertex2);
+
                         if (v2High != v3High)
                         {
                             double lambda = (reference - vertex2.Z) / (vertex3.Z - vertex2.Z);
@@ -240,6 +238,12 @@ namespace Solbetec.Math
                             verticesHigher.Add(p);
                             verticesLower.Add(p);
                         }
+
+                        if (v3High)
+                            verticesHigher.Add(vertex3);
+                        else
+                            verticesLower.Add(vertex3);
+
                         if (v3High != v1High)
                         {
                             double lambda = (reference - vertex3.Z) / (vertex1.Z - vertex3.Z);

@@ -370,8 +370,8 @@ namespace Solbetec.PixMap
 
         /// <summary>
         /// Fills NaN pixels of source in place with the mean of the non-NaN pixels in their 2x2
-        /// block, with blocks starting at even coordinates. Every block reads j + 1 and i + 1, so
-        /// width and height must be even.
+        /// block, with blocks starting at even coordinates, and returns source. Every block reads
+        /// j + 1 and i + 1, so width and height must be even.
         /// </summary>
         public static PixMap<double> Interpolate(PixMap<double> source, int maxLevel)
         {
@@ -400,7 +400,7 @@ namespace Solbetec.PixMap
                     if (double.IsNaN(se)) { source[j + 1, i + 1] = value; }
                 }
             }
-            return null;
+            return source;
         }
 
         /// <summary>

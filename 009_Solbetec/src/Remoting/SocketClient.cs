@@ -56,10 +56,12 @@ namespace Solbetec.Remoting
 		private Thread hartbeatThread = null;
 		
 		/// <summary>
-		/// Blocks the caller until ConnectCallback signals connectDone.
+		/// Blocks the caller until ConnectCallback signals connectDone, which it does whether the
+		/// connect succeeded or failed; check client.Connected afterwards.
 		/// </summary>
 		protected static void Connect(System.Net.EndPoint remoteEP, Socket client) 
 		{
+			connectDone.Reset();
         	client.BeginConnect(remoteEP, new AsyncCallback(ConnectCallback), client);
 			
 			connectDone.WaitOne();
@@ -78,6 +80,7 @@ namespace Solbetec.Remoting
 			catch (Exception e) 
 			{
                 Console.WriteLine(e.ToString());
+				connectDone.Set();
             }
 		}
 		

@@ -70,6 +70,8 @@ namespace Solbetec.Threading
                 else
                 {
                     if (TraceAction != null) TraceAction(data.ToString("Lock Failed: ") + OpenLocksToString(data.id));
+                    // A failed call is over here, so it leaves the open locks as well.
+                    _openLocks.TryRemove(data.id, out data);
                     if (recovery != null) recovery();
                 }
             }

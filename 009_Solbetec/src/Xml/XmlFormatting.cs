@@ -24,6 +24,8 @@ namespace Solbetec.Xml
             if ( System.IO.File.Exists( differenceXmlFile ) ) System.IO.File.Delete( differenceXmlFile );
             StreamWriter diffFile = new StreamWriter( differenceXmlFile, false, Encoding.UTF8 );
             CreateDifferenceXml( oldFile, newFile, diffFile, rootName );
+            oldFile.Close();
+            newFile.Close();
         } //end sub
 
         /// <summary>

@@ -134,7 +134,7 @@ namespace Solbetec.File.Generic
       return true;
     }
 
-    private void SaveBlockTable()
+    internal void SaveBlockTable()
     {
       // The current type is remembered because writing the table moves the stream to the Table
       // block. The first block of that type is selected again afterwards.

@@ -131,8 +131,10 @@ namespace Solbetec.File.Generic
 
     public static void Write(BlockFileStream stream, BlockTable table)
     {
+      // The table is written from the start of its block each time, replacing the last one, so
+      // Read finds the newest table.
       stream.CurrentBlockType = BlockTypes.Table;
-      stream.SeekToEnd();
+      stream.SeekToBegin();
       using (BinaryWriterEx writer = new BinaryWriterEx(stream))
       {
         // The field order here must match Read exactly.

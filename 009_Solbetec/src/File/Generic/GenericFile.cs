@@ -65,9 +65,9 @@ namespace Solbetec.File.Generic
 		  try
 		  {
 			  output = new GenericFile();
-			  // The version is not loaded here, so Version stays 0 after Open.
 			  output._stream = new BlockFileStream(fileName, FileMode.Open);				
 			  output._fileName = fileName;
+			  output._version = VersionBlock.Read(output._stream);
 		  }
 		  catch(Exception)
 		  {
@@ -76,13 +76,37 @@ namespace Solbetec.File.Generic
 		  return output;
 	  }
 
+	  // Writes the block table, as Close does, and flushes, so the file on disk is complete
+	  // while it stays open. Returns false on failure.
 	  public bool Save()
 	  {
+		  try
+		  {
+			  _stream.SaveBlockTable();
+			  Flush();
+		  }
+		  catch(Exception)
+		  {
+			  return false;
+		  }
 		  return true;
 	  }
 
+	  // Saves, then copies the complete file to fileName; this file stays the open one.
 	  public bool Save(string fileName)
 	  {
+		  if (!Save())
+			  return false;
+		  try
+		  {
+			  using (FileStream source = new FileStream(_fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+			  using (FileStream target = new FileStream(fileName, FileMode.Create))
+				  source.CopyTo(target);
+		  }
+		  catch(Exception)
+		  {
+			  return false;
+		  }
 		  return true;
 	  }
 

@@ -92,20 +92,27 @@ namespace Solbetec.File.Points
 				}
 			}
 
+			// Every cell has been read once the row counter has passed the last row.
+			if (_currentRow >= _header.NumberOfRows)
+				return false;
+
 			string line = string.Empty;
 			int character;
 			bool bSpaceFound = false;
 			double value;
 			
-			// A value ends at a space or LF, and CR is dropped so CRLF files read the same. Two
-			// separators in a row give an empty token.
+			// A value ends at a space, LF or the end of the file, and CR is dropped so CRLF files
+			// read the same. Two separators in a row give an empty token.
 			while (!bSpaceFound)
 			{
 				character = _reader.Read();
 				switch (character)
 				{
 					case -1:
-						return false;
+						if (line.Length == 0)
+							return false;
+						bSpaceFound = true;
+						break;
 					case 32:
 					case 10:
 						bSpaceFound = true;
@@ -144,8 +151,7 @@ namespace Solbetec.File.Points
 
 				_currentColumn++;
 				if (_currentColumn == _header.NumberOfColumns)
-					if (!SetupForNextRow())
-						return false;
+					SetupForNextRow();
 			}
 
 			return true;

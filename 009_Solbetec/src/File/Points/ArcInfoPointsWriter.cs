@@ -19,7 +19,10 @@ namespace Solbetec.File.Points
 
 					foreach (Solbetec.Geometry.Vertex3D vertex in enumerator)
 					{
-						// Empty vertices are written as NoDataValue.
+						// Values in a row are separated by one space; empty vertices are written
+						// as NoDataValue.
+						if (columnCounter > 0)
+							sw.Write(' ');
 						if (vertex.Equals(Solbetec.Geometry.Vertex3D.Empty))
 						{
 							sw.Write(header.NoDataValue.ToString());

@@ -82,19 +82,19 @@ namespace Solbetec.Format.Geo
             {
                 case FormatGeoEnumerations.DMS:
                 case FormatGeoEnumerations.DMS_MM:
-                    return @"(([0-8][0-9]);([0-5][0-9]);([0-5][0-9])(\R.\d+)|90;0{1,2};0{1,2}(\R.0+))( ?)(N|S)";
+                    return @"(([0-8][0-9]);([0-5][0-9]);([0-5][0-9])(\.\d+)|90;0{1,2};0{1,2}(\.0+))( ?)(N|S)";
                 case FormatGeoEnumerations.DMM:
                 case FormatGeoEnumerations.DMM_MM:
-                    return @"(([0-8][0-9]);([0-5][0-9])(\R.\d+)|(90;0{1,2}(\R.0+)))( ?)(N|S)";
+                    return @"(([0-8][0-9]);([0-5][0-9])(\.\d+)|(90;0{1,2}(\.0+)))( ?)(N|S)";
                 case FormatGeoEnumerations.DDD:
                 case FormatGeoEnumerations.DDD_MM:
-                    return @"([0-8][0-9](\R.\d+)|90\R.0+)( ?)(N|S)";
+                    return @"([0-8][0-9](\.\d+)|90\.0+)( ?)(N|S)";
                 case FormatGeoEnumerations.DDD_NH:
                 case FormatGeoEnumerations.DDD_NH_MM:
-                    return @"[-+]?([0-8][0-9](\R.\d+)|90(\R.0+))";
+                    return @"[-+]?([0-8][0-9](\.\d+)|90(\.0+))";
             }
             // Any format not listed above falls back to the DMS pattern.
-            return @"(([0-8][0-9]);([0-5][0-9]);([0-5][0-9])(\R.\d+)|90;0{1,2};0{1,2}(\R.0+))( ?)(N|S)";
+            return @"(([0-8][0-9]);([0-5][0-9]);([0-5][0-9])(\.\d+)|90;0{1,2};0{1,2}(\.0+))( ?)(N|S)";
         }
 
         /// <summary>

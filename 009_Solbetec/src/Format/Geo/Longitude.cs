@@ -84,18 +84,18 @@ namespace Solbetec.Format.Geo
             {
                 case FormatGeoEnumerations.DMS:
                 case FormatGeoEnumerations.DMS_MM:
-                    return @"((0[0-9][0-9]|1[0-7][0-9]);([0-5][0-9]);([0-5][0-9])\R.\d+|180;0{1,2};0{1,2}(\R.0+))( ?)(W|E)";
+                    return @"((0[0-9][0-9]|1[0-7][0-9]);([0-5][0-9]);([0-5][0-9])\.\d+|180;0{1,2};0{1,2}(\.0+))( ?)(W|E)";
                 case FormatGeoEnumerations.DMM:
                 case FormatGeoEnumerations.DMM_MM:
-                    return @"((0[0-9][0-9]|1[0-7][0-9]);([0-5][0-9](\R.\d+))|(180;0{1,2}\R.0+))( ?)(W|E)";
+                    return @"((0[0-9][0-9]|1[0-7][0-9]);([0-5][0-9](\.\d+))|(180;0{1,2}\.0+))( ?)(W|E)";
                 case FormatGeoEnumerations.DDD:
                 case FormatGeoEnumerations.DDD_MM:
-                    return @"(([0-9]|[0-9][0-9]|1[0-7][0-9])(\R.\d+)|180(\R.0+))( ?)(W|E)";
+                    return @"(([0-9]|[0-9][0-9]|1[0-7][0-9])(\.\d+)|180(\.0+))( ?)(W|E)";
                 case FormatGeoEnumerations.DDD_NH:
                 case FormatGeoEnumerations.DDD_NH_MM:
-                    return @"[-+]?(([0-9]|[0-9][0-9]|1[0-7][0-9])(\R.\d+)|180(\R.0+))";
+                    return @"[-+]?(([0-9]|[0-9][0-9]|1[0-7][0-9])(\.\d+)|180(\.0+))";
             }
-            return @"((0[0-9][0-9]|1[0-7][0-9]);([0-5][0-9]);([0-5][0-9])\R.\d+|180;0{1,2};0{1,2}(\R.0+))( ?)(W|E)";
+            return @"((0[0-9][0-9]|1[0-7][0-9]);([0-5][0-9]);([0-5][0-9])\.\d+|180;0{1,2};0{1,2}(\.0+))( ?)(W|E)";
         }
 
         /// <summary>

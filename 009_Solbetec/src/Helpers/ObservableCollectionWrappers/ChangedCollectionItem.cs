@@ -33,7 +33,8 @@ namespace Solbetec.Helpers.ObservableCollectionWrappers
 
         public override int GetHashCode()
         {
-            return (int)Change * 3 + Item.GetHashCode() * 17 * PropertyChangedEventArgs.GetHashCode() * 37;
+            // Hashes the property name, as Equals compares it, so equal items hash alike.
+            return (int)Change * 3 + Item.GetHashCode() * 17 * (PropertyChangedEventArgs.PropertyName ?? string.Empty).GetHashCode() * 37;
         }
 
         public override bool Equals(object obj)

@@ -54,6 +54,8 @@ namespace Solbetec.IO.TCP
         {
             _listener = new TcpListener(LocalEndPoint);
             _listener.Start();
+            // The bound end point, so port 0 reads back as the port that was given.
+            this.LocalEndPoint = (IPEndPoint)_listener.LocalEndpoint;
             Logger(TraceLevel.Verbose, string.Format("Started tcp server on {0}", _listener.LocalEndpoint));
 
             // Each accept callback starts the next accept, which keeps one accept pending at a

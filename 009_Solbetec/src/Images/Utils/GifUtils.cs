@@ -64,7 +64,9 @@ namespace Solbetec.Images.Utils
 
             map.UnlockBits(data);
 
-            var quantizer = new OctreeAlphaQuantizer(255, ditherLevel);
+            // The quantizer keeps 1 to 8 significant bits per channel: level 0 keeps all 8, and
+            // each level drops one more, down to 1 at levels 7 and 8.
+            var quantizer = new OctreeAlphaQuantizer(255, System.Math.Max(1, 8 - ditherLevel));
             return quantizer.Quantize(map);
         }
 

@@ -171,15 +171,15 @@ namespace Solbetec.Math.Algebra
             // Expected dimensions:
             // arg1 = (m[a],n[a])
             // arg2 = (m[b],n[b])
-            // m[a]==n[b] && n[a]==m[b]
-            if (arg1.Height != arg2.Width || arg1.Width != arg2.Height) // m[a] != n[b] || n[a] != m[b]
+            // n[a]==m[b]
+            if (arg1.Width != arg2.Height) // n[a] != m[b]
                 throw new ArgumentException("Inner dimensions for matrix multiplication must agree");
 
-            // multiplying (m[a],n[a]) with size of (n[b],m[b]) will result in (m[a],m[b])
+            // multiplying (m[a],n[a]) with size of (m[b],n[b]) will result in (m[a],n[b])
             var res = new MatrixD(arg1.Height, arg2.Width);
 
-            // The result is arg1.Height by arg2.Width. For example, a 2x3 matrix times a 3x2
-            // matrix gives a 2x2 result.
+            // The result is arg1.Height by arg2.Width. For example, a 2x3 matrix times a 3x1
+            // matrix gives a 2x1 result.
             for (var r = 0; r < res.Height; r++)
             {
                 for (var c = 0; c < res.Width; c++)

@@ -195,54 +195,145 @@ namespace Solbetec.Math.Navigation
             return boundary;
         }
 
+        /// <summary>
+        /// Sum of the section lengths, measured like GenerateDefaultMPs, so with default mps it
+        /// equals GetEndMp.
+        /// </summary>
         public override double GetLength()
         {
-            throw new System.Exception("The method or operation is not implemented.");
+            double length = 0.0;
+            for (int i = 1; i < _positions.Count; i++)
+            {
+                length += Vector.Distance(_positions[i - 1], _positions[i]);
+            }
+            return length;
         }
 
+        /// <summary>
+        /// Projects the XY position onto the nearest section and interpolates that section's mps.
+        /// Positions beyond an end get the mp of that end.
+        /// </summary>
         public override double GetMp(Vertex3D vx)
         {
-            throw new System.Exception("The method or operation is not implemented.");
+            double fraction;
+            int index = NearestSection(vx, out fraction);
+            return _mpValues[index] + fraction * (_mpValues[index + 1] - _mpValues[index]);
         }
 
         public override double GetStartMp()
         {
-            throw new System.Exception("The method or operation is not implemented.");
+            return _mpValues[0];
         }
 
         public override double GetEndMp()
         {
-            throw new System.Exception("The method or operation is not implemented.");
+            return _mpValues[_positions.Count - 1];
         }
 
+        /// <summary>
+        /// XY distance to the nearest point of the line, positive on the left and negative on the
+        /// right of the direction of travel, as Line.OffTrack gives it.
+        /// </summary>
         public override double GetOfftrack(Vertex3D vx)
         {
-            throw new System.Exception("The method or operation is not implemented.");
+            double fraction;
+            int index = NearestSection(vx, out fraction);
+            Vertex start = _positions[index];
+            Vertex end = _positions[index + 1];
+            double distance = Vector.Distance(start + (end - start) * fraction, vx);
+            return Line.OffTrack(start, end, vx) < 0.0 ? -distance : distance;
         }
 
+        /// <summary>
+        /// Bearing in degrees, clockwise from north (+Y), of the section that holds mp.
+        /// </summary>
         public override double GetHeadingAtMp(double mp)
         {
-            throw new System.Exception("The method or operation is not implemented.");
+            return GetLineSection(SectionAtMp(mp)).StartAzimuth;
         }
 
+        /// <summary>
+        /// The point at mp, interpolated along its section (Z included), moved distancAcross to the
+        /// left of the direction of travel (negative to the right), so GetOfftrack of the result
+        /// gives distancAcross back. An mp outside the line extends its first or last section.
+        /// </summary>
         public override Vertex3D GetPositionAtMp(double mp, double distancAcross)
         {
-            throw new System.Exception("The method or operation is not implemented.");
+            int index = SectionAtMp(mp);
+            Vertex3D start = _positions[index];
+            Vertex3D end = _positions[index + 1];
+            double fraction = (mp - _mpValues[index]) / (_mpValues[index + 1] - _mpValues[index]);
+            Vertex3D position = start + (end - start) * fraction;
+            Vertex left = Vector.Perpendicular(Vector.Normalize((Vertex)end - start)) * distancAcross;
+            return new Vertex3D(position.X + left.X, position.Y + left.Y, position.Z);
         }
 
         public override int GetLineSectionCount()
         {
-            throw new System.Exception("The method or operation is not implemented.");
+            return System.Math.Max(0, _positions.Count - 1);
         }
 
+        /// <summary>
+        /// Section index runs from the position at index to the next one. Sections are straight,
+        /// so both azimuths are the same and there is no radius point (Empty).
+        /// </summary>
         public override ReferenceLineSection GetLineSection(int index)
         {
-            throw new System.Exception("The method or operation is not implemented.");
+            var section = new ReferenceLineSection
+            {
+                StartOfSection = _positions[index],
+                EndOfSection = _positions[index + 1],
+                StartMp = _mpValues[index],
+                EndMp = _mpValues[index + 1],
+                RadiusPoint = Vertex3D.Empty
+            };
+            section.StartAzimuth = section.EndAzimuth = Conversions.RadiansToBearing(Vector.Direction(_positions[index], _positions[index + 1]));
+            return section;
         }
 
         public override void Clear()
         {
-            throw new System.Exception("The method or operation is not implemented.");
+            _positions.Clear();
+            _mpValues.Clear();
+        }
+
+        /// <summary>
+        /// The section whose segment lies nearest to vx in XY; fraction is where along it (0 to 1)
+        /// the nearest point lies. The first of equally near sections wins.
+        /// </summary>
+        private int NearestSection(Vertex vx, out double fraction)
+        {
+            int nearest = 0;
+            double nearestDistance = double.MaxValue;
+            fraction = 0.0;
+            for (int i = 0; i < GetLineSectionCount(); i++)
+            {
+                Vertex start = _positions[i];
+                Vertex direction = (Vertex)_positions[i + 1] - start;
+                double t = System.Math.Max(0.0, System.Math.Min(1.0, Vector.DotProduct(vx - start, direction) / Vector.SquaredLength(direction)));
+                double distance = Vector.Distance(start + direction * t, vx);
+                if (distance < nearestDistance)
+                {
+                    nearest = i;
+                    nearestDistance = distance;
+                    fraction = t;
+                }
+            }
+            return nearest;
+        }
+
+        /// <summary>
+        /// The first section whose end mp is not below mp; mps are taken to rise along the line.
+        /// </summary>
+        private int SectionAtMp(double mp)
+        {
+            int last = GetLineSectionCount() - 1;
+            for (int i = 0; i < last; i++)
+            {
+                if (mp <= _mpValues[i + 1])
+                    return i;
+            }
+            return last;
         }
     }
 

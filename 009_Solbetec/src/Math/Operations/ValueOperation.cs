@@ -93,9 +93,11 @@ namespace Solbetec.Math.Operations
 
         public double Execute(Vertex sourceVertex, double sourceValue)
         {
+            // Each operation works on the result of the one before it.
             var res = sourceValue;
             foreach (var item in this)
             {
+                res = item.Execute(sourceVertex, res);
             }
             return res;
         }

@@ -308,12 +308,14 @@ namespace Solbetec.Math.Poly
         }
 
         /// <summary>
-        /// Copies into the existing _Coeffs, so a successful SetupPoly must come first. Coeffs.N
+        /// Copies into _Coeffs, which gets room for order 3 when no fit has made it yet. Coeffs.N
         /// needs at least as many entries as Coeffs.E. An unknown order returns false after the
         /// copy and leaves _approxFnc unchanged.
         /// </summary>
         public bool SetCoefficients(PolyCoefficients Coeffs)
         {
+            if (_Coeffs.E == null)
+                _Coeffs = new PolyCoefficients(10);
             var nLim = Coeffs.E.Count();
             for (int i = 0; i < nLim; i++)
             {

@@ -27,6 +27,7 @@ namespace Solbetec.Windows.Forms
         public SplashScreen(Bitmap bitmap)
         {
             this.InitializeComponent();
+            this.FormClosing += this.OnFormClosing;
             this.splashBitmap = bitmap;
             // windowSize is still empty here, so a given bitmap sets the size. Otherwise the
             // designer ClientSize stays.
@@ -53,7 +54,7 @@ namespace Solbetec.Windows.Forms
         }
         public void SetSize(Size size)
         {
-            // This only records the size and never resizes the form. An empty size with a bitmap
+            // This only records the size; ShowSplashScreen applies it. An empty size with a bitmap
             // present means the bitmap size.
             if (size == Size.Empty && this.splashBitmap != null)
             {
@@ -208,6 +209,10 @@ namespace Solbetec.Windows.Forms
                 return;
             }
 
+            if (this.windowSize != Size.Empty)
+            {
+                this.Size = this.windowSize;
+            }
             // Application.Run starts a message loop on the calling thread and blocks until the
             // form closes, so call this from a dedicated thread.
             Application.Run(this);
@@ -238,6 +243,10 @@ namespace Solbetec.Windows.Forms
             {
                 // A null text fails the Equals check and then throws in String.Copy.
                 String textEdit = String.Copy(text);
+                status = textEdit;
+                // The status text is drawn in the font and colour that the setters stored.
+                labelStatus.Font = this.textFont;
+                labelStatus.ForeColor = this.textColor;
 
                 TextRenderer.MeasureText(textEdit, this.labelStatus.Font,
                                                         new Size(this.labelStatus.Width - 10, 0),

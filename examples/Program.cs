@@ -16,6 +16,13 @@ namespace Examples
                 .Where(t => t.Name.StartsWith("Example") && t.GetMethod("Run") != null)
                 .OrderBy(t => t.Name).ToList();
             Type example = args.Length > 0 ? examples.FirstOrDefault(t => t.Name == "Example" + args[0]) : null;
+            // A child that 009's ExternalProcessThread starts gets its port first:
+            // Examples.exe PORT NNN JOB [inputs]; the port moves to the end of the inputs.
+            if (example == null && args.Length > 1 && args[0].All(char.IsDigit))
+            {
+                args = args.Skip(1).Concat(new[] { args[0] }).ToArray();
+                example = examples.FirstOrDefault(t => t.Name == "Example" + args[0]);
+            }
             if (example == null)
             {
                 Console.WriteLine("usage: mono examples/bin/Examples.exe NNN [inputs]");

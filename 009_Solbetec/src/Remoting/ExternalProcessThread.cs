@@ -267,7 +267,7 @@ namespace Solbetec.Remoting
 
 					// The proxy reaches the singleton hosted here, so polling reads the same
 					// instance the helper writes to.
-					ProcessInfo = (ProcessInfo)RemotingServices.Connect(typeof(ProcessInfoBase), tcpUrlServer);
+					ProcessInfo = (ProcessInfo)RemotingServices.Connect(typeof(ProcessInfo), tcpUrlServer);
 
 					// The port is stored only on success. It is what goes on the helper's command
 					// line.

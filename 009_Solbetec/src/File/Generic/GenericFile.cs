@@ -77,13 +77,18 @@ namespace Solbetec.File.Generic
 	  }
 
 	  // Writes the block table, as Close does, and flushes, so the file on disk is complete
-	  // while it stays open. Returns false on failure.
+	  // while it stays open. The current block and position are kept, so writing goes on where
+	  // it was. Returns false on failure.
 	  public bool Save()
 	  {
 		  try
 		  {
+			  BlockInfo block = _stream.CurrentBlock;
+			  long position = _stream.Position;
 			  _stream.SaveBlockTable();
 			  Flush();
+			  _stream.CurrentBlock = block;
+			  _stream.Position = position;
 		  }
 		  catch(Exception)
 		  {

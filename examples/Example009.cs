@@ -869,7 +869,7 @@ namespace Examples
         private static void Plugins(string folder)
         {
             var plugins = new PluginHost<IPlugin>();
-            plugins.SearchForPlugins(folder);
+            plugins.SearchForPlugins(Path.GetFullPath(folder));
             foreach (var plugin in plugins.LoadedPlugins)
             {
                 plugin.Instance.Host = new Host();

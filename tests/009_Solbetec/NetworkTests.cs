@@ -49,7 +49,7 @@ namespace Tests.Solbetec
             };
             Assert.True(server.Start());
             var client = Client(server.EndPoint.Port, "depth 12.5", received);
-            Assert.True(Temp.WaitFor(() => { lock (received) return received.Contains("server depth 12.5"); }));
+            Assert.True(Temp.WaitFor(() => { lock (received) return received.Contains("server depth 12.5"); }), "server");
             client.Stop();
             reader.Stop();
             server.Stop();
@@ -58,7 +58,7 @@ namespace Tests.Solbetec
             broadcast.ReceivedData += (s, e) => ((TCPBroadcastServer)s).Send(e.Message.ToUpperInvariant());
             broadcast.Start(new IPEndPoint(IPAddress.Loopback, 0));
             client = Client(broadcast.LocalEndPoint.Port, "fix ok", received);
-            Assert.True(Temp.WaitFor(() => { lock (received) return received.Contains("client FIX OK"); }));
+            Assert.True(Temp.WaitFor(() => { lock (received) return received.Contains("client FIX OK"); }), "broadcast");
             client.Stop();
             broadcast.Stop();
         }

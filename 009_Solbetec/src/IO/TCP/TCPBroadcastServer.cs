@@ -75,12 +75,13 @@ namespace Solbetec.IO.TCP
                     Logger(TraceLevel.Info, string.Format("Accepted new client from {0}", client.Client.RemoteEndPoint));
                     NetworkStream stream = client.GetStream();
                     var clientInfo = new ClientInfo(stream, client.Client.RemoteEndPoint);
-                    // The first read is started before the stream is added to the broadcast list.
-                    stream.BeginRead(clientInfo.Buffer, 0, clientInfo.Buffer.Length, OnRead, clientInfo);
+                    // The stream joins the broadcast list before its first read starts, so a reply
+                    // sent to the client's first message reaches it too.
                     lock (_streams)
                     {
                         _streams.Add(stream);
                     }
+                    stream.BeginRead(clientInfo.Buffer, 0, clientInfo.Buffer.Length, OnRead, clientInfo);
                 }
                 catch (Exception ex)
                 {

@@ -54,6 +54,8 @@ namespace Solbetec.IO.TCP
         {
             _listener = new TcpListener(LocalEndPoint);
             _listener.Start();
+            // The bound end point, so port 0 reads back as the port that was given.
+            this.LocalEndPoint = (IPEndPoint)_listener.LocalEndpoint;
             Logger(TraceLevel.Verbose, string.Format("Started tcp server on {0}", _listener.LocalEndpoint));
 
             // Each accept callback starts the next accept, which keeps one accept pending at a
@@ -73,12 +75,13 @@ namespace Solbetec.IO.TCP
                     Logger(TraceLevel.Info, string.Format("Accepted new client from {0}", client.Client.RemoteEndPoint));
                     NetworkStream stream = client.GetStream();
                     var clientInfo = new ClientInfo(stream, client.Client.RemoteEndPoint);
-                    // The first read is started before the stream is added to the broadcast list.
-                    stream.BeginRead(clientInfo.Buffer, 0, clientInfo.Buffer.Length, OnRead, clientInfo);
+                    // The stream joins the broadcast list before its first read starts, so a reply
+                    // sent to the client's first message reaches it too.
                     lock (_streams)
                     {
                         _streams.Add(stream);
                     }
+                    stream.BeginRead(clientInfo.Buffer, 0, clientInfo.Buffer.Length, OnRead, clientInfo);
                 }
                 catch (Exception ex)
                 {

@@ -65,9 +65,9 @@ namespace Solbetec.File.Generic
 		  try
 		  {
 			  output = new GenericFile();
-			  // The version is not loaded here, so Version stays 0 after Open.
 			  output._stream = new BlockFileStream(fileName, FileMode.Open);				
 			  output._fileName = fileName;
+			  output._version = VersionBlock.Read(output._stream);
 		  }
 		  catch(Exception)
 		  {
@@ -76,13 +76,42 @@ namespace Solbetec.File.Generic
 		  return output;
 	  }
 
+	  // Writes the block table, as Close does, and flushes, so the file on disk is complete
+	  // while it stays open. The current block and position are kept, so writing goes on where
+	  // it was. Returns false on failure.
 	  public bool Save()
 	  {
+		  try
+		  {
+			  BlockInfo block = _stream.CurrentBlock;
+			  long position = _stream.Position;
+			  _stream.SaveBlockTable();
+			  Flush();
+			  _stream.CurrentBlock = block;
+			  _stream.Position = position;
+		  }
+		  catch(Exception)
+		  {
+			  return false;
+		  }
 		  return true;
 	  }
 
+	  // Saves, then copies the complete file to fileName; this file stays the open one.
 	  public bool Save(string fileName)
 	  {
+		  if (!Save())
+			  return false;
+		  try
+		  {
+			  using (FileStream source = new FileStream(_fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+			  using (FileStream target = new FileStream(fileName, FileMode.Create))
+				  source.CopyTo(target);
+		  }
+		  catch(Exception)
+		  {
+			  return false;
+		  }
 		  return true;
 	  }
 

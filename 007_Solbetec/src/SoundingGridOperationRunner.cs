@@ -2,7 +2,6 @@ using System;
 using System.Xml.Schema;
 using System.Xml.Serialization;
 using Solbetec.Collections.Generic;
-using Solbetec.Cad;
 using Solbetec.Geometry;
 using Solbetec.Formats;
 using Solbetec.SharedFiles.SoundingGrid;

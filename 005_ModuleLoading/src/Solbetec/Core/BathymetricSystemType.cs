@@ -63,6 +63,16 @@ namespace Solbetec.Core
         /// <summary>
         /// Do not use enum value
         /// </summary>
-        typeDoNotUse = 11
+        typeDoNotUse = 11,
+
+        /// <summary>
+        /// Track Bathymetric System
+        /// </summary>
+        typeTrack = 12,
+
+        /// <summary>
+        /// Photogrammetry Bathymetric System
+        /// </summary>
+        typePhotogrammetry = 13
     }
 }

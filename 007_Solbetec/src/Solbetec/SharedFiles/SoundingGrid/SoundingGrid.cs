@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using Solbetec.Collections.Generic;
 using Solbetec.Geometry;
 using Solbetec.Core;
-using Solbetec.Cad;
 using Solbetec.Formats;
 
 

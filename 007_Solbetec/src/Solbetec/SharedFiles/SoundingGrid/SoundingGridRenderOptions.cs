@@ -1,10 +1,11 @@
+extern alias p010;
 using System;
 using System.Drawing;
 using System.IO;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 using System.Xml.Serialization;
-using Solbetec.Cad.Utility;
+using p010::Solbetec.Cad.Utility;
 using Solbetec.Collections.Generic;
 using Solbetec.Geometry;
 using Solbetec.Math.Operations;
@@ -113,7 +114,7 @@ namespace Solbetec.SharedFiles.SoundingGrid
 					valueOperation = new SingleValueOperation();
 					break;
 				case SoundingGridReferenceTypes.DesignModel:
-					valueOperation = new CadValueOperation();
+					valueOperation = new p010::CadValueOperation();
 					break;
 				case SoundingGridReferenceTypes.DateTime:
 					valueOperation = new TimeDifferenceOperation();

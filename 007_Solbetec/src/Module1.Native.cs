@@ -303,8 +303,8 @@ internal unsafe partial class Module1
 
     internal static void AssignIteratorRange(NativeBuffer* buffer, CharIterator first, CharIterator last, CharIteratorTag tag)
     {
-        sbyte* from = *(sbyte**)&first;
-        AssignChars(buffer, from, (uint)(*(sbyte**)&last - from));
+        sbyte* from = (sbyte*)*(int*)&first;
+        AssignChars(buffer, from, (uint)((sbyte*)*(int*)&last - from));
     }
 
     /// <summary>
@@ -618,27 +618,27 @@ internal unsafe partial class Module1
     internal static void SetGetArea(StreamBuffer* buffer, int first, int next, int end)
     {
         byte* b = (byte*)buffer;
-        **(int**)(b + 12) = first;
-        **(int**)(b + 28) = next;
-        **(int**)(b + 44) = end - next;
+        *(int*)*(int*)(b + 12) = first;
+        *(int*)*(int*)(b + 28) = next;
+        *(int*)*(int*)(b + 44) = end - next;
     }
 
     internal static void SetPutArea(StreamBuffer* buffer, int first, int end)
     {
         byte* b = (byte*)buffer;
-        **(int**)(b + 16) = first;
-        **(int**)(b + 32) = first;
-        **(int**)(b + 48) = end - first;
+        *(int*)*(int*)(b + 16) = first;
+        *(int*)*(int*)(b + 32) = first;
+        *(int*)*(int*)(b + 48) = end - first;
     }
 
     internal static int GetBufferStart(StreamBuffer* buffer)
     {
-        return **(int**)((byte*)buffer + 12);
+        return *((int*)*(int*)((byte*)buffer + 12));
     }
 
     internal static void* GetPutBase(StreamBuffer* buffer)
     {
-        return (void*)**(int**)((byte*)buffer + 16);
+        return (void*)*((int*)*(int*)((byte*)buffer + 16));
     }
 
     internal static void ClosePut(StreamBuffer* buffer)

@@ -127,6 +127,7 @@ internal struct CharAllocator
 {
 }
 
+[StructLayout(LayoutKind.Sequential, Size = 4)]
 internal struct CharIterator
 {
 }
@@ -702,7 +703,7 @@ internal struct NativeHandleAlias
 {
 }
 
-[StructLayout(LayoutKind.Sequential, Size = 56)]
+[StructLayout(LayoutKind.Sequential, Size = 60)]
 public struct NativeList
 {
 }

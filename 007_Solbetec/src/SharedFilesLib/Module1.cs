@@ -37,23 +37,23 @@ internal unsafe partial class Module1
     {
         // Vector layout: offset 0 is the first element, 4 is one past the last, and 8 is the end
         // of capacity. A full vector is one where the last two are equal.
-        int* end = *(int**)((nint)vector + 4);
+        int* end = ((int*)*(int*)((nint)vector + 4));
         int* slot;
 
         // When value points into the vector's own storage, Grow may move that storage. So the
         // element's index is saved first and its address is rebuilt after growing; reading through
         // the old pointer would touch freed memory.
-        if (value < end && *(int**)vector <= value)
+        if (value < end && ((int*)*(int*)vector) <= value)
         {
-            long index = value - *(int**)vector;
+            long index = value - ((int*)*(int*)vector);
 
-            if (end == *(int**)((nint)vector + 8))
+            if (end == ((int*)*(int*)((nint)vector + 8)))
             {
                 Grow(vector, 1);
             }
 
-            int* element = *(int**)vector + index;
-            slot = *(int**)((nint)vector + 4);
+            int* element = ((int*)*(int*)vector) + index;
+            slot = ((int*)*(int*)((nint)vector + 4));
             int* start = slot;
 
             bool copied = false;
@@ -78,12 +78,12 @@ internal unsafe partial class Module1
         }
         else
         {
-            if (end == *(int**)((nint)vector + 8))
+            if (end == ((int*)*(int*)((nint)vector + 8)))
             {
                 Grow(vector, 1);
             }
 
-            slot = *(int**)((nint)vector + 4);
+            slot = ((int*)*(int*)((nint)vector + 4));
 
             if (slot != null)
             {
@@ -96,23 +96,23 @@ internal unsafe partial class Module1
 
     internal static void EmplaceBack(ItemVector* vector, NativeBuffer* value)
     {
-        NativeBuffer* end = *(NativeBuffer**)((nint)vector + 4);
+        NativeBuffer* end = ((NativeBuffer*)*(int*)((nint)vector + 4));
         NativeBuffer* slot;
         NativeBuffer* start;
 
         // Same aliasing rule as PushBackInt, but with 24-byte elements. The index is (value -
         // first) / 24, and the element address is rebuilt from it after Grow.
-        if (value < end && *(NativeBuffer**)vector <= value)
+        if (value < end && ((NativeBuffer*)*(int*)vector) <= value)
         {
-            nint index = ((nint)value - (nint)(*(NativeBuffer**)vector)) / 24;
+            nint index = ((nint)value - (nint)(((NativeBuffer*)*(int*)vector))) / 24;
 
-            if (end == *(NativeBuffer**)((nint)vector + 8))
+            if (end == ((NativeBuffer*)*(int*)((nint)vector + 8)))
             {
                 Grow(vector, 1);
             }
 
-            NativeBuffer* element = (NativeBuffer*)(index * 24 + (nint)(*(NativeBuffer**)vector));
-            slot = *(NativeBuffer**)((nint)vector + 4);
+            NativeBuffer* element = (NativeBuffer*)(index * 24 + (nint)(((NativeBuffer*)*(int*)vector)));
+            slot = ((NativeBuffer*)*(int*)((nint)vector + 4));
             start = slot;
 
             bool moved = false;
@@ -142,12 +142,12 @@ internal unsafe partial class Module1
         }
         else
         {
-            if (end == *(NativeBuffer**)((nint)vector + 8))
+            if (end == ((NativeBuffer*)*(int*)((nint)vector + 8)))
             {
                 Grow(vector, 1);
             }
 
-            slot = *(NativeBuffer**)((nint)vector + 4);
+            slot = ((NativeBuffer*)*(int*)((nint)vector + 4));
             start = slot;
 
             bool moved = false;
@@ -184,10 +184,10 @@ internal unsafe partial class Module1
     {
         // A null first pointer means nothing was allocated, and destroying twice is then a no-op.
         // All three pointers are zeroed so the vector reads as empty afterwards.
-        if (*(int**)vector != null)
+        if (((int*)*(int*)vector) != null)
         {
             DisposeBlock((BlockDisposer*)vector);
-            FreeMemory(*(int**)vector);
+            FreeMemory(((int*)*(int*)vector));
             *(int*)vector = 0;
             *(int*)((nint)vector + 4) = 0;
             *(int*)((nint)vector + 8) = 0;
@@ -196,13 +196,13 @@ internal unsafe partial class Module1
 
     internal static void DestroyItemVector(ItemVector* vector)
     {
-        if (*(NativeBuffer**)vector != null)
+        if (((NativeBuffer*)*(int*)vector) != null)
         {
             DisposeBlock((BlockDisposer*)vector);
             // Each element is torn down before the block is freed, because elements may own heap
             // storage of their own.
-            DestroyRange(vector, *(NativeBuffer**)vector, *(NativeBuffer**)((nint)vector + 4));
-            FreeMemory(*(NativeBuffer**)vector);
+            DestroyRange(vector, ((NativeBuffer*)*(int*)vector), ((NativeBuffer*)*(int*)((nint)vector + 4)));
+            FreeMemory(((NativeBuffer*)*(int*)vector));
             *(int*)vector = 0;
             *(int*)((nint)vector + 4) = 0;
             *(int*)((nint)vector + 8) = 0;
@@ -270,7 +270,7 @@ internal unsafe partial class Module1
             {
                 if (target != null)
                 {
-                    *slot = *(sbyte**)source;
+                    *(int*)slot = *(int*)source;
                 }
 
                 moved = true;
@@ -295,21 +295,21 @@ internal unsafe partial class Module1
     {
         // Offset 16 holds the size and offset 20 the capacity. At capacity 16 or more, offset 0
         // holds a heap pointer; below 16 the buffer's own bytes are the data.
-        sbyte* data = (16U <= (uint)*(int*)((nint)buffer + 20)) ? *(sbyte**)buffer : (sbyte*)buffer;
-        *(sbyte**)iterator = data;
+        sbyte* data = (16U <= (uint)*(int*)((nint)buffer + 20)) ? ((sbyte*)*(int*)buffer) : (sbyte*)buffer;
+        *(int*)iterator = (int)(data);
         return iterator;
     }
 
     internal static CharPointer* SetPointer(CharPointer* pointer, sbyte* value, BlockDisposer* disposer)
     {
-        *(sbyte**)pointer = value;
+        *(int*)pointer = (int)(value);
         return pointer;
     }
 
     internal static CharIterator* GetBufferEnd(NativeBuffer* buffer, CharIterator* iterator)
     {
-        sbyte* data = (16U <= (uint)*(int*)((nint)buffer + 20)) ? *(sbyte**)buffer : (sbyte*)buffer;
-        *(sbyte**)iterator = data + *(int*)((nint)buffer + 16);
+        sbyte* data = (16U <= (uint)*(int*)((nint)buffer + 20)) ? ((sbyte*)*(int*)buffer) : (sbyte*)buffer;
+        *(int*)iterator = (int)(data + *(int*)((nint)buffer + 16));
         return iterator;
     }
 
@@ -328,10 +328,10 @@ internal unsafe partial class Module1
 
     internal static void ReleaseBlocks(DoubleVector* vector)
     {
-        if (*(double**)vector != null)
+        if (((double*)*(int*)vector) != null)
         {
             DisposeBlock((BlockDisposer*)vector);
-            FreeMemory(*(double**)vector);
+            FreeMemory(((double*)*(int*)vector));
             *(int*)vector = 0;
             *(int*)((nint)vector + 4) = 0;
             *(int*)((nint)vector + 8) = 0;
@@ -344,7 +344,7 @@ internal unsafe partial class Module1
 
     internal static DoublePointer* SetDoublePtr(DoublePointer* pointer, double* value, BlockDisposer* disposer)
     {
-        *(double**)pointer = value;
+        *(int*)pointer = (int)(value);
         return pointer;
     }
 
@@ -493,11 +493,11 @@ internal unsafe partial class Module1
 
     internal static void ReleaseStore(NodeStore* store)
     {
-        if (*(NodeRecord**)store != null)
+        if (((NodeRecord*)*(int*)store) != null)
         {
             DisposeBlock((BlockDisposer*)store);
-            DestroyNodeRange(store, *(NodeRecord**)store, *(NodeRecord**)((nint)store + 4));
-            FreeMemory(*(NodeRecord**)store);
+            DestroyNodeRange(store, ((NodeRecord*)*(int*)store), ((NodeRecord*)*(int*)((nint)store + 4)));
+            FreeMemory(((NodeRecord*)*(int*)store));
             *(int*)store = 0;
             *(int*)((nint)store + 4) = 0;
             *(int*)((nint)store + 8) = 0;
@@ -574,10 +574,10 @@ internal unsafe partial class Module1
 
     internal static void ReleaseTable(PointerStack* stack)
     {
-        if (*(void**)stack != null)
+        if (((void*)*(int*)stack) != null)
         {
             DisposeBlock((BlockDisposer*)stack);
-            FreeMemory(*(void**)stack);
+            FreeMemory(((void*)*(int*)stack));
             *(int*)stack = 0;
             *(int*)((nint)stack + 4) = 0;
             *(int*)((nint)stack + 8) = 0;
@@ -621,7 +621,7 @@ internal unsafe partial class Module1
 
     internal static void ReleaseMemory(MemoryRecord* record)
     {
-        FreeMemory(*(void**)record);
+        FreeMemory(((void*)*(int*)record));
     }
 
     internal static void NoOpTeardown(NodeChain* chain)
@@ -649,7 +649,7 @@ internal unsafe partial class Module1
             SetPointers((StreamBuffer*)buffer, next, (sbyte**)source, (int*)count, next, (sbyte**)source, (int*)count);
         }
 
-        *(TextSource**)((nint)buffer + 80) = source;
+        *(int*)((nint)buffer + 80) = (int)(source);
         *(int*)((nint)buffer + 72) = InitialState;
         *(int*)((nint)buffer + 64) = 0;
     }
@@ -689,8 +689,8 @@ internal unsafe partial class Module1
 
     internal static CharPointer* GetEndPointer(NativeBuffer* buffer, CharPointer* pointer)
     {
-        sbyte* data = (16U <= (uint)*(int*)((nint)buffer + 20)) ? *(sbyte**)buffer : (sbyte*)buffer;
-        *(sbyte**)pointer = data + *(int*)((nint)buffer + 16);
+        sbyte* data = (16U <= (uint)*(int*)((nint)buffer + 20)) ? ((sbyte*)*(int*)buffer) : (sbyte*)buffer;
+        *(int*)pointer = (int)(data + *(int*)((nint)buffer + 16));
         return pointer;
     }
 
@@ -703,13 +703,13 @@ internal unsafe partial class Module1
     {
         NodeRecord* newEnd;
 
-        NodeRecord* end = *(NodeRecord**)((nint)store + 4);
+        NodeRecord* end = ((NodeRecord*)*(int*)((nint)store + 4));
         newEnd = (NodeRecord*)((nint)end - (int)(count * 112));
 
         // Precondition: count must not exceed the current element count. Nothing here checks it,
         // and the new end is just end - count * 112.
         DestroyNodeRange(store, newEnd, end);
-        *(NodeRecord**)((nint)store + 4) = newEnd;
+        *(int*)((nint)store + 4) = (int)(newEnd);
     }
 
     internal static void ReleaseOptional(OptionalBuffer* optional)
@@ -760,10 +760,10 @@ internal unsafe partial class Module1
 
     internal static bool IsAtEnd(TextCursor* cursor)
     {
-        sbyte* data = (16U <= (uint)*(int*)((nint)cursor + 20)) ? *(sbyte**)cursor : (sbyte*)cursor;
+        sbyte* data = (16U <= (uint)*(int*)((nint)cursor + 20)) ? ((sbyte*)*(int*)cursor) : (sbyte*)cursor;
         // The cursor position is held at offset 28 and compared with the buffer's data plus its
         // size.
-        return *(sbyte**)((nint)cursor + 28) == data + *(int*)((nint)cursor + 16);
+        return ((sbyte*)*(int*)((nint)cursor + 28)) == data + *(int*)((nint)cursor + 16);
     }
 
     internal static NativeBuffer* AssignRange(NativeBuffer* buffer, CharIterator first, CharIterator last)
@@ -878,38 +878,38 @@ internal unsafe partial class Module1
     internal static void RemoveRange(NodeChain* target, NodeChain* source, ChainAllocator* allocator)
     {
         nint sourceBase = source != null ? (nint)source - 9 : 0;
-        ChainNode* current = *(ChainNode**)(sourceBase + 4);
+        ChainNode* current = ((ChainNode*)*(int*)(sourceBase + 4));
 
         nint targetBase = target != null ? (nint)target - 9 : 0;
-        ChainNode* last = *(ChainNode**)(targetBase + 4);
+        ChainNode* last = ((ChainNode*)*(int*)(targetBase + 4));
 
         ChainNode* next;
         NodeChain* sourceHead;
 
         do
         {
-            ChainLink* link = *(ChainLink**)((nint)current + 68);
+            ChainLink* link = ((ChainLink*)*(int*)((nint)current + 68));
             next = link != null ? (ChainNode*)((nint)link - 64) : null;
 
             ChainNode* created = CloneNode(allocator, next);
             ChainNode* createdLink = created != null ? (ChainNode*)((nint)created + 64) : null;
 
-            *(ChainNode**)((nint)last + 68) = createdLink;
-            *(ChainNode**)((nint)created + 64) = (ChainNode*)((nint)last + 64);
+            *(int*)((nint)last + 68) = (int)(createdLink);
+            *(int*)((nint)created + 64) = (int)((ChainNode*)((nint)last + 64));
 
             current = next;
             last = created;
 
             sourceHead = source != null ? (NodeChain*)((nint)source - 9) : null;
         }
-        while (next != *(ChainNode**)((nint)sourceHead + 4));
+        while (next != ((ChainNode*)*(int*)((nint)sourceHead + 4)));
 
         CompleteRange((ChainBase*)target, (ChainBase*)source, allocator);
     }
 
     internal static TreeRoot* GetRoot(TreeHolder* holder)
     {
-        return *(TreeRoot**)((nint)holder + 4);
+        return ((TreeRoot*)*(int*)((nint)holder + 4));
     }
 
     internal static void AdvanceNode(ChainNode** node)
@@ -919,7 +919,7 @@ internal unsafe partial class Module1
         // Subtracting 64 from a link gives back the node, and a null link stays null.
         nint link = current != null ? (nint)current + 64 : 0;
 
-        ChainLink* next = *(ChainLink**)(link + 4);
+        ChainLink* next = ((ChainLink*)*(int*)(link + 4));
         ChainNode* result = next != null ? (ChainNode*)((nint)next - 64) : null;
 
         *node = result;
@@ -951,7 +951,7 @@ internal unsafe partial class Module1
             }
         }
 
-        *(PointerSlot**)((nint)array + 8) = block;
+        *(int*)((nint)array + 8) = (int)(block);
         return array;
     }
 
@@ -959,7 +959,7 @@ internal unsafe partial class Module1
     {
         if (*(int*)((nint)array + 4) != 0)
         {
-            FreeMemory(*(void**)((nint)array + 8));
+            FreeMemory(((void*)*(int*)((nint)array + 8)));
         }
     }
 
@@ -1008,7 +1008,7 @@ internal unsafe partial class Module1
 
     internal static UIntSpan* InitSpan(UIntSpan* span, uint* data, uint count, BlockDisposer* disposer)
     {
-        *(uint**)span = data;
+        *(int*)span = (int)(data);
         *(int*)((nint)span + 4) = (int)count;
         return span;
     }
@@ -1096,7 +1096,7 @@ internal unsafe partial class Module1
 
         if (16U <= (uint)*(int*)((nint)other + 20))
         {
-            data = *(sbyte**)other;
+            data = ((sbyte*)*(int*)other);
         }
         else
         {
@@ -1138,7 +1138,7 @@ internal unsafe partial class Module1
                     candidate = node;
                     // Child links at offsets 56 and 60 point 52 bytes into the child node, so 52
                     // is subtracted to reach the node itself.
-                    KeyLink* left = *(KeyLink**)((nint)node + 56);
+                    KeyLink* left = ((KeyLink*)*(int*)((nint)node + 56));
 
                     if (left == null)
                     {
@@ -1149,7 +1149,7 @@ internal unsafe partial class Module1
                 }
                 else
                 {
-                    KeyLink* right = *(KeyLink**)((nint)node + 60);
+                    KeyLink* right = ((KeyLink*)*(int*)((nint)node + 60));
 
                     if (right == null)
                     {

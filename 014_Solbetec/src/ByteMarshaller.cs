@@ -40,4 +40,19 @@ public class ByteMarshaller
 		}
 		return result;
 	}
+
+	/// <summary>The value of the given blittable type that the bytes hold.</summary>
+	public static unsafe object a(byte[] data, Type type)
+	{
+		fixed (byte* bytes = data)
+		{
+			return Marshal.PtrToStructure(new IntPtr(bytes), type);
+		}
+	}
+
+	/// <summary>A native time as a UTC DateTime (an unset time gives 1970-01-01).</summary>
+	public static unsafe DateTime ToDateTime(NativeTimestamp* time)
+	{
+		return new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(Module1.ToDateValue((awg*)time));
+	}
 }

@@ -12,6 +12,11 @@ public class ConfigRecord : IDisposable
     unsafe
     private NativeConfigRecord* record;
 
+    public unsafe ConfigRecord(NativeConfigRecord* source)
+    {
+        this.record = Module1.Clone(source);
+    }
+
     // Methods
     private void OnDispose()
     {

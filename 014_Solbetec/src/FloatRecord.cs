@@ -8,6 +8,11 @@ public class FloatRecord : IDisposable
     unsafe
     private NativeFloatRecord* record;
 
+    public unsafe FloatRecord(NativeFloatRecord* source)
+    {
+        this.record = Module1.Clone(source);
+    }
+
     // Methods
     private void OnDispose()
     {
@@ -77,7 +82,7 @@ public class FloatRecord : IDisposable
         get
         {
             // The timestamp is read from offset 0 of the record.
-            return ByteMarshaller.a((NativeTimestamp*) this.record);
+            return ByteMarshaller.ToDateTime((NativeTimestamp*) this.record);
         }
     }
 }

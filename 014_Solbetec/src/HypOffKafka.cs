@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.ExceptionServices;
+using Solbetec.Geodetic;
 using Solbetec.Geometry;
 using Solbetec.QINSy.SharedFiles.Project;
 

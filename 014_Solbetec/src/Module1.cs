@@ -1,3 +1,5 @@
+using Solbetec.Geodetic;
+
 internal partial class Module1
 {
 	internal static unsafe void ResetBuffer(void* target, void* source)
@@ -1627,7 +1629,7 @@ internal partial class Module1
 		a((art*)target);
 	}
 
-	internal static unsafe double GetCachedLength(ayk* segment, ProcessTarget target)
+	internal static unsafe double GetCachedLength(ChainSegment* segment, ProcessTarget target)
 	{
 		return *(double*)((nint)segment + 144);
 	}
@@ -1637,7 +1639,7 @@ internal partial class Module1
 	/// x and y at offsets 8/16 and 32/40 are used, with z forced to 0, so the result is a planar
 	/// distance.
 	/// </summary>
-	internal static unsafe double ComputeSegmentLength(ayk* segment, ProcessTarget target)
+	internal static unsafe double ComputeSegmentLength(ChainSegment* segment, ProcessTarget target)
 	{
 		if (*(double*)((nint)segment + 144) == 0.0)
 		{
@@ -1649,7 +1651,7 @@ internal partial class Module1
 		Solbetec.Geometry.Vertex3D convertedEnd = target.a(end, true);
 		Solbetec.Geometry.Vertex delta = target.c(convertedStart, convertedEnd, true);
 		// A zero converted distance falls back to the stored length rather than returning zero.
-		if (delta.a() == 0.0)
+		if (delta.X == 0.0)
 		{
 			return *(double*)((nint)segment + 144);
 		}
@@ -1658,8 +1660,8 @@ internal partial class Module1
 		if (*(double*)((nint)segment + 56) != 0.0)
 		{
 			double scale = *(double*)((nint)segment + 208);
-			return delta.a() * scale;
+			return delta.X * scale;
 		}
-		return delta.a();
+		return delta.X;
 	}
 }

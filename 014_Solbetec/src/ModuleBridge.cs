@@ -18,7 +18,7 @@ public class ModuleBridge
         }
         if ((target != null) && target.e())
         {
-            return Module1.ApplyChainOffsets(((ayj*) source.c()), target, primary, secondary);
+            return Module1.ApplyChainOffsets(((ChainData*) source.c()), target, primary, secondary);
         }
         return false;
     }

@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
+using Solbetec.Format.Geo;
 
 public partial class NativeBinSet : IDisposable
 {

@@ -10,6 +10,11 @@ public class NativeEntry : IDisposable
 {
 	private unsafe NativeEntryBlock* entry;
 
+	public unsafe NativeEntry(NativeEntryBlock* source)
+	{
+		this.entry = Module1.Clone(source);
+	}
+
 	private void ReleaseManaged()
 	{
 		this.ReleaseNative();

@@ -6,6 +6,11 @@ public class NativeIntHolder : IDisposable
 {
 	private unsafe NativeCounterBlock* handle;
 
+	public unsafe NativeIntHolder()
+	{
+		this.handle = (NativeCounterBlock*)Module1.b((uint)sizeof(NativeCounterBlock));
+	}
+
 	private void ReleaseManaged()
 	{
 		this.ReleaseNative();

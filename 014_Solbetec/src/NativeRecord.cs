@@ -10,6 +10,19 @@ public class NativeRecord : IDisposable
 {
 	private unsafe NativeRecordBlock* record;
 
+	/// <summary>
+	/// A new, zeroed native record for the native side to fill through GetHandle.
+	/// </summary>
+	public unsafe NativeRecord()
+	{
+		this.record = (NativeRecordBlock*)Module1.b((uint)sizeof(NativeRecordBlock));
+	}
+
+	public unsafe NativeRecord(NativeRecordBlock* source)
+	{
+		this.record = Module1.Clone(source);
+	}
+
 	private void ReleaseManaged()
 	{
 		this.ReleaseNative();

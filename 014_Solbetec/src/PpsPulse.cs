@@ -10,6 +10,11 @@ public class PpsPulse : IDisposable
 {
 	private unsafe NativePulseBlock* pulse;
 
+	public unsafe PpsPulse(NativePulseBlock* source)
+	{
+		this.pulse = Module1.Clone(source);
+	}
+
 	private void ReleaseManaged()
 	{
 		this.ReleaseNative();

@@ -10,6 +10,11 @@ public class PpsTimetag : IDisposable
 {
 	private unsafe NativeTimetagBlock* timetag;
 
+	public unsafe PpsTimetag(NativeTimetagBlock* source)
+	{
+		this.timetag = Module1.Clone(source);
+	}
+
 	private void ReleaseManaged()
 	{
 		this.ReleaseNative();

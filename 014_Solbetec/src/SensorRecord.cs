@@ -12,6 +12,11 @@ public class SensorRecord : IDisposable
     unsafe
     private NativeSensorRecord* record;
 
+    public unsafe SensorRecord(NativeSensorRecord* source)
+    {
+        this.record = Module1.Clone(source);
+    }
+
     // Methods
     private void OnDispose()
     {
@@ -197,7 +202,7 @@ public class SensorRecord : IDisposable
         get
         {
             // Unlike the other record wrappers, the timestamp here starts at offset 0x20, not 0.
-            return ByteMarshaller.a((NativeTimestamp*) (((byte*) this.record) + 0x20));
+            return ByteMarshaller.ToDateTime((NativeTimestamp*) (((byte*) this.record) + 0x20));
         }
     }
 }

@@ -8,6 +8,11 @@ public class TimestampedRecord : IDisposable
     unsafe
     private NativeTimeRecord* record;
 
+    public unsafe TimestampedRecord(NativeTimeRecord* source)
+    {
+        this.record = Module1.Clone(source);
+    }
+
     // Methods
     unsafe
     private void OnFinalize()
@@ -71,7 +76,7 @@ public class TimestampedRecord : IDisposable
         get
         {
             // The timestamp is read from the start of the record.
-            return ByteMarshaller.a((NativeTimestamp*) this.record);
+            return ByteMarshaller.ToDateTime((NativeTimestamp*) this.record);
         }
     }
 }

@@ -7,6 +7,7 @@ namespace Solbetec.QINSy.SharedFiles.Project
     {
         True = 0,
         Grid = 1,
+        Magnetic = 2,
         Crd = 2,
     }
 }

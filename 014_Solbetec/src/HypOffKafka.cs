@@ -70,7 +70,7 @@ internal partial class Module1
             bool ascending = TestFlag(*(int*)(data + FlagsOffset), 4);
             for (int i = 0; i < count; i++)
             {
-                ChainSegment* segment = (ChainSegment*)(*(byte**)(data + SegmentsOffset) + i * SegmentSize);
+                ChainSegment* segment = (ChainSegment*)((byte*)*(int*)(data + SegmentsOffset) + i * SegmentSize);
                 double length = useGrid
                     ? *(double*)((byte*)segment + StoredLengthOffset)
                     : ComputeSegmentLength(segment, target);
@@ -89,7 +89,7 @@ internal partial class Module1
             bool ascending = TestFlag(*(int*)(data + FlagsOffset), 4);
             for (int i = count - 1; i >= 0; i--)
             {
-                ChainSegment* segment = (ChainSegment*)(*(byte**)(data + SegmentsOffset) + i * SegmentSize);
+                ChainSegment* segment = (ChainSegment*)((byte*)*(int*)(data + SegmentsOffset) + i * SegmentSize);
                 double length = useGrid
                     ? *(double*)((byte*)segment + StoredLengthOffset)
                     : ComputeSegmentLength(segment, target);

@@ -93,7 +93,7 @@ public partial class NativeEntryCollection : IDisposable
 						Module1.k();
 						break;
 					}
-					NativeEntryBlock* entry = (NativeEntryBlock*)(*(byte**)((byte*)ptr + 1632) + num2);
+					NativeEntryBlock* entry = (NativeEntryBlock*)((byte*)*(int*)((byte*)ptr + 1632) + num2);
 					entries.Add(new NativeEntry(entry));
 					num++;
 					// Entries are 144 bytes apart, so entry 2 starts 288 bytes past the array

@@ -49,11 +49,11 @@ public partial class NativeOptions : IDisposable
         int num;
         if ((*((int*) (((byte*) this.options) + 0x33cc)) & (int) flag) == (int) flag)
         {
-            num = 0;
+            num = 1;
         }
         else
         {
-            num = 1;
+            num = 0;
         }
         return (num != 0);
     }

@@ -50,28 +50,32 @@ namespace Solbetec.QINSy.SharedFiles.Communication
             this.signals[(int)signal].Set();
         }
 
-        /// <summary>Takes the parent's messages one connection at a time, each answered once acknowledged.</summary>
+        /// <summary>
+        /// Takes the parent's messages one connection at a time, each answered once acknowledged;
+        /// the next connection is listened for before the answer goes out.
+        /// </summary>
         private void Listen()
         {
             byte[] buffer = new byte[256];
+            var pipe = new NamedPipeServerStream(this.name, PipeDirection.InOut, NamedPipeServerStream.MaxAllowedServerInstances);
             while (true)
             {
-                using (var pipe = new NamedPipeServerStream(this.name, PipeDirection.InOut, 1))
+                pipe.WaitForConnection();
+                int count = pipe.Read(buffer, 0, buffer.Length);
+                if (count > 0)
                 {
-                    pipe.WaitForConnection();
-                    int count = pipe.Read(buffer, 0, buffer.Length);
-                    if (count <= 0)
-                    {
-                        continue;
-                    }
-                    byte[] message = new byte[count];
-                    Array.Copy(buffer, message, count);
-                    this._Deleted.Add(message);
+                    this._Deleted.Add(buffer.Take(count).ToArray());
                     this.b(ChannelSignal.Ready);
                     this.signals[(int)ChannelSignal.Acknowledged].WaitOne();
                     this.a(ChannelSignal.Acknowledged);
+                }
+                var next = new NamedPipeServerStream(this.name, PipeDirection.InOut, NamedPipeServerStream.MaxAllowedServerInstances);
+                if (count > 0)
+                {
                     pipe.WriteByte(1);
                 }
+                pipe.Dispose();
+                pipe = next;
             }
         }
 

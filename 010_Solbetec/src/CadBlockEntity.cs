@@ -14,6 +14,11 @@ public class CadBlockEntity : GeometryBase
     {
     }
 
+    public unsafe CadBlockEntity()
+        : base(Module1.NewElement(OperationStep.Step5))
+    {
+    }
+
     public unsafe NativeBlockRecord* BlockRecord
     {
         get

@@ -6,7 +6,8 @@ using System.Reflection;
 public class CadContainerHelper
 {
     /// <summary>
-    /// The id, name and colour are set before the container is added to topEntity. Any exception is
+    /// The id attribute (the key that FindByKey, RemoveByKey and LoadExcludingIds read), name and
+    /// colour are set before the container is added to topEntity. Any exception is
     /// traced, and null is returned instead of the container.
     /// </summary>
     public static ChildCollection AddLayer(ChildCollection topEntity, uint drawBackId, string name, System.Drawing.Color symbol)
@@ -14,7 +15,7 @@ public class CadContainerHelper
         ChildCollection data = new ChildCollection();
         try
         {
-            RecordAttributes.SetId((RecordBase) data, drawBackId);
+            RecordAttributes.SetRecordIdAttr((RecordBase) data, drawBackId);
             RecordAttributes.SetName((RecordBase) data, name);
             RecordAttributes.c((RecordBase) data, symbol);
             topEntity.Add(data);

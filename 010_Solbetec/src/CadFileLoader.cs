@@ -67,7 +67,7 @@ public class CadFileLoader
     {
         try
         {
-            CadDocumentReader.a(pathname, topEntity);
+            CadDocumentReader.Write(pathname, topEntity);
         }
         catch (Exception exception)
         {

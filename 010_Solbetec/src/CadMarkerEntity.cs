@@ -18,6 +18,11 @@ public class CadMarkerEntity : AttributedGeometry
     {
     }
 
+    public unsafe CadMarkerEntity()
+        : base((NativeLabelData*)Module1.NewElement(OperationStep.Step4))
+    {
+    }
+
     public unsafe NativeMarkerRecord* MarkerRecord
     {
         get

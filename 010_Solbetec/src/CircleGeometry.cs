@@ -16,6 +16,11 @@ public class CircleGeometry : AttributedGeometry
     {
     }
 
+    public unsafe CircleGeometry()
+        : base((NativeLabelData*)Module1.NewElement(OperationStep.Step3))
+    {
+    }
+
     public unsafe NativeCircleData* CircleData
     {
         get

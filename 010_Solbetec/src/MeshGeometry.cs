@@ -12,6 +12,11 @@ public class MeshGeometry : RecordBase
     {
     }
 
+    public unsafe MeshGeometry()
+        : this((NativeMeshData*)Module1.NewRecord(Solbetec.Cad.PrimitiveType.TriangleMesh))
+    {
+    }
+
     public override void Accept(GeometryVisitor visitor)
     {
         visitor.VisitMesh(this);
@@ -67,6 +72,15 @@ public class MeshGeometry : RecordBase
         *(double*)vertex = x;
         *(double*)((byte*)vertex + 8) = y;
         *(double*)((byte*)vertex + 16) = z;
+    }
+
+    /// <summary>
+    /// Appends a vertex and returns its index, for AddTriangle.
+    /// </summary>
+    public unsafe int AddVertex(Vertex3D p0)
+    {
+        NativeVertices.Insert((byte*)nativeHandle + 88, VertexCount, p0);
+        return VertexCount - 1;
     }
 
     /// <summary>

@@ -185,7 +185,7 @@ internal unsafe partial class Module1
             throw new ArgumentOutOfRangeException("index");
         Reserve(vector, 1u, elementSize);
         byte* slot = (byte*)words[0] + index * elementSize;
-        Crt.memmove(slot + elementSize, slot, (uint)(words[1] - (int)slot));
+        Move(slot + elementSize, slot, (uint)(words[1] - (int)slot));
         words[1] += (int)elementSize;
         return slot;
     }
@@ -196,7 +196,7 @@ internal unsafe partial class Module1
         if (index < 0 || index >= (uint)(words[1] - words[0]) / elementSize)
             throw new ArgumentOutOfRangeException("index");
         byte* slot = (byte*)words[0] + index * elementSize;
-        Crt.memmove(slot, slot + elementSize, (uint)(words[1] - (int)slot) - elementSize);
+        Move(slot, slot + elementSize, (uint)(words[1] - (int)slot) - elementSize);
         words[1] -= (int)elementSize;
     }
 
@@ -612,7 +612,7 @@ internal unsafe partial class Module1
             return;
         if (offset == StringAttributes)
             Destroy((TripleRecord*)entry);
-        EraseSlot((byte*)record + offset, index, offset == IntAttributes ? 8u : 16u);
+        EraseSlot((byte*)record + offset, index, offset == IntAttributes ? 8u : offset == DoubleAttributes ? 16u : offset == ColorAttributes ? 24u : 28u);
     }
 
     internal static void RemoveInt(BindingSet* record, Attr key)
@@ -690,7 +690,7 @@ internal unsafe partial class Module1
         {
             if (map[v] == 0)
                 continue;
-            Crt.memmove(vertices + kept * 24, vertices + v * 24, 24u);
+            Move(vertices + kept * 24, vertices + v * 24, 24u);
             map[v] = kept++;
         }
         ((int*)mesh)[1] = (int)(vertices + kept * 24);
@@ -742,16 +742,23 @@ internal unsafe partial class Module1
                 double sc = side(current), sp = side(previous);
                 if (sc >= 0)
                 {
-                    if (sp < 0)
+                    if (sp < 0 && sc > 0)
                         output.Add(previous + (current - previous) * (sp / (sp - sc)));
                     output.Add(current);
                 }
-                else if (sp >= 0)
+                else if (sp > 0)
                 {
                     output.Add(previous + (current - previous) * (sp / (sp - sc)));
                 }
             }
         }
+        for (int k = output.Count - 1; k > 0 && output.Count > 1; k--)
+        {
+            if (output[k].Equals(output[k - 1]))
+                output.RemoveAt(k);
+        }
+        if (output.Count > 1 && output[0].Equals(output[output.Count - 1]))
+            output.RemoveAt(output.Count - 1);
         return output;
     }
 
@@ -814,5 +821,37 @@ internal unsafe partial class Module1
     internal static void* be()
     {
         return null;
+    }
+}
+
+internal unsafe partial class Module1
+{
+    /// <summary>
+    /// The height at (x, y) on the plane of the mesh triangle that holds the point; NaN when none
+    /// does.
+    /// </summary>
+    internal static double HeightAt(NativeGeometryHandle* mesh, double x, double y)
+    {
+        byte* vertices = (byte*)*(int*)mesh;
+        uint* faces = (uint*)*(int*)((byte*)mesh + 12);
+        int faceCount = VectorCount((byte*)mesh + 12, 12u);
+        double* point = stackalloc double[3];
+        point[0] = x;
+        point[1] = y;
+        double* triangle = stackalloc double[9];
+        for (int f = 0; f < faceCount; f++)
+        {
+            for (int k = 0; k < 3; k++)
+                Crt.memcpy(triangle + k * 3, vertices + faces[f * 3 + k] * 24, 24u);
+            if (!IsPointInsideTriangle((NativeRecord*)point, (Triangle*)triangle))
+                continue;
+            NativeRecord* corner = (NativeRecord*)triangle;
+            double area = Cross2D(corner + 2, corner, corner + 1);
+            double w0 = Cross2D((NativeRecord*)point, corner + 1, corner + 2) / area;
+            double w1 = Cross2D((NativeRecord*)point, corner + 2, corner) / area;
+            double w2 = Cross2D((NativeRecord*)point, corner, corner + 1) / area;
+            return w0 * triangle[2] + w1 * triangle[5] + w2 * triangle[8];
+        }
+        return double.NaN;
     }
 }

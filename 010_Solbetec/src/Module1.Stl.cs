@@ -45,10 +45,30 @@ internal unsafe partial class Module1
         Crt.free((void*)address);
     }
 
-    /// <summary>memmove; returns destination.</summary>
+    /// <summary>
+    /// memmove: copies count bytes, backwards when destination lies above source, so that
+    /// overlapping ranges come out whole (Crt.memmove does not on Mono). Returns destination.
+    /// </summary>
+    internal static void* Move(void* destination, void* source, uint count)
+    {
+        byte* to = (byte*)destination;
+        byte* from = (byte*)source;
+        if (to > from && to < from + count)
+        {
+            for (uint k = count; k > 0; k--)
+                to[k - 1] = from[k - 1];
+        }
+        else
+        {
+            for (uint k = 0; k < count; k++)
+                to[k] = from[k];
+        }
+        return destination;
+    }
+
     internal static void* a(void* destination, void* source, uint count)
     {
-        return Crt.memmove(destination, source, count);
+        return Move(destination, source, count);
     }
 
     /// <summary>Destroys the trivially destructible elements of [first, last): nothing to do.</summary>
@@ -205,7 +225,7 @@ internal unsafe partial class Module1
         uint offset = (uint)(*(int*)&position - words[0]);
         Reserve(vector, count, 4u);
         byte* at = (byte*)words[0] + offset;
-        Crt.memmove(at + count * 4, at, (uint)(words[1] - (int)at));
+        Move(at + count * 4, at, (uint)(words[1] - (int)at));
         Crt.memcpy(at, (void*)first, count * 4);
         words[1] += (int)(count * 4);
     }
@@ -214,7 +234,7 @@ internal unsafe partial class Module1
     private static byte* CopyElements(void* first, void* last, void* destination)
     {
         uint bytes = (uint)((byte*)last - (byte*)first);
-        Crt.memmove(destination, first, bytes);
+        Move(destination, first, bytes);
         return (byte*)destination + bytes;
     }
 
@@ -296,7 +316,7 @@ internal unsafe partial class Module1
         uint tail = (uint)((byte*)last - (byte*)middle);
         byte* saved = (byte*)Crt.malloc(head);
         Crt.memcpy(saved, first, head);
-        Crt.memmove(first, middle, tail);
+        Move(first, middle, tail);
         Crt.memcpy((byte*)first + tail, saved, head);
         Crt.free(saved);
     }

@@ -86,8 +86,19 @@ public class RecordAttributes
         }
     }
 
+    /// <summary>
+    /// Stores the family, the size in points, the weight (700 bold, 400 regular) and the slant
+    /// (1 italic, 0 upright).
+    /// </summary>
     public static void SetFont(RecordBase p_p, Font p_font)
     {
+        if (p_p != null)
+        {
+            p_p.a(Attr.font_family, p_font.Name);
+            p_p.a(Attr.font_size, (double)p_font.SizeInPoints);
+            p_p.a(Attr.font_weight, p_font.Bold ? 700 : 400);
+            p_p.a(Attr.font_slant, p_font.Italic ? 1 : 0);
+        }
     }
 
     public static void SetLabelAbsoluteSize(RecordBase p_p, double p_absSize)

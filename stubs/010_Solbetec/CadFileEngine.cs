@@ -127,7 +127,6 @@ internal static unsafe class CadFileEngine
                     writer.WriteLine("F {0} {1} {2}", ((uint*)at)[0], ((uint*)at)[1], ((uint*)at)[2]);
                 break;
             case PrimitiveType.Point:
-                WriteVector(writer, "P", null, 0, 0);
                 writer.WriteLine("P {0} {1} {2}", Num(*(double*)payload), Num(*(double*)(payload + 8)), Num(*(double*)(payload + 16)));
                 break;
         }
@@ -305,5 +304,14 @@ public static class SolbetecQxfHandler
     public static ChildCollection a(string path, ConversionOptions options, bool limitForView)
     {
         return CadFileEngine.Read(path);
+    }
+}
+
+/// <summary>Solbetec geometry files (.qgf).</summary>
+public static class CadGeometryFile
+{
+    public static void Write(string path, ChildCollection tree)
+    {
+        CadFileEngine.Write(path, tree, "SolbetecGeometryFile");
     }
 }

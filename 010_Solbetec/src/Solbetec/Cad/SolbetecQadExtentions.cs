@@ -607,6 +607,35 @@ public class CadFileConverter
             throw new FileNotFoundException(string.Format("Could not find the source file \"{0}\"", this._source));
     }
 
+    /// <summary>Lets converters be made from now on.</summary>
+    public static void Initialize()
+    {
+        Module1.IsInitialized2 = true;
+    }
+
+    /// <summary>
+    /// Reads the source (a Solbetec document, or a CAD file by its format) and writes it to the
+    /// target as .qgf.
+    /// </summary>
+    public void Convert()
+    {
+        ValidateSource();
+        PrepareTarget();
+        CadFileFormats format = CadFormatDetector.FormatFromExtension(_source);
+        ChildCollection tree = format == CadFileFormats.SolbetecGeometryFile || format == CadFileFormats.SolbetecQad
+            ? CadFileLoader.LoadDocument(_source)
+            : CadFileLoader.LoadByFormat(_source, format, new ConversionOptions());
+        if (tree == null)
+            throw new NotImplementedException("Conversion for this type is not implemented");
+        CadGeometryFile.Write(_target, tree);
+        tree.Dispose();
+    }
+
+    public string Target
+    {
+        get { return _target; }
+    }
+
     private bool PrepareTarget()
     {
         // The target extension is forced to qgf before the comparison. For example, target "a.dxf"
@@ -732,6 +761,8 @@ public class TextLabel : RecordBase
 
     public unsafe TextLabel(NativeTextLabel* label) : base((BindingSet*)label) {}
 
+    public unsafe TextLabel() : this(Module1.a((NativeTextLabel*)Module1.Allocate((uint)sizeof(NativeTextLabel)))) {}
+
     public unsafe NativeTextLabel* NativeLabel
     {
         get {
@@ -853,6 +884,12 @@ public class GeometryVisitor2 : GeometryVisitor
 {
     private ElementVisitor _elementVisitor;
 
+    /// <summary>Passes every element of the areas' paths and the lines to elementVisitor.</summary>
+    public GeometryVisitor2(ElementVisitor elementVisitor)
+    {
+        _elementVisitor = elementVisitor;
+    }
+
     public override void VisitArea(ArrayRange p)
     {
         // Each node is cast to NativeCollection, so a node of any other type throws
@@ -956,6 +993,11 @@ public class CadDocumentLoader : System.IDisposable
     private void Reload()
     {
         _document = CadDocumentReader.a(_path);
+    }
+
+    public ChildCollection Document
+    {
+        get { return _document; }
     }
 
     #region IDisposable Members

@@ -668,14 +668,18 @@ internal unsafe partial class Module1
         FreeVector((byte*)mesh + 12);
     }
 
-    /// <summary>Drops empty faces (three zero indices) and the vertices no face uses, renumbering
-    /// the faces.</summary>
+    /// <summary>
+    /// Drops empty faces (three zero indices, as IsEmptySlot tells them on x86, where it reads the
+    /// face pointer at +12 with the process's pointer width) and the vertices no face uses,
+    /// renumbering the faces.
+    /// </summary>
     internal static void cjh(NativeGeometryHandle* mesh)
     {
         int faceCount = VectorCount((byte*)mesh + 12, 12u);
         for (int f = faceCount - 1; f >= 0; f--)
         {
-            if (IsEmptySlot(mesh, (uint)f))
+            uint* face = (uint*)(*(int*)((byte*)mesh + 12) + f * 12);
+            if (face[0] == 0 && face[1] == 0 && face[2] == 0)
                 EraseSlot((byte*)mesh + 12, f, 12u);
         }
         int vertexCount = VectorCount(mesh, 24u);

@@ -19,6 +19,11 @@ public class CadBlockEntity : GeometryBase
     {
     }
 
+    public override void Accept(ElementVisitor visitor)
+    {
+        visitor.VisitRecordGroup(this);
+    }
+
     public unsafe NativeBlockRecord* BlockRecord
     {
         get

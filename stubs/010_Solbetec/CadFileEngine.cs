@@ -1,7 +1,8 @@
 // Stand-in for the CAD system's file engine that the Solbetec CAD library's native half used to
-// read and write Solbetec documents, DXF/DWG, LandXML, KML, ESRI shape and QXF files. It is no
-// such reader or writer: every format is kept in one plain text form that holds the entity tree
-// whole (records, attributes, geometry), so that what is written reads back the same.
+// read and write Solbetec documents, DXF/DWG, LandXML, KML and QXF files. It is no such reader
+// or writer: every format is kept in one plain text form that holds the entity tree whole
+// (records, attributes, geometry), so that what is written reads back the same. ESRI shape files
+// are read for real (EsriShapeHandler.cs).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -284,14 +285,6 @@ public static class LandXmlHandler
 }
 
 public static class GoogleKmlHandler
-{
-    public static ChildCollection a(string path, ConversionOptions options, bool limitForView)
-    {
-        return CadFileEngine.Read(path);
-    }
-}
-
-public static class EsriShapeHandler
 {
     public static ChildCollection a(string path, ConversionOptions options, bool limitForView)
     {

@@ -166,6 +166,7 @@ namespace Tests.SolbetecCad
             public override void VisitPolyline(VertexBuffer e) { Seen.Add("polyline:" + e.Count); }
             public override void VisitPolyline3D(Vertex3DBuffer e) { Seen.Add("polyline3d:" + e.Count); }
             public override void VisitCircle(CircleGeometry e) { Seen.Add("circle:" + e.Radius); }
+            public override void VisitRecordGroup(CadBlockEntity e) { Seen.Add("block"); }
         }
 
         [Fact]
@@ -175,6 +176,7 @@ namespace Tests.SolbetecCad
             {
                 LineGeometry line = EntityCollectionUtil.CreatePolyline(new[] { new Vertex3D(0, 0, 0), new Vertex3D(1, 0, 0), new Vertex3D(2, 0, 0) });
                 line.AddChild(new CircleGeometry { Radius = 3 });
+                line.AddChild(new CadBlockEntity());
                 top.Add(line);
                 Vertex3DList cloud = new Vertex3DList { new Vertex3D(1, 2, 3), new Vertex3D(4, 5, 6) };
                 top.Add(cloud);
@@ -184,9 +186,9 @@ namespace Tests.SolbetecCad
                 Assert.Equal(new[] { "group", "line", "cloud:2", "group" }, counter.Seen);
                 Elements elements = new Elements();
                 top.Accept(new GeometryVisitor2(elements));
-                Assert.Equal(new[] { "polyline3d:3", "circle:3" }, elements.Seen);
-                Assert.Equal(3, GeometryQueries.CountChildVertices(line));
-                Assert.Equal(new[] { OperationStep.Step2, OperationStep.Step3 }, GeometryQueries.GetChildGeometries(line).Select(GeometryQueries.GetGeometryKind).ToArray());
+                Assert.Equal(new[] { "polyline3d:3", "circle:3", "block" }, elements.Seen);
+                Assert.Equal(4, GeometryQueries.CountChildVertices(line));
+                Assert.Equal(new[] { OperationStep.Step2, OperationStep.Step3, OperationStep.Step5 }, GeometryQueries.GetChildGeometries(line).Select(GeometryQueries.GetGeometryKind).ToArray());
                 Assert.Equal(PrimitiveType.Unknown, GeometryQueries.GetPrimitiveType(null));
             }
         }
@@ -221,6 +223,20 @@ namespace Tests.SolbetecCad
                 back.Dispose();
             }
             Assert.Null(CadFileLoader.LoadDocument(File("missing.qad")));
+        }
+
+        [Fact]
+        public void ShapeFileLoadsByFormatIntoRecords()
+        {
+            string shp = File("lines.shp");
+            NetTopologySuite.Geometries.GeometryFactory factory = new NetTopologySuite.Geometries.GeometryFactory();
+            NetTopologySuite.Geometries.Geometry line = factory.CreateLineString(new[] { new NetTopologySuite.Geometries.Coordinate(1, 2), new NetTopologySuite.Geometries.Coordinate(3, 4) });
+            NetTopologySuite.IO.Esri.Shapefile.WriteAllFeatures(new[] { new NetTopologySuite.Features.Feature(line, new NetTopologySuite.Features.AttributesTable { { "id", 1 } }) }, shp);
+            using (ChildCollection tree = CadFileLoader.LoadByFormat(shp, CadFormatDetector.FormatFromExtension(shp), new ConversionOptions()))
+            {
+                Vertex3DBuffer polyline = (Vertex3DBuffer)((LineGeometry)tree.Single()).Geometry.Single();
+                Assert.Equal(new[] { new Vertex3D(1, 2, 0), new Vertex3D(3, 4, 0) }, polyline.ToArray());
+            }
         }
 
         [Fact]

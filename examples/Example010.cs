@@ -142,7 +142,7 @@ namespace Examples
             Console.WriteLine("removed key 1: {0}, layers left {1}", CadContainerHelper.RemoveByKey(top, 1), top.Count);
             ChildCollection kept = CadFileLoader.LoadExcludingIds(file, CadFileFormats.AutoCadDXF, new uint[] { 1 }, new ConversionOptions());
             Console.WriteLine("kept id 1: {0}", string.Join(", ", kept.Select(r => RecordAttributes.GetDisplayName(r))));
-            ChildCollection built = CadFileLoader.BuildLayers(file, names.Reverse().ToArray(), names.Select(n => Color.Blue).ToArray());
+            ChildCollection built = CadFileLoader.BuildLayers(file, Enumerable.Reverse(names).ToArray(), names.Select(n => Color.Blue).ToArray());
             foreach (RecordBase layer in built)
                 Console.WriteLine("layer {0} (key {1}): {2} record(s)", RecordAttributes.GetDisplayName(layer), RecordAttributes.GetRecordIdAttr(layer), ((ChildCollection)layer).Count);
         }

@@ -14,6 +14,16 @@ public class CadBlockEntity : GeometryBase
     {
     }
 
+    public unsafe CadBlockEntity()
+        : base(Module1.NewElement(OperationStep.Step5))
+    {
+    }
+
+    public override void Accept(ElementVisitor visitor)
+    {
+        visitor.VisitRecordGroup(this);
+    }
+
     public unsafe NativeBlockRecord* BlockRecord
     {
         get

@@ -1,7 +1,8 @@
 // Stand-in for the CAD system's file engine that the Solbetec CAD library's native half used to
-// read and write Solbetec documents, DXF/DWG, LandXML, KML, ESRI shape and QXF files. It is no
-// such reader or writer: every format is kept in one plain text form that holds the entity tree
-// whole (records, attributes, geometry), so that what is written reads back the same.
+// read and write Solbetec documents, DXF/DWG, LandXML, KML and QXF files. It is no such reader
+// or writer: every format is kept in one plain text form that holds the entity tree whole
+// (records, attributes, geometry), so that what is written reads back the same. ESRI shape files
+// are read for real (EsriShapeHandler.cs).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -127,7 +128,6 @@ internal static unsafe class CadFileEngine
                     writer.WriteLine("F {0} {1} {2}", ((uint*)at)[0], ((uint*)at)[1], ((uint*)at)[2]);
                 break;
             case PrimitiveType.Point:
-                WriteVector(writer, "P", null, 0, 0);
                 writer.WriteLine("P {0} {1} {2}", Num(*(double*)payload), Num(*(double*)(payload + 8)), Num(*(double*)(payload + 16)));
                 break;
         }
@@ -292,7 +292,7 @@ public static class GoogleKmlHandler
     }
 }
 
-public static class EsriShapeHandler
+public static class SolbetecQxfHandler
 {
     public static ChildCollection a(string path, ConversionOptions options, bool limitForView)
     {
@@ -300,10 +300,11 @@ public static class EsriShapeHandler
     }
 }
 
-public static class SolbetecQxfHandler
+/// <summary>Solbetec geometry files (.qgf).</summary>
+public static class CadGeometryFile
 {
-    public static ChildCollection a(string path, ConversionOptions options, bool limitForView)
+    public static void Write(string path, ChildCollection tree)
     {
-        return CadFileEngine.Read(path);
+        CadFileEngine.Write(path, tree, "SolbetecGeometryFile");
     }
 }

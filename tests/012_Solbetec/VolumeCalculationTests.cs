@@ -1,0 +1,156 @@
+extern alias p012;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using p012::Solbetec.VolumeCalculation;
+using p012::Solbetec.VolumeCalculation.Results;
+using p012::Solbetec.VolumeCalculation.Settings;
+using Xunit;
+
+namespace Tests.VolumeCalculation
+{
+    /// <summary>
+    /// slope.qad: layer 1 holds a mesh over (0,0)-(10,10) in two triangles of 50 square units,
+    /// one with its centroid at height 3, the other at 2.
+    /// </summary>
+    public class VolumeCalculationTests
+    {
+        private static readonly string Slope = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "012_Solbetec", "slope.qad");
+
+        private static VolumeCalculationResults Calculate(ILayerSettings active, ILayerSettings reference, double upper, double lower)
+        {
+            using (VolumeCalculationSettings settings = new VolumeCalculationSettings())
+            using (VolumeCalculator calculator = new VolumeCalculator())
+            {
+                settings.ActiveLayerSettings = active;
+                settings.ReferenceLayerSettings = reference;
+                settings.UpperTolerance = upper;
+                settings.LowerTolerance = lower;
+                return calculator.Execute(settings);
+            }
+        }
+
+        [Fact]
+        public void CutAndFillOfAMeshAgainstALevelAndItsTolerances()
+        {
+            using (LayerSettingsCad mesh = new LayerSettingsCad(Slope) { LayerId = 1 })
+            using (LayerSettingsReference level = new LayerSettingsReference { ReferenceHeight = 2.25 })
+            using (VolumeCalculationResults results = Calculate(mesh, level, 0.5, 0.5))
+            {
+                Assert.Equal("Above (count, area, volume) 1 50 37.5 Below 1 50 12.5", results.Design.ToString());
+                // Upper surface 2.75: 0.25 above and 0.75 below; lower surface 1.75: both above.
+                Assert.Equal(12.5, results.UpperTolerance.VolumeAbove, 9);
+                Assert.Equal(37.5, results.UpperTolerance.VolumeBelow, 9);
+                Assert.Equal(2.0, results.LowerTolerance.CountAbove);
+                Assert.Equal(100.0, results.LowerTolerance.AreaAbove);
+                Assert.Equal(0.0, results.LowerTolerance.CountBelow);
+                Assert.Equal(75.0, results.LowerTolerance.VolumeAbove, 9);
+            }
+        }
+
+        [Fact]
+        public void ALevelAgainstAMeshIsSampledOnTheMeshAndALevelAgainstALevelHasNoSamples()
+        {
+            using (LayerSettingsCad mesh = new LayerSettingsCad(Slope) { LayerId = 1 })
+            using (LayerSettingsReference level = new LayerSettingsReference { ReferenceHeight = 4 })
+            using (LayerSettingsReference other = new LayerSettingsReference { ReferenceHeight = 1 })
+            {
+                using (VolumeCalculationResults results = Calculate(level, mesh, 0, 0))
+                {
+                    Assert.Equal(2u, results.TotalSamples);
+                    Assert.Equal(150.0, results.Design.VolumeAbove, 9);
+                    Assert.Equal(0.0, results.Design.CountBelow);
+                }
+                using (VolumeCalculationResults results = Calculate(level, other, 0, 0))
+                {
+                    Assert.Equal(0u, results.TotalSamples);
+                    Assert.Equal(0.0, results.Design.VolumeAbove);
+                }
+            }
+        }
+
+        [Fact]
+        public void ResultsKeepTheStatisticsAndACopyOfTheSettings()
+        {
+            VolumeCalculationResults results;
+            using (LayerSettingsCad mesh = new LayerSettingsCad(Slope) { LayerId = 1 })
+            using (LayerSettingsReference level = new LayerSettingsReference { ReferenceHeight = 1.5 })
+                results = Calculate(mesh, level, 0.25, 0.75);
+            using (results)
+            {
+                Assert.Equal(100.0, results.UsedArea);
+                Assert.Equal(2.5, results.ActiveLayerStatistics.Mean, 9);
+                Assert.Equal(13.0, results.ActiveLayerStatistics.Sigma2, 9);
+                Assert.Equal(1.5, results.ReferenceLayerStatistics.Mean);
+                Assert.Equal(2.0, results.DifferenceStatistics.Sigma, 9);
+                Assert.Equal(100.0, results.DifferenceStatistics.Area);
+                // The layers given are gone; the results' settings still read their own copy.
+                using (VolumeCalculationSettings settings = results.Settings)
+                {
+                    Assert.Equal(0.75, settings.LowerTolerance);
+                    Assert.Equal(1, ((LayerSettingsCad)settings.ActiveLayerSettings).LayerId);
+                    Assert.Equal(1.5, ((LayerSettingsReference)settings.ReferenceLayerSettings).ReferenceHeight);
+                }
+                Assert.Equal(0.25, results.Settings.UpperTolerance);
+            }
+        }
+
+        [Fact]
+        public void TheTaskReportsProgressAndKeepsTheResultsOnlyWhenTheCalculationRan()
+        {
+            using (LayerSettingsCad mesh = new LayerSettingsCad(Slope) { LayerId = 1 })
+            using (LayerSettingsReference level = new LayerSettingsReference())
+            using (VolumeCalculationSettings settings = new VolumeCalculationSettings())
+            {
+                settings.ActiveLayerSettings = mesh;
+                settings.ReferenceLayerSettings = level;
+                using (VolumeCalculationThread task = new VolumeCalculationThread(settings))
+                {
+                    List<int> percents = new List<int>();
+                    task.ProgressChanged += (sender, e) => percents.Add(task.ProgressPercent);
+                    Assert.True(task.Run());
+                    Assert.Equal(100, percents[percents.Count - 1]);
+                    Assert.Equal(250.0, task.Results.Design.VolumeAbove, 9);
+                    task.Results.Dispose();
+                }
+                // Layer 2 has no mesh: the run fails and leaves no results.
+                mesh.LayerId = 2;
+                using (VolumeCalculationThread task = new VolumeCalculationThread(settings))
+                {
+                    Assert.False(task.Run());
+                    Assert.Null(task.Results);
+                }
+            }
+        }
+
+        [Fact]
+        public unsafe void SettingsAndLayersReadBackThroughTheirNativeBlocks()
+        {
+            using (LayerSettingsGrid grid = new LayerSettingsGrid("survey.grid") { LayerId = 7, UseGridCells = true })
+            using (LayerSettingsSurvey survey = new LayerSettingsSurvey("survey.db"))
+            using (VolumeCalculationSettings settings = new VolumeCalculationSettings())
+            {
+                grid.GridAttribute = GridAttribute.gridattributeShallow;
+                survey.GridAttribute = GridAttribute.gridattributeSD;
+                settings.ActiveLayerSettings = grid;
+                settings.ReferenceLayerSettings = survey;
+                settings.LinkDistance = 12;
+                settings.LinkAngle = 30;
+                using (VolumeCalculationSettings read = new VolumeCalculationSettings(settings.native))
+                {
+                    LayerSettingsGrid active = (LayerSettingsGrid)read.ActiveLayerSettings;
+                    Assert.Equal(LayerType.Grid, active.LayerType);
+                    Assert.Equal(GridAttribute.gridattributeShallow, active.GridAttribute);
+                    Assert.Equal(7, active.LayerId);
+                    Assert.True(active.UseGridCells);
+                    Assert.Equal(GridAttribute.gridattributeSD, ((LayerSettingsSurvey)read.ReferenceLayerSettings).GridAttribute);
+                    Assert.Equal(12.0, read.LinkDistance);
+                    Assert.Equal(30.0, read.LinkAngle);
+                    // Both wrappers share the layer block.
+                    active.LayerId = 8;
+                    Assert.Equal(8, grid.LayerId);
+                }
+            }
+        }
+    }
+}

@@ -1,5 +1,4 @@
 using DevExpress.XtraEditors;
-using Solbetec.Win.License;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -757,7 +756,8 @@ namespace IOTester
 			this.recordoptions.PrevLocation = location;
 			this.recordoptions.OnCancelRecordOptions -= new RecordForm.cancelRecordOptionsHandler(this.CancelRecord);
 			this.recordoptions.OnOkRecordOptions -= new RecordForm.okRecordOptionsHandler(this.Record);
-			this.recordoptions.Hide();
+			// Ends the dialog; under Mono, Hide leaves the other windows disabled.
+			this.recordoptions.DialogResult = DialogResult.OK;
 			this.tsbuttonRecord.Image = this.LoadImage("tsbuttonRecordStop.Image");
 			this.tsbuttonRecord.Text = "Stop Recording";
 			this.tsbuttonRecord.ToolTipText = "Stop Recording";
@@ -943,7 +943,8 @@ namespace IOTester
 		{
 			Point location = this.displayoptions.Location;
 			this.displayoptions.PrevLocation = location;
-			this.displayoptions.Hide();
+			// Ends the dialog; under Mono, Hide leaves the other windows disabled.
+			this.displayoptions.DialogResult = DialogResult.OK;
 			this.displayoptions.OnCancelOptions -= new DisplayOptionsForm.cancelOptionsHandler(this.CancelDisplayOptions);
 			this.displayoptions.OnApplyOptions -= new DisplayOptionsForm.applyOptionsHandler(this.ApplyDisplayOptions);
 			this.m_options.Clear();

@@ -1,10 +1,7 @@
 using System.IO.Ports;
 using System.Resources;
 using System.Windows.Forms;
-using DevExpress.Utils;
 using DevExpress.XtraEditors;
-using DevExpress.XtraPrinting;
-using Solbetec.Win.License;
 
 namespace IOTester
 {

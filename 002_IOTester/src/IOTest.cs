@@ -429,7 +429,7 @@ namespace IOTester
                         }
                         else
                             port.display.EnableBaudRateCmbBox(false);
-                        port.display.UpdateCombo(ioconnection.baudRate);
+                        port.display.UpdateCombo((ioconnection as SerialIO)?.baudRate ?? -1);
                         this.raise_OnSendDisplay(port.display);
                         port.display.OnClosePort += new Display.closePortHandler(this.ClosePort);
                         port.display.OnDisconnectPort += new Display.disconnectPortHandler(this.DisconnectPort);

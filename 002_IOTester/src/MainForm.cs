@@ -278,7 +278,8 @@ namespace IOTester
 			MenuRecordStopAll.Enabled = true;
 			recordoptions.IsOpen = false;
 			recordoptions.PrevLocation = recordoptions.Location;
-			recordoptions.Hide();
+			// Ends the dialog; under Mono, Hide leaves the other windows disabled.
+			recordoptions.DialogResult = DialogResult.OK;
 			recordoptions.OnAddPort -= iotest.OpenNewPort;
 			recordoptions.OnCancelRecordOptions -= CancelRecord;
 			recordoptions.OnOkRecordMultipleOptions -= Record;
@@ -445,8 +446,15 @@ namespace IOTester
                 components.Dispose();
             }
 			IoTesterHelp.GetInstance().Close();
+			// The port windows go before this form: Mono's Application.Exit would close them after it.
+			foreach (Form child in MdiChildren)
+				child.Dispose();
 			Application.Exit();
 		}
+
+        // Set once the settings are saved: Application.Exit in SaveSettingsAndCleanUp closes and
+        // disposes this form again under Mono.
+        private bool m_bCleanedUp;
 
         /// <summary>
         /// base.Dispose runs in finally, so it still happens if saving the settings throws.
@@ -455,8 +463,9 @@ namespace IOTester
         {
             try
             {
-                if (disposing)
+                if (disposing && !m_bCleanedUp)
                 {
+                    m_bCleanedUp = true;
                     SaveSettingsAndCleanUp();
                 }
             }
@@ -1243,7 +1252,7 @@ namespace IOTester
 		{
 			iotest.OnReplayStarted += ReplayStarted;
 			String sPath = openFileDialogMain.FileName;
-			if (iotest.ReplayAllPorts(sPath, null))
+			if (iotest.ReplayAllPorts(sPath, false))
 			{
 				tsButtonReplayAll.Image = LoadImage("tsbuttonReplayStop.Image");
 				tsButtonReplayAll.Text = "Stop Replay";
@@ -1307,7 +1316,8 @@ namespace IOTester
 		/// </summary>
 		private void MainForm_FormClosing(object sender, FormClosingEventArgs e)
 		{
-			Dispose();
+			if (!m_bCleanedUp)
+				Dispose();
 		}
 
 		private void MainForm_Shown(object sender, EventArgs e)

@@ -459,6 +459,20 @@ namespace IOTester
             this.m_length = data.Length;
         }
 
+        /// <summary>
+        /// A message stamped with the time it was made, as received or typed.
+        /// </summary>
+        public IOMessage(int portid, byte[] data) : this(portid, data, DateTime.Now)
+        {
+        }
+
+        /// <summary>
+        /// Typed text, one byte per character.
+        /// </summary>
+        public IOMessage(int portid, string text) : this(portid, global::System.Text.Encoding.ASCII.GetBytes(text))
+        {
+        }
+
         public ValueType time
         {
             get

@@ -70,10 +70,9 @@ namespace IOTester
         public event sendDisplayHandler OnSendDisplay;
 
         /// <summary>
-        /// The handler writes its result through IsValid. The pointer is why the delegate is
-        /// unsafe.
+        /// The handler writes its result through IsValid.
         /// </summary>
-        public unsafe delegate void checkAddressHandler(string type, string ip, int port, bool* IsValid);
+        public delegate void checkAddressHandler(string type, string ip, int port, ref bool IsValid);
         public event checkAddressHandler OnCheckAddress;
 
         public delegate void decrReplayFileCount(Port p);
@@ -112,7 +111,7 @@ namespace IOTester
                 m_display.OnPortProperties -= new Display.portPropertiesHandler(OpenProperties);
                 m_display.OnStopReplay -= new Display.stopReplayHandler(StopReplay);
                 m_display.OnKeyboardMessage -= new Display.keyboardMessageHandler(m_display.MessageRead);
-                m_display.OnChangeBaudRate -= new Display.changeBaudRateHandler(m_display.ChangeBaudRate);
+                m_display.OnChangeBaudRate -= new Display.changeBaudRateHandler(ChangeBaudRate);
                 m_display.OnChangePort -= new Display.changePortHandler(ChangePort);
                 m_display.DeleteTempFile();
 
@@ -303,7 +302,7 @@ namespace IOTester
             StartThreads();
 
             m_ioconnection.SetProperties(comport, baudrate, databits, parity, stopbits, bDtr, bRts, bXOnXOff);
-            m_ioconnection.SetTermChar(termChar: bTermChar, cTermChar:cTermChar);
+            m_ioconnection.SetTermChar(bTermChar: bTermChar, cTermChar:cTermChar);
             m_ioconnection.SetDtr(bDtr);
             m_ioconnection.SetRts(bRts);
             m_ioconnection.SetXOnXOff(bXOnXOff);
@@ -314,7 +313,7 @@ namespace IOTester
             
             m_display.PortConnected();
 
-            m_display.UpdateCombo(baudrate: baudrate);
+            m_display.UpdateCombo(nBaudRate: baudrate);
 
             if (OnUpdateRedirections != null)
                 OnUpdateRedirections();
@@ -476,7 +475,7 @@ namespace IOTester
             if (m_importData != null)
                 m_importData.CloseFile();
 
-            m_importData = new ImportData(filename: filename, loop: bLoop, TimeTag: bTimeTag, bChar: bChar, bBytes: bBytes, cChar: cChar, iNum: iBytes, iCycle: iCycle);
+            m_importData = new ImportData(filename: filename, bLoop: bLoop, bTimeTag: bTimeTag, bChar: bChar, bBytes: bBytes, cChar: cChar, nBytes: iBytes, nCycle: iCycle);
             // Attached before OpenFile, so a length reported while the file is opened reaches the
             // track bar.
             m_importData.OnLengthRead += new ImportData.lengthReadHandler(m_display.setTrackBar);

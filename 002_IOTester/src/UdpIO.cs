@@ -126,6 +126,28 @@ namespace IOTester
             }
         }
 
+        /// <summary>
+        /// Binds the socket to the bind port on every local address, with broadcast allowed and
+        /// the address shareable, so several ports can listen on one broadcast port.
+        /// </summary>
+        public override bool Open()
+        {
+            try
+            {
+                this.m_socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
+                this.m_socket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
+                this.m_socket.EnableBroadcast = true;
+                this.m_ReceiveEndpoint = new IPEndPoint(IPAddress.Any, this.m_bindPort);
+                this.m_socket.Bind(this.m_ReceiveEndpoint);
+                return true;
+            }
+            catch (SocketException exception)
+            {
+                System.Windows.Forms.MessageBox.Show(exception.Message, "Socket Error", System.Windows.Forms.MessageBoxButtons.OK);
+            }
+            return false;
+        }
+
         public override string GetAddress()
         {
             string m_ip = this.m_ip;

@@ -140,6 +140,27 @@ namespace IOTester
             return ("UDP Group" + this.m_sGrpIp + ":" + this.m_nGrpPort);
         }
 
+        /// <summary>
+        /// Binds the group port on every local address and joins the group, so datagrams sent to
+        /// the group, this port's own included, are received.
+        /// </summary>
+        public override bool Open()
+        {
+            try
+            {
+                this.m_socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
+                this.m_socket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
+                this.m_socket.Bind(this.m_ReceiveEndpoint);
+                this.m_socket.SetSocketOption(SocketOptionLevel.IP, SocketOptionName.AddMembership, new MulticastOption(IPAddress.Parse(this.m_sGrpIp), IPAddress.Any));
+                return true;
+            }
+            catch (SocketException exception)
+            {
+                System.Windows.Forms.MessageBox.Show(exception.Message, "Socket Error", System.Windows.Forms.MessageBoxButtons.OK);
+            }
+            return false;
+        }
+
         public override bool Reconnect()
         {
             return this.Open();

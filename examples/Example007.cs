@@ -1,9 +1,12 @@
 extern alias p007;
 using System;
 using System.Globalization;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Solbetec.Geometry;
 using p007::Solbetec.SharedFiles.Digipol;
+using ContourSet = p007::Solbetec.Geometry.ContourSet;
 using p007::Solbetec.SharedFiles.SoundingGrid;
 
 namespace Examples
@@ -26,8 +29,21 @@ namespace Examples
                 case "timediff":
                     TimeDifference(DateTime.Parse(args[1], Invariant), DateTime.Parse(args[2], Invariant));
                     break;
+                case "systems":
+                    Systems(args[1]);
+                    break;
+                case "audit":
+                    Audit(args[1]);
+                    break;
+                case "soundings":
+                    Soundings(args[1], Links(args, 2));
+                    break;
+                case "points":
+                    Points(args[1], Links(args, 3), Ring(args[2]));
+                    break;
                 default:
                     Console.WriteLine("jobs: bin CELLSIZE CENTERX CENTERY MINDEPTH MAXDEPTH JULIANDAY | digipol FILE MINITER MAXITER LEVEL:LINE,LINE... | timediff REFERENCE TIME");
+                    Console.WriteLine("      systems QPD | audit QPD | soundings QPD SYSTEM:GROUP,GROUP... | points QPD X,Y;X,Y;...|all SYSTEM:GROUP,GROUP...");
                     break;
             }
         }
@@ -35,6 +51,98 @@ namespace Examples
         private static double D(string text)
         {
             return double.Parse(text, Invariant);
+        }
+
+        /// <summary>SYSTEM:GROUP,GROUP... arguments from index first on, by system number.</summary>
+        private static Dictionary<int, List<int>> Links(string[] args, int first)
+        {
+            var links = new Dictionary<int, List<int>>();
+            for (int i = first; i < args.Length; i++)
+            {
+                string[] parts = args[i].Split(':');
+                links.Add(int.Parse(parts[0]), parts[1].Split(',').Select(int.Parse).ToList());
+            }
+            return links;
+        }
+
+        /// <summary>X,Y;X,Y;... as a contour; "all" for none.</summary>
+        private static ContourSet Ring(string text)
+        {
+            if (text == "all")
+                return null;
+            return new ContourSet(text.Split(';').Select(p => p.Split(',')).Select(p => new Vertex(D(p[0]), D(p[1]))));
+        }
+
+        private static p007::BathymetrySession OpenSession(string file)
+        {
+            var session = new p007::BathymetrySession();
+            if (!session.Open(file))
+                throw new IOException("cannot open QPD data " + file);
+            return session;
+        }
+
+        /// <summary>Opens QPD data, lists its systems and what an import would take of them.</summary>
+        private static void Systems(string file)
+        {
+            using (var session = OpenSession(file))
+            {
+                Console.WriteLine("empty: {0}", session.IsEmpty);
+                foreach (var system in session.GetSystemNames())
+                    Console.WriteLine("system {0}: {1} ({2})", system.Key, system.Value, session.GetSystemType(system.Key));
+                var metadata = new p007::ImportMetadata();
+                Console.WriteLine("bathymetric: {0}", p007::ImportMetadataMapper.MapSystems(session, metadata));
+                foreach (var entry in metadata.GetSystems())
+                    Console.WriteLine("  import system {0}: {1} ({2})", entry.Number, entry.Name, entry.Type);
+            }
+        }
+
+        /// <summary>Reads the audit log of QPD data and the times an import keeps of it.</summary>
+        private static void Audit(string file)
+        {
+            using (var session = OpenSession(file))
+            {
+                foreach (p007::AuditEntry entry in p007::AuditLogReader.ReadEntries(session))
+                    Console.WriteLine("{0} {1:yyyy-MM-dd HH:mm:ss}..{2:HH:mm:ss} {3}: {4}", entry.Action, entry.TimeStart, entry.TimeEnd, entry.User, entry.Comment);
+                var metadata = new p007::ImportMetadata();
+                p007::ImportMetadataMapper.MapAuditHistory(session, metadata);
+                Console.WriteLine("last edit: {0:yyyy-MM-dd HH:mm:ss}, import: {1:yyyy-MM-dd HH:mm:ss}, export: {2:yyyy-MM-dd HH:mm:ss} to {3}",
+                    metadata.EditTime, metadata.ImportTime, metadata.ExportTime, metadata.ExportFile);
+                Console.WriteLine("rename: {0}", metadata.RenameComment);
+            }
+        }
+
+        /// <summary>The soundings of the linked systems' groups, with their time and flags.</summary>
+        private static void Soundings(string file, Dictionary<int, List<int>> links)
+        {
+            using (var session = OpenSession(file))
+            {
+                var soundings = new p007::LinkCollection(session);
+                soundings.ReplaceLinks(links);
+                int count = 0;
+                foreach (p007::TrackPoint point in soundings)
+                {
+                    Console.WriteLine(string.Format(Invariant, "{0:yyyy-MM-dd HH:mm:ss} group {1}: {2} {3} {4} flags {5}", point.DataTime, point.GroupID,
+                        point.Position.X, point.Position.Y, point.Position.Z, point.SingleBeamFlags));
+                    count++;
+                }
+                Console.WriteLine("soundings: {0}", count);
+            }
+        }
+
+        /// <summary>The points of the systems' transducers inside a contour, through the point loader.</summary>
+        private static void Points(string file, Dictionary<int, List<int>> groups, ContourSet contour)
+        {
+            using (var loader = new p007::LinkLoader(file))
+            {
+                if (contour == null)
+                    loader.Load(groups);
+                else
+                    loader.Load(groups, contour);
+                var points = loader.ToList();
+                foreach (Vertex3D point in points)
+                    Console.WriteLine(string.Format(Invariant, "{0} {1} {2}", point.X, point.Y, point.Z));
+                Console.WriteLine(string.Format(Invariant, "points: {0}, mean depth: {1:0.###}", points.Count, points.Count == 0 ? double.NaN : points.Average(p => p.Z)));
+            }
         }
 
         /// <summary>

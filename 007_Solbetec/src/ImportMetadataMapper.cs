@@ -4,10 +4,10 @@ using System.Collections.Generic;
 public class ImportMetadataMapper
 {
     /// <summary>
-    /// Each action takes its most recent entry, except Rename, which takes the first. A null
-    /// TimeEnd is passed on unchanged. Always returns true.
+    /// Each action takes its most recent entry. A null TimeEnd is passed on unchanged. Always
+    /// returns true.
     /// </summary>
-    private static bool MapAuditHistory(BathymetrySession session, ImportMetadata metadata)
+    public static bool MapAuditHistory(BathymetrySession session, ImportMetadata metadata)
     {
         AuditEntryList entries = AuditLogReader.ReadEntries(session);
 
@@ -60,7 +60,7 @@ public class ImportMetadataMapper
             metadata.SetRejectFile(rejectFile.Comment.Substring(rejectFile.Comment.IndexOf("file:") + 6));
         }
 
-        AuditEntry rename = Module1.FindFirstEntry(entries, AuditEntry.AuditAction.Rename);
+        AuditEntry rename = Module1.FindLastRename(entries, AuditEntry.AuditAction.Rename);
         if (rename != null)
         {
             metadata.SetRenameComment(rename.Comment.ToString());
@@ -72,7 +72,7 @@ public class ImportMetadataMapper
     /// Only the five bathymetric system types are listed; all others are skipped. The systems list
     /// is replaced even when nothing matches, and false means it stayed empty.
     /// </summary>
-    private static bool MapSystems(BathymetrySession session, ImportMetadata metadata)
+    public static bool MapSystems(BathymetrySession session, ImportMetadata metadata)
     {
         Solbetec.Core.BathymetricSystemType systemType;
         bool found = false;

@@ -1,6 +1,6 @@
-// The native entry points that this part's managed wrappers call: heap objects, audit lookups and
-// CAD attributes are written here; the grid engine, the QPD data access, the QTM model and the
-// sample surface go to the engine stand-in (stubs/007_Solbetec/NativeEngine.cs).
+// The native entry points that this part's managed wrappers call: heap objects and CAD attributes
+// are written here; the grid engine, the QPD data access, the QTM model and the sample surface go to
+// the engine stand-in (stubs/007_Solbetec/NativeEngine.cs).
 using System;
 
 /// <summary>What a grid's VoidGridArrays clears.</summary>
@@ -48,18 +48,6 @@ internal unsafe partial class Module1
     internal static void FreeNative(void* block)
     {
         Crt.free(block);
-    }
-
-    // ---- audit log -----------------------------------------------------------------------------------
-
-    internal static AuditEntry FindFirstEntry(AuditEntryList entries, AuditEntry.AuditAction action)
-    {
-        foreach (AuditEntry entry in entries)
-        {
-            if (entry.Action == action)
-                return entry;
-        }
-        return null;
     }
 
     // ---- CAD attributes: a block holds a pointer to [count][capacity] and 16-byte entries of key

@@ -645,7 +645,7 @@ internal struct ModuleData
 {
 }
 
-[StructLayout(LayoutKind.Sequential, Size = 96)]
+[StructLayout(LayoutKind.Sequential, Size = 232)]
 internal struct ModuleRecord
 {
 }
@@ -745,7 +745,7 @@ public struct NativeSurface
 {
 }
 
-[StructLayout(LayoutKind.Sequential, Size = 304)]
+[StructLayout(LayoutKind.Sequential, Size = 312)]
 public struct NativeSystemData
 {
 }

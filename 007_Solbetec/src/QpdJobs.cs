@@ -10,25 +10,51 @@ using Solbetec.SharedFiles.CadLib;
 
 public unsafe partial class NativeSystemHandle
 {
+    internal void Attach(NativeSystemData* system, bool owner)
+    {
+        ReleaseUnmanagedResources();
+        data = system;
+        isOwner = owner;
+    }
+
     private void ReleaseUnmanagedResources()
     {
         if (data != null && isOwner)
-            Module1.FreeNative(data);
+            Module1.CloseSystem(data);
         data = null;
     }
 }
 
 public unsafe partial class BathymetrySession
 {
+    /// <summary>Closes what was open, then opens the QPD data in the file; false when it can't.</summary>
     public bool Open(string fileName)
     {
-        throw NativeEngine.Pending("open QPD data");
+        Close();
+        NativeSystemData* system = Module1.OpenSystem(fileName);
+        if (system == null)
+            return false;
+        NativeSystem.Attach(system, true);
+        sessionName = fileName;
+        isOpen = true;
+        return true;
     }
 
-    /// <summary>The bathymetric systems of the data by number.</summary>
+    /// <summary>
+    /// The bathymetric systems of the data by number, the index that GetSystemType takes. Their
+    /// pointers are 4-byte entries at +300; a system's name is the std::string at its start.
+    /// </summary>
     public Dictionary<int, string> GetSystemNames()
     {
-        throw NativeEngine.Pending("list QPD systems");
+        Dictionary<int, string> names = new Dictionary<int, string>();
+        int* table = (int*)((byte*)NativeSystem.GetPointer() + 300);
+        for (int i = 0; i < (table[1] - table[0]) >> 2; i++)
+        {
+            ModuleRecord* module = Module1.GetModuleRecord(NativeSystem.GetPointer(), i);
+            if (module != null)
+                names.Add(i, StdString.Get(module));
+        }
+        return names;
     }
 }
 
@@ -47,7 +73,7 @@ public unsafe partial class AuditLogReader
             StdString.Get(record + 40), StdString.Get(record + 64));
     }
 
-    private static DateTime FromSeconds(double seconds)
+    internal static DateTime FromSeconds(double seconds)
     {
         return new DateTime(1970, 1, 1).AddSeconds(seconds);
     }
@@ -69,14 +95,61 @@ public partial class LinkCollection
             return FindFirstSurface();
         }
 
+        /// <summary>
+        /// Steps to the next sounding of the surface's blocks (dimensions) whose group is linked to
+        /// the surface, then to the next surface.
+        /// </summary>
         private bool MoveToNextSounding()
         {
-            throw NativeEngine.Pending("read QPD soundings");
+            while (true)
+            {
+                if (_dimension != null && ++_soundingIndex < SoundingCount(_dimension))
+                    return true;
+                if (FindNextDimension())
+                    continue;
+                if (!FindNextSurface())
+                    return false;
+                _dimensionIndex = -1;
+            }
         }
 
+        /// <summary>A block: its group +0, time +8, standard deviation +24, soundings +72.</summary>
+        private bool FindNextDimension()
+        {
+            int* elements = (int*)((byte*)_inputGrid + ElementTableOffset);
+            List<int> links = _includeSurfaces[SurveyType(_inputGrid)];
+            while (++_dimensionIndex < (elements[1] - elements[0]) >> 2)
+            {
+                ElementBlock* block = (ElementBlock*)((int*)elements[0])[_dimensionIndex];
+                if (links.Contains(*(int*)block))
+                {
+                    _dimension = block;
+                    _soundingIndex = -1;
+                    return true;
+                }
+            }
+            _dimension = null;
+            return false;
+        }
+
+        private static int SoundingCount(ElementBlock* block)
+        {
+            int* soundings = (int*)((byte*)block + 72);
+            return (soundings[1] - soundings[0]) / 24;
+        }
+
+        /// <summary>A sounding: x and y as doubles, z as a float, then its flags.</summary>
         private void ReadSounding()
         {
-            throw NativeEngine.Pending("read QPD soundings");
+            byte* sounding = (byte*)*(int*)((byte*)_dimension + 72) + _soundingIndex * 24;
+            TrackPoint point = new TrackPoint();
+            point.Position = new Vertex3D(*(double*)sounding, *(double*)(sounding + 8), *(float*)(sounding + 16));
+            point.SingleBeamFlags = *(int*)(sounding + 20);
+            point.GroupID = (uint)*(int*)_dimension;
+            point.DataTime = AuditLogReader.FromSeconds(Module1.ToUnixSeconds((OleDate*)((byte*)_dimension + 8)));
+            point.StandardDeviation = *(double*)((byte*)_dimension + 24);
+            point.Area = new PointRecord { Position = point.Position, Flags = *(uint*)(sounding + 20), Index = _soundingIndex };
+            _sounding = point;
         }
     }
 }
@@ -158,17 +231,59 @@ public unsafe partial class PatchEnumerable
                 finished = true;
                 return false;
             }
-            throw NativeEngine.Pending("read QPD points");
+            return true;
         }
 
+        /// <summary>Steps to the next point, inside the boundary when there is one.</summary>
         private bool TryAdvanceElement()
         {
-            throw NativeEngine.Pending("read QPD points");
+            do
+            {
+                if (currentBlock == null ? !TryAdvanceBlock() : !TryAdvanceRecord())
+                    return false;
+                ElementBlock* block = currentBlock;
+                byte* sounding = (byte*)*(int*)((byte*)block + 72) + recordIndex * 24;
+                record = new PointRecord();
+                record.Position = new Vertex3D(*(double*)sounding, *(double*)(sounding + 8), *(float*)(sounding + 16));
+                record.Flags = *(uint*)(sounding + 20);
+                record.Index = (int)recordIndex;
+            }
+            while (boundary != null && !PolygonTest.Contains(record.Position, boundary, true));
+            return true;
         }
 
+        /// <summary>
+        /// Steps to the next block of the module that holds points and whose group (+0) is the
+        /// group's transducer, taking the module's transducers in their order, then to the next
+        /// module.
+        /// </summary>
         private bool TryAdvanceBlock()
         {
-            throw NativeEngine.Pending("read QPD points");
+            while (true)
+            {
+                List<int> transducers = groups[*(int*)((byte*)currentModule + 44)];
+                int* elements = (int*)((byte*)currentModule + 80);
+                for (; groupIndex < (uint)transducers.Count; groupIndex++, blockIndex = 0u)
+                {
+                    while (blockIndex < (uint)((elements[1] - elements[0]) >> 2))
+                    {
+                        ElementBlock* block = (ElementBlock*)((int*)elements[0])[blockIndex++];
+                        int* soundings = (int*)((byte*)block + 72);
+                        if (*(int*)block == transducers[(int)groupIndex] && soundings[1] > soundings[0])
+                        {
+                            currentBlock = block;
+                            recordIndex = 0u;
+                            return true;
+                        }
+                    }
+                }
+                groupIndex = 0u;
+                if (!TryFindNext())
+                {
+                    currentBlock = null;
+                    return false;
+                }
+            }
         }
 
         private void ReleaseNativeState()

@@ -204,17 +204,17 @@ internal static unsafe class NativeEngine
 
     internal static bool IsEmpty(NativeSystemData* system)
     {
-        throw Pending("IsEmpty");
+        return QpdEngine.IsEmpty(system);
     }
 
     internal static ModuleRecord* GetModuleRecord(NativeSystemData* system, int index)
     {
-        throw Pending("GetModuleRecord");
+        return QpdEngine.GetModuleRecord(system, index);
     }
 
     internal static int GetElementCount(ModuleRecord* module)
     {
-        throw Pending("GetElementCount");
+        return QpdEngine.GetSoundingCount(module);
     }
 
     internal static void AddSurfaceSample(NativeSurface* surface, double x, double y, double z, double value)

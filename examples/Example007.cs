@@ -41,9 +41,19 @@ namespace Examples
                 case "points":
                     Points(args[1], Links(args, 3), Ring(args[2]));
                     break;
+                case "model":
+                    Model(args[1], args.Skip(2).ToList());
+                    break;
+                case "modelpoints":
+                    ModelPoints(args[1], args.Length > 2 ? Ring(args[2]) : null);
+                    break;
+                case "triangulate":
+                    Triangulate(args[1], Points3D(args[2]), args.Length > 3 ? D(args[3]) : 0.0, args.Length > 4 ? D(args[4]) : double.PositiveInfinity);
+                    break;
                 default:
                     Console.WriteLine("jobs: bin CELLSIZE CENTERX CENTERY MINDEPTH MAXDEPTH JULIANDAY | digipol FILE MINITER MAXITER LEVEL:LINE,LINE... | timediff REFERENCE TIME");
                     Console.WriteLine("      systems QPD | audit QPD | soundings QPD SYSTEM:GROUP,GROUP... | points QPD X,Y;X,Y;...|all SYSTEM:GROUP,GROUP...");
+                    Console.WriteLine("      model QTM FILE.qpd|.qtm|.qtg... | modelpoints QTM [X,Y;X,Y;...] | triangulate QTM X,Y,Z;X,Y,Z;... [TOLERANCE MAXEDGE]");
                     break;
             }
         }
@@ -71,6 +81,52 @@ namespace Examples
             if (text == "all")
                 return null;
             return new ContourSet(text.Split(';').Select(p => p.Split(',')).Select(p => new Vertex(D(p[0]), D(p[1]))));
+        }
+
+        private static Vertex3DList Points3D(string text)
+        {
+            var points = new Vertex3DList();
+            foreach (string[] p in text.Split(';').Select(p => p.Split(',')))
+                points.Add(new Vertex3D(D(p[0]), D(p[1]), D(p[2])));
+            return points;
+        }
+
+        /// <summary>Imports files into a QTM model (made when missing) as a background task, then reads it.</summary>
+        private static void Model(string model, List<string> files)
+        {
+            using (var task = new p007::QtmImportThread { FileName = model })
+            {
+                task.QpdFileNames.AddRange(files);
+                task.Run();
+                Console.WriteLine("{0}: {1}%, {2}", task.Caption, task.ProgressPercent, task.GetStatus());
+            }
+            ModelPoints(model, null);
+        }
+
+        /// <summary>Streams the points of a QTM model, inside a contour when one is given.</summary>
+        private static void ModelPoints(string model, ContourSet contour)
+        {
+            using (var reader = new p007::PointSourceReader(model))
+            {
+                if (contour != null)
+                    reader.SetFilter(contour);
+                var points = reader.ToList();
+                Console.WriteLine(string.Format(Invariant, "model points: {0}, mean height: {1:0.###}", points.Count, points.Count == 0 ? double.NaN : points.Average(p => p.Z)));
+            }
+        }
+
+        /// <summary>Triangulates points with the model's points around them.</summary>
+        private static void Triangulate(string model, Vertex3DList points, double tolerance, double maxEdgeLength)
+        {
+            using (var source = new p007::GridSource())
+            {
+                if (!source.Open(model))
+                    throw new IOException("cannot open the QTM model " + model);
+                var result = p007::TriangulationBuilder.Triangulate(source, points, tolerance, maxEdgeLength);
+                foreach (Vertex3D[] triangle in result.Triangles)
+                    Console.WriteLine(string.Join("  ", triangle.Select(v => string.Format(Invariant, "{0} {1} {2}", v.X, v.Y, v.Z))));
+                Console.WriteLine("triangles: {0}", result.Triangles.Count);
+            }
         }
 
         private static p007::BathymetrySession OpenSession(string file)

@@ -1,7 +1,7 @@
 using System;
 using System.Diagnostics;
 
-public unsafe class NativeHandleHolder : IDisposable
+public unsafe partial class NativeHandleHolder : IDisposable
 {
     private NativeGridHandle2* m_pHandle;
     private bool m_bReleased;

@@ -1,10 +1,11 @@
 // Members of the QPD data, QTM model and CAD classes that the first commit calls and does not
 // hold. The ones that only keep managed or native state are written here; reading QPD data, QTM
-// models and CAD drawings is the native engine's work, which its stand-in does not do yet
-// (stubs/007_Solbetec/NativeEngine.cs).
+// models and CAD drawings is the native engine's work, which the engine stand-ins do
+// (stubs/007_Solbetec/).
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using Solbetec.Geometry;
 using Solbetec.SharedFiles.CadLib;
 
@@ -297,42 +298,77 @@ public unsafe partial class PatchEnumerable
     }
 }
 
-public partial class GridSource
+public unsafe partial class NativeHandleHolder
 {
+    public NativeHandleHolder()
+    {
+    }
+
+    internal NativeHandleHolder(NativeGridHandle2* handle)
+    {
+        m_pHandle = handle;
+    }
+}
+
+public unsafe partial class GridSource
+{
+    /// <summary>Opens the QTM model in the file; false when there is none.</summary>
     public bool Open(string fileName)
     {
-        throw NativeEngine.Pending("open a QTM model");
+        return Attach(fileName, Module1.OpenModel(fileName, false));
     }
 
+    /// <summary>Opens the QTM model that imports go into, a new one when the file has none.</summary>
     public bool Import(string qtmFileName)
     {
-        throw NativeEngine.Pending("import a QTM model");
+        return Attach(qtmFileName, Module1.OpenModel(qtmFileName, true));
     }
 
+    /// <summary>As Import(qtmFileName), with the grid that goes with the model.</summary>
     public bool Import(string qtmFileName, string qtgFileName)
     {
-        throw NativeEngine.Pending("import a QTM model");
+        if (!Import(qtmFileName))
+            return false;
+        Module1.SetModelGrid(Handle.GetHandle(), qtgFileName);
+        return true;
+    }
+
+    private bool Attach(string fileName, NativeGridHandle2* model)
+    {
+        if (model == null)
+            return false;
+        ReleaseHandle();
+        Handle = new NativeHandleHolder(model);
+        m_strFilePath = fileName;
+        return true;
     }
 }
 
 public partial class QtmImporter
 {
-    public static bool Import(GridSource source, string fileName, DateTime time)
+    /// <summary>Imports QPD data, a grid or another model into the model, stamped with the time.</summary>
+    public static unsafe bool Import(GridSource source, string fileName, DateTime time)
     {
-        throw NativeEngine.Pending("import into a QTM model");
+        if (Path.GetExtension(fileName) == ".qtg")
+            return QtgReader.DoImport(source, fileName, time);
+        return Module1.ImportIntoModel(source.Handle.GetHandle(), fileName, time, null);
     }
 }
 
 public partial class PointImporter
 {
-    public static bool DoImport(GridSource model, string fileName)
+    public static unsafe bool DoImport(GridSource model, string fileName)
     {
-        throw NativeEngine.Pending("import QPD points into a QTM model");
+        return Module1.ImportIntoModel(model.Handle.GetHandle(), fileName, DateTime.Now, null);
     }
 
-    public static bool DoImportAsReference(GridSource model, string fileName, List<int> referenceData, bool generateAtImport, bool useExistingQtg, uint option)
+    /// <summary>
+    /// Imports the points of the reference systems only. How the model's grid is made (at import,
+    /// or an existing one) is the engine's matter; its stand-in keeps points only.
+    /// </summary>
+    public static unsafe bool DoImportAsReference(GridSource model, string fileName, List<int> referenceData, bool generateAtImport, bool useExistingQtg, uint option)
     {
-        throw NativeEngine.Pending("import QPD reference points into a QTM model");
+        return Module1.ImportIntoModel(model.Handle.GetHandle(), fileName, DateTime.Now, referenceData);
     }
 }
 
@@ -340,15 +376,22 @@ public partial class QtgReader
 {
     public static bool DoImport(GridSource model, string fileName)
     {
-        throw NativeEngine.Pending("import a QTG file into a QTM model");
+        return DoImport(model, fileName, DateTime.Now);
+    }
+
+    /// <summary>Imports the sampled positions of a sounding grid's cells.</summary>
+    internal static unsafe bool DoImport(GridSource model, string fileName, DateTime time)
+    {
+        using (GridSampler grid = new GridSampler(fileName))
+            return Module1.AddToModel(model.Handle.GetHandle(), new List<Vertex3D>(grid), fileName, time);
     }
 }
 
 public partial class QtmFileImporter
 {
-    public static bool DoImport(GridSource model, string fileName)
+    public static unsafe bool DoImport(GridSource model, string fileName)
     {
-        throw NativeEngine.Pending("import a QTM file into a QTM model");
+        return Module1.ImportIntoModel(model.Handle.GetHandle(), fileName, DateTime.Now, null);
     }
 }
 
@@ -357,6 +400,7 @@ public partial class VertexRingEnumerable
     private unsafe partial class RingEnumerator
     {
         private ContourSet m_Contour;
+        private Entity m_Area;
 
         public RingEnumerator(string filePath)
         {
@@ -370,15 +414,41 @@ public partial class VertexRingEnumerable
             m_Contour = contour;
         }
 
+        /// <summary>
+        /// Opens the model on the first call; steps to its next point, inside the contour when
+        /// there is one.
+        /// </summary>
         public virtual bool MoveNext()
         {
-            throw NativeEngine.Pending("read QTM model points");
+            if (m_pCursor == null)
+            {
+                m_Source = new GridSource();
+                if (!m_Source.Open(m_strFilePath))
+                    return false;
+                m_pCursor = Module1.OpenCursor(m_Source.Handle.GetHandle());
+                if (m_Contour != null)
+                    m_Area = new Entity(m_Contour.GetVertices());
+            }
+            Vertex3D point;
+            while (Module1.NextPoint(m_pCursor, out point))
+            {
+                m_iIndex++;
+                if (m_Area != null && !PolygonTest.Contains(point, m_Area, true))
+                    continue;
+                m_Current = new VertexRecord();
+                m_Current.Position = point;
+                m_Current.GridPosition = point;
+                m_Current.Index = m_iIndex;
+                return true;
+            }
+            return false;
         }
 
         private void ReleaseCursor()
         {
             if (m_pCursor != null)
             {
+                Module1.DisposeBufferedState(m_pCursor);
                 Module1.DeleteObject(m_pCursor);
                 m_pCursor = null;
             }

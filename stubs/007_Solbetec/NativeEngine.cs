@@ -179,17 +179,17 @@ internal static unsafe class NativeEngine
 
     internal static bool IsOpen(NativeGridHandle2* model)
     {
-        throw Pending("IsOpen");
+        return QtmEngine.IsOpen(model);
     }
 
     internal static NativeStatus GetEmptyState(NativeGridHandle2* model)
     {
-        throw Pending("GetEmptyState");
+        return QtmEngine.IsEmpty(model) ? NativeStatus.Empty : NativeStatus.None;
     }
 
     internal static void SetReadOnly(NativeGridHandle2* model, bool readOnly)
     {
-        throw Pending("SetReadOnly");
+        QtmEngine.SetReadOnly(model, readOnly);
     }
 
     internal static int ContainsPoint(NativeGridHandle2* model, double x, double y, double z, short layer)
@@ -199,7 +199,7 @@ internal static unsafe class NativeEngine
 
     internal static void DestroyModel(NativeGridHandle2* model)
     {
-        throw Pending("DestroyModel");
+        QtmEngine.Close(model);
     }
 
     internal static bool IsEmpty(NativeSystemData* system)

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using NetTopologySuite.Geometries;
+using NetTopologySuite.Triangulate;
 
 namespace Solbetec.Geometry
 {
@@ -75,12 +77,34 @@ namespace Solbetec.Geometry
 
 namespace Solbetec.Geometry
 {
-    /// <summary>Turns a built geometry into a triangulated surface.</summary>
+    /// <summary>
+    /// Turns a built geometry into a triangulated surface: the Delaunay triangulation (by the
+    /// NetTopologySuite package) of the builder's points and the given ones, points nearer than
+    /// the builder's tolerance taken as one, without the triangles that have an edge longer than
+    /// its longest edge.
+    /// </summary>
     public static class TriangulationExporter
     {
-        public static Result Export(GeometryBuilder builder, Vertex3DList outline)
+        public static Result Export(GeometryBuilder builder, Vertex3DList points)
         {
-            throw new NotImplementedException("triangulation is part 007's QTM job (issue 17)");
+            List<Coordinate> sites = new List<Coordinate>();
+            foreach (Vertex3D point in builder.Points)
+                sites.Add(new CoordinateZ(point.X, point.Y, point.Z));
+            foreach (Vertex3D point in points)
+                sites.Add(new CoordinateZ(point.X, point.Y, point.Z));
+            DelaunayTriangulationBuilder triangulation = new DelaunayTriangulationBuilder();
+            triangulation.SetSites(sites);
+            triangulation.Tolerance = builder.Tolerance;
+            NetTopologySuite.Geometries.Geometry triangles = triangulation.GetTriangles(new GeometryFactory());
+            Result result = new Result();
+            for (int i = 0; i < triangles.NumGeometries; i++)
+            {
+                Coordinate[] c = triangles.GetGeometryN(i).Coordinates;
+                if (c[0].Distance(c[1]) > builder.MaxEdgeLength || c[1].Distance(c[2]) > builder.MaxEdgeLength || c[2].Distance(c[0]) > builder.MaxEdgeLength)
+                    continue;
+                result.Triangles.Add(new[] { new Vertex3D(c[0].X, c[0].Y, c[0].Z), new Vertex3D(c[1].X, c[1].Y, c[1].Z), new Vertex3D(c[2].X, c[2].Y, c[2].Z) });
+            }
+            return result;
         }
     }
 }

@@ -5,7 +5,9 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Solbetec.Geometry;
+using p007::Solbetec.SharedFiles.CadLib;
 using p007::Solbetec.SharedFiles.Digipol;
+using p007::Solbetec.SharedFiles.Qpd;
 using ContourSet = p007::Solbetec.Geometry.ContourSet;
 using p007::Solbetec.SharedFiles.SoundingGrid;
 
@@ -50,10 +52,27 @@ namespace Examples
                 case "triangulate":
                     Triangulate(args[1], Points3D(args[2]), args.Length > 3 ? D(args[3]) : 0.0, args.Length > 4 ? D(args[4]) : double.PositiveInfinity);
                     break;
+                case "contours":
+                    Contours(args[1]);
+                    break;
+                case "cad":
+                    Cad(args[1], args.Skip(2).Select(int.Parse).ToList());
+                    break;
+                case "importsettings":
+                    ImportSettings(args[1], args[2].Split(',').Select(int.Parse), args.Skip(3).Select(f => (DataFlags)Enum.Parse(typeof(DataFlags), f)));
+                    break;
+                case "tracksettings":
+                    TrackSettings(args[1], D(args[2]), args.Skip(3).ToList());
+                    break;
+                case "run":
+                    RunCommand(args[1]);
+                    break;
                 default:
                     Console.WriteLine("jobs: bin CELLSIZE CENTERX CENTERY MINDEPTH MAXDEPTH JULIANDAY | digipol FILE MINITER MAXITER LEVEL:LINE,LINE... | timediff REFERENCE TIME");
                     Console.WriteLine("      systems QPD | audit QPD | soundings QPD SYSTEM:GROUP,GROUP... | points QPD X,Y;X,Y;...|all SYSTEM:GROUP,GROUP...");
                     Console.WriteLine("      model QTM FILE.qpd|.qtm|.qtg... | modelpoints QTM [X,Y;X,Y;...] | triangulate QTM X,Y,Z;X,Y,Z;... [TOLERANCE MAXEDGE]");
+                    Console.WriteLine("      contours FILE (binary contour file) | cad DRAWING [CODE...]");
+                    Console.WriteLine("      importsettings FILE SYSTEM,SYSTEM... [FLAG...] | tracksettings FILE TIMEOFFSET QPD... | run COMMAND");
                     break;
             }
         }
@@ -127,6 +146,104 @@ namespace Examples
                     Console.WriteLine(string.Join("  ", triangle.Select(v => string.Format(Invariant, "{0} {1} {2}", v.X, v.Y, v.Z))));
                 Console.WriteLine("triangles: {0}", result.Triangles.Count);
             }
+        }
+
+        /// <summary>Loads the contour lines of a binary contour file as 3D polylines at their levels.</summary>
+        private static void Contours(string file)
+        {
+            using (var loader = new p007::GeometryLoader())
+            {
+                loader.LoadGeometry(file);
+                foreach (var line in loader.MapLine.Children)
+                {
+                    Vertex3D first = line.Points[0];
+                    Console.WriteLine(string.Format(Invariant, "level {0}: {1} points from {2} {3}", first.Z, line.Points.Count, first.X, first.Y));
+                }
+                Console.WriteLine("contour lines: {0}", loader.MapLine.Children.Count);
+            }
+        }
+
+        /// <summary>
+        /// Opens a drawing, prints its layers and the elements of the feature codes (all without
+        /// codes) with their resolved style, and adds the text elements to the document by code.
+        /// </summary>
+        private static unsafe void Cad(string file, List<int> codes)
+        {
+#pragma warning disable 612
+            var document = new p007::CadDocument();
+            if (!document.Open(file))
+                throw new IOException("cannot open the drawing " + file);
+            var list = document.NativeHandle.GetNativeRecord();
+            foreach (IntPtr layer in new p007::EntityEnumerable(document))
+            {
+                var entity = (p007::NativeEntity*)layer;
+                Console.WriteLine("layer {0}: colour {1}, pen {2}", p007::AttributeResolver.ReadAttributes(entity)[AttributeNames.NAME],
+                    Name(p007::AttributeResolver.ResolveColour(list, entity, entity)), p007::AttributeResolver.ResolvePenWidth(list, entity, entity));
+            }
+            foreach (int code in codes.Count == 0 ? new List<int> { 0 } : codes)
+            {
+                var elements = new p007::FilteredEntityEnumerable(document) { FeatureCodes = new List<int> { code }, FilterEnabled = codes.Count > 0 };
+                foreach (IntPtr element in elements)
+                {
+                    var entity = (p007::NativeEntity*)element;
+                    var attributes = p007::AttributeResolver.ReadAttributes(entity);
+                    Console.WriteLine("element{0}: colour {1}, text colour {2}, text height {3}, shown {4}{5}", codes.Count == 0 ? "" : " " + code,
+                        Name(p007::AttributeResolver.ResolveColour(list, entity, entity)), Name(p007::AttributeResolver.ResolveTextColour(list, entity, entity)),
+                        p007::AttributeResolver.ResolveTextHeight(list, entity, entity), p007::AttributeResolver.IsShown(entity),
+                        attributes.Contains(AttributeNames.TEXT) ? ", text " + attributes[AttributeNames.TEXT] : "");
+                    if (attributes.Contains(AttributeNames.TEXT))
+                    {
+                        var text = new TextEntity();
+                        text.GetAttributes()[AttributeNames.TEXT] = attributes[AttributeNames.TEXT];
+                        document.AddEntity(code, (p007::CadEntity)text);
+                    }
+                }
+            }
+            foreach (var entry in document.Entities)
+                Console.WriteLine("texts of code {0}: {1}", entry.Key, entry.Value.Count);
+#pragma warning restore 612
+        }
+
+        /// <summary>Saves QPD import settings with pre-filter flags, loads them and expands the flags.</summary>
+        private static void ImportSettings(string file, IEnumerable<int> systems, IEnumerable<DataFlags> flags)
+        {
+            var settings = new QpdImportSettings { UsePreFilterFlags = true, PreFilterFlags = p007::DataFlagsHelper.ToMask(flags) };
+            foreach (int system in systems)
+                settings.AddSystem(system);
+            p007::QpdSettingsFile.Save(settings, file);
+            var read = p007::QpdSettingsFile.Load(file);
+            Console.WriteLine("systems: {0}, pre-filter: {1}", string.Join(",", read.SelectedSystems), read.UsePreFilterFlags);
+            Console.WriteLine("flags: 0x{0:X} = {1}", read.PreFilterFlags, string.Join(" ", p007::DataFlagsHelper.ToFlagList(read.PreFilterFlags)));
+            Console.WriteLine("valid: {0}, without the Z deselect (accepted again): 0x{1:X}", p007::DataFlagsHelper.IsMaskValid(read.PreFilterFlags),
+                p007::DataFlagsHelper.RemoveFlag(DataFlags.statusValDeSelect_Z, read.PreFilterFlags));
+        }
+
+        /// <summary>Saves track import settings to a file and reads them back.</summary>
+        private static void TrackSettings(string file, double timeOffset, List<string> qpdFiles)
+        {
+            var settings = new ImportQpdTrackSettings { TimeOffset = timeOffset, StartDate = new DateTime(2024, 1, 1), QpdFiles = qpdFiles };
+            using (var writer = new BinaryWriter(File.Create(file)))
+                settings.Serialize(writer);
+            var read = new ImportQpdTrackSettings();
+            using (var reader = new BinaryReader(File.OpenRead(file)))
+                Console.WriteLine("read: {0}, {1} bytes", read.Deserialize(reader), new FileInfo(file).Length);
+            Console.WriteLine("time offset: {0}, start: {1:yyyy-MM-dd}, backup: {2}, QPD files: {3}", read.TimeOffset, read.StartDate, read.CreateBackup, string.Join(" ", read.QpdFiles));
+        }
+
+        /// <summary>Runs a command on its own thread and waits until it has finished.</summary>
+        private static void RunCommand(string command)
+        {
+            var runner = new p007::ProcessRunner(command);
+            var done = new System.Threading.ManualResetEvent(false);
+            runner.Finished += (s, e) => done.Set();
+            runner.Start2();
+            done.WaitOne();
+            Console.WriteLine("{0}: succeeded {1}", command, runner.succeeded);
+        }
+
+        private static string Name(System.Drawing.Color colour)
+        {
+            return colour.IsEmpty ? "none" : "#" + (colour.ToArgb() & 0xFFFFFF).ToString("X6");
         }
 
         private static p007::BathymetrySession OpenSession(string file)

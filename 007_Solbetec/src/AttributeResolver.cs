@@ -35,7 +35,7 @@ public unsafe partial class AttributeResolver
     [return: MarshalAs(UnmanagedType.U1)]
     public static bool IsTextShown(NativeList* list, NativeEntity* parent, NativeEntity* entity)
     {
-        if (Module1.HasAttribute((NativeAttributeBlock*)((byte*)list + 56), 2000017) && *Module1.AsInt(Module1.GetAttribute((NativeAttributeBlock*)((byte*)entity + 4), 2000017)) == 1)
+        if (Module1.HasAttribute((NativeAttributeBlock*)((byte*)list + 56), 2000017) && *Module1.AsInt(Module1.GetAttribute((NativeAttributeBlock*)((byte*)list + 56), 2000017)) == 1)
         {
             return true;
         }
@@ -59,7 +59,7 @@ public unsafe partial class AttributeResolver
     [return: MarshalAs(UnmanagedType.U1)]
     public static bool IsHighlighted(NativeList* list, NativeEntity* parent, NativeEntity* entity)
     {
-        if (Module1.HasAttribute((NativeAttributeBlock*)((byte*)list + 56), 2000004) && *Module1.AsInt(Module1.GetAttribute((NativeAttributeBlock*)((byte*)entity + 4), 2000004)) == 1)
+        if (Module1.HasAttribute((NativeAttributeBlock*)((byte*)list + 56), 2000004) && *Module1.AsInt(Module1.GetAttribute((NativeAttributeBlock*)((byte*)list + 56), 2000004)) == 1)
         {
             return true;
         }

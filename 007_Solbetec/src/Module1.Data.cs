@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using Solbetec.Geometry;
+using Solbetec.SharedFiles.CadLib;
 
 internal unsafe partial class Module1
 {
@@ -22,4 +23,8 @@ internal unsafe partial class Module1
     internal static NativeVertexCursor* OpenCursor(NativeGridHandle2* model) => QtmEngine.OpenCursor(model);
 
     internal static bool NextPoint(NativeVertexCursor* cursor, out Vertex3D point) => QtmEngine.Next(cursor, out point);
+
+    internal static NativeList* OpenDrawing(string fileName, CadLibFileTypes fileType) => CadEngine.Open(fileName, fileType);
+
+    internal static void CloseDrawing(NativeList* drawing) => CadEngine.Close(drawing);
 }

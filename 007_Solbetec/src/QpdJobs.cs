@@ -471,9 +471,15 @@ public partial class CadDocument
         get { return m_entities; }
     }
 
-    public bool Open(string fileName, CadLibFileTypes fileType)
+    /// <summary>Opens the drawing in the file as the given type; false when it can't be read.</summary>
+    public unsafe bool Open(string fileName, CadLibFileTypes fileType)
     {
-        throw NativeEngine.Pending("open a CAD drawing");
+        NativeList* drawing = Module1.OpenDrawing(fileName, fileType);
+        if (drawing == null)
+            return false;
+        NativeHandle.Attach(drawing);
+        m_szFileName = fileName;
+        return true;
     }
 
     public bool Reopen(string fileName)
@@ -510,11 +516,17 @@ public partial class CadDocument
 
 public unsafe partial class NativeHandle
 {
+    internal void Attach(NativeList* drawing)
+    {
+        Destroy();
+        m_pNativeList = drawing;
+    }
+
     private void Destroy()
     {
         if (m_pNativeList != null)
         {
-            Module1.FreeNative(m_pNativeList);
+            Module1.CloseDrawing(m_pNativeList);
             m_pNativeList = null;
         }
     }
@@ -541,14 +553,34 @@ internal unsafe partial class EntityEnumerator
         nElement = -1;
     }
 
+    /// <summary>The walk's state is the list's layer table: their count +48 and pointers +52.</summary>
     private bool Begin()
     {
-        throw NativeEngine.Pending("walk a CAD drawing");
+        if (*(int*)((byte*)m_pList + 48) == 0)
+            return false;
+        m_state = (NativeEnumState*)((byte*)m_pList + 48);
+        nLayer = 0;
+        nElement = -1;
+        return true;
     }
 
     private bool Advance()
     {
-        throw NativeEngine.Pending("walk a CAD drawing");
+        pCurr = Step(m_pList, ref nLayer, ref nElement);
+        return pCurr != null;
+    }
+
+    /// <summary>The element after the current one, layer by layer (elements +12, their count +8).</summary>
+    internal static NativeEntity* Step(NativeList* list, ref int layer, ref int element)
+    {
+        int* layers = (int*)((byte*)list + 48);
+        for (; layer < layers[0]; layer++, element = -1)
+        {
+            byte* current = (byte*)((int*)layers[1])[layer];
+            if (++element < *(int*)(current + 8))
+                return (NativeEntity*)((int*)*(int*)(current + 12))[element];
+        }
+        return null;
     }
 }
 
@@ -564,12 +596,21 @@ internal unsafe partial class FilteredEntityEnumerator
 
     private bool Begin()
     {
-        throw NativeEngine.Pending("walk a CAD drawing");
+        if (*(int*)((byte*)m_pList + 48) == 0)
+            return false;
+        m_iterator = (NativeRecordIterator*)((byte*)m_pList + 48);
+        nLayer = 0;
+        nElement = -1;
+        return true;
     }
 
+    /// <summary>Steps to the next element whose feature code (+0) is one of the codes.</summary>
     private bool Advance()
     {
-        throw NativeEngine.Pending("walk a CAD drawing");
+        do
+            pCurr = EntityEnumerator.Step(m_pList, ref nLayer, ref nElement);
+        while (pCurr != null && !_FeatCodes.Contains(*(int*)pCurr));
+        return pCurr != null;
     }
 }
 

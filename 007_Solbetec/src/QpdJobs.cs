@@ -1,34 +1,61 @@
 // Members of the QPD data, QTM model and CAD classes that the first commit calls and does not
 // hold. The ones that only keep managed or native state are written here; reading QPD data, QTM
-// models and CAD drawings is the native engine's work, which its stand-in does not do yet
-// (stubs/007_Solbetec/NativeEngine.cs).
+// models and CAD drawings is the native engine's work, which the engine stand-ins do
+// (stubs/007_Solbetec/).
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using Solbetec.Geometry;
 using Solbetec.SharedFiles.CadLib;
 
 public unsafe partial class NativeSystemHandle
 {
+    internal void Attach(NativeSystemData* system, bool owner)
+    {
+        ReleaseUnmanagedResources();
+        data = system;
+        isOwner = owner;
+    }
+
     private void ReleaseUnmanagedResources()
     {
         if (data != null && isOwner)
-            Module1.FreeNative(data);
+            Module1.CloseSystem(data);
         data = null;
     }
 }
 
 public unsafe partial class BathymetrySession
 {
+    /// <summary>Closes what was open, then opens the QPD data in the file; false when it can't.</summary>
     public bool Open(string fileName)
     {
-        throw NativeEngine.Pending("open QPD data");
+        Close();
+        NativeSystemData* system = Module1.OpenSystem(fileName);
+        if (system == null)
+            return false;
+        NativeSystem.Attach(system, true);
+        sessionName = fileName;
+        isOpen = true;
+        return true;
     }
 
-    /// <summary>The bathymetric systems of the data by number.</summary>
+    /// <summary>
+    /// The bathymetric systems of the data by number, the index that GetSystemType takes. Their
+    /// pointers are 4-byte entries at +300; a system's name is the std::string at its start.
+    /// </summary>
     public Dictionary<int, string> GetSystemNames()
     {
-        throw NativeEngine.Pending("list QPD systems");
+        Dictionary<int, string> names = new Dictionary<int, string>();
+        int* table = (int*)((byte*)NativeSystem.GetPointer() + 300);
+        for (int i = 0; i < (table[1] - table[0]) >> 2; i++)
+        {
+            ModuleRecord* module = Module1.GetModuleRecord(NativeSystem.GetPointer(), i);
+            if (module != null)
+                names.Add(i, StdString.Get(module));
+        }
+        return names;
     }
 }
 
@@ -47,7 +74,7 @@ public unsafe partial class AuditLogReader
             StdString.Get(record + 40), StdString.Get(record + 64));
     }
 
-    private static DateTime FromSeconds(double seconds)
+    internal static DateTime FromSeconds(double seconds)
     {
         return new DateTime(1970, 1, 1).AddSeconds(seconds);
     }
@@ -69,14 +96,61 @@ public partial class LinkCollection
             return FindFirstSurface();
         }
 
+        /// <summary>
+        /// Steps to the next sounding of the surface's blocks (dimensions) whose group is linked to
+        /// the surface, then to the next surface.
+        /// </summary>
         private bool MoveToNextSounding()
         {
-            throw NativeEngine.Pending("read QPD soundings");
+            while (true)
+            {
+                if (_dimension != null && ++_soundingIndex < SoundingCount(_dimension))
+                    return true;
+                if (FindNextDimension())
+                    continue;
+                if (!FindNextSurface())
+                    return false;
+                _dimensionIndex = -1;
+            }
         }
 
+        /// <summary>A block: its group +0, time +8, standard deviation +24, soundings +72.</summary>
+        private bool FindNextDimension()
+        {
+            int* elements = (int*)((byte*)_inputGrid + ElementTableOffset);
+            List<int> links = _includeSurfaces[SurveyType(_inputGrid)];
+            while (++_dimensionIndex < (elements[1] - elements[0]) >> 2)
+            {
+                ElementBlock* block = (ElementBlock*)((int*)elements[0])[_dimensionIndex];
+                if (links.Contains(*(int*)block))
+                {
+                    _dimension = block;
+                    _soundingIndex = -1;
+                    return true;
+                }
+            }
+            _dimension = null;
+            return false;
+        }
+
+        private static int SoundingCount(ElementBlock* block)
+        {
+            int* soundings = (int*)((byte*)block + 72);
+            return (soundings[1] - soundings[0]) / 24;
+        }
+
+        /// <summary>A sounding: x and y as doubles, z as a float, then its flags.</summary>
         private void ReadSounding()
         {
-            throw NativeEngine.Pending("read QPD soundings");
+            byte* sounding = (byte*)*(int*)((byte*)_dimension + 72) + _soundingIndex * 24;
+            TrackPoint point = new TrackPoint();
+            point.Position = new Vertex3D(*(double*)sounding, *(double*)(sounding + 8), *(float*)(sounding + 16));
+            point.SingleBeamFlags = *(int*)(sounding + 20);
+            point.GroupID = (uint)*(int*)_dimension;
+            point.DataTime = AuditLogReader.FromSeconds(Module1.ToUnixSeconds((OleDate*)((byte*)_dimension + 8)));
+            point.StandardDeviation = *(double*)((byte*)_dimension + 24);
+            point.Area = new PointRecord { Position = point.Position, Flags = *(uint*)(sounding + 20), Index = _soundingIndex };
+            _sounding = point;
         }
     }
 }
@@ -158,17 +232,59 @@ public unsafe partial class PatchEnumerable
                 finished = true;
                 return false;
             }
-            throw NativeEngine.Pending("read QPD points");
+            return true;
         }
 
+        /// <summary>Steps to the next point, inside the boundary when there is one.</summary>
         private bool TryAdvanceElement()
         {
-            throw NativeEngine.Pending("read QPD points");
+            do
+            {
+                if (currentBlock == null ? !TryAdvanceBlock() : !TryAdvanceRecord())
+                    return false;
+                ElementBlock* block = currentBlock;
+                byte* sounding = (byte*)*(int*)((byte*)block + 72) + recordIndex * 24;
+                record = new PointRecord();
+                record.Position = new Vertex3D(*(double*)sounding, *(double*)(sounding + 8), *(float*)(sounding + 16));
+                record.Flags = *(uint*)(sounding + 20);
+                record.Index = (int)recordIndex;
+            }
+            while (boundary != null && !PolygonTest.Contains(record.Position, boundary, true));
+            return true;
         }
 
+        /// <summary>
+        /// Steps to the next block of the module that holds points and whose group (+0) is the
+        /// group's transducer, taking the module's transducers in their order, then to the next
+        /// module.
+        /// </summary>
         private bool TryAdvanceBlock()
         {
-            throw NativeEngine.Pending("read QPD points");
+            while (true)
+            {
+                List<int> transducers = groups[*(int*)((byte*)currentModule + 44)];
+                int* elements = (int*)((byte*)currentModule + 80);
+                for (; groupIndex < (uint)transducers.Count; groupIndex++, blockIndex = 0u)
+                {
+                    while (blockIndex < (uint)((elements[1] - elements[0]) >> 2))
+                    {
+                        ElementBlock* block = (ElementBlock*)((int*)elements[0])[blockIndex++];
+                        int* soundings = (int*)((byte*)block + 72);
+                        if (*(int*)block == transducers[(int)groupIndex] && soundings[1] > soundings[0])
+                        {
+                            currentBlock = block;
+                            recordIndex = 0u;
+                            return true;
+                        }
+                    }
+                }
+                groupIndex = 0u;
+                if (!TryFindNext())
+                {
+                    currentBlock = null;
+                    return false;
+                }
+            }
         }
 
         private void ReleaseNativeState()
@@ -182,42 +298,77 @@ public unsafe partial class PatchEnumerable
     }
 }
 
-public partial class GridSource
+public unsafe partial class NativeHandleHolder
 {
+    public NativeHandleHolder()
+    {
+    }
+
+    internal NativeHandleHolder(NativeGridHandle2* handle)
+    {
+        m_pHandle = handle;
+    }
+}
+
+public unsafe partial class GridSource
+{
+    /// <summary>Opens the QTM model in the file; false when there is none.</summary>
     public bool Open(string fileName)
     {
-        throw NativeEngine.Pending("open a QTM model");
+        return Attach(fileName, Module1.OpenModel(fileName, false));
     }
 
+    /// <summary>Opens the QTM model that imports go into, a new one when the file has none.</summary>
     public bool Import(string qtmFileName)
     {
-        throw NativeEngine.Pending("import a QTM model");
+        return Attach(qtmFileName, Module1.OpenModel(qtmFileName, true));
     }
 
+    /// <summary>As Import(qtmFileName), with the grid that goes with the model.</summary>
     public bool Import(string qtmFileName, string qtgFileName)
     {
-        throw NativeEngine.Pending("import a QTM model");
+        if (!Import(qtmFileName))
+            return false;
+        Module1.SetModelGrid(Handle.GetHandle(), qtgFileName);
+        return true;
+    }
+
+    private bool Attach(string fileName, NativeGridHandle2* model)
+    {
+        if (model == null)
+            return false;
+        ReleaseHandle();
+        Handle = new NativeHandleHolder(model);
+        m_strFilePath = fileName;
+        return true;
     }
 }
 
 public partial class QtmImporter
 {
-    public static bool Import(GridSource source, string fileName, DateTime time)
+    /// <summary>Imports QPD data, a grid or another model into the model, stamped with the time.</summary>
+    public static unsafe bool Import(GridSource source, string fileName, DateTime time)
     {
-        throw NativeEngine.Pending("import into a QTM model");
+        if (Path.GetExtension(fileName) == ".qtg")
+            return QtgReader.DoImport(source, fileName, time);
+        return Module1.ImportIntoModel(source.Handle.GetHandle(), fileName, time, null);
     }
 }
 
 public partial class PointImporter
 {
-    public static bool DoImport(GridSource model, string fileName)
+    public static unsafe bool DoImport(GridSource model, string fileName)
     {
-        throw NativeEngine.Pending("import QPD points into a QTM model");
+        return Module1.ImportIntoModel(model.Handle.GetHandle(), fileName, DateTime.Now, null);
     }
 
-    public static bool DoImportAsReference(GridSource model, string fileName, List<int> referenceData, bool generateAtImport, bool useExistingQtg, uint option)
+    /// <summary>
+    /// Imports the points of the reference systems only. How the model's grid is made (at import,
+    /// or an existing one) is the engine's matter; its stand-in keeps points only.
+    /// </summary>
+    public static unsafe bool DoImportAsReference(GridSource model, string fileName, List<int> referenceData, bool generateAtImport, bool useExistingQtg, uint option)
     {
-        throw NativeEngine.Pending("import QPD reference points into a QTM model");
+        return Module1.ImportIntoModel(model.Handle.GetHandle(), fileName, DateTime.Now, referenceData);
     }
 }
 
@@ -225,15 +376,22 @@ public partial class QtgReader
 {
     public static bool DoImport(GridSource model, string fileName)
     {
-        throw NativeEngine.Pending("import a QTG file into a QTM model");
+        return DoImport(model, fileName, DateTime.Now);
+    }
+
+    /// <summary>Imports the sampled positions of a sounding grid's cells.</summary>
+    internal static unsafe bool DoImport(GridSource model, string fileName, DateTime time)
+    {
+        using (GridSampler grid = new GridSampler(fileName))
+            return Module1.AddToModel(model.Handle.GetHandle(), new List<Vertex3D>(grid), fileName, time);
     }
 }
 
 public partial class QtmFileImporter
 {
-    public static bool DoImport(GridSource model, string fileName)
+    public static unsafe bool DoImport(GridSource model, string fileName)
     {
-        throw NativeEngine.Pending("import a QTM file into a QTM model");
+        return Module1.ImportIntoModel(model.Handle.GetHandle(), fileName, DateTime.Now, null);
     }
 }
 
@@ -242,6 +400,7 @@ public partial class VertexRingEnumerable
     private unsafe partial class RingEnumerator
     {
         private ContourSet m_Contour;
+        private Entity m_Area;
 
         public RingEnumerator(string filePath)
         {
@@ -255,15 +414,41 @@ public partial class VertexRingEnumerable
             m_Contour = contour;
         }
 
+        /// <summary>
+        /// Opens the model on the first call; steps to its next point, inside the contour when
+        /// there is one.
+        /// </summary>
         public virtual bool MoveNext()
         {
-            throw NativeEngine.Pending("read QTM model points");
+            if (m_pCursor == null)
+            {
+                m_Source = new GridSource();
+                if (!m_Source.Open(m_strFilePath))
+                    return false;
+                m_pCursor = Module1.OpenCursor(m_Source.Handle.GetHandle());
+                if (m_Contour != null)
+                    m_Area = new Entity(m_Contour.GetVertices());
+            }
+            Vertex3D point;
+            while (Module1.NextPoint(m_pCursor, out point))
+            {
+                m_iIndex++;
+                if (m_Area != null && !PolygonTest.Contains(point, m_Area, true))
+                    continue;
+                m_Current = new VertexRecord();
+                m_Current.Position = point;
+                m_Current.GridPosition = point;
+                m_Current.Index = m_iIndex;
+                return true;
+            }
+            return false;
         }
 
         private void ReleaseCursor()
         {
             if (m_pCursor != null)
             {
+                Module1.DisposeBufferedState(m_pCursor);
                 Module1.DeleteObject(m_pCursor);
                 m_pCursor = null;
             }
@@ -286,9 +471,15 @@ public partial class CadDocument
         get { return m_entities; }
     }
 
-    public bool Open(string fileName, CadLibFileTypes fileType)
+    /// <summary>Opens the drawing in the file as the given type; false when it can't be read.</summary>
+    public unsafe bool Open(string fileName, CadLibFileTypes fileType)
     {
-        throw NativeEngine.Pending("open a CAD drawing");
+        NativeList* drawing = Module1.OpenDrawing(fileName, fileType);
+        if (drawing == null)
+            return false;
+        NativeHandle.Attach(drawing);
+        m_szFileName = fileName;
+        return true;
     }
 
     public bool Reopen(string fileName)
@@ -325,11 +516,17 @@ public partial class CadDocument
 
 public unsafe partial class NativeHandle
 {
+    internal void Attach(NativeList* drawing)
+    {
+        Destroy();
+        m_pNativeList = drawing;
+    }
+
     private void Destroy()
     {
         if (m_pNativeList != null)
         {
-            Module1.FreeNative(m_pNativeList);
+            Module1.CloseDrawing(m_pNativeList);
             m_pNativeList = null;
         }
     }
@@ -356,14 +553,34 @@ internal unsafe partial class EntityEnumerator
         nElement = -1;
     }
 
+    /// <summary>The walk's state is the list's layer table: their count +48 and pointers +52.</summary>
     private bool Begin()
     {
-        throw NativeEngine.Pending("walk a CAD drawing");
+        if (*(int*)((byte*)m_pList + 48) == 0)
+            return false;
+        m_state = (NativeEnumState*)((byte*)m_pList + 48);
+        nLayer = 0;
+        nElement = -1;
+        return true;
     }
 
     private bool Advance()
     {
-        throw NativeEngine.Pending("walk a CAD drawing");
+        pCurr = Step(m_pList, ref nLayer, ref nElement);
+        return pCurr != null;
+    }
+
+    /// <summary>The element after the current one, layer by layer (elements +12, their count +8).</summary>
+    internal static NativeEntity* Step(NativeList* list, ref int layer, ref int element)
+    {
+        int* layers = (int*)((byte*)list + 48);
+        for (; layer < layers[0]; layer++, element = -1)
+        {
+            byte* current = (byte*)((int*)layers[1])[layer];
+            if (++element < *(int*)(current + 8))
+                return (NativeEntity*)((int*)*(int*)(current + 12))[element];
+        }
+        return null;
     }
 }
 
@@ -379,12 +596,21 @@ internal unsafe partial class FilteredEntityEnumerator
 
     private bool Begin()
     {
-        throw NativeEngine.Pending("walk a CAD drawing");
+        if (*(int*)((byte*)m_pList + 48) == 0)
+            return false;
+        m_iterator = (NativeRecordIterator*)((byte*)m_pList + 48);
+        nLayer = 0;
+        nElement = -1;
+        return true;
     }
 
+    /// <summary>Steps to the next element whose feature code (+0) is one of the codes.</summary>
     private bool Advance()
     {
-        throw NativeEngine.Pending("walk a CAD drawing");
+        do
+            pCurr = EntityEnumerator.Step(m_pList, ref nLayer, ref nElement);
+        while (pCurr != null && !_FeatCodes.Contains(*(int*)pCurr));
+        return pCurr != null;
     }
 }
 

@@ -2,7 +2,7 @@ using global::System;
 using global::System.IO;
 using global::Solbetec.SharedFiles.SoundingGrid;
 
-public class GridReader : IDisposable
+public partial class GridReader : IDisposable
 {
     private SoundingGridDocument _grid;
     /// <summary>
@@ -20,7 +20,7 @@ public class GridReader : IDisposable
 
     public bool TryReadCells(int surface, SoundingGridLevelOfDetail lod, SoundingGridBin bin)
     {
-        return false;
+        return ReadCell(surface, lod, bin);
     }
 
     #region Dispose

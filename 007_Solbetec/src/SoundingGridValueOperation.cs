@@ -8,7 +8,7 @@ using Solbetec.SharedFiles.SoundingGrid;
 /// layer and attribute are kept in the settings object, and the level of detail is kept on the
 /// operation itself.
 /// </summary>
-public class SoundingGridValueOperation : Solbetec.Math.Operations.ValueOperation, System.ICloneable, System.IDisposable
+public partial class SoundingGridValueOperation : Solbetec.Math.Operations.ValueOperation, System.ICloneable, System.IDisposable
 {
 	private SoundingGridValueOperationSettings _settings;
 

@@ -14,167 +14,167 @@ internal static unsafe class NativeEngine
 
     internal static bool IsValid(NativeGrid* grid)
     {
-        throw Pending("IsValid");
+        return GridEngine.IsValid(grid);
     }
 
     internal static bool IsLoaded(NativeGrid* grid)
     {
-        throw Pending("IsLoaded");
+        return GridEngine.IsLoaded(grid);
     }
 
     internal static void Reset(NativeGrid* grid)
     {
-        throw Pending("Reset");
+        GridEngine.Reset(grid);
     }
 
     internal static void Flush(NativeGrid* grid)
     {
-        throw Pending("Flush");
+        GridEngine.Flush(grid);
     }
 
     internal static int GetCount(NativeGrid* grid)
     {
-        throw Pending("GetCount");
+        return GridEngine.GetCount(grid);
     }
 
     internal static uint GetRowCount(NativeGrid* grid)
     {
-        throw Pending("GetRowCount");
+        return GridEngine.GetRowCount(grid);
     }
 
     internal static void SetLocked(NativeGrid* grid, bool locked)
     {
-        throw Pending("SetLocked");
+        GridEngine.SetLocked(grid, locked);
     }
 
     internal static bool SelectLayer(NativeGrid* grid, uint layer)
     {
-        throw Pending("SelectLayer");
+        return GridEngine.SelectLayer(grid, layer);
     }
 
     internal static int FindLayer(NativeGrid* grid, uint layer, int option)
     {
-        throw Pending("FindLayer");
+        return GridEngine.FindLayer(grid, layer, option);
     }
 
     internal static double GetResolution(NativeGrid* grid, int level)
     {
-        throw Pending("GetResolution");
+        return GridEngine.GetResolution(grid, level);
     }
 
     internal static uint GetLayerCount(NativeGrid* grid)
     {
-        throw Pending("GetLayerCount");
+        return GridEngine.GetLayerCount(grid);
     }
 
     internal static uint GetTileCount(NativeGrid* grid)
     {
-        throw Pending("GetTileCount");
+        return GridEngine.GetTileCount(grid);
     }
 
     internal static double GetNormedTileSize(NativeGrid* grid, int level)
     {
-        throw Pending("GetNormedTileSize");
+        return GridEngine.GetNormedTileSize(grid, level);
     }
 
     internal static NativeGrid* ConstructNativeGrid(NativeGrid* memory, NativeGrid* source)
     {
-        throw Pending("ConstructNativeGrid");
+        return GridEngine.ConstructNativeGrid(memory, source);
     }
 
     internal static void VoidGridArrays(NativeGrid* grid, ProcessFlags flags)
     {
-        throw Pending("VoidGridArrays");
+        GridEngine.VoidGridArrays(grid, flags);
     }
 
     internal static NativeRowHandle* GetRow(NativeGrid* grid, uint row)
     {
-        throw Pending("GetRow");
+        return GridEngine.GetRow(grid, row);
     }
 
     internal static void ResetRow(NativeRowHandle* row)
     {
-        throw Pending("ResetRow");
+        GridEngine.ResetRow(row);
     }
 
     internal static void SetRowMode(NativeRowHandle* row, int mode)
     {
-        throw Pending("SetRowMode");
+        GridEngine.SetRowMode(row, mode);
     }
 
     internal static void ProcessRow(NativeRowHandle* row)
     {
-        throw Pending("ProcessRow");
+        GridEngine.ProcessRow(row);
     }
 
     internal static void ResizeRow(NativeRowHandle* row, int columns)
     {
-        throw Pending("ResizeRow");
+        GridEngine.ResizeRow(row, columns);
     }
 
     internal static void FillRow(NativeRowHandle* row, int first, int count)
     {
-        throw Pending("FillRow");
+        GridEngine.FillRow(row, first, count);
     }
 
     internal static double ReadCellValue(NativeRowHandle* rows, byte* rowStart, int column)
     {
-        throw Pending("ReadCellValue");
+        return GridEngine.ReadCellValue(rows, rowStart, column);
     }
 
     internal static NativeSampler* ConstructSampler(NativeSampler* memory, NativeGrid* grid)
     {
-        throw Pending("ConstructSampler");
+        return GridEngine.ConstructSampler(memory, grid);
     }
 
     internal static void ConfigureSampler(NativeSampler* sampler, int level, bool sorted, bool closed)
     {
-        throw Pending("ConfigureSampler");
+        GridEngine.ConfigureSampler(sampler, level, sorted, closed);
     }
 
     internal static NativeGridBuilder* ConstructGridBuilder(NativeGridBuilder* memory, NativeGrid* grid)
     {
-        throw Pending("ConstructGridBuilder");
+        return GridEngine.ConstructGridBuilder(memory, grid);
     }
 
     internal static bool BuildGrid(NativeGridBuilder* builder, int layer, NativeGrid.GridBounds* bounds)
     {
-        throw Pending("BuildGrid");
+        return GridEngine.BuildGrid(builder, layer, bounds);
     }
 
     internal static void DestroyGridBuilder(NativeGridBuilder* builder)
     {
-        throw Pending("DestroyGridBuilder");
+        GridEngine.DestroyGridBuilder(builder);
     }
 
     internal static NativeGridHandle4* ConstructPartition(NativeGridHandle4* memory)
     {
-        throw Pending("ConstructPartition");
+        return GridEngine.ConstructPartition(memory);
     }
 
     internal static bool WritePartition(NativeGridHandle4* partition, NativeGrid* grid, int layer)
     {
-        throw Pending("WritePartition");
+        return GridEngine.WritePartition(partition, grid, layer);
     }
 
     internal static void AddPartition(NativeGridHandle4* target, NativeGridHandle4* partition)
     {
-        throw Pending("AddPartition");
+        GridEngine.AddPartition(target, partition);
     }
 
     internal static RegionCheckerNative* ConstructRegionChecker(RegionCheckerNative* memory, NativeGrid* grid)
     {
-        throw Pending("ConstructRegionChecker");
+        return GridEngine.ConstructRegionChecker(memory, grid);
     }
 
     internal static GridIndexNative* ConstructGridIndex(GridIndexNative* memory, NativeGrid* grid, int option, int level)
     {
-        throw Pending("ConstructGridIndex");
+        return GridEngine.ConstructGridIndex(memory, grid, option, level);
     }
 
     internal static void DestroyGridIndex(GridIndexNative* index)
     {
-        throw Pending("DestroyGridIndex");
+        GridEngine.DestroyGridIndex(index);
     }
 
     internal static bool IsOpen(NativeGridHandle2* model)

@@ -1,10 +1,16 @@
 extern alias p007;
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using Solbetec.Geometry;
+using Solbetec.Math.Operations;
 using p007::Solbetec.SharedFiles.Digipol;
 using p007::Solbetec.SharedFiles.SoundingGrid;
+using Entity = p007::Solbetec.Geometry.Entity;
+using Envelope = p007::Solbetec.Geometry.Envelope;
+using ContourSet = p007::Solbetec.Geometry.ContourSet;
 
 namespace Examples
 {
@@ -13,28 +19,337 @@ namespace Examples
     {
         private static readonly CultureInfo Invariant = CultureInfo.InvariantCulture;
 
+        private const string Jobs = "jobs: create GRID CELLSIZE X0 Y0 | import GRID POINTS.xyz [SKIPLINES] | info GRID | countlayer GRID"
+            + " | build GRID POINTS.xyz ELEVATION ATTRIBUTE | sample GRID LAYER LOD | cell GRID X Y LOD | range GRID BLOCKSIZE"
+            + " | evaluate GRID ATTRIBUTE LOD [REFERENCE-GRID OPERATION] | walk GRID MINMEAN MAXMEAN | update TARGET GRID... | merge TARGET GRID..."
+            + " | schedule TARGET GRID... | column GRID VALUE X,Y X,Y X,Y... | radial GRID"
+            + " | fill GRID quadrant WIDTH|offset TOLERANCE|digipol SEARCH|design MODEL LAYER|accumulate OUT.xyz"
+            + " | export GRID ascii|arcinfo OUT [WIDTH] | geotiff GRID OUT.tif 8bpp|rgb|dem | write GRID OUT.txt STRIDE"
+            + " | options FILE ATTRIBUTE MIN MAX | bin CELLSIZE CENTERX CENTERY MINDEPTH MAXDEPTH JULIANDAY"
+            + " | digipol FILE MINITER MAXITER LEVEL:LINE,LINE... | timediff REFERENCE TIME";
+
         public static void Run(string[] args)
         {
+            string[] a = args.Skip(1).ToArray();
             switch (args.Length > 0 ? args[0] : "")
             {
-                case "bin":
-                    Bin(D(args[1]), D(args[2]), D(args[3]), D(args[4]), D(args[5]), D(args[6]));
-                    break;
-                case "digipol":
-                    Digipol(args[1], int.Parse(args[2]), int.Parse(args[3]), args[4]);
-                    break;
-                case "timediff":
-                    TimeDifference(DateTime.Parse(args[1], Invariant), DateTime.Parse(args[2], Invariant));
-                    break;
-                default:
-                    Console.WriteLine("jobs: bin CELLSIZE CENTERX CENTERY MINDEPTH MAXDEPTH JULIANDAY | digipol FILE MINITER MAXITER LEVEL:LINE,LINE... | timediff REFERENCE TIME");
-                    break;
+                case "create": Create(a[0], D(a[1]), new Vertex(D(a[2]), D(a[3]))); break;
+                case "import": Import(a[0], a[1], a.Length > 2 ? int.Parse(a[2]) : 0); break;
+                case "info": Info(a[0]); break;
+                case "countlayer": CountLayer(a[0]); break;
+                case "build": Build(a[0], a[1], D(a[2]), Parse<SoundingGridAttribute>(a[3])); break;
+                case "sample": Sample(a[0], int.Parse(a[1]), Parse<SoundingGridLevelOfDetail>(a[2])); break;
+                case "cell": Cell(a[0], new Vertex3D(D(a[1]), D(a[2]), 0), Parse<SoundingGridLevelOfDetail>(a[3])); break;
+                case "range": Range(a[0], uint.Parse(a[1])); break;
+                case "evaluate": Evaluate(a[0], Parse<SoundingGridAttribute>(a[1]), Parse<SoundingGridLevelOfDetail>(a[2]), a.Length > 4 ? a[3] : null, a.Length > 4 ? a[4] : null); break;
+                case "walk": Walk(a[0], D(a[1]), D(a[2])); break;
+                case "update": Update(a[0], a.Skip(1).ToList(), false); break;
+                case "merge": Update(a[0], a.Skip(1).ToList(), true); break;
+                case "schedule": Schedule(a[0], a.Skip(1).ToList()); break;
+                case "column": Column(a[0], D(a[1]), a.Skip(2)); break;
+                case "radial": Radial(a[0]); break;
+                case "fill": Fill(a[0], a[1], a.Skip(2).ToArray()); break;
+                case "export": Export(a[0], a[1], a[2], a.Length > 3 ? int.Parse(a[3]) : -1); break;
+                case "geotiff": GeoTiff(a[0], a[1], a[2]); break;
+                case "write": Write(a[0], a[1], byte.Parse(a[2])); break;
+                case "options": Options(a[0], Parse<SoundingGridAttribute>(a[1]), D(a[2]), D(a[3])); break;
+                case "bin": Bin(D(a[0]), D(a[1]), D(a[2]), D(a[3]), D(a[4]), D(a[5])); break;
+                case "digipol": Digipol(a[0], int.Parse(a[1]), int.Parse(a[2]), a[3]); break;
+                case "timediff": TimeDifference(DateTime.Parse(a[0], Invariant), DateTime.Parse(a[1], Invariant)); break;
+                default: Console.WriteLine(Jobs); break;
             }
         }
 
         private static double D(string text)
         {
             return double.Parse(text, Invariant);
+        }
+
+        private static T Parse<T>(string text)
+        {
+            return (T)Enum.Parse(typeof(T), text, true);
+        }
+
+        private static string F(double value)
+        {
+            return value.ToString("0.###", Invariant);
+        }
+
+        private static p007::SoundingGridDocument Open(string file, bool readOnly)
+        {
+            var document = new p007::SoundingGridDocument();
+            if (!(readOnly ? document.LoadFileWithFlag(file) : document.LoadFile(file)))
+                throw new IOException(file + " is not a sounding grid");
+            return document;
+        }
+
+        private static void Close(p007::SoundingGridDocument document)
+        {
+            document.SetLocked();
+            document.Dispose();
+        }
+
+        /// <summary>Creates an empty grid with the grid creation task and prints what the grid reports.</summary>
+        private static void Create(string file, double cellSize, Vertex origin)
+        {
+            var task = new p007::GridCreator { FileName = file, CellSize = cellSize, Origin = origin };
+            Console.WriteLine("{0}: {1}", task.Caption, task.Run());
+            var grid = Open(file, true);
+            Console.WriteLine("valid: {0}, layer 0: {1}, layer 1: {2}, cells: {3}", grid.IsValid(), grid.HasLayer(0), grid.HasLayer(1), grid.GetCount());
+            Console.WriteLine("resolutions: " + string.Join(", ", Enum.GetValues(typeof(SoundingGridLevelOfDetail)).Cast<SoundingGridLevelOfDetail>().Select(l => l + " " + F(grid.GetResolution(l)))));
+            Close(grid);
+        }
+
+        /// <summary>Imports the points of an XYZ file into the grid's first layer.</summary>
+        private static void Import(string file, string points, int skipLines)
+        {
+            var grid = Open(file, false);
+            var import = new p007::GridFileSettings { InputFileType = p007::GridFileSettings.FileType.ASCII };
+            import.FileNames.Add(points);
+            import.SkipLines.Add(skipLines);
+            Console.WriteLine("begin: {0}", import.Begin(grid, 0));
+            import.Fill();
+            Console.WriteLine("cells: {0}, messages: {1}", grid.GetCount(), import.NumberOfMessagesSent);
+            Close(grid);
+            Info(file);
+        }
+
+        /// <summary>What a grid file holds: its file info, then its layers with their attribute ranges.</summary>
+        private static void Info(string file)
+        {
+            p007::GridFileInfo info = p007::GridFileInfoReader.ReadFileInfo(file);
+            Console.WriteLine("{0}: {1} cells, x {2}..{3}, y {4}..{5}, z {6}..{7}", info.Description, info.CellCount, F(info.MinimumX), F(info.MaximumX),
+                F(info.MinimumY), F(info.MaximumY), F(info.MinimumZ), F(info.MaximumZ));
+            var grid = Open(file, true);
+            p007::SoundingGridInfo gridInfo;
+            grid.TryGetInfo(out gridInfo);
+            foreach (p007::SoundingGridLayer layer in gridInfo.Layers)
+                Console.WriteLine("layer {0} {1} ({2}): {3}", layer.Id, layer.Name, layer.Type,
+                    string.Join(", ", layer.AttributeRanges.Select(r => r.Attribute + " " + F(r.Minimum) + ".." + F(r.Maximum))));
+            Close(grid);
+        }
+
+        private static void CountLayer(string file)
+        {
+            var task = new p007::CountLayerTask(file);
+            Console.WriteLine("{0}: {1}", task.ProgressMessage, task.Run());
+            Info(file);
+        }
+
+        /// <summary>Builds the grid from an area whose boundary runs through the points, at the elevation.</summary>
+        private static void Build(string file, string points, double elevation, SoundingGridAttribute attribute)
+        {
+            var source = new Entity(ReadPoints(points).Select(p => (Vertex)p));
+            source.GetAttributes()[p007::Solbetec.Geometry.AttributeKey.Elevation] = elevation;
+            var builder = new p007::GridBuilder2(file) { Source = source, SoundingGridAttribute = attribute };
+            builder.Completed += (sender, state) => Console.WriteLine("built: {0} soundings, histogram {1}", state.Count,
+                string.Join(" ", state.Histogram.Select((count, bucket) => bucket + ":" + count).Where((text, bucket) => state.Histogram[bucket] > 0)));
+            builder.Build();
+            Info(file);
+        }
+
+        private static IEnumerable<Vertex3D> ReadPoints(string file)
+        {
+            return new Solbetec.File.Points.SimplePointsFileReader(file).ToList();
+        }
+
+        private static void Sample(string file, int layer, SoundingGridLevelOfDetail lod)
+        {
+            var sampler = new p007::GridSampler(file);
+            Console.WriteLine("sampled: {0}, {1} x {2} cells", sampler.Sample(layer, SoundingGridAttribute.Mean, lod), sampler.Width, sampler.Height);
+            sampler.RemoveNaNValues = true;
+            foreach (Vertex3D point in sampler)
+                Console.WriteLine("{0} {1} {2}", F(point.X), F(point.Y), F(point.Z));
+            sampler.Dispose();
+        }
+
+        /// <summary>The cell under a point as the grid reader reads it, and whether region and index hold the point.</summary>
+        private static void Cell(string file, Vertex3D point, SoundingGridLevelOfDetail lod)
+        {
+            var grid = Open(file, true);
+            var bin = new p007::SoundingGridBin { CellCenter = point };
+            if (new p007::GridReader(grid).TryReadCells(0, lod, bin))
+            {
+                Vertex3D low = bin.CellMinimum, high = bin.CellMaximum;
+                Console.WriteLine("cell {0} {1} size {2}: {3} soundings, mean {4}", F(bin.CellCenter.X), F(bin.CellCenter.Y), F(bin.CellSize),
+                    bin.Data[SoundingGridBinProperty.Count], F((double)bin.Data[SoundingGridBinProperty.SigmaX] / (int)bin.Data[SoundingGridBinProperty.Count]));
+                Console.WriteLine("minimum {0} at {1} {2}, maximum {3} at {4} {5}", F(low.Z), F(low.X), F(low.Y), F(high.Z), F(high.X), F(high.Y));
+            }
+            else
+                Console.WriteLine("no cell at {0} {1}", F(point.X), F(point.Y));
+            Console.WriteLine("region holds it: {0}, index at {1} holds it: {2}", new p007::NativeRegionChecker(grid).ContainsPoint(point), lod,
+                new p007::NativeGridIndex(grid, 0, lod).ContainsPoint(point));
+            Close(grid);
+        }
+
+        /// <summary>The grid's first layer split into blocks, its value range and the cells of the first block.</summary>
+        private static void Range(string file, uint blockSize)
+        {
+            var grid = Open(file, true);
+            var sampler = new p007::SoundingGridSampler(grid) { BlockSize = blockSize };
+            Console.WriteLine("range: {0}, first block rows {1}..{2}, values {3}..{4}", sampler.TryAdd(0, null), sampler.CurrentCell.MinY,
+                sampler.CurrentCell.MaxY - 1, F(sampler.MinimumValue), F(sampler.MaximumValue));
+            foreach (p007::SoundingGridBin bin in sampler)
+                Console.WriteLine("{0} {1}: {2}", F(bin.CellCenter.X), F(bin.CellCenter.Y), bin.Data[SoundingGridBinProperty.Count]);
+            Close(grid);
+        }
+
+        /// <summary>The attribute over the layer's cells, taken against a reference grid's mean when one is given.</summary>
+        private static void Evaluate(string file, SoundingGridAttribute attribute, SoundingGridLevelOfDetail lod, string reference, string operation)
+        {
+            var grid = Open(file, true);
+            ValueOperation valueOperation = reference == null ? null
+                : new p007::SoundingGridValueOperation { FileName = reference, LayerId = 0, OperationType = Parse<ValueOperationType>(operation) };
+            Envelope extent;
+            var result = p007::SoundingGridEvaluator.EvaluateAttribute(grid, 0, attribute, lod, null, valueOperation, out extent);
+            Console.WriteLine("{0} x {1} cells of {2}, x {3}..{4}, y {5}..{6}", result.Columns, result.Rows, F(result.CellSize), F(extent.West), F(extent.East), F(extent.South), F(extent.North));
+            for (int row = result.Rows - 1; row >= 0; row--)
+                Console.WriteLine(string.Join(" ", Enumerable.Range(0, result.Columns).Select(column => double.IsNaN(result[column, row]) ? "-" : F(result[column, row]))));
+            Close(grid);
+        }
+
+        /// <summary>Rebuilds the first layer keeping the cells whose mean lies in the range.</summary>
+        private static void Walk(string file, double minimum, double maximum)
+        {
+            var grid = Open(file, false);
+            var walker = new p007::SafeGridHandle2(grid);
+            walker.GridFilter.MeanRange = new SoundingGridFilter.Range(minimum, maximum) { Enable = true };
+            int before = grid.GetCount();
+            Console.WriteLine("rebuilt: {0}, cells {1} -> {2}", walker.Rebuild(0), before, grid.GetCount());
+            Close(grid);
+        }
+
+        /// <summary>Updates the target's first layer from grid files, as the update task runs it (merge: through partitions).</summary>
+        private static void Update(string target, List<string> files, bool partitions)
+        {
+            var task = new p007::GridUpdateTask(target, true);
+            if (partitions)
+                task.ConfigureMerge(0, files, new List<string>(), new List<string>());
+            else
+                task.ConfigureMerge(0, files, new List<string>(), true);
+            Console.WriteLine("{0}: {1}", task.Caption, task.Run());
+            Info(target);
+        }
+
+        private static void Schedule(string target, List<string> files)
+        {
+            var task = new p007::GridUpdateTask2(target);
+            task.ScheduleFiles(0, SoundingGridLevelOfDetail.Lowest, files);
+            Console.WriteLine("{0}: {1}", task.Caption, task.Run());
+            Info(target);
+        }
+
+        private static Entity Area(IEnumerable<string> points)
+        {
+            return new Entity(points.Select(p => p.Split(',')).Select(p => new Vertex(D(p[0]), D(p[1]))));
+        }
+
+        private static void Column(string file, double value, IEnumerable<string> points)
+        {
+            var grid = Open(file, false);
+            Console.WriteLine("written: {0}", new p007::ColumnWriter(grid).WriteColumns(Area(points), value));
+            Close(grid);
+            Info(file);
+        }
+
+        /// <summary>The empty tiles around the grid's tiles with data.</summary>
+        private static void Radial(string file)
+        {
+            var grid = Open(file, false);
+            var candidates = new Entity();
+            Console.WriteLine("searched: {0}", new p007::RadialCandidateGenerator(grid).SearchAll(candidates));
+            foreach (ContourSet tile in candidates.Boundaries())
+            {
+                VertexList corners = tile.GetVertices();
+                Console.WriteLine("empty tile {0},{1} - {2},{3}", F(corners[3].X), F(corners[3].Y), F(corners[1].X), F(corners[1].Y));
+            }
+            Close(grid);
+        }
+
+        /// <summary>Runs a fill operation on the grid's first layer through the grid update worker.</summary>
+        private static void Fill(string file, string kind, string[] a)
+        {
+            p007::GridFillOperation operation;
+            switch (kind)
+            {
+                case "quadrant": operation = new p007::QuadrantSplitter { Width = D(a[0]) }; break;
+                case "offset": operation = new p007::OffsetSettings { Tolerance = D(a[0]) }; break;
+                case "digipol":
+                    var digipol = new p007::DigipolRunner();
+                    digipol.Option.ExePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Digipol.exe");
+                    digipol.Option.SearchDistance = int.Parse(a[0]);
+                    digipol.CellType = SoundingGridCellType.Empty;
+                    operation = digipol;
+                    break;
+                case "design": operation = new SoundingGridFillDesignModel { DesignModel = a[0], DesignLayer = int.Parse(a[1]), CellType = SoundingGridCellType.Empty }; break;
+                default: operation = new p007::GridAccumulator { ExportName = a[0] }; break;
+            }
+            var worker = new p007::GridUpdateWorker(file, true) { GridSelectStage = operation };
+            Console.WriteLine("{0}: {1}", worker.Caption, worker.Run());
+            worker.Finish();
+            if (kind == "accumulate")
+                Console.WriteLine(File.ReadAllText(a[0]).TrimEnd());
+            else
+                Info(file);
+        }
+
+        private static void Export(string file, string type, string output, int width)
+        {
+            var grid = Open(file, true);
+            var options = new p007::ExportOptions(grid) { ExportFileType = type == "arcinfo" ? ExportFileTypes.ArcInfo : ExportFileTypes.ASCII, Path = output, Width = width };
+            options.Validate();
+            Close(grid);
+            Console.WriteLine(File.ReadAllText(output).TrimEnd());
+        }
+
+        private static void GeoTiff(string file, string output, string format)
+        {
+            var exporter = new p007::GeoTiffExporter { Name = output, Format = format == "rgb" ? p007::GeoTiffExporter.TiffFormat.Colordepth32bppRGB
+                : format == "dem" ? p007::GeoTiffExporter.TiffFormat.Colordepth32bppDEM : p007::GeoTiffExporter.TiffFormat.Colordepth8bppIndexed };
+            exporter.StatusChanged += (sender, e) => Console.WriteLine(e.Message);
+            exporter.Open(file, 0);
+            exporter.Run();
+            exporter.Dispose();
+            using (var image = new System.Drawing.Bitmap(output))
+                Console.WriteLine("{0}: {1} x {2} pixels, world file: {3}", output, image.Width, image.Height, string.Join(" ", File.ReadAllLines(Path.ChangeExtension(output, ".tfw"))));
+        }
+
+        private static void Write(string file, string output, byte stride)
+        {
+            var writer = new p007::SoundingGridFileWriter { Name = output, Stride = stride };
+            writer.StatusChanged += (sender, e) => Console.WriteLine(e.Message);
+            writer.Open(file, 0);
+            writer.Run();
+            writer.Dispose();
+            Console.WriteLine(File.ReadAllText(output).TrimEnd());
+        }
+
+        /// <summary>Render options and a layer operation saved to a file and read back.</summary>
+        private static void Options(string file, SoundingGridAttribute attribute, double minimum, double maximum)
+        {
+            var container = new SoundingGridRenderOptionsContainer();
+            var options = new SoundingGridRenderOptions { ActiveGridAttribute = new p007::SoundingGridColumn(attribute), ColorValueMode = SoundingGridColorValueModes.UserDefined,
+                ReferenceType = SoundingGridReferenceTypes.Value, ReferenceSettings = minimum };
+            options.MinimumValue = minimum;
+            options.MaximumValue = maximum;
+            container.AddRenderOptions(options, true);
+            var operations = new SoundingGridLayerOperationDefinitionContainer { new SoundingGridLayerOperationDefinition { OperationType = SoundingGridLayerOperationTypes.Diff, LeftLayer = 0, RightLayer = 1 } };
+            using (var writer = new BinaryWriter(File.Create(file)))
+            {
+                container.Serialize(writer);
+                operations.Serialize(writer);
+            }
+            var readOptions = new SoundingGridRenderOptionsContainer();
+            var readOperations = new SoundingGridLayerOperationDefinitionContainer();
+            using (var reader = new BinaryReader(File.OpenRead(file)))
+            {
+                readOptions.Deserialize(reader);
+                readOperations.Deserialize(reader);
+            }
+            SoundingGridRenderOptions read = readOptions.ActiveRenderOptions;
+            Console.WriteLine("{0} bytes; active {1}: {2}, {3} {4}..{5}, reference {6} {7}", new FileInfo(file).Length, read.Id, read.Description, read.ColorValueMode,
+                F(read.MinimumValue), F(read.MaximumValue), read.ReferenceType, read.ValueOperation.Execute(new Vertex(0, 0), maximum));
+            Console.WriteLine("layer operation: {0} {1} {2}", readOperations[0].OperationType, readOperations[0].LeftLayer, readOperations[0].RightLayer);
         }
 
         /// <summary>
@@ -65,7 +380,7 @@ namespace Examples
         {
             var options = new DigipolOptions { MinimumIterations = minimumIterations, MaximumIterations = maximumIterations };
             string[] parts = contour.Split(':');
-            var lines = new System.Collections.Generic.List<int>();
+            var lines = new List<int>();
             foreach (string line in parts[1].Split(','))
                 lines.Add(int.Parse(line));
             options.ContourLines.Add(int.Parse(parts[0]), lines);

@@ -7,7 +7,7 @@ using Solbetec.Geometry;
 /// Cancelable background job. It forwards reporter progress to the task's progress bar, status text
 /// and its own Progress event.
 /// </summary>
-public class GridCreator : BackgroundTask, IDisposable
+public partial class GridCreator : BackgroundTask, IDisposable
 {
   public delegate void ProgressHandler(object s, ProgressEventArgs e);
 

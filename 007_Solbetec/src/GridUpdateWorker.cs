@@ -5,7 +5,7 @@ using System.IO;
 /// Background task that loads one sounding grid file and reports update progress through its
 /// caption, position and value.
 /// </summary>
-public class GridUpdateWorker : BackgroundTask, IDisposable
+public partial class GridUpdateWorker : BackgroundTask, IDisposable
 {
 	private EventHandler _UpdateStatusSurfaceHandling;
 	private ProgressReporter _ResultHandler;

@@ -778,3 +778,34 @@ public partial class GridUpdateTask2
         SetCaption(string.Format("Update Grid: {0}", System.IO.Path.GetFileNameWithoutExtension(m_strGridFile)));
     }
 }
+
+public partial class GridCreator
+{
+    /// <summary>Creates the grid file with the cell size and origin.</summary>
+    public override bool DoTask()
+    {
+        bool created = SoundingGridCreator.CreateGrid(_fileName, _cellSize, _origin, false);
+        _progressController.Report(1.0, created ? "Grid created" : "Grid not created");
+        return created;
+    }
+}
+
+public partial class GridUpdateWorker
+{
+    /// <summary>
+    /// Runs the fill operation on the grid's selected layer, its progress passed on to the task,
+    /// and writes the grid when the last file is to be saved; false without a writable grid or an
+    /// operation.
+    /// </summary>
+    public override bool DoTask()
+    {
+        if (_GridSelectStage == null || !_GridSelectStage.Begin(_DataManager, -1))
+            return false;
+        _GridSelectStage.Progress.SetProgressChanged(UpdateGridEventHandler);
+        _GridSelectStage.Fill();
+        _StepCount++;
+        if (_SaveLastFile)
+            _DataManager.Flush();
+        return true;
+    }
+}

@@ -1,9 +1,10 @@
 using System;
 
 /// <summary>
-/// Passes the progress of a long operation on to the callbacks registered with it.
+/// Passes the progress of a long operation on to the callbacks registered with it, until it is
+/// disposed.
 /// </summary>
-public class ProgressReporter
+public class ProgressReporter : IDisposable
 {
     public delegate void ProgressCallback(object sender, ProgressEventArgs e);
 
@@ -18,6 +19,11 @@ public class ProgressReporter
     public void Report(double fraction, string message, double value = 0.0)
     {
         _callbacks?.Invoke(this, new ProgressEventArgs(fraction, message, value));
+    }
+
+    public void Dispose()
+    {
+        _callbacks = null;
     }
 }
 

@@ -16,13 +16,40 @@ public class QpdImporter : IDisposable
 
 	private int _totalCount;
 
-	private GridSession _gridSession;
+	private ProgressReporter _gridSession;
 
 	private double _cellSize;
 
 	private Vertex _origin;
 
 	private SoundingGridLayerType _layerType;
+
+	/// <summary>
+	/// An importer for the settings. Progress of the imports goes to the trace, headed by the
+	/// description.
+	/// </summary>
+	public QpdImporter(QpdProcessorSettings settings, string description)
+	{
+		_settings = settings;
+		_description = description;
+		_gridSession = new ProgressReporter();
+		_gridSession.SetProgressChanged((sender, e) => global::System.Diagnostics.Trace.WriteLine(String.Format("{0}: {1}", _description, e.GetFormattedProgressInformation())));
+	}
+
+	/// <summary>
+	/// Takes the cell size and origin from the navigation surface, then imports the QPD file and
+	/// the raw DB, each when the settings name one. False when the surface gives no cell size or
+	/// an import fails.
+	/// </summary>
+	public bool Import()
+	{
+		if (!LoadNavigationSurface())
+		{
+			return false;
+		}
+		bool result = String.IsNullOrEmpty(_settings.SurveyFile) || ImportQpd();
+		return (String.IsNullOrEmpty(_settings.RawDbFile) || ImportRawDb()) && result;
+	}
 
 	private void Release()
 	{
@@ -45,12 +72,12 @@ public class QpdImporter : IDisposable
 	/// </summary>
 	private bool ImportQpd()
 	{
-		QpdFile qpdFile = new QpdFile();
+		BathymetrySession qpdFile = new BathymetrySession();
 		String text = _settings.SurveyFile;
 		// Set before any CreateGrid call, because CreateGrid passes the current layer type to the
 		// grid validator.
-		_layerType = SoundingGridLayerType.Depth_Z;
-		if (!qpdFile.b(text))
+		_layerType = SoundingGridLayerType.Bathymetry;
+		if (!qpdFile.Open(text))
 		{
 			global::System.Console.WriteLine(String.Format("QPD {0} could not be opened", new object[1] { text }));
 			if (qpdFile != null)
@@ -60,15 +87,16 @@ public class QpdImporter : IDisposable
 			return false;
 		}
 		DateTime date = DateTime.Now;
-		QpdHeader header = new QpdHeader();
-		if (qpdFile.a(ref header))
+		// The data's date is when its audit log says it was created.
+		AuditEntry header = AuditLogReader.ReadEntries(qpdFile).Find(entry => entry.Action == AuditEntry.AuditAction.Create);
+		if (header != null)
 		{
-			date = header.h();
+			date = header.TimeStart;
 		}
 		global::System.Diagnostics.Trace.WriteLine(String.Format("QPD {0} opened", new object[1] { text }));
 		global::System.Diagnostics.Trace.WriteLine(String.Format("QPD {0} import start", new object[1] { text }));
 		bool result = ((!_settings.StackSystems) ? ImportPerSystem(qpdFile, date) : ImportStacked(qpdFile, date));
-		qpdFile.c();
+		qpdFile.Close();
 		if (qpdFile != null)
 		{
 			((IDisposable)qpdFile).Dispose();
@@ -81,7 +109,7 @@ public class QpdImporter : IDisposable
 	/// Writes every listed system into one grid. The settings' grid file is used unless empty, in
 	/// which case the first item's grid file is taken. The progress total is 1.
 	/// </summary>
-	private bool ImportStacked(QpdFile qpdFile, DateTime date)
+	private bool ImportStacked(BathymetrySession qpdFile, DateTime date)
 	{
 		_totalCount = 1;
 		string text = _settings.QtgFile;
@@ -114,11 +142,11 @@ public class QpdImporter : IDisposable
 		}
 		if (_settings.UsePreFilterFlags)
 		{
-			QpdGridImporter.a(qpdFile, text, date, list, _settings.PreFilterFlags, _gridSession);
+			SoundingGridExporter.Export(qpdFile, text, date, list, _settings.PreFilterFlags, _gridSession);
 		}
 		else
 		{
-			QpdGridImporter.a(qpdFile, text, date, list, _gridSession);
+			SoundingGridExporter.Export(qpdFile, text, date, list, _gridSession);
 		}
 		return true;
 	}
@@ -127,7 +155,7 @@ public class QpdImporter : IDisposable
 	/// Creates one grid per item and feeds it only that item's system. Stops at the first grid that
 	/// cannot be created, after earlier items have already been imported.
 	/// </summary>
-	private bool ImportPerSystem(QpdFile qpdFile, DateTime date)
+	private bool ImportPerSystem(BathymetrySession qpdFile, DateTime date)
 	{
 		_totalCount = _settings.Items.Count;
 		global::System.Collections.Generic.List<CallerSettingsItem>.Enumerator enumerator = _settings.Items.GetEnumerator();
@@ -145,11 +173,11 @@ public class QpdImporter : IDisposable
 				list.Add(current.QPDSystemId);
 				if (_settings.UsePreFilterFlags)
 				{
-					QpdGridImporter.a(qpdFile, current.QTGFile, date, list, _settings.PreFilterFlags, _gridSession);
+					SoundingGridExporter.Export(qpdFile, current.QTGFile, date, list, _settings.PreFilterFlags, _gridSession);
 				}
 				else
 				{
-					QpdGridImporter.a(qpdFile, current.QTGFile, date, list, _gridSession);
+					SoundingGridExporter.Export(qpdFile, current.QTGFile, date, list, _gridSession);
 				}
 				_processedCount++;
 			}
@@ -165,7 +193,7 @@ public class QpdImporter : IDisposable
 	{
 		string rawDbFile = _settings.RawDbFile;
 		List<ChannelBinding> list = new List<ChannelBinding>();
-		_layerType = SoundingGridLayerType.Intensity;
+		_layerType = SoundingGridLayerType.SideScan;
 		_totalCount = _settings.QPDSystemIDs.Count;
 		global::System.Collections.Generic.List<int>.Enumerator enumerator = _settings.QPDSystemIDs.GetEnumerator();
 		try
@@ -224,7 +252,7 @@ public class QpdImporter : IDisposable
 		{
 			return false;
 		}
-		return GridValidator.a(gridFile, num, _origin, false, _layerType);
+		return SoundingGridCreator.CreateGrid(gridFile, num, _origin, false, _layerType);
 	}
 
 	/// <summary>
@@ -234,16 +262,17 @@ public class QpdImporter : IDisposable
 	private bool LoadNavigationSurface()
 	{
 		_cellSize = 0.0;
-		SurfaceReader surfaceReader = new SurfaceReader();
-		if (surfaceReader.d(_settings.NavigationSurface))
+		SoundingGridDocument surfaceReader = new SoundingGridDocument();
+		if (surfaceReader.LoadFileWithFlag(_settings.NavigationSurface))
 		{
-			_cellSize = surfaceReader.b(default(SoundingGridLevelOfDetail));
-			if (surfaceReader.g())
+			_cellSize = surfaceReader.GetResolution(default(SoundingGridLevelOfDetail));
+			SoundingGridInfo info;
+			if (surfaceReader.TryGetInfo(out info))
 			{
-				Vertex vertex = surfaceReader.l();
+				Vertex vertex = info.Origin;
 				_origin = vertex;
 			}
-			surfaceReader.j();
+			surfaceReader.SetLocked();
 			if (surfaceReader != null)
 			{
 				((IDisposable)surfaceReader).Dispose();

@@ -42,6 +42,7 @@ namespace Examples
                 case "create": Create(a[0], D(a[1]), new Vertex(D(a[2]), D(a[3]))); break;
                 case "import": Import(a[0], a[1], a.Length > 2 ? int.Parse(a[2]) : 0); break;
                 case "info": Info(a[0]); break;
+                case "qpdgrid": QpdGrid(a[0], D(a[1]), new Vertex(D(a[2]), D(a[3])), a[4], a.Length > 5 ? Convert.ToUInt32(a[5], 16) : (uint?)null); break;
                 case "countlayer": CountLayer(a[0]); break;
                 case "build": Build(a[0], a[1], D(a[2]), Parse<SoundingGridAttribute>(a[3])); break;
                 case "sample": Sample(a[0], int.Parse(a[1]), Parse<SoundingGridLevelOfDetail>(a[2])); break;
@@ -142,11 +143,12 @@ namespace Examples
             Close(grid);
         }
 
-        /// <summary>Imports the points of an XYZ file into the grid's first layer.</summary>
+        /// <summary>Imports the points of an XYZ file (an ArcInfo grid .asc, QPD data .qpd) into the grid's first layer.</summary>
         private static void Import(string file, string points, int skipLines)
         {
             var grid = Open(file, false);
-            var import = new p007::GridFileSettings { InputFileType = p007::GridFileSettings.FileType.ASCII };
+            string type = Path.GetExtension(points).ToLowerInvariant();
+            var import = new p007::GridFileSettings { InputFileType = type == ".qpd" ? p007::GridFileSettings.FileType.QPD : type == ".asc" ? p007::GridFileSettings.FileType.ArcInfo : p007::GridFileSettings.FileType.ASCII };
             import.FileNames.Add(points);
             import.SkipLines.Add(skipLines);
             Console.WriteLine("begin: {0}", import.Begin(grid, 0));
@@ -169,6 +171,18 @@ namespace Examples
                 Console.WriteLine("layer {0} {1} ({2}): {3}", layer.Id, layer.Name, layer.Type,
                     string.Join(", ", layer.AttributeRanges.Select(r => r.Attribute + " " + F(r.Minimum) + ".." + F(r.Maximum))));
             Close(grid);
+        }
+
+        /// <summary>Creates a grid from QPD data with the grid creation task: every system, through the pre-filter mask when one is given.</summary>
+        private static void QpdGrid(string file, double cellSize, Vertex origin, string qpd, uint? mask)
+        {
+            using (var session = OpenSession(qpd))
+            {
+                var task = new p007::GridCreationTask { Filename = file, SubdivisionMultiplier = cellSize, GridCenterPoint = origin, DataSource = session,
+                    UsePreFilterFlag = mask.HasValue, PreFilterFlags = mask ?? uint.MaxValue };
+                Console.WriteLine("{0}: {1}", task.Caption, task.Run());
+            }
+            Info(file);
         }
 
         private static void CountLayer(string file)

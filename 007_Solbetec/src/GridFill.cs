@@ -219,9 +219,26 @@ public partial class GridFileSettings
         }
     }
 
+    /// <summary>The points of the i-th file, read by the file type.</summary>
+    private IEnumerable<Vertex3D> Points(int i)
+    {
+        if (_FileType == FileType.ArcInfo)
+            return ReadArcInfo(_FileNames[i], _ReverseRows);
+        if (_FileType == FileType.ASCII)
+            return File.ReadLines(_FileNames[i]).Skip(i < _SkipLines.Count ? _SkipLines[i] : 0).Select(Numbers)
+                .Where(values => values.Length >= 3).Select(values => new Vertex3D(values[0], values[1], values[2]));
+        using (BathymetrySession session = new BathymetrySession())
+        {
+            if (!session.Open(_FileNames[i]))
+                return new List<Vertex3D>();
+            return session.GetSystemNames().Keys.SelectMany(system => SoundingGridExporter.Soundings(session, system, uint.MaxValue)).Select(point => point.Position).ToList();
+        }
+    }
+
     /// <summary>
     /// Imports the files into the layer as soundings: ASCII files as lines "X Y Z" after the lines
-    /// to skip, ArcInfo ASCII grids cell by cell. Depths are scaled by DepthScale; with XYFilter,
+    /// to skip, ArcInfo ASCII grids cell by cell, QPD data with the soundings of all its systems.
+    /// Depths are scaled by DepthScale; with XYFilter,
     /// points outside the entity are left out. One progress message goes out per file.
     /// </summary>
     public override void Fill()
@@ -232,10 +249,7 @@ public partial class GridFileSettings
                 return;
             for (int i = 0; i < _FileNames.Count; i++)
             {
-                IEnumerable<Vertex3D> points = _FileType == FileType.ArcInfo ? ReadArcInfo(_FileNames[i], _ReverseRows)
-                    : File.ReadLines(_FileNames[i]).Skip(i < _SkipLines.Count ? _SkipLines[i] : 0).Select(Numbers)
-                        .Where(values => values.Length >= 3).Select(values => new Vertex3D(values[0], values[1], values[2]));
-                foreach (Vertex3D point in points)
+                foreach (Vertex3D point in Points(i))
                 {
                     if (!XYFilter || target.Inside(point))
                         target.Write(point.X, point.Y, point.Z * DepthScale, 1);

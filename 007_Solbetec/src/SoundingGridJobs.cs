@@ -790,6 +790,22 @@ public partial class GridCreator
     }
 }
 
+public partial class GridCreationTask
+{
+    /// <summary>
+    /// Exports the QPD data source (an open session) into the grid file, which is first created
+    /// when missing, the subdivision multiplier its cell size and the centre point its origin:
+    /// every system of the data, through the pre-filter flags when they are used, stamped now.
+    /// </summary>
+    public override bool DoTask()
+    {
+        _Session = _DataSource as BathymetrySession;
+        if (_Session == null || (!System.IO.File.Exists(_Filename) && !SoundingGridCreator.CreateGrid(_Filename, _SubdivisionMultiplier, _GridCenterPoint, false)))
+            return false;
+        return SoundingGridExporter.Export(_Session, _Filename, DateTime.Now, new List<int>(_Session.GetSystemNames().Keys), _UsePreFilterFlag ? _PreFilterFlags : uint.MaxValue, _Progress);
+    }
+}
+
 public partial class GridUpdateWorker
 {
     /// <summary>

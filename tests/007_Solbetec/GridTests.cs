@@ -125,6 +125,23 @@ namespace Tests.SolbetecSharedFiles
         }
 
         [Fact]
+        public void GridCreationTaskExportsTheSystemsOfTheSessionThatThePreFilterPasses()
+        {
+            File.WriteAllText(PathOf("a.qpd"), "QPD\nsystem typeMultiBeam A\nblock 1 2024-03-01T10:00:00\n100.5 200.5 -10 0\n101.5 200.5 -11 1\n"
+                + "system typeSingleBeam B\nblock 7 2024-03-01T10:05:00\n102.5 200.5 -12\n");
+            using (var session = new p007::BathymetrySession())
+            {
+                Assert.True(session.Open(PathOf("a.qpd")));
+                var task = new p007::GridCreationTask { Filename = PathOf("a.grid"), GridCenterPoint = new Vertex(100, 200), DataSource = session, UsePreFilterFlag = true, PreFilterFlags = 0 };
+                Assert.True(task.Run());
+            }
+            Assert.Equal(-10.0, Mean(PathOf("a.grid"), 100.5, 200.5));
+            Assert.True(double.IsNaN(Mean(PathOf("a.grid"), 101.5, 200.5)));
+            Assert.Equal(-12.0, Mean(PathOf("a.grid"), 102.5, 200.5));
+            Assert.False(new p007::GridCreationTask { Filename = PathOf("b.grid"), DataSource = "not a session" }.Run());
+        }
+
+        [Fact]
         public void ImportReadsTheXyzFileAfterItsSkippedLinesIntoTheCells()
         {
             string file = Grid("a.grid", Soundings);

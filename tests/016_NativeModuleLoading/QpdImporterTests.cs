@@ -27,8 +27,8 @@ namespace Tests.QpdImporter
             return Path.Combine(_dir, name);
         }
 
-        /// <summary>The mean of the cell under the point in the grid's first layer; NaN for an empty cell.</summary>
-        private static double Mean(string grid, double x, double y)
+        /// <summary>The sum of the soundings of the cell under the point in the grid's first layer; NaN for an empty cell.</summary>
+        private static double Sum(string grid, double x, double y)
         {
             var document = new p007::SoundingGridDocument();
             Assert.True(document.LoadFileWithFlag(grid));
@@ -37,6 +37,29 @@ namespace Tests.QpdImporter
             document.SetLocked();
             document.Dispose();
             return read ? (double)bin.Data[p007::Solbetec.SharedFiles.SoundingGrid.SoundingGridBinProperty.SigmaX] : double.NaN;
+        }
+
+        [Fact]
+        public void QpdImportPutsEachSystemIntoItsGridAtTheCreationDate()
+        {
+            Assert.True(p007::SoundingGridCreator.CreateGrid(PathOf("nav.grid"), 2.0, new Vertex(100, 200), false, p007::Solbetec.SharedFiles.SoundingGrid.SoundingGridLayerType.Bathymetry));
+            File.WriteAllText(PathOf("a.qpd"), "QPD\nsystem typeMultiBeam A\nblock 1 2024-03-01T10:00:00\n100.5 200.5 -10\n101.5 201.5 -12\n"
+                + "system typeSingleBeam B\nblock 1 2024-03-01T10:05:00\n104.5 200.5 -7\naudit Create 2024-02-28T09:00:00 2024-02-28T09:00:00 ann new\n");
+            var settings = new QpdProcessorSettings { NavigationSurface = PathOf("nav.grid"), SurveyFile = PathOf("a.qpd") };
+            settings.Items.Add(new CallerSettingsItem { QPDSystemId = 0, QTGFile = PathOf("a.grid") });
+            settings.Items.Add(new CallerSettingsItem { QPDSystemId = 1, QTGFile = PathOf("b.grid") });
+            using (var importer = new p016::QpdImporter(settings, "test"))
+                Assert.True(importer.Import());
+            // Cells of 2 m from the surface: both soundings of system 0 fall into one.
+            Assert.Equal(-22.0, Sum(PathOf("a.grid"), 101, 201));
+            Assert.True(double.IsNaN(Sum(PathOf("a.grid"), 104.5, 200.5)));
+            Assert.Equal(-7.0, Sum(PathOf("b.grid"), 104.5, 200.5));
+            var document = new p007::SoundingGridDocument();
+            Assert.True(document.LoadFileWithFlag(PathOf("b.grid")));
+            var bin = new p007::SoundingGridBin { CellCenter = new Vertex(104.5, 200.5) };
+            Assert.True(new p007::GridReader(document).TryReadCells(0, p007::Solbetec.SharedFiles.SoundingGrid.SoundingGridLevelOfDetail.Lowest, bin));
+            Assert.Equal(new DateTime(2024, 2, 28, 9, 0, 0), bin.Time);
+            document.Dispose();
         }
 
         [Fact]
@@ -51,9 +74,9 @@ namespace Tests.QpdImporter
             settings.Items.Add(new CallerSettingsItem { QPDSystemId = 1, QPDChannelId = 2, QTGFile = PathOf("starboard.grid") });
             using (var importer = new p016::QpdImporter(settings, "test"))
                 Assert.True(importer.Import());
-            Assert.Equal(100.0, Mean(PathOf("port.grid"), 100.2, 200.2));
-            Assert.True(double.IsNaN(Mean(PathOf("port.grid"), 100.7, 200.7)));
-            Assert.Equal(80.0, Mean(PathOf("starboard.grid"), 101.2, 200.2));
+            Assert.Equal(100.0, Sum(PathOf("port.grid"), 100.2, 200.2));
+            Assert.True(double.IsNaN(Sum(PathOf("port.grid"), 100.7, 200.7)));
+            Assert.Equal(80.0, Sum(PathOf("starboard.grid"), 101.2, 200.2));
 
             settings.NavigationSurface = PathOf("raw.txt");
             using (var importer = new p016::QpdImporter(settings, "test"))

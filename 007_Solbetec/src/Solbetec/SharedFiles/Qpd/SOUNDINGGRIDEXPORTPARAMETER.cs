@@ -1014,7 +1014,7 @@ public class QpdSettingsFile
 	}
 }
 
-public class GridCreationTask : BackgroundTask, IDisposable
+public partial class GridCreationTask : BackgroundTask, IDisposable
 {
 	private ProgressReporter _Progress;
 	

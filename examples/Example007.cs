@@ -21,8 +21,8 @@ namespace Examples
     {
         private static readonly CultureInfo Invariant = CultureInfo.InvariantCulture;
 
-        private const string Jobs = "jobs: create GRID CELLSIZE X0 Y0 | import GRID POINTS.xyz [SKIPLINES] | info GRID | countlayer GRID"
-            + " | build GRID POINTS.xyz ELEVATION ATTRIBUTE | sample GRID LAYER LOD | cell GRID X Y LOD | range GRID BLOCKSIZE"
+        private const string Jobs = "jobs: create GRID CELLSIZE X0 Y0 | import GRID POINTS.xyz [SKIPLINES] | info GRID | qpdgrid GRID CELLSIZE X0 Y0 QPD [HEXMASK] | countlayer GRID"
+            + " | build GRID POINTS.xyz ELEVATION ATTRIBUTE | sample GRID LAYER LOD | contains QTM X,Y... | cell GRID X Y LOD | range GRID BLOCKSIZE"
             + " | evaluate GRID ATTRIBUTE LOD [REFERENCE-GRID OPERATION] | walk GRID MINMEAN MAXMEAN | update TARGET GRID... | merge TARGET GRID..."
             + " | schedule TARGET GRID... | column GRID VALUE X,Y X,Y X,Y... | radial GRID"
             + " | fill GRID quadrant WIDTH|offset TOLERANCE|digipol SEARCH|design MODEL LAYER|accumulate OUT.xyz"
@@ -46,6 +46,7 @@ namespace Examples
                 case "countlayer": CountLayer(a[0]); break;
                 case "build": Build(a[0], a[1], D(a[2]), Parse<SoundingGridAttribute>(a[3])); break;
                 case "sample": Sample(a[0], int.Parse(a[1]), Parse<SoundingGridLevelOfDetail>(a[2])); break;
+                case "contains": Contains(a[0], a.Skip(1).Select(t => t.Split(',')).Select(t => new Vertex3D(D(t[0]), D(t[1]), 0))); break;
                 case "cell": Cell(a[0], new Vertex3D(D(a[1]), D(a[2]), 0), Parse<SoundingGridLevelOfDetail>(a[3])); break;
                 case "range": Range(a[0], uint.Parse(a[1])); break;
                 case "evaluate": Evaluate(a[0], Parse<SoundingGridAttribute>(a[1]), Parse<SoundingGridLevelOfDetail>(a[2]), a.Length > 4 ? a[3] : null, a.Length > 4 ? a[4] : null); break;
@@ -217,6 +218,19 @@ namespace Examples
             foreach (Vertex3D point in sampler)
                 Console.WriteLine("{0} {1} {2}", F(point.X), F(point.Y), F(point.Z));
             sampler.Dispose();
+        }
+
+        /// <summary>Whether a QTM model's area holds each point.</summary>
+        private static void Contains(string model, IEnumerable<Vertex3D> points)
+        {
+            using (var source = new p007::GridSource())
+            {
+                if (!source.Open(model))
+                    throw new IOException("cannot open the QTM model " + model);
+                var query = new p007::GridVertexQuery(source);
+                foreach (Vertex3D point in points)
+                    Console.WriteLine("{0} {1}: {2}", F(point.X), F(point.Y), query.ContainsVertex(point, 0));
+            }
         }
 
         /// <summary>The cell under a point as the grid reader reads it, and whether region and index hold the point.</summary>

@@ -379,11 +379,11 @@ public partial class QtgReader
         return DoImport(model, fileName, DateTime.Now);
     }
 
-    /// <summary>Imports the sampled positions of a sounding grid's cells.</summary>
+    /// <summary>Imports the centres of a sounding grid's filled cells (first layer) at their means.</summary>
     internal static unsafe bool DoImport(GridSource model, string fileName, DateTime time)
     {
-        using (GridSampler grid = new GridSampler(fileName))
-            return Module1.AddToModel(model.Handle.GetHandle(), new List<Vertex3D>(grid), fileName, time);
+        using (GridSampler grid = new GridSampler(fileName) { RemoveNaNValues = true })
+            return grid.Sample(0, Solbetec.SharedFiles.SoundingGrid.SoundingGridAttribute.Mean) && Module1.AddToModel(model.Handle.GetHandle(), new List<Vertex3D>(grid), fileName, time);
     }
 }
 

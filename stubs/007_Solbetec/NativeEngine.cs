@@ -194,7 +194,7 @@ internal static unsafe class NativeEngine
 
     internal static int ContainsPoint(NativeGridHandle2* model, double x, double y, double z, short layer)
     {
-        throw Pending("ContainsPoint");
+        return QtmEngine.ContainsPoint(model, x, y, z, layer);
     }
 
     internal static void DestroyModel(NativeGridHandle2* model)

@@ -117,6 +117,17 @@ internal static unsafe class QtmEngine
         Save(model);
     }
 
+    /// <summary>
+    /// 1 when the point lies in the area the model's triangles cover, the convex hull of its
+    /// points, and 0 when not; a model of points has no layers to tell apart.
+    /// </summary>
+    internal static int ContainsPoint(NativeGridHandle2* handle, double x, double y, double z, short layer)
+    {
+        NetTopologySuite.Geometries.GeometryFactory factory = new NetTopologySuite.Geometries.GeometryFactory();
+        NetTopologySuite.Geometries.Coordinate[] points = Get(handle).Points.ConvertAll(point => new NetTopologySuite.Geometries.Coordinate(point.X, point.Y)).ToArray();
+        return factory.CreateMultiPointFromCoords(points).ConvexHull().Covers(factory.CreatePoint(new NetTopologySuite.Geometries.Coordinate(x, y))) ? 1 : 0;
+    }
+
     /// <summary>Forgets the open model; what it holds is in its file already.</summary>
     internal static void Close(NativeGridHandle2* handle)
     {

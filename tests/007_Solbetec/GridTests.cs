@@ -241,6 +241,20 @@ namespace Tests.SolbetecSharedFiles
         }
 
         [Fact]
+        public void ModelsTakeTheGridCellsAndHoldThePointsInsideTheirArea()
+        {
+            string file = Grid("a.qtg", Soundings);
+            using (var model = new p007::GridSource())
+            {
+                Assert.True(model.Import(PathOf("m.qtm")));
+                Assert.True(p007::QtgReader.DoImport(model, file));
+                var query = new p007::GridVertexQuery(model);
+                Assert.True(query.ContainsVertex(new Vertex3D(102, 201, 0), 0));
+                Assert.False(query.ContainsVertex(new Vertex3D(100.5, 203.5, 0), 0));
+            }
+        }
+
+        [Fact]
         public void RangeSamplerSplitsTheLayerIntoBlocksAndGivesItsValueRange()
         {
             string file = Grid("a.grid", Soundings);

@@ -1,8 +1,9 @@
 // Stand-in for the native half's engines, which the first commit does not hold and which would
 // outgrow their callers: the layered level-of-detail sounding grid engine and its file format, the
 // QPD data access, the QTM triangle model and the sample surface. Each entry point that Module1
-// hands on stands here with its signature; its work is the part's grid and QPD jobs (issues 16 and
-// 17), and until then it reports that the engine cannot do it.
+// hands on stands here with its signature and goes to the stand-in that does its work
+// (GridEngine.cs, QpdEngine.cs, QtmEngine.cs); the sample surface, which nothing constructs,
+// reports that it is not done.
 using System;
 
 internal static unsafe class NativeEngine

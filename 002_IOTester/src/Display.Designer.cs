@@ -596,7 +596,7 @@ namespace IOTester
 		public void UpdateStatusBar(string val)
 		{
 			Display.updateStatusBarCallBack updateStatusBarCallBack = new Display.updateStatusBarCallBack(this.UpdateStatusBar);
-			if (this.trackBar.InvokeRequired)
+			if (this.InvokeRequired)
 			{
 				object[] args = new object[1];
 				args[0] = val;
@@ -667,7 +667,7 @@ namespace IOTester
 
 		public void DisableTrackBar()
 		{
-			if (this.trackBar.InvokeRequired)
+			if (this.InvokeRequired)
 			{
 				Display.updateUICallBack method = new Display.updateUICallBack(this.DisableTrackBar);
 				this.Invoke(method);
@@ -682,7 +682,7 @@ namespace IOTester
 
 		public void EnableTrackBar()
 		{
-			if (this.trackBar.InvokeRequired)
+			if (this.InvokeRequired)
 			{
 				Display.updateUICallBack method = new Display.updateUICallBack(this.EnableTrackBar);
 				this.Invoke(method);
@@ -698,7 +698,7 @@ namespace IOTester
 		public void IncTrackBar(int val)
 		{
 			Display.updateTrackBarCallBack updateTrackBarCallBack = new Display.updateTrackBarCallBack(this.IncTrackBar);
-			if (this.trackBar.InvokeRequired)
+			if (this.InvokeRequired)
 			{
 				object[] args = new object[1];
 				args[0] = val;
@@ -732,7 +732,7 @@ namespace IOTester
 
 		public void setTrackBar(int length)
 		{
-			if (this.trackBar.InvokeRequired)
+			if (this.InvokeRequired)
 			{
 				Display.setTrackBarCallBack method = new Display.setTrackBarCallBack(this.setTrackBar);
 				object[] args = new object[1];

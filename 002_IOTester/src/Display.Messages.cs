@@ -110,16 +110,8 @@ namespace IOTester
 		}
 
 		/// <summary>
-		/// The user closed the window: its port goes with it.
-		/// </summary>
-		protected override void OnFormClosed(FormClosedEventArgs e)
-		{
-			this.raise_OnClosePort(this.portID);
-			base.OnFormClosed(e);
-		}
-
-		/// <summary>
-		/// The window goes: its message threads end and its components are released.
+		/// The window goes (closed, or removed by an import): its message threads end, its port is
+		/// told, and its components are released.
 		/// </summary>
 		private void DisposeComponents()
 		{
@@ -131,6 +123,7 @@ namespace IOTester
 			{
 				this.m_receivedThread.Abort();
 			}
+			this.raise_OnClosePort(this.portID);
 			if (this.components != null)
 			{
 				this.components.Dispose();

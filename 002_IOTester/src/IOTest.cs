@@ -237,6 +237,8 @@ namespace IOTester
             int num = this.m_ports.Count - 1;
             for (int index = 0; index <= num; ++index)
                 this.ports[index].Dispose();
+            // Disposed ports leave the list, so their windows closing after this close nothing twice.
+            this.m_ports.Clear();
         }
 
         public void SendDisplayToMainForm(Display d)
@@ -414,7 +416,9 @@ namespace IOTester
                 if (ports.Count > 0)
                 {
                     this.m_ports = ports;
-                    foreach (Port port in ports)
+                    // Only the ports read from the file are new; those open before are already
+                    // shown and wired, and wiring them twice would toggle Disconnect twice.
+                    foreach (Port port in m_importPorts.newports)
                     {
                         port.display.StartPosition = FormStartPosition.Manual;
 
@@ -441,7 +445,7 @@ namespace IOTester
                     
                     // Display threads start only after every port has been sent to the main form
                     // and all its handlers are wired.
-                    foreach (Port port in ports)
+                    foreach (Port port in m_importPorts.newports)
                     port.display.StartThreads();
                     // The next id continues from the last imported port; for example, last id 4
                     // gives 5. Ids stay unique only when the list ends with its highest id.
@@ -856,9 +860,9 @@ namespace IOTester
         /// </summary>
         public void OpenLastPorts()
         {
-            string path1 = string.Format("{0}\\{1}\\{2}", Environment.GetEnvironmentVariable("LocalAppData"), "SOLBETEC", "IOTester.NET");
+            string path1 = Path.Combine(Environment.GetEnvironmentVariable("LocalAppData") ?? string.Empty, "SOLBETEC", "IOTester.NET");
             DirectoryInfo directoryInfo = Directory.CreateDirectory(path1);
-            string path2 = string.Format("{0}\\{1}", path1, "Ports.xml");
+            string path2 = Path.Combine(path1, "Ports.xml");
             if (File.Exists(path2) && 
                 MessageBox.Show("Do you want to open the last used ports?", 
                 "I/O Test Utility", MessageBoxButtons.YesNo) == DialogResult.Yes)
@@ -877,9 +881,9 @@ namespace IOTester
         /// </summary>
         public void SaveLastPorts()
         {
-            string path1 = string.Format("{0}\\{1}\\{2}", Environment.GetEnvironmentVariable("LocalAppData"), "SOLBETEC", "IOTester.NET");
+            string path1 = Path.Combine(Environment.GetEnvironmentVariable("LocalAppData") ?? string.Empty, "SOLBETEC", "IOTester.NET");
             DirectoryInfo directoryInfo = Directory.CreateDirectory(path1);
-            string path2 = string.Format("{0}\\{1}", path1, "Ports.xml");
+            string path2 = Path.Combine(path1, "Ports.xml");
             if (this.m_ports.Count <= 0)
                 return;
             this.ExportPortSettings(path2);

@@ -160,6 +160,9 @@ namespace IOTester
             // the end.
             this.m_reader = new XmlTextReader(this.m_sFilename);
             this.m_reader.XmlResolver = null;
+            // The Source_ elements are read one after the other, so the indentation between them
+            // must not stand in the way.
+            this.m_reader.WhitespaceHandling = WhitespaceHandling.None;
             // Square matrix sized by the highest port ID in the current and new lists, plus 1. An
             // entry [source, target] holds the target ID; 0 means no route.
             int[,] numArray = new int[this.GetMaximumPortId() + 1, this.GetMaximumPortId() + 1];

@@ -34,10 +34,9 @@ internal class IoTesterHelp : HelpManager
         string currentDirectoryPath = Environment.CurrentDirectory;
 
         CultureInfo currentUICulture = CultureInfo.CurrentUICulture;
-        string helpPath = Path.Combine(currentDirectoryPath, @"Help\");
+        string helpPath = Path.Combine(currentDirectoryPath, "Help");
 
-        // For a German UI this tries Help\de. If that folder is missing, the result is Help\EN\,
-        // which ends in a separator while the culture path does not.
+        // For a German UI this tries Help/de. If that folder is missing, the result is Help/EN.
         string testedHelpPath = Path.Combine(helpPath, currentUICulture.TwoLetterISOLanguageName);
 
         if (Directory.Exists(testedHelpPath))
@@ -45,7 +44,7 @@ internal class IoTesterHelp : HelpManager
             return testedHelpPath;
         }
 
-        helpPath = helpPath + "EN\\";
+        helpPath = Path.Combine(helpPath, "EN");
         return helpPath;
     }
 }

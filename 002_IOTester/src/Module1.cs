@@ -162,7 +162,8 @@ namespace IOTester
 
         private void btnOk_Click(object sender, EventArgs e)
         {
-            base.DestroyHandle();
+            // Close ends the dialog; under Mono, DestroyHandle leaves the other windows disabled.
+            base.Close();
         }
 
         private void AboutForm_KeyPress(object sender, KeyPressEventArgs e)
@@ -232,9 +233,9 @@ namespace IOTester
             this.m_location = point1;
             size1 = new Size(1200, 900);
             this.m_size = size1;
-            folder = string.Format("{0}\\{1}\\{2}", Environment.GetEnvironmentVariable("LocalAppData"), "SOLBETEC", "IOTester.NET");
+            folder = Path.Combine(Environment.GetEnvironmentVariable("LocalAppData") ?? string.Empty, "SOLBETEC", "IOTester.NET");
             Directory.CreateDirectory(folder);
-            this.m_sConfigFile = string.Format("{0}\\{1}{2}", folder, Path.GetFileNameWithoutExtension(Application.ExecutablePath), ".xml");
+            this.m_sConfigFile = Path.Combine(folder, Path.GetFileNameWithoutExtension(Application.ExecutablePath) + ".xml");
             this.m_bRecTimeTag = true;
             this.m_bRecPortId = true;
             this.m_bRecAscii = false;

@@ -1,5 +1,6 @@
 using System;
 using System.IO.Ports;
+using System.Threading;
 using System.Windows.Forms;
 
 namespace IOTester
@@ -80,11 +81,7 @@ namespace IOTester
 
             if (connected)
             {
-                // The loops end first, so they do not poll a closed link.
-                if (listenThread != null && listenThread.IsAlive)
-                    listenThread.Abort();
-                if (sendThread != null && sendThread.IsAlive)
-                    sendThread.Abort();
+                StopThreads();
                 m_ioconnection.Disconnect();
                 connected = false;
                 m_display.UpdateStatusBar("Disconnected");
@@ -107,6 +104,22 @@ namespace IOTester
             }
             StartThreads();
             m_display.UpdateStatusBar("Connected");
+        }
+
+        /// <summary>
+        /// Ends the read and send loops before their link closes. On a closed link a loop throws
+        /// without pause, and Mono aborts a thread that is throwing only by crashing.
+        /// </summary>
+        private void StopThreads()
+        {
+            foreach (Thread thread in new Thread[] { listenThread, sendThread })
+            {
+                if (thread != null && thread.IsAlive)
+                {
+                    thread.Abort();
+                    thread.Join(1000);
+                }
+            }
         }
 
         /// <summary>

@@ -119,6 +119,7 @@ namespace IOTester
                 {
                     m_display.OnKeyboardMessage -= new Display.keyboardMessageHandler(m_ioconnection.QueueMessage);
                     m_ioconnection.OnMessageReceived -= new IOConnection.messageReceivedHandler(m_display.MessageReceived);
+                    StopThreads();
                     m_ioconnection.Dispose();
                 }
 
@@ -213,6 +214,7 @@ namespace IOTester
                 m_ioconnection.OnMessageReceived -= new IOConnection.messageReceivedHandler(m_display.MessageReceived);
                 m_display.OnKeyboardMessage -= new Display.keyboardMessageHandler(m_display.MessageRead);
                 m_display.OnKeyboardMessage -= new Display.keyboardMessageHandler(m_ioconnection.QueueMessage);
+                StopThreads();
                 m_ioconnection.Dispose();
             }
 
@@ -294,6 +296,7 @@ namespace IOTester
                 m_ioconnection.OnMessageReceived -= new IOConnection.messageReceivedHandler(m_display.MessageReceived);
                 m_display.OnKeyboardMessage -= new Display.keyboardMessageHandler(m_display.MessageRead);
                 m_display.OnKeyboardMessage -= new Display.keyboardMessageHandler(m_ioconnection.QueueMessage);
+                StopThreads();
                 m_ioconnection.Dispose();
             }
             

@@ -900,7 +900,9 @@ namespace IOTester
             }
             if (e.KeyChar == (char)Keys.Escape)
             {
-                btnCancel_Click(sender, e);
+                // The button's DialogResult ends the dialog; under Mono, Hide alone leaves the
+                // other windows disabled.
+                btnCancel.PerformClick();
             }
         }
 

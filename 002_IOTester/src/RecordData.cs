@@ -221,11 +221,11 @@ public partial class RecordData : System.IDisposable
   public void OpenFile(string filestring)
   {
     string directory;
-    // A path with a backslash gets its directory created if needed; a bare name is placed next to
-    // the executable.
-    if (filestring.Contains("\\"))
+    // A path with a backslash or slash gets its directory created if needed; a bare name is placed
+    // next to the executable.
+    if (filestring.Contains("\\") || filestring.Contains("/"))
     {
-      directory = filestring.Substring(0, filestring.LastIndexOf('\\'));
+      directory = filestring.Substring(0, filestring.LastIndexOfAny(new char[] { '\\', '/' }));
       if (!Directory.Exists(directory))
       {
         Directory.CreateDirectory(directory);

@@ -53,13 +53,24 @@ namespace Tests.IOTester
         }
 
         /// <summary>A TCP client port connected to a listener of the test's own.</summary>
-        private static Port ClientOf(TcpListener listener)
+        internal static Port ClientOf(TcpListener listener, int id = 1, string name = "client")
         {
             listener.Start();
             int tcpPort = ((IPEndPoint)listener.LocalEndpoint).Port;
-            var port = NewPort(1);
-            Assert.True(port.SetProperties("TCP Client", "client", "127.0.0.1", tcpPort, tcpPort, false, 10));
+            var port = NewPort(id);
+            Assert.True(port.SetProperties("TCP Client", name, "127.0.0.1", tcpPort, tcpPort, false, 10));
             return port;
+        }
+
+        /// <summary>The next count bytes a peer receives, as text.</summary>
+        internal static string Read(TcpClient peer, int count)
+        {
+            var buffer = new byte[count];
+            peer.ReceiveTimeout = 10000;
+            int read = 0;
+            while (read < count)
+                read += peer.GetStream().Read(buffer, read, count - read);
+            return Encoding.ASCII.GetString(buffer);
         }
 
         [Fact]
@@ -79,12 +90,7 @@ namespace Tests.IOTester
                     var command = (RichTextBox)port.display.Controls.Find("rtbUserCommand", true)[0];
                     command.Text = "ping";
                     port.display.rtbUserCommand_KeyPress(command, new KeyPressEventArgs('\r'));
-                    var buffer = new byte[6];
-                    peer.ReceiveTimeout = 5000;
-                    int read = 0;
-                    while (read < 6)
-                        read += peer.GetStream().Read(buffer, read, 6 - read);
-                    Assert.Equal("ping\r\n", Encoding.ASCII.GetString(buffer));
+                    Assert.Equal("ping\r\n", Read(peer, 6));
                     Assert.True(WaitFor(() => port.display.outgoingText.Contains("ping")));
                 }
             }

@@ -1,0 +1,14 @@
+namespace IOTester
+{
+    public partial class ExportPorts
+    {
+        /// <summary>
+        /// Dispose: a file still open is finished and closed.
+        /// </summary>
+        private void fq()
+        {
+            if (m_bFileOpen)
+                CloseFile();
+        }
+    }
+}

@@ -10,8 +10,8 @@ namespace Examples
     /// <summary>012_Solbetec (Solbetec.VolumeCalculation): mono examples/bin/Examples.exe 012 JOB [inputs].</summary>
     public static class Example012
     {
-        private const string Jobs = "jobs: volume ACTIVE REFERENCE UPPER LOWER | task ACTIVE REFERENCE UPPER LOWER"
-            + " | results ACTIVE REFERENCE UPPER LOWER | settings UPPER LOWER LINKDISTANCE LINKANGLE ACTIVE REFERENCE"
+        private const string Jobs = "jobs: volume ACTIVE REFERENCE UPPER LOWER [LINKDISTANCE] | task ACTIVE REFERENCE UPPER LOWER [LINKDISTANCE]"
+            + " | results ACTIVE REFERENCE UPPER LOWER [LINKDISTANCE] | settings UPPER LOWER LINKDISTANCE LINKANGLE ACTIVE REFERENCE"
             + " | layer LAYER... ; LAYER is level:HEIGHT, grid:FILE:LAYERID[:ATTRIBUTE[:cells]], cad:FILE:LAYERID"
             + " or survey:FILE[:ATTRIBUTE] (ATTRIBUTE e.g. gridattributeMean)";
 
@@ -93,7 +93,7 @@ namespace Examples
             return layer == null ? "none" : layer.LayerType.ToString();
         }
 
-        /// <summary>Sets up the calculation of args[1] against args[2] with tolerances args[3], args[4] and runs it.</summary>
+        /// <summary>Sets up the calculation of args[1] against args[2] with tolerances args[3], args[4] (and link distance args[5]) and runs it.</summary>
         private static void Calculate(string[] args, Action<VolumeCalculationResults> print, bool asTask)
         {
             using (LayerSettingsBase active = Layer(args[1]))
@@ -104,6 +104,8 @@ namespace Examples
                 settings.ReferenceLayerSettings = reference;
                 settings.UpperTolerance = Number(args[3]);
                 settings.LowerTolerance = Number(args[4]);
+                if (args.Length > 5)
+                    settings.LinkDistance = Number(args[5]);
                 VolumeCalculationResults results;
                 if (asTask)
                 {

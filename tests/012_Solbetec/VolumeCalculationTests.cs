@@ -1,3 +1,4 @@
+extern alias p007;
 extern alias p012;
 using System;
 using System.Collections.Generic;
@@ -5,17 +6,50 @@ using System.IO;
 using p012::Solbetec.VolumeCalculation;
 using p012::Solbetec.VolumeCalculation.Results;
 using p012::Solbetec.VolumeCalculation.Settings;
+using p007::Solbetec.SharedFiles.SoundingGrid;
+using Solbetec.Geometry;
 using Xunit;
 
 namespace Tests.VolumeCalculation
 {
     /// <summary>
     /// slope.qad: layer 1 holds a mesh over (0,0)-(10,10) in two triangles of 50 square units,
-    /// one with its centroid at height 3, the other at 2.
+    /// one with its centroid at height 3, the other at 2: the plane z = 1 + 0.3 x.
     /// </summary>
-    public class VolumeCalculationTests
+    public class VolumeCalculationTests : IDisposable
     {
         private static readonly string Slope = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "012_Solbetec", "slope.qad");
+
+        private readonly string _dir = Path.Combine(Path.GetTempPath(), "volume012-" + Guid.NewGuid().ToString("N"));
+
+        public void Dispose()
+        {
+            if (Directory.Exists(_dir))
+                Directory.Delete(_dir, true);
+        }
+
+        /// <summary>A grid of 1 m cells from (0, 0) whose first layer holds the soundings ("X Y Z").</summary>
+        private string Grid(string name, params string[] soundings)
+        {
+            Directory.CreateDirectory(_dir);
+            string file = Path.Combine(_dir, name);
+            Assert.True(p007::SoundingGridCreator.CreateGrid(file, 1.0, new Vertex(0, 0), false, SoundingGridLayerType.Bathymetry));
+            File.WriteAllLines(file + ".xyz", soundings);
+            var document = new p007::SoundingGridDocument();
+            Assert.True(document.LoadFile(file));
+            var import = new p007::GridFileSettings { FileNames = { file + ".xyz" } };
+            Assert.True(import.Begin(document, 0));
+            import.Fill();
+            document.SetLocked();
+            document.Dispose();
+            return file;
+        }
+
+        /// <summary>Cells (column, row): (0, 0) -10.5 and -11.5, (1, 0) -12, (2, 1) -13, (3, 3) -15, (5, 2) -14.</summary>
+        private string Survey()
+        {
+            return Grid("a.grid", "0.2 0.3 -10.5", "0.8 0.9 -11.5", "1.5 0.5 -12", "2.5 1.5 -13", "3.5 3.5 -15", "5.1 2.2 -14");
+        }
 
         private static VolumeCalculationResults Calculate(ILayerSettings active, ILayerSettings reference, double upper, double lower)
         {
@@ -65,6 +99,51 @@ namespace Tests.VolumeCalculation
                 {
                     Assert.Equal(0u, results.TotalSamples);
                     Assert.Equal(0.0, results.Design.VolumeAbove);
+                }
+            }
+        }
+
+        [Fact]
+        public void GridCellsAreTakenWithTheirAttributeWhereTheReferenceHasAHeight()
+        {
+            string reference = Grid("r.grid", "0.5 0.5 -10", "1.5 0.5 -10", "2.5 1.5 -12");
+            using (LayerSettingsGrid active = new LayerSettingsGrid(Survey()) { UseGridCells = true, GridAttribute = GridAttribute.gridattributeShallow })
+            using (LayerSettingsGrid design = new LayerSettingsGrid(reference) { UseGridCells = true })
+            using (LayerSettingsCad mesh = new LayerSettingsCad(Slope) { LayerId = 1 })
+            {
+                // The shallow value of cell (0, 0) is its minimum, -11.5.
+                using (VolumeCalculationResults results = Calculate(active, design, 0, 0))
+                {
+                    Assert.Equal(5u, results.TotalSamples);
+                    Assert.Equal(3.0, results.UsedArea);
+                    Assert.Equal("Above (count, area, volume) 0 0 0 Below 3 3 4.5", results.Design.ToString());
+                }
+                // Against the mesh: its plane at each cell centre (1.15, 1.45, 1.75, 2.05, 2.65).
+                using (VolumeCalculationResults results = Calculate(active, mesh, 0, 0))
+                {
+                    Assert.Equal(5.0, results.Design.CountBelow);
+                    Assert.Equal(74.55, results.Design.VolumeBelow, 9);
+                }
+            }
+        }
+
+        [Fact]
+        public void AGridWithoutItsCellsIsTriangulatedWithinTheLinkDistance()
+        {
+            using (LayerSettingsGrid active = new LayerSettingsGrid(Survey()))
+            using (LayerSettingsReference level = new LayerSettingsReference { ReferenceHeight = -12 })
+            using (VolumeCalculationSettings settings = new VolumeCalculationSettings())
+            using (VolumeCalculator calculator = new VolumeCalculator())
+            {
+                settings.ActiveLayerSettings = active;
+                settings.ReferenceLayerSettings = level;
+                settings.LinkDistance = 3.2;
+                // Of the cell centres' triangles only two have no longer edge: mean heights -12 and -14.
+                using (VolumeCalculationResults results = calculator.Execute(settings))
+                {
+                    Assert.Equal(2u, results.TotalSamples);
+                    Assert.Equal(3.0, results.UsedArea, 9);
+                    Assert.Equal("Above (count, area, volume) 0 0 0 Below 1 2.5 5", results.Design.ToString());
                 }
             }
         }

@@ -21,9 +21,10 @@ namespace Solbetec.VolumeCalculation
     }
 
     /// <summary>
-    /// The volume calculation. The samples are the cells of the active layer (grid cells, CAD
-    /// triangles), or of the reference layer when the active one is a level; each has an area and
-    /// the heights of both layers at its centre. Against the design (the reference) and the two
+    /// The volume calculation. The samples are the cells of the active layer (grid cells, or the
+    /// triangles of a CAD mesh or of a grid triangulated within the link distance), or of the
+    /// reference layer when the active one is a level; each has an area and the heights of both
+    /// layers at its centre. Against the design (the reference) and the two
     /// tolerance surfaces (reference + UpperTolerance, reference - LowerTolerance) it sums the
     /// volume, area and count where the active layer lies above and below, and it keeps the sum,
     /// sum of squares, count and area of the active and reference heights and their difference.
@@ -46,13 +47,8 @@ namespace Solbetec.VolumeCalculation
         {
             if (Module1.b(settings) == null || Module1.a(settings) == null)
                 throw new InvalidOperationException("The settings have no active or no reference layer.");
-            using (LayerSurface active = LayerSurface.Open(Module1.b(settings)))
-            using (LayerSurface reference = LayerSurface.Open(Module1.a(settings)))
-                return this.Calculate(settings, active, reference);
-        }
-
-        private NativeResultsHandle* Calculate(NativeSettingsHandle* settings, LayerSurface active, LayerSurface reference)
-        {
+            LayerSurface active = LayerSurface.Open(Module1.b(settings), settings->LinkDistance);
+            LayerSurface reference = LayerSurface.Open(Module1.a(settings), settings->LinkDistance);
             bool fromActive = active.Cells != null;
             List<LayerSurface.Cell> cells = fromActive ? active.Cells : reference.Cells ?? new List<LayerSurface.Cell>();
             NativeResultsHandle* results = Module1.NewResults(settings);

@@ -4,13 +4,13 @@ namespace Solbetec.VolumeCalculation
     using System.Collections.Generic;
     using System.IO;
     using Solbetec.Geometry;
-    using Solbetec.Math.Operations;
+    using Solbetec.SharedFiles.SoundingGrid;
 
     /// <summary>
     /// A layer as the calculation sees it: its cells (null for a level, which has no extent of its
     /// own) and its height at a position (NaN where it has none).
     /// </summary>
-    internal abstract unsafe class LayerSurface : IDisposable
+    internal abstract unsafe class LayerSurface
     {
         internal struct Cell
         {
@@ -24,21 +24,22 @@ namespace Solbetec.VolumeCalculation
 
         internal abstract double HeightAt(double x, double y);
 
-        public virtual void Dispose()
-        {
-        }
-
-        internal static LayerSurface Open(NativeLayerSettings* layer)
+        /// <summary>The layer's surface; linkDistance is the longest edge a grid's triangles may have (0 for any).</summary>
+        internal static LayerSurface Open(NativeLayerSettings* layer, double linkDistance)
         {
             switch ((LayerType)layer->Type)
             {
                 case LayerType.Reference:
                     return new Level(((NativeReferenceSettings*)layer)->Height);
+                case LayerType.Grid:
+                    NativeGridSettings* grid = (NativeGridSettings*)layer;
+                    GridCells cells = new GridCells(StdString.Get(&grid->FileName), grid->LayerId, grid->Attribute);
+                    return grid->UseGridCells != 0 ? (LayerSurface)cells : Tin.FromPoints(cells.Cells, linkDistance);
                 case LayerType.Gis:
                     NativeCadSettings* cad = (NativeCadSettings*)layer;
-                    return new CadMesh(StdString.Get(&cad->FileName), cad->LayerId);
+                    return Tin.FromDrawing(StdString.Get(&cad->FileName), cad->LayerId);
             }
-            throw new NotSupportedException("The calculation does not read " + (LayerType)layer->Type + " layers yet.");
+            throw new NotSupportedException("The calculation does not read " + (LayerType)layer->Type + " layers.");
         }
 
         private sealed class Level : LayerSurface
@@ -57,57 +58,126 @@ namespace Solbetec.VolumeCalculation
         }
 
         /// <summary>
-        /// The first triangle mesh of a CAD drawing's layer, as CadValueOperation takes it: its
-        /// triangles are the cells (centroid, plan area, mean height), and the operation gives
-        /// the height inside them.
+        /// The filled cells of a sounding grid's layer at full detail: each its centre, the
+        /// attribute's value and the cell's area.
         /// </summary>
-        private sealed class CadMesh : LayerSurface
+        private sealed class GridCells : LayerSurface
         {
-            private readonly CadValueOperation _surface;
+            private readonly GridResult<double> _values;
 
-            internal CadMesh(string fileName, int layerId)
+            internal GridCells(string fileName, int layerId, NativeGridAttribute attribute)
             {
-                this._surface = new CadValueOperation { FileName = fileName, LayerId = layerId, OperationType = ValueOperationType.Copy };
-                if (!this._surface.Init(null))
-                    throw new FileNotFoundException("No triangle mesh in layer " + layerId + " of the drawing.", fileName);
-                ChildCollection tree = CadFileLoader.LoadByFormat(fileName, CadFormatDetector.FormatFromExtension(fileName), new ConversionOptions())
-                    ?? CadFileLoader.LoadDocument(fileName);
-                foreach (RecordBase record in CadContainerHelper.FindById(tree, (uint)layerId))
+                using (SoundingGridDocument document = new SoundingGridDocument())
                 {
-                    MeshGeometry mesh = record as MeshGeometry;
-                    if (mesh != null)
-                    {
-                        this.Cells = Triangles(mesh);
-                        break;
-                    }
+                    if (!document.LoadFileWithFlag(fileName) || !document.IsValid())
+                        throw new FileNotFoundException("Cannot open the grid.", fileName);
+                    Envelope extent;
+                    this._values = SoundingGridEvaluator.EvaluateAttribute(document, layerId, ToGridAttribute(attribute), SoundingGridLevelOfDetail.Lowest, null, null, out extent);
                 }
-                tree.Dispose();
+                if (this._values == null)
+                    throw new ArgumentException("The grid has no layer " + layerId + " with data.", "layerId");
+                double size = this._values.CellSize;
+                this.Cells = new List<Cell>();
+                for (int row = 0; row < this._values.Rows; row++)
+                    for (int column = 0; column < this._values.Columns; column++)
+                        if (!double.IsNaN(this._values[column, row]))
+                            this.Cells.Add(new Cell { X = this._values.Origin.X + (column + 0.5) * size, Y = this._values.Origin.Y + (row + 0.5) * size, Z = this._values[column, row], Area = size * size });
             }
 
-            /// <summary>The mesh's faces: three 32-bit vertex indices each, in the vector at +100.</summary>
-            private static List<Cell> Triangles(MeshGeometry mesh)
+            /// <summary>The grid's attribute as 007 names it; the shallow value is the grid's minimum, the deep one its maximum.</summary>
+            private static SoundingGridAttribute ToGridAttribute(NativeGridAttribute attribute)
             {
-                List<Cell> cells = new List<Cell>();
-                uint* faces = (uint*)*(int*)((byte*)mesh.MeshData + 100);
-                for (int f = 0; f < mesh.FaceCount; f++)
+                switch (attribute)
                 {
-                    Vertex3D p = mesh.GetVertex((int)faces[f * 3]);
-                    Vertex3D q = mesh.GetVertex((int)faces[f * 3 + 1]);
-                    Vertex3D r = mesh.GetVertex((int)faces[f * 3 + 2]);
-                    double area = System.Math.Abs((q.X - p.X) * (r.Y - p.Y) - (r.X - p.X) * (q.Y - p.Y)) / 2;
-                    cells.Add(new Cell { X = (p.X + q.X + r.X) / 3, Y = (p.Y + q.Y + r.Y) / 3, Z = (p.Z + q.Z + r.Z) / 3, Area = area });
+                    case NativeGridAttribute.Mean: return SoundingGridAttribute.Mean;
+                    case NativeGridAttribute.Deep: return SoundingGridAttribute.Maximum;
+                    case NativeGridAttribute.Shallow: return SoundingGridAttribute.Minimum;
+                    case NativeGridAttribute.Count: return SoundingGridAttribute.Count;
+                    case NativeGridAttribute.SD: return SoundingGridAttribute.StandardDeviation;
+                    case NativeGridAttribute.Time: return SoundingGridAttribute.DateTime;
+                    case NativeGridAttribute.Quality: return SoundingGridAttribute.Quality;
                 }
-                return cells;
+                throw new NotSupportedException("A grid has no " + attribute + " attribute to calculate with.");
             }
 
             internal override double HeightAt(double x, double y)
             {
-                return this._surface.Execute(new Vertex(x, y), 0.0);
+                int column = (int)System.Math.Floor((x - this._values.Origin.X) / this._values.CellSize);
+                int row = (int)System.Math.Floor((y - this._values.Origin.Y) / this._values.CellSize);
+                return column < 0 || row < 0 || column >= this._values.Columns || row >= this._values.Rows ? double.NaN : this._values[column, row];
+            }
+        }
+
+        /// <summary>
+        /// A triangulated surface: its triangles are the cells (centroid, plan area, mean height),
+        /// and the height inside one lies on its plane.
+        /// </summary>
+        private sealed class Tin : LayerSurface
+        {
+            private readonly List<Vertex3D[]> _triangles;
+
+            private Tin(List<Vertex3D[]> triangles)
+            {
+                this._triangles = triangles;
+                this.Cells = new List<Cell>();
+                foreach (Vertex3D[] t in triangles)
+                    this.Cells.Add(new Cell { X = (t[0].X + t[1].X + t[2].X) / 3, Y = (t[0].Y + t[1].Y + t[2].Y) / 3, Z = (t[0].Z + t[1].Z + t[2].Z) / 3, Area = System.Math.Abs(Cross(t[0], t[1], t[2].X, t[2].Y)) / 2 });
             }
 
-            public override void Dispose()
+            /// <summary>The Delaunay triangulation (007's) of the cells' centres, without edges longer than linkDistance.</summary>
+            internal static Tin FromPoints(List<Cell> cells, double linkDistance)
             {
-                this._surface.Dispose();
+                Vertex3DList points = new Vertex3DList();
+                foreach (Cell cell in cells)
+                    points.Add(new Vertex3D(cell.X, cell.Y, cell.Z));
+                using (GeometryBuilder builder = new GeometryBuilder())
+                {
+                    GeometryWriter.SetMaxEdgeLength(builder, linkDistance > 0 ? linkDistance : double.PositiveInfinity);
+                    return new Tin(TriangulationExporter.Export(builder, points).Triangles);
+                }
+            }
+
+            /// <summary>The first triangle mesh of a CAD drawing's layer, as 010's CadValueOperation takes it.</summary>
+            internal static Tin FromDrawing(string fileName, int layerId)
+            {
+                ChildCollection tree = CadFileLoader.LoadByFormat(fileName, CadFormatDetector.FormatFromExtension(fileName), new ConversionOptions())
+                    ?? CadFileLoader.LoadDocument(fileName);
+                ChildCollection layer = tree == null ? null : CadContainerHelper.FindById(tree, (uint)layerId);
+                List<Vertex3D[]> triangles = null;
+                foreach (RecordBase record in (IEnumerable<RecordBase>)layer ?? new RecordBase[0])
+                {
+                    MeshGeometry mesh = record as MeshGeometry;
+                    if (mesh != null && triangles == null)
+                    {
+                        // The faces: three 32-bit vertex indices each, in the vector at +100.
+                        uint* faces = (uint*)*(int*)((byte*)mesh.MeshData + 100);
+                        triangles = new List<Vertex3D[]>();
+                        for (int f = 0; f < mesh.FaceCount; f++)
+                            triangles.Add(new[] { mesh.GetVertex((int)faces[f * 3]), mesh.GetVertex((int)faces[f * 3 + 1]), mesh.GetVertex((int)faces[f * 3 + 2]) });
+                    }
+                }
+                if (tree != null)
+                    tree.Dispose();
+                if (triangles == null)
+                    throw new FileNotFoundException("No triangle mesh in layer " + layerId + " of the drawing.", fileName);
+                return new Tin(triangles);
+            }
+
+            private static double Cross(Vertex3D a, Vertex3D b, double x, double y)
+            {
+                return (b.X - a.X) * (y - a.Y) - (b.Y - a.Y) * (x - a.X);
+            }
+
+            internal override double HeightAt(double x, double y)
+            {
+                foreach (Vertex3D[] t in this._triangles)
+                {
+                    double area = Cross(t[0], t[1], t[2].X, t[2].Y);
+                    double w0 = Cross(t[1], t[2], x, y) / area, w1 = Cross(t[2], t[0], x, y) / area, w2 = Cross(t[0], t[1], x, y) / area;
+                    if (w0 >= 0 && w1 >= 0 && w2 >= 0)
+                        return w0 * t[0].Z + w1 * t[1].Z + w2 * t[2].Z;
+                }
+                return double.NaN;
             }
         }
     }

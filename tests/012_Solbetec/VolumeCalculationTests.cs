@@ -128,14 +128,16 @@ namespace Tests.VolumeCalculation
         }
 
         [Fact]
-        public void AGridWithoutItsCellsIsTriangulatedWithinTheLinkDistance()
+        public void GridsWithoutTheirCellsAndSurveysAreTriangulatedWithinTheLinkDistance()
         {
-            using (LayerSettingsGrid active = new LayerSettingsGrid(Survey()))
+            string survey = Path.Combine(_dir, "s.qpd");
+            using (LayerSettingsGrid grid = new LayerSettingsGrid(Survey()))
+            using (LayerSettingsSurvey soundings = new LayerSettingsSurvey(survey))
             using (LayerSettingsReference level = new LayerSettingsReference { ReferenceHeight = -12 })
             using (VolumeCalculationSettings settings = new VolumeCalculationSettings())
             using (VolumeCalculator calculator = new VolumeCalculator())
             {
-                settings.ActiveLayerSettings = active;
+                settings.ActiveLayerSettings = grid;
                 settings.ReferenceLayerSettings = level;
                 settings.LinkDistance = 3.2;
                 // Of the cell centres' triangles only two have no longer edge: mean heights -12 and -14.
@@ -144,6 +146,16 @@ namespace Tests.VolumeCalculation
                     Assert.Equal(2u, results.TotalSamples);
                     Assert.Equal(3.0, results.UsedArea, 9);
                     Assert.Equal("Above (count, area, volume) 0 0 0 Below 1 2.5 5", results.Design.ToString());
+                }
+                // A square of soundings and its centre: four triangles of 25, two at -10 2/3 and two at -11 1/3 on average.
+                File.WriteAllText(survey, "QPD\nsystem typeMultiBeam MB\nblock 1 2024-03-01T10:00:00\n0 0 -10\n10 0 -11\n10 10 -12\n0 10 -11\n5 5 -11\n");
+                settings.ActiveLayerSettings = soundings;
+                settings.LinkDistance = 0;
+                using (VolumeCalculationResults results = calculator.Execute(settings))
+                {
+                    Assert.Equal(100.0, results.UsedArea, 9);
+                    Assert.Equal(4.0, results.Design.CountAbove);
+                    Assert.Equal(100.0, results.Design.VolumeAbove, 9);
                 }
             }
         }

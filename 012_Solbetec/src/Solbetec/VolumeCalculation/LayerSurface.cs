@@ -29,17 +29,34 @@ namespace Solbetec.VolumeCalculation
         {
             switch ((LayerType)layer->Type)
             {
+                case LayerType.Survey:
+                    return Tin.FromPoints(Soundings(StdString.Get(&((NativeSurveySettings*)layer)->FileName)), linkDistance);
                 case LayerType.Reference:
                     return new Level(((NativeReferenceSettings*)layer)->Height);
                 case LayerType.Grid:
                     NativeGridSettings* grid = (NativeGridSettings*)layer;
                     GridCells cells = new GridCells(StdString.Get(&grid->FileName), grid->LayerId, grid->Attribute);
-                    return grid->UseGridCells != 0 ? (LayerSurface)cells : Tin.FromPoints(cells.Cells, linkDistance);
+                    return grid->UseGridCells != 0 ? (LayerSurface)cells : Tin.FromPoints(cells.Cells.ConvertAll(c => new Vertex3D(c.X, c.Y, c.Z)), linkDistance);
                 case LayerType.Gis:
                     NativeCadSettings* cad = (NativeCadSettings*)layer;
                     return Tin.FromDrawing(StdString.Get(&cad->FileName), cad->LayerId);
             }
             throw new NotSupportedException("The calculation does not read " + (LayerType)layer->Type + " layers.");
+        }
+
+        /// <summary>The soundings of all the systems of QPD data, as a grid import takes them.</summary>
+        private static List<Vertex3D> Soundings(string fileName)
+        {
+            List<Vertex3D> soundings = new List<Vertex3D>();
+            using (BathymetrySession session = new BathymetrySession())
+            {
+                if (!session.Open(fileName))
+                    throw new FileNotFoundException("Cannot open the survey data.", fileName);
+                foreach (int system in session.GetSystemNames().Keys)
+                    foreach (TrackPoint point in SoundingGridExporter.Soundings(session, system, uint.MaxValue))
+                        soundings.Add(point.Position);
+            }
+            return soundings;
         }
 
         private sealed class Level : LayerSurface
@@ -124,12 +141,11 @@ namespace Solbetec.VolumeCalculation
                     this.Cells.Add(new Cell { X = (t[0].X + t[1].X + t[2].X) / 3, Y = (t[0].Y + t[1].Y + t[2].Y) / 3, Z = (t[0].Z + t[1].Z + t[2].Z) / 3, Area = System.Math.Abs(Cross(t[0], t[1], t[2].X, t[2].Y)) / 2 });
             }
 
-            /// <summary>The Delaunay triangulation (007's) of the cells' centres, without edges longer than linkDistance.</summary>
-            internal static Tin FromPoints(List<Cell> cells, double linkDistance)
+            /// <summary>The Delaunay triangulation (007's) of the points, without edges longer than linkDistance.</summary>
+            internal static Tin FromPoints(List<Vertex3D> soundings, double linkDistance)
             {
                 Vertex3DList points = new Vertex3DList();
-                foreach (Cell cell in cells)
-                    points.Add(new Vertex3D(cell.X, cell.Y, cell.Z));
+                points.AddRange(soundings);
                 using (GeometryBuilder builder = new GeometryBuilder())
                 {
                     GeometryWriter.SetMaxEdgeLength(builder, linkDistance > 0 ? linkDistance : double.PositiveInfinity);

@@ -4,46 +4,59 @@ using System.IO;
 
 public partial class PhotoFolderWatcher
 {
-    /// <summary>Lists a photo of a supported type that is not listed yet, and raises Changed.</summary>
+    /// <summary>
+    /// Lists a photo of a supported type that is not listed yet, and raises Changed. The watcher
+    /// hands on its events from several threads at once (a new file's Created and Changed), so the
+    /// check and the add are one step.
+    /// </summary>
     private void AddPhoto(string strPath)
     {
-        if (!this.IsSupportedExtension(Path.GetExtension(strPath)) || this.FindPhoto(strPath) != null)
+        lock (this.photos)
         {
-            return;
+            if (!this.IsSupportedExtension(Path.GetExtension(strPath)) || this.FindPhoto(strPath) != null)
+            {
+                return;
+            }
+            FileInfo file = new FileInfo(strPath);
+            ImageRecord record = new ImageRecord();
+            record.Name = file.Name;
+            this.photos.Add(new PhotoEntry(file, record));
         }
-        FileInfo file = new FileInfo(strPath);
-        ImageRecord record = new ImageRecord();
-        record.Name = file.Name;
-        this.photos.Add(new PhotoEntry(file, record));
         this.RaiseChanged();
     }
 
     /// <summary>Refreshes a listed photo's file details; an unlisted one is added.</summary>
     private void UpdatePhoto(string strPath)
     {
-        PhotoEntry photo = this.FindPhoto(strPath);
-        if (photo == null)
+        lock (this.photos)
         {
-            this.AddPhoto(strPath);
-            return;
+            PhotoEntry photo = this.FindPhoto(strPath);
+            if (photo == null)
+            {
+                this.AddPhoto(strPath);
+                return;
+            }
+            photo.Update(new FileInfo(strPath), photo.Description);
         }
-        photo.Update(new FileInfo(strPath), photo.Description);
         this.RaiseChanged();
     }
 
     /// <summary>Moves a listed photo to its new name, keeping its state; a new name of an unsupported type removes it.</summary>
     private void RenamePhoto(string strOldPath, string strNewPath)
     {
-        PhotoEntry photo = this.FindPhoto(strOldPath);
-        if (photo == null || !this.IsSupportedExtension(Path.GetExtension(strNewPath)))
+        lock (this.photos)
         {
-            this.RemovePhoto(strOldPath);
-            this.AddPhoto(strNewPath);
-            return;
+            PhotoEntry photo = this.FindPhoto(strOldPath);
+            if (photo == null || !this.IsSupportedExtension(Path.GetExtension(strNewPath)))
+            {
+                this.RemovePhoto(strOldPath);
+                this.AddPhoto(strNewPath);
+                return;
+            }
+            photo.Description.Name = Path.GetFileName(strNewPath);
+            photo.Update(new FileInfo(strNewPath), photo.Description);
+            this.RaiseChanged();
         }
-        photo.Description.Name = Path.GetFileName(strNewPath);
-        photo.Update(new FileInfo(strNewPath), photo.Description);
-        this.RaiseChanged();
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]

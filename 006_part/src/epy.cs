@@ -602,12 +602,15 @@ public partial class PhotoFolderWatcher : IDisposable
 	/// </summary>
 	private void RemovePhoto(string strPath)
 	{
+		lock (this.photos)
+		{
 		this.pathToRemove = strPath;
 		if (this.photos.RemoveAll(new Predicate<PhotoEntry>(this.MatchesRemovedPath)) > 0)
 		{
 			this.RaiseChanged();
 		}
 		this.pathToRemove = string.Empty;
+		}
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]

@@ -9,7 +9,7 @@ internal static unsafe class NativeVertices
 {
     internal static Vertex Get(void* vector, int index)
     {
-        if (index < 0 || index >= Module1.VectorCount(vector, 16u))
+        if (index < 0 || index >= StdVector.Count(vector, 16))
             throw new ArgumentOutOfRangeException("index");
         double* slot = (double*)(*(int*)vector + index * 16);
         return new Vertex(slot[0], slot[1]);
@@ -17,7 +17,7 @@ internal static unsafe class NativeVertices
 
     internal static Vertex3D Get3D(void* vector, int index)
     {
-        if (index < 0 || index >= Module1.VectorCount(vector, 24u))
+        if (index < 0 || index >= StdVector.Count(vector, 24))
             throw new ArgumentOutOfRangeException("index");
         double* slot = (double*)(*(int*)vector + index * 24);
         return new Vertex3D(slot[0], slot[1], slot[2]);
@@ -40,7 +40,7 @@ internal static unsafe class NativeVertices
 
     internal static int IndexOf(void* vector, Vertex value)
     {
-        int count = Module1.VectorCount(vector, 16u);
+        int count = StdVector.Count(vector, 16);
         for (int k = 0; k < count; k++)
         {
             if (Get(vector, k).Equals(value))
@@ -51,7 +51,7 @@ internal static unsafe class NativeVertices
 
     internal static int IndexOf(void* vector, Vertex3D value)
     {
-        int count = Module1.VectorCount(vector, 24u);
+        int count = StdVector.Count(vector, 24);
         for (int k = 0; k < count; k++)
         {
             if (Get3D(vector, k).Equals(value))

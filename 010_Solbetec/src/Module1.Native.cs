@@ -185,19 +185,16 @@ internal unsafe partial class Module1
             throw new ArgumentOutOfRangeException("index");
         Reserve(vector, 1u, elementSize);
         byte* slot = (byte*)words[0] + index * elementSize;
-        Move(slot + elementSize, slot, (uint)(words[1] - (int)slot));
+        Crt.memmove(slot + elementSize, slot, (uint)(words[1] - (int)slot));
         words[1] += (int)elementSize;
         return slot;
     }
 
     internal static void EraseSlot(void* vector, int index, uint elementSize)
     {
-        int* words = (int*)vector;
-        if (index < 0 || index >= (uint)(words[1] - words[0]) / elementSize)
+        if (index < 0 || index >= StdVector.Count(vector, (int)elementSize))
             throw new ArgumentOutOfRangeException("index");
-        byte* slot = (byte*)words[0] + index * elementSize;
-        Move(slot, slot + elementSize, (uint)(words[1] - (int)slot) - elementSize);
-        words[1] -= (int)elementSize;
+        StdVector.Erase(vector, index, (int)elementSize);
     }
 
     internal static int PointerAt(void* vector, int index)
@@ -259,11 +256,6 @@ internal unsafe partial class Module1
         *(int*)links = 0;
     }
 
-    internal static int VectorCount(void* vector, uint elementSize)
-    {
-        return (int)((uint)(((int*)vector)[1] - ((int*)vector)[0]) / elementSize);
-    }
-
     // ---- areas: a list of paths (a path is a vector of element pointers and a flag byte) ----
 
     internal static void ClearRange(NativeRangeHeader* header)
@@ -318,7 +310,7 @@ internal unsafe partial class Module1
     internal static void DestroyPath(NativePathHandle* path)
     {
         ClearElements((NativeBuffer2*)path);
-        FreeVector(path);
+        StdVector.Free(path);
     }
 
     // ---- destroying and copying ----
@@ -333,22 +325,22 @@ internal unsafe partial class Module1
         {
             case PrimitiveType.Group:
                 a((ChildListStorage*)payload);
-                FreeVector(payload);
+                StdVector.Free(payload);
                 break;
             case PrimitiveType.Line:
                 ClearElements((NativeBuffer2*)payload);
-                FreeVector(payload);
+                StdVector.Free(payload);
                 break;
             case PrimitiveType.Area:
                 ClearRange((NativeRangeHeader*)(payload + 4));
                 Crt.free((void*)*(int*)(payload + 4));
                 break;
             case PrimitiveType.PointCloud:
-                FreeVector(payload + 4);
+                StdVector.Free(payload + 4);
                 break;
             case PrimitiveType.TriangleMesh:
-                FreeVector(payload);
-                FreeVector(payload + 12);
+                StdVector.Free(payload);
+                StdVector.Free(payload + 12);
                 break;
         }
         Crt.free(record);
@@ -360,7 +352,7 @@ internal unsafe partial class Module1
             return;
         int kind = *(int*)element;
         if (kind == (int)OperationStep.Step1 || kind == (int)OperationStep.Step2)
-            FreeVector((byte*)element + 72);
+            StdVector.Free((byte*)element + 72);
         Crt.free(element);
     }
 
@@ -445,10 +437,10 @@ internal unsafe partial class Module1
         int* strings = (int*)((byte*)record + StringAttributes);
         if (strings[0] != 0)
             DestroyRange((TripleRecord*)strings[0], (TripleRecord*)strings[1], null);
-        FreeVector((byte*)record + IntAttributes);
-        FreeVector((byte*)record + DoubleAttributes);
-        FreeVector((byte*)record + ColorAttributes);
-        FreeVector(strings);
+        StdVector.Free((byte*)record + IntAttributes);
+        StdVector.Free((byte*)record + DoubleAttributes);
+        StdVector.Free((byte*)record + ColorAttributes);
+        StdVector.Free(strings);
     }
 
     private static void CopyAttributes(BindingSet* copy, BindingSet* record)
@@ -640,7 +632,7 @@ internal unsafe partial class Module1
 
     internal static void a(NativeGeometryHandle* mesh, uint first, uint second, uint third)
     {
-        byte* face = InsertSlot((byte*)mesh + 12, VectorCount((byte*)mesh + 12, 12u), 12u);
+        byte* face = InsertSlot((byte*)mesh + 12, StdVector.Count((byte*)mesh + 12, 12), 12u);
         ((uint*)face)[0] = first;
         ((uint*)face)[1] = second;
         ((uint*)face)[2] = third;
@@ -664,8 +656,8 @@ internal unsafe partial class Module1
 
     internal static void FreeMesh(NativeGeometryHandle* mesh)
     {
-        FreeVector(mesh);
-        FreeVector((byte*)mesh + 12);
+        StdVector.Free(mesh);
+        StdVector.Free((byte*)mesh + 12);
     }
 
     /// <summary>
@@ -675,17 +667,17 @@ internal unsafe partial class Module1
     /// </summary>
     internal static void cjh(NativeGeometryHandle* mesh)
     {
-        int faceCount = VectorCount((byte*)mesh + 12, 12u);
+        int faceCount = StdVector.Count((byte*)mesh + 12, 12);
         for (int f = faceCount - 1; f >= 0; f--)
         {
             uint* face = (uint*)(*(int*)((byte*)mesh + 12) + f * 12);
             if (face[0] == 0 && face[1] == 0 && face[2] == 0)
                 EraseSlot((byte*)mesh + 12, f, 12u);
         }
-        int vertexCount = VectorCount(mesh, 24u);
+        int vertexCount = StdVector.Count(mesh, 24);
         int[] map = new int[vertexCount];
         uint* faces = (uint*)*(int*)((byte*)mesh + 12);
-        faceCount = VectorCount((byte*)mesh + 12, 12u);
+        faceCount = StdVector.Count((byte*)mesh + 12, 12);
         for (int k = 0; k < faceCount * 3; k++)
             map[faces[k]] = 1;
         byte* vertices = (byte*)*(int*)mesh;
@@ -694,7 +686,7 @@ internal unsafe partial class Module1
         {
             if (map[v] == 0)
                 continue;
-            Move(vertices + kept * 24, vertices + v * 24, 24u);
+            Crt.memmove(vertices + kept * 24, vertices + v * 24, 24u);
             map[v] = kept++;
         }
         ((int*)mesh)[1] = (int)(vertices + kept * 24);
@@ -711,7 +703,7 @@ internal unsafe partial class Module1
         List<List<Vertex>> pieces = new List<List<Vertex>>();
         byte* vertices = (byte*)*(int*)mesh;
         uint* faces = (uint*)*(int*)((byte*)mesh + 12);
-        int faceCount = VectorCount((byte*)mesh + 12, 12u);
+        int faceCount = StdVector.Count((byte*)mesh + 12, 12);
         for (int f = 0; f < faceCount; f++)
         {
             Vertex[] triangle = new Vertex[3];
@@ -777,7 +769,7 @@ internal unsafe partial class Module1
     /// <summary>The area enclosed by the points of range, on the xy plane.</summary>
     internal static double cjv(NativeIndexRange* range)
     {
-        int count = VectorCount(range, 24u);
+        int count = StdVector.Count(range, 24);
         double* points = (double*)*(int*)range;
         double twice = 0.0;
         for (int k = 0; k < count; k++)
@@ -792,7 +784,7 @@ internal unsafe partial class Module1
     /// <summary>The mean height of the points of range.</summary>
     internal static double cjq(NativeIndexRange* range)
     {
-        int count = VectorCount(range, 24u);
+        int count = StdVector.Count(range, 24);
         double* points = (double*)*(int*)range;
         double sum = 0.0;
         for (int k = 0; k < count; k++)
@@ -806,8 +798,8 @@ internal unsafe partial class Module1
     {
         int* words = (int*)table;
         for (int at = words[0]; at != words[1]; at += 16)
-            FreeVector((void*)at);
-        FreeVector(table);
+            StdVector.Free((void*)at);
+        StdVector.Free(table);
     }
 
     internal static void b(NativeTableOwner* table)
@@ -838,7 +830,7 @@ internal unsafe partial class Module1
     {
         byte* vertices = (byte*)*(int*)mesh;
         uint* faces = (uint*)*(int*)((byte*)mesh + 12);
-        int faceCount = VectorCount((byte*)mesh + 12, 12u);
+        int faceCount = StdVector.Count((byte*)mesh + 12, 12);
         double* point = stackalloc double[3];
         point[0] = x;
         point[1] = y;

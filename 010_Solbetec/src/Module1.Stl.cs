@@ -45,30 +45,10 @@ internal unsafe partial class Module1
         Crt.free((void*)address);
     }
 
-    /// <summary>
-    /// memmove: copies count bytes, backwards when destination lies above source, so that
-    /// overlapping ranges come out whole (Crt.memmove does not on Mono). Returns destination.
-    /// </summary>
-    internal static void* Move(void* destination, void* source, uint count)
-    {
-        byte* to = (byte*)destination;
-        byte* from = (byte*)source;
-        if (to > from && to < from + count)
-        {
-            for (uint k = count; k > 0; k--)
-                to[k - 1] = from[k - 1];
-        }
-        else
-        {
-            for (uint k = 0; k < count; k++)
-                to[k] = from[k];
-        }
-        return destination;
-    }
-
+    /// <summary>memmove.</summary>
     internal static void* a(void* destination, void* source, uint count)
     {
-        return Move(destination, source, count);
+        return Crt.memmove(destination, source, count);
     }
 
     /// <summary>Destroys the trivially destructible elements of [first, last): nothing to do.</summary>
@@ -180,15 +160,6 @@ internal unsafe partial class Module1
         to[1] = to[0] + (int)bytes;
     }
 
-    /// <summary>Frees a vector's storage and leaves it empty.</summary>
-    internal static void FreeVector(void* vector)
-    {
-        int* words = (int*)vector;
-        if (words[0] != 0)
-            Crt.free((void*)words[0]);
-        words[0] = words[1] = words[2] = 0;
-    }
-
     /// <summary>Copy-constructs or copy-assigns a vector of 16-byte vertices.</summary>
     internal static void b(HandleRecord* target, HandleRecord* source)
     {
@@ -197,7 +168,7 @@ internal unsafe partial class Module1
 
     internal static void c(HandleRecord* vector)
     {
-        FreeVector(vector);
+        StdVector.Free(vector);
     }
 
     /// <summary>Copy-assigns a vector of 24-byte points.</summary>
@@ -208,7 +179,7 @@ internal unsafe partial class Module1
 
     internal static void b(NativeIndexRange* range)
     {
-        FreeVector(range);
+        StdVector.Free(range);
     }
 
     /// <summary>Copy-assigns a vector of pointers.</summary>
@@ -225,7 +196,7 @@ internal unsafe partial class Module1
         uint offset = (uint)(*(int*)&position - words[0]);
         Reserve(vector, count, 4u);
         byte* at = (byte*)words[0] + offset;
-        Move(at + count * 4, at, (uint)(words[1] - (int)at));
+        Crt.memmove(at + count * 4, at, (uint)(words[1] - (int)at));
         Crt.memcpy(at, (void*)first, count * 4);
         words[1] += (int)(count * 4);
     }
@@ -234,7 +205,7 @@ internal unsafe partial class Module1
     private static byte* CopyElements(void* first, void* last, void* destination)
     {
         uint bytes = (uint)((byte*)last - (byte*)first);
-        Move(destination, first, bytes);
+        Crt.memmove(destination, first, bytes);
         return (byte*)destination + bytes;
     }
 
@@ -316,7 +287,7 @@ internal unsafe partial class Module1
         uint tail = (uint)((byte*)last - (byte*)middle);
         byte* saved = (byte*)Crt.malloc(head);
         Crt.memcpy(saved, first, head);
-        Move(first, middle, tail);
+        Crt.memmove(first, middle, tail);
         Crt.memcpy((byte*)first + tail, saved, head);
         Crt.free(saved);
     }
@@ -402,12 +373,12 @@ internal unsafe partial class Module1
     /// <summary>Releases what a block's first word points to and empties the block.</summary>
     internal static void b(NativeBlock* block)
     {
-        FreeVector(block);
+        StdVector.Free(block);
     }
 
     internal static void a(SymbolTable* table)
     {
-        FreeVector(table);
+        StdVector.Free(table);
     }
 
     /// <summary>Destroys a table's entries, which own nothing.</summary>
@@ -422,37 +393,37 @@ internal unsafe partial class Module1
 
     internal static void a(dco* value)
     {
-        FreeVector(value);
+        StdVector.Free(value);
     }
 
     internal static void a(RenderPass* pass)
     {
-        FreeVector(pass);
+        StdVector.Free(pass);
     }
 
     internal static void a(dgj* wrapper)
     {
-        FreeVector(wrapper);
+        StdVector.Free(wrapper);
     }
 
     internal static void a(dh9* owner)
     {
-        FreeVector(owner);
+        StdVector.Free(owner);
     }
 
     internal static void a(c2k* value)
     {
-        FreeVector(value);
+        StdVector.Free(value);
     }
 
     internal static void a(dht* block)
     {
-        FreeVector(block);
+        StdVector.Free(block);
     }
 
     internal static void a(dhw* block)
     {
-        FreeVector(block);
+        StdVector.Free(block);
     }
 
     /// <summary>Initialises an empty string builder block.</summary>

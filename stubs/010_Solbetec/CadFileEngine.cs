@@ -159,7 +159,7 @@ internal static unsafe class CadFileEngine
 
     private static void PushDoubles(byte* vector, string[] parts, int doubles)
     {
-        double* slot = (double*)Module1.InsertSlot(vector, Module1.VectorCount(vector, (uint)doubles * 8), (uint)doubles * 8);
+        double* slot = (double*)Module1.InsertSlot(vector, StdVector.Count(vector, doubles * 8), (uint)doubles * 8);
         for (int k = 0; k < doubles; k++)
             slot[k] = D(parts[k + 1]);
     }

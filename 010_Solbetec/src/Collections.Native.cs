@@ -4,7 +4,10 @@ using System.Collections.Generic;
 using Solbetec.Cad;
 using Solbetec.Geometry;
 
-/// <summary>Vertex vectors (16-byte Vertex, 24-byte Vertex3D) that the list wrappers share.</summary>
+/// <summary>
+/// Vertex vectors (16-byte Vertex, 24-byte Vertex3D) and the enumerators' 4-byte cursors, which
+/// the list wrappers share.
+/// </summary>
 internal static unsafe class NativeVertices
 {
     internal static Vertex Get(void* vector, int index)
@@ -68,12 +71,30 @@ internal static unsafe class NativeVertices
         return true;
     }
 
-    /// <summary>A 4-byte cursor on the vector's first element.</summary>
-    internal static int* NewCursor(void* vector)
+    internal static void CopyTo(void* vector, Vertex[] array, int index)
     {
-        int* cursor = (int*)Module1.Allocate(4u);
+        for (int k = 0; k < StdVector.Count(vector, 16); k++)
+            array[index + k] = Get(vector, k);
+    }
+
+    internal static void CopyTo(void* vector, Vertex3D[] array, int index)
+    {
+        for (int k = 0; k < StdVector.Count(vector, 24); k++)
+            array[index + k] = Get3D(vector, k);
+    }
+
+    /// <summary>The 16-byte vertex that a cursor points to.</summary>
+    internal static Vertex At(int* cursor)
+    {
+        double* slot = (double*)*cursor;
+        return new Vertex(slot[0], slot[1]);
+    }
+
+    /// <summary>The enumerators' rewind: the cursor on the vector's first element, before the first step.</summary>
+    internal static void Reset(int* cursor, ref bool atStart, void* vector)
+    {
         *cursor = *(int*)vector;
-        return cursor;
+        atStart = true;
     }
 
     /// <summary>The enumerators' step: stay on the first element, then advance; false at the end.</summary>
@@ -153,8 +174,8 @@ public partial class ChildCollection
         public unsafe ChildEnumerator(ChildCollection owner)
         {
             this.owner = owner;
-            this.cursor = (NativeChildCursor*)NativeVertices.NewCursor(owner.Children);
-            this.atStart = true;
+            this.cursor = (NativeChildCursor*)Module1.Allocate(4u);
+            Reset();
         }
 
         public virtual unsafe bool MoveNext()
@@ -174,8 +195,7 @@ public partial class ChildCollection
 
         public virtual unsafe void Reset()
         {
-            *(int*)cursor = *(int*)owner.Children;
-            atStart = true;
+            NativeVertices.Reset((int*)cursor, ref atStart, owner.Children);
         }
     }
 }
@@ -268,8 +288,8 @@ public partial class NativeCollection
         public unsafe NativeEnumerator(NativeCollection owner)
         {
             this.owner = owner;
-            this.cursor = (NativeItemCursor*)NativeVertices.NewCursor(owner.nativeList);
-            this.atStart = true;
+            this.cursor = (NativeItemCursor*)Module1.Allocate(4u);
+            Reset();
         }
 
         public virtual unsafe bool MoveNext()
@@ -289,8 +309,7 @@ public partial class NativeCollection
 
         public virtual unsafe void Reset()
         {
-            *(int*)cursor = *(int*)owner.nativeList;
-            atStart = true;
+            NativeVertices.Reset((int*)cursor, ref atStart, owner.nativeList);
         }
     }
 }
@@ -400,8 +419,7 @@ public partial class ArrayRange : IList<PathNode>
 
         public virtual unsafe void Reset()
         {
-            *(int*)cursor = *(int*)Head;
-            atStart = true;
+            NativeVertices.Reset((int*)cursor, ref atStart, (void*)Head);
         }
     }
 }
@@ -456,8 +474,7 @@ public partial class Vertex3DList
 
     public virtual unsafe void CopyTo(Vertex3D[] array, int index)
     {
-        for (int k = 0; k < Count; k++)
-            array[index + k] = NativeVertices.Get3D(Points, k);
+        NativeVertices.CopyTo(Points, array, index);
     }
 
     private IEnumerator<Vertex3D> Enumerate()
@@ -515,10 +532,9 @@ public partial class VertexBuffer
         Module1.EraseSlot(Vertices, index, 16u);
     }
 
-    public virtual void CopyTo(Vertex[] array, int index)
+    public virtual unsafe void CopyTo(Vertex[] array, int index)
     {
-        for (int k = 0; k < Count; k++)
-            array[index + k] = this[k];
+        NativeVertices.CopyTo(Vertices, array, index);
     }
 
     public partial class VertexEnumerator
@@ -529,7 +545,7 @@ public partial class VertexBuffer
 
         public virtual unsafe Vertex Current
         {
-            get { return new Vertex(((double*)*(int*)cursor)[0], ((double*)*(int*)cursor)[1]); }
+            get { return NativeVertices.At((int*)cursor); }
         }
 
         object IEnumerator.Current
@@ -539,8 +555,7 @@ public partial class VertexBuffer
 
         public virtual unsafe void Reset()
         {
-            *(int*)cursor = *(int*)owner.Vertices;
-            atStart = true;
+            NativeVertices.Reset((int*)cursor, ref atStart, owner.Vertices);
         }
     }
 }
@@ -592,10 +607,9 @@ public partial class Vertex3DBuffer
         Module1.EraseSlot(Vertices, index, 24u);
     }
 
-    public virtual void CopyTo(Vertex3D[] array, int index)
+    public virtual unsafe void CopyTo(Vertex3D[] array, int index)
     {
-        for (int k = 0; k < Count; k++)
-            array[index + k] = this[k];
+        NativeVertices.CopyTo(Vertices, array, index);
     }
 
     public partial class Vertex3DEnumerator
@@ -620,8 +634,7 @@ public partial class Vertex3DBuffer
 
         public virtual unsafe void Reset()
         {
-            *(int*)cursor = *(int*)owner.Vertices;
-            atStart = true;
+            NativeVertices.Reset((int*)cursor, ref atStart, owner.Vertices);
         }
     }
 }
@@ -681,8 +694,7 @@ public partial class StyledVertexList
 
     public virtual unsafe void CopyTo(Vertex[] array, int index)
     {
-        for (int k = 0; k < Count; k++)
-            array[index + k] = NativeVertices.Get(Vertices, k);
+        NativeVertices.CopyTo(Vertices, array, index);
     }
 
     public partial class VertexEnumerator
@@ -694,8 +706,8 @@ public partial class StyledVertexList
         public unsafe VertexEnumerator(StyledVertexList owner)
         {
             this.owner = owner;
-            this.cursor = (NativeVertexCursor*)NativeVertices.NewCursor(owner.Vertices);
-            this.atStart = true;
+            this.cursor = (NativeVertexCursor*)Module1.Allocate(4u);
+            Reset();
         }
 
         public virtual unsafe bool MoveNext()
@@ -705,7 +717,7 @@ public partial class StyledVertexList
 
         public virtual unsafe Vertex Current
         {
-            get { return new Vertex(((double*)*(int*)cursor)[0], ((double*)*(int*)cursor)[1]); }
+            get { return NativeVertices.At((int*)cursor); }
         }
 
         object IEnumerator.Current
@@ -715,8 +727,7 @@ public partial class StyledVertexList
 
         public virtual unsafe void Reset()
         {
-            *(int*)cursor = *(int*)owner.Vertices;
-            atStart = true;
+            NativeVertices.Reset((int*)cursor, ref atStart, owner.Vertices);
         }
     }
 }
@@ -763,8 +774,7 @@ public partial class VertexView
 
     public virtual unsafe void CopyTo(Vertex[] array, int index)
     {
-        for (int k = 0; k < Count; k++)
-            array[index + k] = NativeVertices.Get(row, k);
+        NativeVertices.CopyTo(row, array, index);
     }
 
     public partial class VertexEnumerator
@@ -776,8 +786,8 @@ public partial class VertexView
         public unsafe VertexEnumerator(VertexView owner)
         {
             this.owner = owner;
-            this.cursor = (NativeVertexCursor*)NativeVertices.NewCursor(owner.row);
-            this.atStart = true;
+            this.cursor = (NativeVertexCursor*)Module1.Allocate(4u);
+            Reset();
         }
 
         public virtual unsafe bool MoveNext()
@@ -787,7 +797,7 @@ public partial class VertexView
 
         public virtual unsafe Vertex Current
         {
-            get { return new Vertex(((double*)*(int*)cursor)[0], ((double*)*(int*)cursor)[1]); }
+            get { return NativeVertices.At((int*)cursor); }
         }
 
         object IEnumerator.Current
@@ -797,8 +807,7 @@ public partial class VertexView
 
         public virtual unsafe void Reset()
         {
-            *(int*)cursor = *(int*)owner.row;
-            atStart = true;
+            NativeVertices.Reset((int*)cursor, ref atStart, owner.row);
         }
     }
 }
@@ -823,8 +832,8 @@ public partial class NativeVertexTable : IList<VertexView>
         public unsafe ViewEnumerator(NativeVertexTable owner)
         {
             this.owner = owner;
-            this.cursor = (NativeViewCursor*)NativeVertices.NewCursor(owner.table);
-            this.atStart = true;
+            this.cursor = (NativeViewCursor*)Module1.Allocate(4u);
+            Reset();
         }
 
         public virtual unsafe bool MoveNext()
@@ -839,8 +848,7 @@ public partial class NativeVertexTable : IList<VertexView>
 
         public virtual unsafe void Reset()
         {
-            *(int*)cursor = *(int*)owner.table;
-            atStart = true;
+            NativeVertices.Reset((int*)cursor, ref atStart, owner.table);
         }
     }
 }

@@ -32,59 +32,35 @@ internal static unsafe class Module1
 		StdString.Assign(target, source, position, count);
 	}
 
-	// The vector at +4 of an object, a list or a topology: begin, end, end of storage.
+	// The vector at +4 of an object, a list or a topology (a StdVector of 32-bit pointers).
 
-	private static int* Vector(void* owner)
+	private static void* Vector(void* owner)
 	{
-		return (int*)((byte*)owner + 4);
+		return (byte*)owner + 4;
 	}
 
 	internal static int Length(void* owner)
 	{
-		return (Vector(owner)[1] - Vector(owner)[0]) >> 2;
+		return StdVector.Count(Vector(owner), 4);
 	}
 
 	internal static int* Items(void* owner)
 	{
-		return (int*)Vector(owner)[0];
+		return (int*)StdVector.At(Vector(owner), 0, 4);
 	}
 
 	internal static void Insert(void* owner, int index, int item)
 	{
-		int* vector = Vector(owner);
-		int length = Length(owner);
-		if (index < 0 || index > length)
+		if (index < 0 || index > Length(owner))
 			throw new ArgumentOutOfRangeException("index");
-		if (vector[1] == vector[2])
-		{
-			uint capacity = (uint)Math.Max(4, length * 2);
-			int* storage = (int*)Crt.realloc((void*)vector[0], capacity * 4);
-			vector[0] = (int)storage;
-			vector[1] = (int)(storage + length);
-			vector[2] = (int)(storage + capacity);
-		}
-		int* items = Items(owner);
-		for (int i = length; i > index; i--)
-			items[i] = items[i - 1];
-		items[index] = item;
-		vector[1] += 4;
+		StdVector.Insert(Vector(owner), index, &item, 4);
 	}
 
 	internal static void Erase(void* owner, int index)
 	{
-		int length = Length(owner);
-		if (index < 0 || index >= length)
+		if (index < 0 || index >= Length(owner))
 			throw new ArgumentOutOfRangeException("index");
-		int* items = Items(owner);
-		for (int i = index; i < length - 1; i++)
-			items[i] = items[i + 1];
-		Vector(owner)[1] -= 4;
-	}
-
-	private static void FreeVector(void* owner)
-	{
-		Crt.free((void*)Vector(owner)[0]);
-		Crt.memset(Vector(owner), 0, 12);
+		StdVector.Erase(Vector(owner), index, 4);
 	}
 
 	/// <summary>Fills target's empty vector with source's elements.</summary>
@@ -103,7 +79,7 @@ internal static unsafe class Module1
 
 	internal static void Delete(NativeObjectHandle* item)
 	{
-		FreeVector(item);
+		StdVector.Free(Vector(item));
 		c(item);
 	}
 
@@ -114,7 +90,7 @@ internal static unsafe class Module1
 
 	internal static void a(NativeListHeader* list)
 	{
-		Vector(list)[1] = Vector(list)[0];
+		StdVector.Clear(Vector(list));
 	}
 
 	// Topologies and their layers
@@ -134,14 +110,14 @@ internal static unsafe class Module1
 
 	internal static void a(NativeTopology* topology)
 	{
-		FreeVector(topology);
+		StdVector.Free(Vector(topology));
 	}
 
 	internal static void b(NativeTopology* topology, NativeTopology* source)
 	{
 		if (topology != source)
 		{
-			FreeVector(topology);
+			StdVector.Free(Vector(topology));
 			CopyVector(topology, source);
 		}
 	}

@@ -23,7 +23,7 @@ public unsafe partial class SurfaceCell
         }
         if (queue != null)
         {
-            Crt.free((void*)*(int*)queue);
+            StdVector.Free(queue);
             Crt.free(queue);
             queue = null;
         }

@@ -17,7 +17,7 @@ namespace Solbetec.Grid.Cube
     {
     }
 
-    /// <summary>A queue of cells: a vector (begin, end, capacity end) of 32-bit entries.</summary>
+    /// <summary>A queue of cells: a StdVector of 32-bit entries.</summary>
     [StructLayout(LayoutKind.Sequential, Size = 12)]
     internal struct CellQueue
     {
@@ -33,9 +33,9 @@ namespace Solbetec.Grid.Cube
 
         internal static void Free(sbyte* p) => Crt.free(p);
 
-        internal static uint CellQueue_Count(CellQueue* queue) => (uint)(((int*)queue)[1] - ((int*)queue)[0]) / 4;
+        internal static uint CellQueue_Count(CellQueue* queue) => (uint)StdVector.Count(queue, 4);
 
-        internal static void CellQueue_Clear(CellQueue* queue) => ((int*)queue)[1] = ((int*)queue)[0];
+        internal static void CellQueue_Clear(CellQueue* queue) => StdVector.Clear(queue);
 
         internal static void NativeGraphicsContext_ctor(NativeBlock* s, bool built, int newSize) => StdString.Tidy(s, built, (uint)newSize);
 

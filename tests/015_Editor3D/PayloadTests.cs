@@ -27,59 +27,39 @@ namespace Tests.Editor3D
         }
 
         [Fact]
-        public void FlagPayloadsStartClearAndKeepTheFlagSet()
+        public void PayloadsStartClearAndKeepWhatIsSet()
         {
             using (var group = new NativeGroup())
             using (var flagged = new NativeFlagged())
-            {
-                Assert.False(group.Flag);
-                Assert.False(flagged.Flag);
-                group.Flag = true;
-                flagged.Flag = true;
-                Assert.True(group.Flag && flagged.Flag);
-            }
-        }
-
-        [Fact]
-        public void RecordKeepsKindValueAndNumberApart()
-        {
             using (var record = new NativeRecord())
-            {
-                Assert.Equal(0.0, record.Value);
-                record.Kind = NativeRecord.RecordKind.Option10;
-                record.Value = -12.625;
-                record.Number = 48;
-                Assert.Equal(NativeRecord.RecordKind.Option10, record.Kind);
-                Assert.Equal(-12.625, record.Value);
-                Assert.Equal(48, record.Number);
-            }
-        }
-
-        [Fact]
-        public void CursorLayerKindAndVertexPayloadsHoldTheirValues()
-        {
             using (var cursor = new NativeCursor())
             using (var layer = new NativeLayer())
             using (var kind = new NativeKind())
             using (var set = new NativeVertexSet())
+            using (var counter = new NativeCounter())
             {
+                Assert.False(group.Flag);
+                Assert.False(flagged.Flag);
+                Assert.Equal(0.0, record.Value);
+                Assert.Equal(0, counter.GetCount());
+                group.Flag = true;
+                flagged.Flag = true;
+                record.Kind = NativeRecord.RecordKind.Option10;
+                record.Value = -12.625;
+                record.Number = 48;
                 cursor.Number = 7;
                 layer.Mode = NativeLayer.LayerMode.On;
                 kind.Kind = NativeKind.NativeKindValue.Option5;
                 set.Vertices = new List<Vertex> { new Vertex(1, 2) };
+                Assert.True(group.Flag && flagged.Flag);
+                Assert.Equal(NativeRecord.RecordKind.Option10, record.Kind);
+                Assert.Equal(-12.625, record.Value);
+                Assert.Equal(48, record.Number);
                 Assert.Equal(7, cursor.Number);
                 Assert.Equal(NativeLayer.LayerMode.On, layer.Mode);
                 Assert.Equal(NativeKind.NativeKindValue.Option5, kind.Kind);
                 Assert.Equal(new Vertex(1, 2), set.Vertices[0]);
             }
-        }
-
-        [Fact]
-        public void NewCounterCountsZeroAndReleases()
-        {
-            var counter = new NativeCounter();
-            Assert.Equal(0, counter.GetCount());
-            counter.Dispose();
         }
 
         [Theory]

@@ -18,11 +18,6 @@ public class NativeRecord : IDisposable
 		this.record = (NativeRecordBlock*)Module1.b((uint)sizeof(NativeRecordBlock));
 	}
 
-	public unsafe NativeRecord(NativeRecordBlock* source)
-	{
-		this.record = Module1.Clone(source);
-	}
-
 	private void ReleaseManaged()
 	{
 		this.ReleaseNative();

@@ -60,7 +60,7 @@ using TimestampedRecord = p014::TimestampedRecord;
 
 namespace Examples
 {
-    /// <summary>014_Solbetec (Solbetec.QINSy.SharedFiles): mono examples/bin/Examples.exe 014 JOB [inputs].</summary>
+    /// <summary>014_Solbetec: mono examples/bin/Examples.exe 014 JOB [inputs].</summary>
     public static unsafe class Example014
     {
         private const string Jobs = "jobs: batch FOLDER HEADER ITEM... | context TITLE ITEM... | binning NAME MINX MAXX BINX MINY MAXY BINY"

@@ -348,9 +348,9 @@ namespace Solbetec.Qernel
             string head = reader.ReadString();
             if (head.Equals("QernelMarinerSettings"))
             {
-                // Only the 1-or-later split is tested. A stream with a version above
-                // CurrentVersion is read with the current layout, and anything it adds after
-                // Tide stays unread in the reader.
+                // Versions 2 and 3 each append one field, read only when the stream's version
+                // has it. A stream with a version above CurrentVersion is read with the current
+                // layout, and anything it adds after Tide stays unread in the reader.
                 int version = reader.ReadInt32();
 
                 // Enum casts are unchecked, so any stored int is accepted even if it names no

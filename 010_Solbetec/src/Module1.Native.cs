@@ -75,7 +75,12 @@ internal unsafe partial class Module1
 
     internal static BindingSet* NewRecord(int kind)
     {
-        BindingSet* record = (BindingSet*)b(RecordSize(kind));
+        return Construct((BindingSet*)b(RecordSize(kind)), kind);
+    }
+
+    /// <summary>Constructs a record in place: its kind, a new native id and, for an area, its empty path list.</summary>
+    private static BindingSet* Construct(BindingSet* record, int kind)
+    {
         *(int*)record = kind;
         *(uint*)((byte*)record + 80) = ++_nextNativeId;
         if (kind == (int)PrimitiveType.Area)
@@ -99,37 +104,34 @@ internal unsafe partial class Module1
         return node;
     }
 
-    /// <summary>Constructs an area in place.</summary>
     internal static NativeRange* a(NativeRange* range)
     {
-        *(int*)range = (int)PrimitiveType.Area;
-        *(uint*)((byte*)range + 80) = ++_nextNativeId;
-        *(int*)((byte*)range + 92) = (int)NewListNode();
-        return range;
+        return (NativeRange*)Construct((BindingSet*)range, (int)PrimitiveType.Area);
     }
 
-    /// <summary>Constructs a text label in place.</summary>
     internal static NativeTextLabel* a(NativeTextLabel* label)
     {
-        *(int*)label = LabelKind;
-        *(uint*)((byte*)label + 80) = ++_nextNativeId;
-        return label;
+        return (NativeTextLabel*)Construct((BindingSet*)label, LabelKind);
+    }
+
+    /// <summary>A new record of the kind, appended to slice's children.</summary>
+    private static BindingSet* NewChild(DataSlice* slice, PrimitiveType kind)
+    {
+        BindingSet* record = NewRecord(kind);
+        a((ChildListAppender*)((byte*)slice + 88), record);
+        return record;
     }
 
     /// <summary>A new group, appended to slice's children.</summary>
     internal static DataSlice* cla(DataSlice* slice)
     {
-        BindingSet* group = NewRecord(PrimitiveType.Group);
-        a((ChildListAppender*)((byte*)slice + 88), group);
-        return (DataSlice*)group;
+        return (DataSlice*)NewChild(slice, PrimitiveType.Group);
     }
 
     /// <summary>A new point, appended to slice's children.</summary>
     internal static NativePointData* e(DataSlice* slice)
     {
-        BindingSet* point = NewRecord(PrimitiveType.Point);
-        a((ChildListAppender*)((byte*)slice + 88), point);
-        return (NativePointData*)point;
+        return (NativePointData*)NewChild(slice, PrimitiveType.Point);
     }
 
     internal static uint a(BindingSet* record)

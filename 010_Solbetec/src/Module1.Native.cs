@@ -458,6 +458,12 @@ internal unsafe partial class Module1
         target[1] = (int)a((TripleRecord*)strings[0], (TripleRecord*)strings[1], (TripleRecord*)target[0], null, null, default(cxn));
     }
 
+    /// <summary>The size of an entry of the vector at offset: the key and an int, double, colour or string.</summary>
+    private static uint EntrySize(int offset)
+    {
+        return offset == IntAttributes ? 8u : offset == DoubleAttributes ? 16u : offset == ColorAttributes ? 24u : 28u;
+    }
+
     /// <summary>The entry for key in one of the record's vectors, or null.</summary>
     private static byte* FindAttribute(BindingSet* record, int offset, uint key, out int index)
     {
@@ -465,38 +471,33 @@ internal unsafe partial class Module1
         byte* first = (byte*)words[0];
         byte* last = (byte*)words[1];
         byte* position;
-        uint size;
         switch (offset)
         {
             case IntAttributes:
                 position = (byte*)LowerBound((c5z*)first, (c5z*)last, &key, default(cz3), null);
-                size = 8u;
                 break;
             case DoubleAttributes:
                 position = (byte*)LowerBound((c52*)first, (c52*)last, &key, default(cz4), null);
-                size = 16u;
                 break;
             case ColorAttributes:
                 position = (byte*)LowerBound((PairRecord*)first, (PairRecord*)last, &key, default(cz5), null);
-                size = 24u;
                 break;
             default:
                 position = (byte*)LowerBoundByKey((TripleRecord*)first, (TripleRecord*)last, &key, default(cz6), null);
-                size = 28u;
                 break;
         }
-        index = first == null ? 0 : (int)((position - first) / size);
+        index = first == null ? 0 : (int)((position - first) / EntrySize(offset));
         return position != last && *(uint*)position == key ? position : null;
     }
 
-    private static byte* SetAttribute(BindingSet* record, int offset, uint key, uint size, out bool created)
+    private static byte* SetAttribute(BindingSet* record, int offset, uint key, out bool created)
     {
         int index;
         byte* entry = FindAttribute(record, offset, key, out index);
         created = entry == null;
         if (created)
         {
-            entry = InsertSlot((byte*)record + offset, index, size);
+            entry = InsertSlot((byte*)record + offset, index, EntrySize(offset));
             *(uint*)entry = key;
         }
         return entry;
@@ -506,21 +507,21 @@ internal unsafe partial class Module1
     {
         bool created;
         uint k = (uint)key;
-        ConstructPair((c5z*)SetAttribute(record, IntAttributes, k, 8u, out created), &k, &value);
+        ConstructPair((c5z*)SetAttribute(record, IntAttributes, k, out created), &k, &value);
     }
 
     internal static void SetDouble(BindingSet* record, Attr key, double value)
     {
         bool created;
         uint k = (uint)key;
-        ConstructPair((c52*)SetAttribute(record, DoubleAttributes, k, 16u, out created), &k, &value);
+        ConstructPair((c52*)SetAttribute(record, DoubleAttributes, k, out created), &k, &value);
     }
 
     /// <summary>Stores the colour as red, green, blue and alpha floats, as ToArgb reads them.</summary>
     internal static void SetColor(BindingSet* record, Attr key, System.Drawing.Color value)
     {
         bool created;
-        NativeHeader* color = (NativeHeader*)(SetAttribute(record, ColorAttributes, (uint)key, 24u, out created) + 4);
+        NativeHeader* color = (NativeHeader*)(SetAttribute(record, ColorAttributes, (uint)key, out created) + 4);
         float* channels = (float*)((byte*)color + 4);
         channels[0] = ToChannel(value.R);
         channels[1] = ToChannel(value.G);
@@ -537,7 +538,7 @@ internal unsafe partial class Module1
     internal static void SetString(BindingSet* record, Attr key, string value)
     {
         bool created;
-        byte* entry = SetAttribute(record, StringAttributes, (uint)key, 28u, out created);
+        byte* entry = SetAttribute(record, StringAttributes, (uint)key, out created);
         if (created)
             StdString.Tidy(entry + 4, false, 0u);
         StdString.Set(entry + 4, value);
@@ -606,7 +607,7 @@ internal unsafe partial class Module1
             return;
         if (offset == StringAttributes)
             Destroy((TripleRecord*)entry);
-        EraseSlot((byte*)record + offset, index, offset == IntAttributes ? 8u : offset == DoubleAttributes ? 16u : offset == ColorAttributes ? 24u : 28u);
+        EraseSlot((byte*)record + offset, index, EntrySize(offset));
     }
 
     internal static void RemoveInt(BindingSet* record, Attr key)

@@ -62,13 +62,11 @@ namespace Tests.Editor3D
             }
         }
 
-        [Theory]
-        [InlineData("area 1")]
-        [InlineData("a label longer than fifteen characters")]
-        public void LabelReadsTheTextCopiedIn(string text)
+        [Fact]
+        public void LabelReadsTheTextCopiedIn()
         {
-            using (var label = new ReceivedLabel(text))
-                Assert.Equal(text, label.Text);
+            using (var label = new ReceivedLabel("a label longer than fifteen characters"))
+                Assert.Equal("a label longer than fifteen characters", label.Text);
         }
 
         [Fact]

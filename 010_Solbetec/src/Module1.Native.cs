@@ -75,7 +75,12 @@ internal unsafe partial class Module1
 
     internal static BindingSet* NewRecord(int kind)
     {
-        BindingSet* record = (BindingSet*)b(RecordSize(kind));
+        return Construct((BindingSet*)b(RecordSize(kind)), kind);
+    }
+
+    /// <summary>Constructs a record in place: its kind, a new native id and, for an area, its empty path list.</summary>
+    private static BindingSet* Construct(BindingSet* record, int kind)
+    {
         *(int*)record = kind;
         *(uint*)((byte*)record + 80) = ++_nextNativeId;
         if (kind == (int)PrimitiveType.Area)
@@ -99,37 +104,34 @@ internal unsafe partial class Module1
         return node;
     }
 
-    /// <summary>Constructs an area in place.</summary>
     internal static NativeRange* a(NativeRange* range)
     {
-        *(int*)range = (int)PrimitiveType.Area;
-        *(uint*)((byte*)range + 80) = ++_nextNativeId;
-        *(int*)((byte*)range + 92) = (int)NewListNode();
-        return range;
+        return (NativeRange*)Construct((BindingSet*)range, (int)PrimitiveType.Area);
     }
 
-    /// <summary>Constructs a text label in place.</summary>
     internal static NativeTextLabel* a(NativeTextLabel* label)
     {
-        *(int*)label = LabelKind;
-        *(uint*)((byte*)label + 80) = ++_nextNativeId;
-        return label;
+        return (NativeTextLabel*)Construct((BindingSet*)label, LabelKind);
+    }
+
+    /// <summary>A new record of the kind, appended to slice's children.</summary>
+    private static BindingSet* NewChild(DataSlice* slice, PrimitiveType kind)
+    {
+        BindingSet* record = NewRecord(kind);
+        a((ChildListAppender*)((byte*)slice + 88), record);
+        return record;
     }
 
     /// <summary>A new group, appended to slice's children.</summary>
     internal static DataSlice* cla(DataSlice* slice)
     {
-        BindingSet* group = NewRecord(PrimitiveType.Group);
-        a((ChildListAppender*)((byte*)slice + 88), group);
-        return (DataSlice*)group;
+        return (DataSlice*)NewChild(slice, PrimitiveType.Group);
     }
 
     /// <summary>A new point, appended to slice's children.</summary>
     internal static NativePointData* e(DataSlice* slice)
     {
-        BindingSet* point = NewRecord(PrimitiveType.Point);
-        a((ChildListAppender*)((byte*)slice + 88), point);
-        return (NativePointData*)point;
+        return (NativePointData*)NewChild(slice, PrimitiveType.Point);
     }
 
     internal static uint a(BindingSet* record)
@@ -185,19 +187,16 @@ internal unsafe partial class Module1
             throw new ArgumentOutOfRangeException("index");
         Reserve(vector, 1u, elementSize);
         byte* slot = (byte*)words[0] + index * elementSize;
-        Move(slot + elementSize, slot, (uint)(words[1] - (int)slot));
+        Crt.memmove(slot + elementSize, slot, (uint)(words[1] - (int)slot));
         words[1] += (int)elementSize;
         return slot;
     }
 
     internal static void EraseSlot(void* vector, int index, uint elementSize)
     {
-        int* words = (int*)vector;
-        if (index < 0 || index >= (uint)(words[1] - words[0]) / elementSize)
+        if (index < 0 || index >= StdVector.Count(vector, (int)elementSize))
             throw new ArgumentOutOfRangeException("index");
-        byte* slot = (byte*)words[0] + index * elementSize;
-        Move(slot, slot + elementSize, (uint)(words[1] - (int)slot) - elementSize);
-        words[1] -= (int)elementSize;
+        StdVector.Erase(vector, index, (int)elementSize);
     }
 
     internal static int PointerAt(void* vector, int index)
@@ -259,11 +258,6 @@ internal unsafe partial class Module1
         *(int*)links = 0;
     }
 
-    internal static int VectorCount(void* vector, uint elementSize)
-    {
-        return (int)((uint)(((int*)vector)[1] - ((int*)vector)[0]) / elementSize);
-    }
-
     // ---- areas: a list of paths (a path is a vector of element pointers and a flag byte) ----
 
     internal static void ClearRange(NativeRangeHeader* header)
@@ -318,7 +312,7 @@ internal unsafe partial class Module1
     internal static void DestroyPath(NativePathHandle* path)
     {
         ClearElements((NativeBuffer2*)path);
-        FreeVector(path);
+        StdVector.Free(path);
     }
 
     // ---- destroying and copying ----
@@ -333,22 +327,22 @@ internal unsafe partial class Module1
         {
             case PrimitiveType.Group:
                 a((ChildListStorage*)payload);
-                FreeVector(payload);
+                StdVector.Free(payload);
                 break;
             case PrimitiveType.Line:
                 ClearElements((NativeBuffer2*)payload);
-                FreeVector(payload);
+                StdVector.Free(payload);
                 break;
             case PrimitiveType.Area:
                 ClearRange((NativeRangeHeader*)(payload + 4));
                 Crt.free((void*)*(int*)(payload + 4));
                 break;
             case PrimitiveType.PointCloud:
-                FreeVector(payload + 4);
+                StdVector.Free(payload + 4);
                 break;
             case PrimitiveType.TriangleMesh:
-                FreeVector(payload);
-                FreeVector(payload + 12);
+                StdVector.Free(payload);
+                StdVector.Free(payload + 12);
                 break;
         }
         Crt.free(record);
@@ -360,7 +354,7 @@ internal unsafe partial class Module1
             return;
         int kind = *(int*)element;
         if (kind == (int)OperationStep.Step1 || kind == (int)OperationStep.Step2)
-            FreeVector((byte*)element + 72);
+            StdVector.Free((byte*)element + 72);
         Crt.free(element);
     }
 
@@ -445,10 +439,10 @@ internal unsafe partial class Module1
         int* strings = (int*)((byte*)record + StringAttributes);
         if (strings[0] != 0)
             DestroyRange((TripleRecord*)strings[0], (TripleRecord*)strings[1], null);
-        FreeVector((byte*)record + IntAttributes);
-        FreeVector((byte*)record + DoubleAttributes);
-        FreeVector((byte*)record + ColorAttributes);
-        FreeVector(strings);
+        StdVector.Free((byte*)record + IntAttributes);
+        StdVector.Free((byte*)record + DoubleAttributes);
+        StdVector.Free((byte*)record + ColorAttributes);
+        StdVector.Free(strings);
     }
 
     private static void CopyAttributes(BindingSet* copy, BindingSet* record)
@@ -464,6 +458,12 @@ internal unsafe partial class Module1
         target[1] = (int)a((TripleRecord*)strings[0], (TripleRecord*)strings[1], (TripleRecord*)target[0], null, null, default(cxn));
     }
 
+    /// <summary>The size of an entry of the vector at offset: the key and an int, double, colour or string.</summary>
+    private static uint EntrySize(int offset)
+    {
+        return offset == IntAttributes ? 8u : offset == DoubleAttributes ? 16u : offset == ColorAttributes ? 24u : 28u;
+    }
+
     /// <summary>The entry for key in one of the record's vectors, or null.</summary>
     private static byte* FindAttribute(BindingSet* record, int offset, uint key, out int index)
     {
@@ -471,38 +471,33 @@ internal unsafe partial class Module1
         byte* first = (byte*)words[0];
         byte* last = (byte*)words[1];
         byte* position;
-        uint size;
         switch (offset)
         {
             case IntAttributes:
                 position = (byte*)LowerBound((c5z*)first, (c5z*)last, &key, default(cz3), null);
-                size = 8u;
                 break;
             case DoubleAttributes:
                 position = (byte*)LowerBound((c52*)first, (c52*)last, &key, default(cz4), null);
-                size = 16u;
                 break;
             case ColorAttributes:
                 position = (byte*)LowerBound((PairRecord*)first, (PairRecord*)last, &key, default(cz5), null);
-                size = 24u;
                 break;
             default:
                 position = (byte*)LowerBoundByKey((TripleRecord*)first, (TripleRecord*)last, &key, default(cz6), null);
-                size = 28u;
                 break;
         }
-        index = first == null ? 0 : (int)((position - first) / size);
+        index = first == null ? 0 : (int)((position - first) / EntrySize(offset));
         return position != last && *(uint*)position == key ? position : null;
     }
 
-    private static byte* SetAttribute(BindingSet* record, int offset, uint key, uint size, out bool created)
+    private static byte* SetAttribute(BindingSet* record, int offset, uint key, out bool created)
     {
         int index;
         byte* entry = FindAttribute(record, offset, key, out index);
         created = entry == null;
         if (created)
         {
-            entry = InsertSlot((byte*)record + offset, index, size);
+            entry = InsertSlot((byte*)record + offset, index, EntrySize(offset));
             *(uint*)entry = key;
         }
         return entry;
@@ -512,21 +507,21 @@ internal unsafe partial class Module1
     {
         bool created;
         uint k = (uint)key;
-        ConstructPair((c5z*)SetAttribute(record, IntAttributes, k, 8u, out created), &k, &value);
+        ConstructPair((c5z*)SetAttribute(record, IntAttributes, k, out created), &k, &value);
     }
 
     internal static void SetDouble(BindingSet* record, Attr key, double value)
     {
         bool created;
         uint k = (uint)key;
-        ConstructPair((c52*)SetAttribute(record, DoubleAttributes, k, 16u, out created), &k, &value);
+        ConstructPair((c52*)SetAttribute(record, DoubleAttributes, k, out created), &k, &value);
     }
 
     /// <summary>Stores the colour as red, green, blue and alpha floats, as ToArgb reads them.</summary>
     internal static void SetColor(BindingSet* record, Attr key, System.Drawing.Color value)
     {
         bool created;
-        NativeHeader* color = (NativeHeader*)(SetAttribute(record, ColorAttributes, (uint)key, 24u, out created) + 4);
+        NativeHeader* color = (NativeHeader*)(SetAttribute(record, ColorAttributes, (uint)key, out created) + 4);
         float* channels = (float*)((byte*)color + 4);
         channels[0] = ToChannel(value.R);
         channels[1] = ToChannel(value.G);
@@ -543,7 +538,7 @@ internal unsafe partial class Module1
     internal static void SetString(BindingSet* record, Attr key, string value)
     {
         bool created;
-        byte* entry = SetAttribute(record, StringAttributes, (uint)key, 28u, out created);
+        byte* entry = SetAttribute(record, StringAttributes, (uint)key, out created);
         if (created)
             StdString.Tidy(entry + 4, false, 0u);
         StdString.Set(entry + 4, value);
@@ -612,7 +607,7 @@ internal unsafe partial class Module1
             return;
         if (offset == StringAttributes)
             Destroy((TripleRecord*)entry);
-        EraseSlot((byte*)record + offset, index, offset == IntAttributes ? 8u : offset == DoubleAttributes ? 16u : offset == ColorAttributes ? 24u : 28u);
+        EraseSlot((byte*)record + offset, index, EntrySize(offset));
     }
 
     internal static void RemoveInt(BindingSet* record, Attr key)
@@ -640,7 +635,7 @@ internal unsafe partial class Module1
 
     internal static void a(NativeGeometryHandle* mesh, uint first, uint second, uint third)
     {
-        byte* face = InsertSlot((byte*)mesh + 12, VectorCount((byte*)mesh + 12, 12u), 12u);
+        byte* face = InsertSlot((byte*)mesh + 12, StdVector.Count((byte*)mesh + 12, 12), 12u);
         ((uint*)face)[0] = first;
         ((uint*)face)[1] = second;
         ((uint*)face)[2] = third;
@@ -664,8 +659,8 @@ internal unsafe partial class Module1
 
     internal static void FreeMesh(NativeGeometryHandle* mesh)
     {
-        FreeVector(mesh);
-        FreeVector((byte*)mesh + 12);
+        StdVector.Free(mesh);
+        StdVector.Free((byte*)mesh + 12);
     }
 
     /// <summary>
@@ -675,17 +670,17 @@ internal unsafe partial class Module1
     /// </summary>
     internal static void cjh(NativeGeometryHandle* mesh)
     {
-        int faceCount = VectorCount((byte*)mesh + 12, 12u);
+        int faceCount = StdVector.Count((byte*)mesh + 12, 12);
         for (int f = faceCount - 1; f >= 0; f--)
         {
             uint* face = (uint*)(*(int*)((byte*)mesh + 12) + f * 12);
             if (face[0] == 0 && face[1] == 0 && face[2] == 0)
                 EraseSlot((byte*)mesh + 12, f, 12u);
         }
-        int vertexCount = VectorCount(mesh, 24u);
+        int vertexCount = StdVector.Count(mesh, 24);
         int[] map = new int[vertexCount];
         uint* faces = (uint*)*(int*)((byte*)mesh + 12);
-        faceCount = VectorCount((byte*)mesh + 12, 12u);
+        faceCount = StdVector.Count((byte*)mesh + 12, 12);
         for (int k = 0; k < faceCount * 3; k++)
             map[faces[k]] = 1;
         byte* vertices = (byte*)*(int*)mesh;
@@ -694,7 +689,7 @@ internal unsafe partial class Module1
         {
             if (map[v] == 0)
                 continue;
-            Move(vertices + kept * 24, vertices + v * 24, 24u);
+            Crt.memmove(vertices + kept * 24, vertices + v * 24, 24u);
             map[v] = kept++;
         }
         ((int*)mesh)[1] = (int)(vertices + kept * 24);
@@ -711,7 +706,7 @@ internal unsafe partial class Module1
         List<List<Vertex>> pieces = new List<List<Vertex>>();
         byte* vertices = (byte*)*(int*)mesh;
         uint* faces = (uint*)*(int*)((byte*)mesh + 12);
-        int faceCount = VectorCount((byte*)mesh + 12, 12u);
+        int faceCount = StdVector.Count((byte*)mesh + 12, 12);
         for (int f = 0; f < faceCount; f++)
         {
             Vertex[] triangle = new Vertex[3];
@@ -777,7 +772,7 @@ internal unsafe partial class Module1
     /// <summary>The area enclosed by the points of range, on the xy plane.</summary>
     internal static double cjv(NativeIndexRange* range)
     {
-        int count = VectorCount(range, 24u);
+        int count = StdVector.Count(range, 24);
         double* points = (double*)*(int*)range;
         double twice = 0.0;
         for (int k = 0; k < count; k++)
@@ -792,7 +787,7 @@ internal unsafe partial class Module1
     /// <summary>The mean height of the points of range.</summary>
     internal static double cjq(NativeIndexRange* range)
     {
-        int count = VectorCount(range, 24u);
+        int count = StdVector.Count(range, 24);
         double* points = (double*)*(int*)range;
         double sum = 0.0;
         for (int k = 0; k < count; k++)
@@ -806,8 +801,8 @@ internal unsafe partial class Module1
     {
         int* words = (int*)table;
         for (int at = words[0]; at != words[1]; at += 16)
-            FreeVector((void*)at);
-        FreeVector(table);
+            StdVector.Free((void*)at);
+        StdVector.Free(table);
     }
 
     internal static void b(NativeTableOwner* table)
@@ -838,7 +833,7 @@ internal unsafe partial class Module1
     {
         byte* vertices = (byte*)*(int*)mesh;
         uint* faces = (uint*)*(int*)((byte*)mesh + 12);
-        int faceCount = VectorCount((byte*)mesh + 12, 12u);
+        int faceCount = StdVector.Count((byte*)mesh + 12, 12);
         double* point = stackalloc double[3];
         point[0] = x;
         point[1] = y;

@@ -6,7 +6,7 @@ using System;
 /// </summary>
 internal static unsafe partial class Module1
 {
-	private const uint RowSize = 96;
+	private const int RowSize = 96;
 
 	internal static void* operator_new(uint size) => Crt.operator_new(size);
 
@@ -22,49 +22,18 @@ internal static unsafe partial class Module1
 
 	internal static void faw__assign(NativeHandleBlock* target, NativeHandleBlock* source, uint position, uint count) => StdString.Assign(target, source, position, count);
 
-	// Vectors: begin, end and capacity end as 32-bit pointers.
+	// Vectors are StdVector's: begin, end and capacity end as 32-bit pointers.
 
-	private static uint Count(void* vector, uint elementSize) => (uint)(((int*)vector)[1] - ((int*)vector)[0]) / elementSize;
-
-	private static byte* At(void* vector, uint elementSize, int index) => (byte*)((int*)vector)[0] + index * elementSize;
-
-	private static void Reserve(void* vector, uint elementSize, uint capacity)
+	/// <summary>Grows the vector's storage to hold at least capacity elements.</summary>
+	private static void Reserve(void* vector, int elementSize, int capacity)
 	{
 		int* v = (int*)vector;
-		if ((uint)(v[2] - v[0]) / elementSize >= capacity)
+		if ((v[2] - v[0]) / elementSize >= capacity)
 			return;
-		uint used = (uint)(v[1] - v[0]);
-		byte* block = (byte*)Crt.malloc(capacity * elementSize);
-		if (v[0] != 0)
-		{
-			Crt.memcpy(block, (void*)v[0], used);
-			Crt.free((void*)v[0]);
-		}
-		v[0] = (int)block;
-		v[1] = (int)(block + used);
-		v[2] = (int)(block + capacity * elementSize);
-	}
-
-	/// <summary>Opens a zeroed slot at position (the end when negative) and returns it.</summary>
-	private static byte* Insert(void* vector, uint elementSize, int position)
-	{
-		uint count = Count(vector, elementSize);
-		if (position > count)
-			throw new ArgumentOutOfRangeException("position");
-		int* v = (int*)vector;
-		if ((uint)(v[2] - v[0]) / elementSize == count)
-			Reserve(vector, elementSize, Math.Max(4, count * 2));
-		byte* slot = At(vector, elementSize, position < 0 ? (int)count : position);
-		Crt.memmove(slot + elementSize, slot, (uint)((byte*)v[1] - slot));
-		Crt.memset(slot, 0, elementSize);
-		v[1] += (int)elementSize;
-		return slot;
-	}
-
-	private static void FreeVector(void* vector)
-	{
-		Crt.free((void*)((int*)vector)[0]);
-		Crt.memset(vector, 0, 12);
+		int used = v[1] - v[0];
+		v[0] = (int)Crt.realloc((void*)v[0], (uint)(capacity * elementSize));
+		v[1] = v[0] + used;
+		v[2] = v[0] + capacity * elementSize;
 	}
 
 	// Lists
@@ -74,23 +43,24 @@ internal static unsafe partial class Module1
 	{
 		if (target == source)
 			return;
-		uint count = Count(source, 4);
-		((int*)target)[1] = ((int*)target)[0];
+		int count = StdVector.Count(source, 4);
+		StdVector.Clear(target);
 		Reserve(target, 4, count);
 		if (count > 0)
-			Crt.memcpy((void*)((int*)target)[0], (void*)((int*)source)[0], count * 4);
-		((int*)target)[1] = ((int*)target)[0] + (int)(count * 4);
+			Crt.memcpy(StdVector.At(target, 0, 4), StdVector.At(source, 0, 4), (uint)count * 4);
+		((int*)target)[1] = ((int*)target)[0] + count * 4;
 	}
 
 	private static bool ListsEqual(NativeList* left, NativeList* right)
 	{
-		uint count = Count(left, 4);
-		return count == Count(right, 4) && (count == 0 || Crt.memcmp(At(left, 4, 0), At(right, 4, 0), count * 4) == 0);
+		int count = StdVector.Count(left, 4);
+		return count == StdVector.Count(right, 4)
+			&& (count == 0 || Crt.memcmp(StdVector.At(left, 0, 4), StdVector.At(right, 0, 4), (uint)count * 4) == 0);
 	}
 
 	// Rows
 
-	internal static int e() => (int)RowSize;
+	internal static int e() => RowSize;
 
 	/// <summary>Row constructor: field 0 and two empty lists.</summary>
 	internal static NativeRowData* a(NativeRowData* row)
@@ -101,8 +71,8 @@ internal static unsafe partial class Module1
 
 	internal static void DestroyRow(NativeRowData* row)
 	{
-		FreeVector((byte*)row + 16);
-		FreeVector((byte*)row + 32);
+		StdVector.Free((byte*)row + 16);
+		StdVector.Free((byte*)row + 32);
 	}
 
 	private static bool RowsEqual(byte* left, byte* right)
@@ -116,22 +86,30 @@ internal static unsafe partial class Module1
 
 	private static void* Rows(NativeTableData* table) => (byte*)table + 8;
 
-	internal static void a(NativeTableData* table, uint capacity) => Reserve(Rows(table), RowSize, capacity);
+	private static byte* Row(void* rows, int index) => (byte*)StdVector.At(rows, index, RowSize);
+
+	internal static void a(NativeTableData* table, uint capacity) => Reserve(Rows(table), RowSize, (int)capacity);
 
 	/// <summary>Inserts a new row with the field at position; -1 appends.</summary>
 	internal static NativeRowData* a(NativeTableData* table, NativeRowData.RowField field, int position)
 	{
-		NativeRowData* row = a((NativeRowData*)Insert(Rows(table), RowSize, position));
-		*(int*)((byte*)row + 8) = (int)field;
-		return row;
+		int count = StdVector.Count(Rows(table), RowSize);
+		if (position > count)
+			throw new ArgumentOutOfRangeException("position");
+		if (position < 0)
+			position = count;
+		NativeRowData row;
+		a(&row);
+		*(int*)((byte*)&row + 8) = (int)field;
+		StdVector.Insert(Rows(table), position, &row, RowSize);
+		return (NativeRowData*)Row(Rows(table), position);
 	}
 
 	/// <summary>Index of the first row with the field, or -1.</summary>
 	internal static int a(NativeTableData* table, NativeRowData.RowField field)
 	{
-		uint count = Count(Rows(table), RowSize);
-		for (int i = 0; i < count; i++)
-			if (*(int*)(At(Rows(table), RowSize, i) + 8) == (int)field)
+		for (int i = 0; i < StdVector.Count(Rows(table), RowSize); i++)
+			if (*(int*)(Row(Rows(table), i) + 8) == (int)field)
 				return i;
 		return -1;
 	}
@@ -139,30 +117,33 @@ internal static unsafe partial class Module1
 	/// <summary>Destroys every row and leaves the vector empty.</summary>
 	internal static void a(NativeRowHeader* rows)
 	{
-		uint count = Count(rows, RowSize);
-		for (int i = 0; i < count; i++)
-			DestroyRow((NativeRowData*)At(rows, RowSize, i));
-		((int*)rows)[1] = ((int*)rows)[0];
+		for (int i = 0; i < StdVector.Count(rows, RowSize); i++)
+			DestroyRow((NativeRowData*)Row(rows, i));
+		StdVector.Clear(rows);
 	}
 
 	internal static bool b(NativeTableData* left, NativeTableData* right)
 	{
-		uint count = Count(Rows(left), RowSize);
-		if (count != Count(Rows(right), RowSize))
+		int count = StdVector.Count(Rows(left), RowSize);
+		if (count != StdVector.Count(Rows(right), RowSize))
 			return false;
 		for (int i = 0; i < count; i++)
-			if (!RowsEqual(At(Rows(left), RowSize, i), At(Rows(right), RowSize, i)))
+			if (!RowsEqual(Row(Rows(left), i), Row(Rows(right), i)))
 				return false;
 		return true;
 	}
 
 	internal static bool a(NativeTableData* left, NativeTableData* right) => !b(left, right);
 
-	// Records and samples
+	// Records and samples: vectors of 32-bit pointers.
 
 	private static void* Records(NativeRecordSet* set) => (byte*)set + 300;
 
 	private static void* Samples(NativeRecordData* record) => (byte*)record + 80;
+
+	/// <summary>The pointer at index of a pointer vector, or null.</summary>
+	private static void* Pointer(void* vector, int index) =>
+		index >= 0 && index < StdVector.Count(vector, 4) ? (void*)*(int*)StdVector.At(vector, index, 4) : null;
 
 	/// <summary>Record set constructor: an empty table and no records.</summary>
 	internal static NativeRecordSet* a(NativeRecordSet* set)
@@ -172,15 +153,12 @@ internal static unsafe partial class Module1
 	}
 
 	/// <summary>The record at index, or null.</summary>
-	internal static NativeRecordData* b(NativeRecordSet* set, int index)
-	{
-		return index >= 0 && index < Count(Records(set), 4) ? (NativeRecordData*)*(int*)At(Records(set), 4, index) : null;
-	}
+	internal static NativeRecordData* b(NativeRecordSet* set, int index) => (NativeRecordData*)Pointer(Records(set), index);
 
 	/// <summary>The first record with the Id, or null.</summary>
 	internal static NativeRecordData* a(NativeRecordSet* set, int id)
 	{
-		for (int i = 0; i < Count(Records(set), 4); i++)
+		for (int i = 0; i < StdVector.Count(Records(set), 4); i++)
 		{
 			NativeRecordData* record = b(set, i);
 			if (record != null && *(int*)((byte*)record + 44) == id)
@@ -193,10 +171,10 @@ internal static unsafe partial class Module1
 	internal static uint acx(NativeRecordSet* set)
 	{
 		uint status = 0;
-		for (int i = 0; i < Count(Records(set), 4); i++)
+		for (int i = 0; i < StdVector.Count(Records(set), 4); i++)
 		{
 			NativeRecordData* record = b(set, i);
-			for (int j = 0; record != null && j < Count(Samples(record), 4); j++)
+			for (int j = 0; record != null && j < StdVector.Count(Samples(record), 4); j++)
 				status |= *(uint*)((byte*)a(record, j) + 12);
 		}
 		return status;
@@ -204,33 +182,30 @@ internal static unsafe partial class Module1
 
 	internal static void DestroyRecordSet(NativeRecordSet* set)
 	{
-		for (int i = 0; i < Count(Records(set), 4); i++)
+		for (int i = 0; i < StdVector.Count(Records(set), 4); i++)
 		{
 			NativeRecordData* record = b(set, i);
 			if (record == null)
 				continue;
-			for (int j = 0; j < Count(Samples(record), 4); j++)
+			for (int j = 0; j < StdVector.Count(Samples(record), 4); j++)
 				Crt.free(a(record, j));
-			FreeVector(Samples(record));
+			StdVector.Free(Samples(record));
 			Crt.free(record);
 		}
-		FreeVector(Records(set));
+		StdVector.Free(Records(set));
 		NativeTableData* table = (NativeTableData*)((byte*)set + 280);
 		a((NativeRowHeader*)Rows(table));
-		FreeVector(Rows(table));
+		StdVector.Free(Rows(table));
 	}
 
 	/// <summary>The sample at index, or null.</summary>
-	internal static NativeSampleData* a(NativeRecordData* record, int index)
-	{
-		return index >= 0 && index < Count(Samples(record), 4) ? (NativeSampleData*)*(int*)At(Samples(record), 4, index) : null;
-	}
+	internal static NativeSampleData* a(NativeRecordData* record, int index) => (NativeSampleData*)Pointer(Samples(record), index);
 
 	/// <summary>Records are equal with the same Id, node type and samples (index, flags, value).</summary>
 	internal static bool b(NativeRecordData* left, NativeRecordData* right)
 	{
-		uint count = Count(Samples(left), 4);
-		if (*(long*)((byte*)left + 44) != *(long*)((byte*)right + 44) || count != Count(Samples(right), 4))
+		int count = StdVector.Count(Samples(left), 4);
+		if (*(long*)((byte*)left + 44) != *(long*)((byte*)right + 44) || count != StdVector.Count(Samples(right), 4))
 			return false;
 		for (int i = 0; i < count; i++)
 		{

@@ -24,7 +24,7 @@ public struct NativeFormatData
 
 internal static unsafe class NativeMethods
 {
-    private const uint FieldSize = 72u;
+    private const int FieldSize = 72;
 
     internal static void* Allocate(uint size)
     {
@@ -58,7 +58,7 @@ internal static unsafe class NativeMethods
 
     internal static void DeleteFormat(NativeFormatData* format)
     {
-        Deallocate((void*)*(int*)format);
+        StdVector.Free(format);
         NativeString.Release((NativeString*)((byte*)format + 36));
         Deallocate(format);
     }
@@ -75,12 +75,7 @@ internal static unsafe class NativeMethods
 
     private static int FieldCount(NativeFormatData* format)
     {
-        return (int)((uint)(*(int*)((byte*)format + 4) - *(int*)format) / FieldSize);
-    }
-
-    private static byte* FieldAt(NativeFormatData* format, int position)
-    {
-        return (byte*)*(int*)format + position * FieldSize;
+        return StdVector.Count(format, FieldSize);
     }
 
     internal static void AddField(NativeFormatData* format, NativeFieldData* field)
@@ -91,15 +86,9 @@ internal static unsafe class NativeMethods
     /// <summary>Inserts a copy of the field before the given position and returns the position.</summary>
     internal static int InsertField(NativeFormatData* format, NativeFieldData* field, int position)
     {
-        int count = FieldCount(format);
-        if (position < 0 || position > count)
+        if (position < 0 || position > FieldCount(format))
             throw new ArgumentOutOfRangeException("position");
-        byte* first = (byte*)Crt.realloc((void*)*(int*)format, (uint)(count + 1) * FieldSize);
-        *(int*)format = (int)first;
-        *(int*)((byte*)format + 4) = *(int*)((byte*)format + 8) = (int)(first + (count + 1) * FieldSize);
-        for (int i = count; i > position; i--)
-            Crt.memcpy(FieldAt(format, i), FieldAt(format, i - 1), FieldSize);
-        Crt.memcpy(FieldAt(format, position), field, FieldSize);
+        StdVector.Insert(format, position, field, FieldSize);
         return position;
     }
 
@@ -107,12 +96,8 @@ internal static unsafe class NativeMethods
     internal static void RemoveField(NativeFormatData* format, int id)
     {
         int position = GetFieldPosition(format, id);
-        if (position < 0)
-            return;
-        int count = FieldCount(format);
-        for (int i = position; i < count - 1; i++)
-            Crt.memcpy(FieldAt(format, i), FieldAt(format, i + 1), FieldSize);
-        *(int*)((byte*)format + 4) -= (int)FieldSize;
+        if (position >= 0)
+            StdVector.Erase(format, position, FieldSize);
     }
 
     /// <summary>The position of the first field with this Id, or -1.</summary>
@@ -121,7 +106,7 @@ internal static unsafe class NativeMethods
         int count = FieldCount(format);
         for (int i = 0; i < count; i++)
         {
-            if (*(int*)(FieldAt(format, i) + 8) == id)
+            if (*(int*)((byte*)StdVector.At(format, i, FieldSize) + 8) == id)
                 return i;
         }
         return -1;

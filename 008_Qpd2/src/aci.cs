@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Globalization;
-using System.Linq;
 
 /// <summary>Range text: values and runs separated by commas, such as "1-3,7".</summary>
 internal static class aci
@@ -20,18 +19,9 @@ internal static class aci
 		return values;
 	}
 
-	/// <summary>The set as text, each run of consecutive values written first-last.</summary>
+	/// <summary>The set as text, each run of consecutive values written first-last (009's DecimalRange).</summary>
 	public static string b(SortedSet<int> values)
 	{
-		var parts = new List<string>();
-		int[] sorted = values.ToArray();
-		for (int i = 0; i < sorted.Length; i++)
-		{
-			int first = sorted[i];
-			while (i + 1 < sorted.Length && sorted[i + 1] == sorted[i] + 1)
-				i++;
-			parts.Add(first == sorted[i] ? first.ToString(CultureInfo.InvariantCulture) : first + "-" + sorted[i]);
-		}
-		return string.Join(",", parts);
+		return Solbetec.Format.Strings.DecimalRange.ToStringRange(values);
 	}
 }

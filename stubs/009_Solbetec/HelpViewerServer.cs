@@ -10,22 +10,19 @@ namespace Solbetec.Help
         /// <summary>The page shown when no topic is asked for.</summary>
         public string Homepage { get; set; }
 
-        /// <summary>The page that was last handed to the desktop's viewer.</summary>
-        public string LastShown { get; private set; }
-
         public void ShowHelp(string htmlPath)
         {
-            LastShown = string.IsNullOrEmpty(htmlPath) ? Homepage : htmlPath;
-            if (string.IsNullOrEmpty(LastShown))
+            string page = string.IsNullOrEmpty(htmlPath) ? Homepage : htmlPath;
+            if (string.IsNullOrEmpty(page))
                 return;
             try
             {
                 bool unix = Environment.OSVersion.Platform == PlatformID.Unix;
-                Process.Start(new ProcessStartInfo(unix ? "xdg-open" : LastShown, unix ? "\"" + LastShown + "\"" : "") { UseShellExecute = !unix });
+                Process.Start(new ProcessStartInfo(unix ? "xdg-open" : page, unix ? "\"" + page + "\"" : "") { UseShellExecute = !unix });
             }
             catch (Exception ex)
             {
-                Trace.WriteLine("No viewer for " + LastShown + ": " + ex.Message);
+                Trace.WriteLine("No viewer for " + page + ": " + ex.Message);
             }
         }
 

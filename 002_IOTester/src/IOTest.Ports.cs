@@ -32,14 +32,23 @@ namespace IOTester
 
             this.m_ports.Add(port);
             ++this.m_portIDindex;
+            this.WirePort(port);
+            this.raise_OnPortAdded();
+            return true;
+        }
+
+        /// <summary>
+        /// A port joins the list (File>New or an import): its window's close and disconnect, and
+        /// its redirection and serial-port changes, come here.
+        /// </summary>
+        private void WirePort(Port port)
+        {
             port.display.OnClosePort += new Display.closePortHandler(this.ClosePort);
             port.display.OnDisconnectPort += new Display.disconnectPortHandler(this.DisconnectPort);
             port.OnUpdateRedirections += new Port.updateRedirectionsHandler(this.UpdateRedirections);
             port.OnUpdateComPort += new Port.updateComPortHandler(this.UpdateComPorts);
             port.OnUpdateSerialPort += new Port.updateSerialPortHandler(this.SetSerialPortAvailability);
             port.OnUpdateSerialPortList += new Port.updateSerialPortListHandler(this.UpdateSerialPortAvailabilityList);
-            this.raise_OnPortAdded();
-            return true;
         }
 
         /// <summary>

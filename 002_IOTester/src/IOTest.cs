@@ -435,12 +435,7 @@ namespace IOTester
                             port.display.EnableBaudRateCmbBox(false);
                         port.display.UpdateCombo((ioconnection as SerialIO)?.baudRate ?? -1);
                         this.raise_OnSendDisplay(port.display);
-                        port.display.OnClosePort += new Display.closePortHandler(this.ClosePort);
-                        port.display.OnDisconnectPort += new Display.disconnectPortHandler(this.DisconnectPort);
-                        port.OnUpdateRedirections += new Port.updateRedirectionsHandler(this.UpdateRedirections);
-                        port.OnUpdateComPort += new Port.updateComPortHandler(this.UpdateComPorts);
-                        port.OnUpdateSerialPort += new Port.updateSerialPortHandler(this.SetSerialPortAvailability);
-                        port.OnUpdateSerialPortList += new Port.updateSerialPortListHandler(this.UpdateSerialPortAvailabilityList);
+                        this.WirePort(port);
                     }
                     
                     // Display threads start only after every port has been sent to the main form

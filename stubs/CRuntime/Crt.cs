@@ -3,7 +3,6 @@
 // of the x86 layouts that the wrappers read round-trip on x64 and arm64 alike. Every block
 // handed out is zeroed.
 using System;
-using System.Collections.Generic;
 using System.Runtime.InteropServices;
 
 public static unsafe class Crt
@@ -19,7 +18,6 @@ public static unsafe class Crt
 
     private static readonly object Sync = new object();
     private static readonly IntPtr[] FreeLists = new IntPtr[Classes];
-    private static readonly Dictionary<long, long> Large = new Dictionary<long, long>();
     private static long _hint = 0x10000000L;
     private static byte* _next;
     private static byte* _end;
@@ -71,7 +69,6 @@ public static unsafe class Crt
             if (c >= 24)
             {
                 block = MapLow(blockSize);
-                Large[(long)block] = blockSize;
             }
             else if (FreeLists[c] != IntPtr.Zero)
             {
@@ -110,7 +107,6 @@ public static unsafe class Crt
             int c = *(int*)block;
             if (c >= 24)
             {
-                Large.Remove((long)block);
                 munmap((IntPtr)block, new UIntPtr(1UL << c));
                 return;
             }

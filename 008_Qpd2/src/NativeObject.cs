@@ -14,7 +14,7 @@ public unsafe class NativeObject : System.IDisposable
 	{
 		if (list != null)
 		{
-			Crt.free((void*)*(int*)list);
+			StdVector.Free(list);
 			Crt.free(list);
 			list = null;
 		}

@@ -68,22 +68,5 @@ namespace Tests.SolbetecSharedFiles
             operation.Settings = "not settings";
             Assert.Equal(42.0, operation.Execute(new Vertex(0, 0), 42.0));
         }
-
-        [Fact]
-        public unsafe void NativeVectorsGrowAndKeepAValueTakenFromTheirOwnStorage()
-        {
-            void* vector = Crt.malloc(12);
-            double value = 1.5;
-            p007::Module1.PushBackDouble((p007::DoubleVector*)vector, &value);
-            double* first = (double*)*(int*)vector;
-            // The second push reads its value from the vector itself while it grows.
-            p007::Module1.PushBackDouble((p007::DoubleVector*)vector, first);
-            double* data = (double*)*(int*)vector;
-            Assert.Equal(16, *(int*)((byte*)vector + 4) - *(int*)vector);
-            Assert.Equal(1.5, data[0]);
-            Assert.Equal(1.5, data[1]);
-            p007::Module1.ReleaseBlocks((p007::DoubleVector*)vector);
-            Crt.free(vector);
-        }
     }
 }

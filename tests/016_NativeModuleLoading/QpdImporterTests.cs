@@ -27,8 +27,8 @@ namespace Tests.QpdImporter
             return Path.Combine(_dir, name);
         }
 
-        /// <summary>The sum of the soundings of the cell under the point in the grid's first layer; NaN for an empty cell.</summary>
-        private static double Sum(string grid, double x, double y)
+        /// <summary>The cell under the point in the grid's first layer; null for an empty cell.</summary>
+        private static p007::SoundingGridBin Cell(string grid, double x, double y)
         {
             var document = new p007::SoundingGridDocument();
             Assert.True(document.LoadFileWithFlag(grid));
@@ -36,7 +36,14 @@ namespace Tests.QpdImporter
             bool read = new p007::GridReader(document).TryReadCells(0, p007::Solbetec.SharedFiles.SoundingGrid.SoundingGridLevelOfDetail.Lowest, bin);
             document.SetLocked();
             document.Dispose();
-            return read ? (double)bin.Data[p007::Solbetec.SharedFiles.SoundingGrid.SoundingGridBinProperty.SigmaX] : double.NaN;
+            return read ? bin : null;
+        }
+
+        /// <summary>The sum of the soundings of the cell under the point; NaN for an empty cell.</summary>
+        private static double Sum(string grid, double x, double y)
+        {
+            p007::SoundingGridBin bin = Cell(grid, x, y);
+            return bin == null ? double.NaN : (double)bin.Data[p007::Solbetec.SharedFiles.SoundingGrid.SoundingGridBinProperty.SigmaX];
         }
 
         [Fact]
@@ -54,12 +61,9 @@ namespace Tests.QpdImporter
             Assert.Equal(-22.0, Sum(PathOf("a.grid"), 101, 201));
             Assert.True(double.IsNaN(Sum(PathOf("a.grid"), 104.5, 200.5)));
             Assert.Equal(-7.0, Sum(PathOf("b.grid"), 104.5, 200.5));
-            var document = new p007::SoundingGridDocument();
-            Assert.True(document.LoadFileWithFlag(PathOf("b.grid")));
-            var bin = new p007::SoundingGridBin { CellCenter = new Vertex(104.5, 200.5) };
-            Assert.True(new p007::GridReader(document).TryReadCells(0, p007::Solbetec.SharedFiles.SoundingGrid.SoundingGridLevelOfDetail.Lowest, bin));
-            Assert.Equal(new DateTime(2024, 2, 28, 9, 0, 0), bin.Time);
-            document.Dispose();
+            p007::SoundingGridBin cell = Cell(PathOf("b.grid"), 104.5, 200.5);
+            Assert.NotNull(cell);
+            Assert.Equal(new DateTime(2024, 2, 28, 9, 0, 0), cell.Time);
         }
 
         [Fact]

@@ -8,7 +8,7 @@ namespace Solbetec.VolumeCalculation.Settings
     /// Reads fields directly from a native settings block that this class does not allocate. The
     /// pointer passed in must stay valid for as long as this object is used.
     /// </summary>
-    public class LayerSettingsBase : ILayerSettings, IDisposable
+    public partial class LayerSettingsBase : ILayerSettings, IDisposable
     {
         protected unsafe NativeLayerSettings* _native;
 

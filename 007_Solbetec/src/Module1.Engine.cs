@@ -1,6 +1,6 @@
 // The native entry points that this part's managed wrappers call: heap objects and CAD attributes
 // are written here; the grid engine, the QPD data access, the QTM model and the sample surface go to
-// the engine stand-in (stubs/007_Solbetec/NativeEngine.cs).
+// their stand-ins (stubs/007_Solbetec/GridEngine.cs, QpdEngine.cs, QtmEngine.cs, NativeEngine.cs).
 using System;
 
 /// <summary>What a grid's VoidGridArrays clears.</summary>
@@ -98,97 +98,97 @@ internal unsafe partial class Module1
 
     // ---- grid engine -------------------------------------------------------------------------------
 
-    internal static bool a(NativeGrid* grid) => NativeEngine.IsValid(grid);
+    internal static bool a(NativeGrid* grid) => GridEngine.IsValid(grid);
 
-    internal static bool b(NativeGrid* grid) => NativeEngine.IsLoaded(grid);
+    internal static bool b(NativeGrid* grid) => GridEngine.IsLoaded(grid);
 
-    internal static void c(NativeGrid* grid) => NativeEngine.Reset(grid);
+    internal static void c(NativeGrid* grid) => GridEngine.Reset(grid);
 
-    internal static void g(NativeGrid* grid) => NativeEngine.Flush(grid);
+    internal static void g(NativeGrid* grid) => GridEngine.Flush(grid);
 
-    internal static int f(NativeGrid* grid) => NativeEngine.GetCount(grid);
+    internal static int f(NativeGrid* grid) => GridEngine.GetCount(grid);
 
-    internal static uint j(NativeGrid* grid) => NativeEngine.GetRowCount(grid);
+    internal static uint j(NativeGrid* grid) => GridEngine.GetRowCount(grid);
 
-    internal static void a(NativeGrid* grid, bool locked) => NativeEngine.SetLocked(grid, locked);
+    internal static void a(NativeGrid* grid, bool locked) => GridEngine.SetLocked(grid, locked);
 
-    internal static bool a(NativeGrid* grid, uint layer) => NativeEngine.SelectLayer(grid, layer);
+    internal static bool a(NativeGrid* grid, uint layer) => GridEngine.SelectLayer(grid, layer);
 
-    internal static int a(NativeGrid* grid, uint layer, int option) => NativeEngine.FindLayer(grid, layer, option);
+    internal static int a(NativeGrid* grid, uint layer, int option) => GridEngine.FindLayer(grid, layer, option);
 
-    internal static double a(NativeGrid* grid, int level) => NativeEngine.GetResolution(grid, level);
+    internal static double a(NativeGrid* grid, int level) => GridEngine.GetResolution(grid, level);
 
-    internal static uint GetLayerCount(NativeGrid* grid) => NativeEngine.GetLayerCount(grid);
+    internal static uint GetLayerCount(NativeGrid* grid) => GridEngine.GetLayerCount(grid);
 
-    internal static uint GetTileCount(NativeGrid* grid) => NativeEngine.GetTileCount(grid);
+    internal static uint GetTileCount(NativeGrid* grid) => GridEngine.GetTileCount(grid);
 
-    internal static double GetNormedTileSize(NativeGrid* grid, int level) => NativeEngine.GetNormedTileSize(grid, level);
+    internal static double GetNormedTileSize(NativeGrid* grid, int level) => GridEngine.GetNormedTileSize(grid, level);
 
-    internal static NativeGrid* ConstructNativeGrid(NativeGrid* memory, NativeGrid* source) => NativeEngine.ConstructNativeGrid(memory, source);
+    internal static NativeGrid* ConstructNativeGrid(NativeGrid* memory, NativeGrid* source) => GridEngine.ConstructNativeGrid(memory, source);
 
-    internal static void VoidGridArrays(NativeGrid* grid, ProcessFlags flags) => NativeEngine.VoidGridArrays(grid, flags);
+    internal static void VoidGridArrays(NativeGrid* grid, ProcessFlags flags) => GridEngine.VoidGridArrays(grid, flags);
 
-    internal static NativeRowHandle* GetRow(NativeGrid* grid, uint row) => NativeEngine.GetRow(grid, row);
+    internal static NativeRowHandle* GetRow(NativeGrid* grid, uint row) => GridEngine.GetRow(grid, row);
 
-    internal static void ResetRow(NativeRowHandle* row) => NativeEngine.ResetRow(row);
+    internal static void ResetRow(NativeRowHandle* row) => GridEngine.ResetRow(row);
 
-    internal static void SetRowMode(NativeRowHandle* row, int mode) => NativeEngine.SetRowMode(row, mode);
+    internal static void SetRowMode(NativeRowHandle* row, int mode) => GridEngine.SetRowMode(row, mode);
 
-    internal static void ProcessRow(NativeRowHandle* row) => NativeEngine.ProcessRow(row);
+    internal static void ProcessRow(NativeRowHandle* row) => GridEngine.ProcessRow(row);
 
-    internal static void ResizeRow(NativeRowHandle* row, int columns) => NativeEngine.ResizeRow(row, columns);
+    internal static void ResizeRow(NativeRowHandle* row, int columns) => GridEngine.ResizeRow(row, columns);
 
-    internal static void FillRow(NativeRowHandle* row, int first, int count) => NativeEngine.FillRow(row, first, count);
+    internal static void FillRow(NativeRowHandle* row, int first, int count) => GridEngine.FillRow(row, first, count);
 
-    internal static double ReadCellValue(NativeRowHandle* rows, byte* rowStart, int column) => NativeEngine.ReadCellValue(rows, rowStart, column);
+    internal static double ReadCellValue(NativeRowHandle* rows, byte* rowStart, int column) => GridEngine.ReadCellValue(rows, rowStart, column);
 
-    internal static NativeSampler* ConstructSampler(NativeSampler* memory, NativeGrid* grid) => NativeEngine.ConstructSampler(memory, grid);
+    internal static NativeSampler* ConstructSampler(NativeSampler* memory, NativeGrid* grid) => GridEngine.ConstructSampler(memory, grid);
 
-    internal static NativeSampler* InitializeSampler(NativeSampler* memory, NativeGrid* grid) => NativeEngine.ConstructSampler(memory, grid);
+    internal static NativeSampler* InitializeSampler(NativeSampler* memory, NativeGrid* grid) => GridEngine.ConstructSampler(memory, grid);
 
-    internal static void ConfigureSampler(NativeSampler* sampler, int level, bool sorted, bool closed) => NativeEngine.ConfigureSampler(sampler, level, sorted, closed);
+    internal static void ConfigureSampler(NativeSampler* sampler, int level, bool sorted, bool closed) => GridEngine.ConfigureSampler(sampler, level, sorted, closed);
 
-    internal static NativeGridBuilder* ConstructGridBuilder(NativeGridBuilder* memory, NativeGrid* grid) => NativeEngine.ConstructGridBuilder(memory, grid);
+    internal static NativeGridBuilder* ConstructGridBuilder(NativeGridBuilder* memory, NativeGrid* grid) => GridEngine.ConstructGridBuilder(memory, grid);
 
-    internal static bool BuildGrid(NativeGridBuilder* builder, int layer, NativeGrid.GridBounds* bounds) => NativeEngine.BuildGrid(builder, layer, bounds);
+    internal static bool BuildGrid(NativeGridBuilder* builder, int layer, NativeGrid.GridBounds* bounds) => GridEngine.BuildGrid(builder, layer, bounds);
 
-    internal static void DestroyGridBuilder(NativeGridBuilder* builder) => NativeEngine.DestroyGridBuilder(builder);
+    internal static void DestroyGridBuilder(NativeGridBuilder* builder) => GridEngine.DestroyGridBuilder(builder);
 
-    internal static NativeGridHandle4* ConstructPartition(NativeGridHandle4* memory) => NativeEngine.ConstructPartition(memory);
+    internal static NativeGridHandle4* ConstructPartition(NativeGridHandle4* memory) => GridEngine.ConstructPartition(memory);
 
-    internal static bool WritePartition(NativeGridHandle4* partition, NativeGrid* grid, int layer) => NativeEngine.WritePartition(partition, grid, layer);
+    internal static bool WritePartition(NativeGridHandle4* partition, NativeGrid* grid, int layer) => GridEngine.WritePartition(partition, grid, layer);
 
-    internal static void AddPartition(NativeGridHandle4* target, NativeGridHandle4* partition) => NativeEngine.AddPartition(target, partition);
+    internal static void AddPartition(NativeGridHandle4* target, NativeGridHandle4* partition) => GridEngine.AddPartition(target, partition);
 
-    internal static RegionCheckerNative* ConstructRegionChecker(RegionCheckerNative* memory, NativeGrid* grid) => NativeEngine.ConstructRegionChecker(memory, grid);
+    internal static RegionCheckerNative* ConstructRegionChecker(RegionCheckerNative* memory, NativeGrid* grid) => GridEngine.ConstructRegionChecker(memory, grid);
 
-    internal static GridIndexNative* ConstructGridIndex(GridIndexNative* memory, NativeGrid* grid, int option, int level) => NativeEngine.ConstructGridIndex(memory, grid, option, level);
+    internal static GridIndexNative* ConstructGridIndex(GridIndexNative* memory, NativeGrid* grid, int option, int level) => GridEngine.ConstructGridIndex(memory, grid, option, level);
 
-    internal static void DestroyGridIndex(GridIndexNative* index) => NativeEngine.DestroyGridIndex(index);
+    internal static void DestroyGridIndex(GridIndexNative* index) => GridEngine.DestroyGridIndex(index);
 
     // ---- QTM model ---------------------------------------------------------------------------------
 
-    internal static bool IsOpen(NativeGridHandle2* model) => NativeEngine.IsOpen(model);
+    internal static bool IsOpen(NativeGridHandle2* model) => QtmEngine.IsOpen(model);
 
-    internal static NativeStatus GetEmptyState(NativeGridHandle2* model) => NativeEngine.GetEmptyState(model);
+    internal static NativeStatus GetEmptyState(NativeGridHandle2* model) => QtmEngine.IsEmpty(model) ? NativeStatus.Empty : NativeStatus.None;
 
-    internal static void SetReadOnly(NativeGridHandle2* model, bool readOnly) => NativeEngine.SetReadOnly(model, readOnly);
+    internal static void SetReadOnly(NativeGridHandle2* model, bool readOnly) => QtmEngine.SetReadOnly(model, readOnly);
 
-    internal static int ContainsPoint(NativeGridHandle2* model, double x, double y, double z, short layer) => NativeEngine.ContainsPoint(model, x, y, z, layer);
+    internal static int ContainsPoint(NativeGridHandle2* model, double x, double y, double z, short layer) => QtmEngine.ContainsPoint(model, x, y, z, layer);
 
-    internal static void DestroyGridHandle(NativeGridHandle2* model) => NativeEngine.DestroyModel(model);
+    internal static void DestroyGridHandle(NativeGridHandle2* model) => QtmEngine.Close(model);
 
     // ---- QPD data ------------------------------------------------------------------------------------
 
-    internal static bool IsEmpty(NativeSystemData* system) => NativeEngine.IsEmpty(system);
+    internal static bool IsEmpty(NativeSystemData* system) => QpdEngine.IsEmpty(system);
 
-    internal static ModuleRecord* GetModuleRecord(NativeSystemData* system, int index) => NativeEngine.GetModuleRecord(system, index);
+    internal static ModuleRecord* GetModuleRecord(NativeSystemData* system, int index) => QpdEngine.GetModuleRecord(system, index);
 
-    internal static ModuleRecord* b(NativeSystemData* system, int index) => NativeEngine.GetModuleRecord(system, index);
+    internal static ModuleRecord* b(NativeSystemData* system, int index) => QpdEngine.GetModuleRecord(system, index);
 
-    internal static ModuleRecord* GetGridSurface(NativeSystemData* system, int index) => NativeEngine.GetModuleRecord(system, index);
+    internal static ModuleRecord* GetGridSurface(NativeSystemData* system, int index) => QpdEngine.GetModuleRecord(system, index);
 
-    internal static int dbh(ModuleRecord* module) => NativeEngine.GetElementCount(module);
+    internal static int dbh(ModuleRecord* module) => QpdEngine.GetSoundingCount(module);
 
     // ---- sample surface --------------------------------------------------------------------------
 

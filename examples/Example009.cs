@@ -184,13 +184,15 @@ namespace Examples
             var graph = new Graph();
             xml.ToGraph(graph);
             var routing = new AStar(graph);
-            if (!routing.SearchPath((Node)graph.Nodes[from], (Node)graph.Nodes[to]))
+            // ToGraph adds the nodes in the file's order: a node's place in the graph is its place in the file.
+            Func<int, Node> byId = id => (Node)graph.Nodes[xml.Nodes.FindIndex(n => n.ID == id)];
+            if (!routing.SearchPath(byId(from), byId(to)))
             {
                 Console.WriteLine("no route from node {0} to node {1}", from, to);
                 return;
             }
             var path = routing.PathBySegments.ToList();
-            Console.WriteLine("route: {0}", string.Join(" -> ", new[] { path[0].StartNode }.Concat(path.Select(s => s.EndNode)).Select(n => graph.Nodes.IndexOf(n))));
+            Console.WriteLine("route: {0}", string.Join(" -> ", new[] { path[0].StartNode }.Concat(path.Select(s => s.EndNode)).Select(n => xml.Nodes[graph.Nodes.IndexOf(n)].ID)));
             Console.WriteLine("length: {0:0.###}", path.Sum(s => s.Length));
         }
 

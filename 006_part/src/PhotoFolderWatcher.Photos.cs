@@ -5,15 +5,16 @@ using System.IO;
 public partial class PhotoFolderWatcher
 {
     /// <summary>
-    /// Lists a photo of a supported type that is not listed yet, and raises Changed. The watcher
-    /// hands on its events from several threads at once (a new file's Created and Changed), so the
-    /// check and the add are one step.
+    /// Lists a photo of a supported type that is not listed yet and whose file is there, and raises
+    /// Changed. The watcher hands on its events from several threads at once and out of order (a
+    /// late Created or Changed of a file already deleted or renamed), so the check and the add are
+    /// one step.
     /// </summary>
     private void AddPhoto(string strPath)
     {
         lock (this.photos)
         {
-            if (!this.IsSupportedExtension(Path.GetExtension(strPath)) || this.FindPhoto(strPath) != null)
+            if (!this.IsSupportedExtension(Path.GetExtension(strPath)) || this.FindPhoto(strPath) != null || !File.Exists(strPath))
             {
                 return;
             }
@@ -41,13 +42,16 @@ public partial class PhotoFolderWatcher
         this.RaiseChanged();
     }
 
-    /// <summary>Moves a listed photo to its new name, keeping its state; a new name of an unsupported type removes it.</summary>
+    /// <summary>
+    /// Moves a listed photo to its new name, keeping its state; a new name of an unsupported type,
+    /// one already gone or one already listed (by a late event) removes it.
+    /// </summary>
     private void RenamePhoto(string strOldPath, string strNewPath)
     {
         lock (this.photos)
         {
             PhotoEntry photo = this.FindPhoto(strOldPath);
-            if (photo == null || !this.IsSupportedExtension(Path.GetExtension(strNewPath)))
+            if (photo == null || !this.IsSupportedExtension(Path.GetExtension(strNewPath)) || !File.Exists(strNewPath) || this.FindPhoto(strNewPath) != null)
             {
                 this.RemovePhoto(strOldPath);
                 this.AddPhoto(strNewPath);

@@ -55,6 +55,17 @@ public unsafe partial class NativeBinSet
 
 public unsafe partial class NativeOptions
 {
+    /// <summary>The processing options' formats that GetGeoFormat decodes.</summary>
+    public enum FormatGeoEnumerations
+    {
+        Format_Undefined,
+        Format_Tides,
+        Format_XML,
+        Format_CQim,
+        Format_AsciiInterpolated,
+        Format_AsciiNearest
+    }
+
     public NativeOptions(NativeOptionsHandle* options)
     {
         this.options = Module1.Clone(options);

@@ -202,15 +202,15 @@ public class QpdImporter : IDisposable
 			while (enumerator.MoveNext())
 			{
 				int current2 = enumerator.Current;
+				list.Clear();
 				using (global::System.Collections.Generic.IEnumerator<CallerSettingsItem> enumerator2 = _settings.GetItemsBySystemID(current2).GetEnumerator())
 				{
 					while (enumerator2.MoveNext())
 					{
 						current = enumerator2.Current;
 						// Channels whose grid cannot be created are logged and skipped; the system
-						// is still imported with the remaining bindings. The binding list is never
-						// cleared between systems, so each import call receives every binding
-						// gathered so far.
+						// is still imported with the remaining bindings. Each system's import call
+						// receives that system's bindings only.
 						if (CreateGrid(current.QTGFile))
 						{
 							ChannelBinding channelBinding = new ChannelBinding();

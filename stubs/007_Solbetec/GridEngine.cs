@@ -787,14 +787,32 @@ internal static unsafe class GridEngine
         return grid.Row;
     }
 
-    /// <summary>The rows of the selected layer at the lowest level; the grid's sampler is set to them.</summary>
+    /// <summary>
+    /// The rows of the selected layer at the lowest level; the grid's sampler is set to them. A
+    /// sampler already set so, and still covering the layer's cells, is kept: a walk that takes
+    /// cells out asks again on each row, and its rows must not shift.
+    /// </summary>
     internal static uint GetRowCount(NativeGrid* native)
     {
         GridFile grid = Grid(native);
         if (grid.Sampler == null)
             ConstructSampler((NativeSampler*)Crt.operator_new(128), native);
-        SetRange(grid.Sampler, grid.Selected, SoundingGridLevelOfDetail.Lowest, null, SoundingGridAttribute.Mean);
-        return (uint)Get<SamplerState>(grid.Sampler).Rows;
+        SamplerState state = Get<SamplerState>(grid.Sampler);
+        GridLayer layer = grid.Layer(grid.Selected);
+        if (layer == null || state.Cells != layer.Cells || state.Clip != null || state.Attribute != SoundingGridAttribute.Mean || !Covers(state))
+            SetRange(grid.Sampler, grid.Selected, SoundingGridLevelOfDetail.Lowest, null, SoundingGridAttribute.Mean);
+        return (uint)state.Rows;
+    }
+
+    private static bool Covers(SamplerState state)
+    {
+        foreach (long key in state.Cells.Keys)
+        {
+            int column = CellTable.Column(key) - state.FirstColumn, row = CellTable.Row(key) - state.FirstRow;
+            if (column < 0 || column >= state.Columns || row < 0 || row >= state.Rows)
+                return false;
+        }
+        return true;
     }
 
     internal static RowState Row(NativeRowHandle* row)

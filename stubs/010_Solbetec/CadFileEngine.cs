@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Text;
+using System.Text.RegularExpressions;
 using Solbetec.Cad;
 
 internal static unsafe class CadFileEngine
@@ -100,7 +101,7 @@ internal static unsafe class CadFileEngine
         for (int at = *(int*)(r + 28); at != *(int*)(r + 32); at += 24)
             writer.WriteLine("C {0} {1}", *(uint*)at, Module1.ToArgb((NativeHeader*)(at + 4)));
         for (int at = *(int*)(r + 40); at != *(int*)(r + 44); at += 28)
-            writer.WriteLine("S {0} {1}", *(uint*)at, StdString.Get((void*)(at + 4)).Replace("\\", "\\\\").Replace("\n", "\\n"));
+            writer.WriteLine("S {0} {1}", *(uint*)at, StdString.Get((void*)(at + 4)).Replace("\\", "\\\\").Replace("\n", "\\n").Replace("\r", "\\r"));
         byte* payload = r + 88;
         switch ((PrimitiveType)kind)
         {
@@ -195,7 +196,7 @@ internal static unsafe class CadFileEngine
                     Module1.SetColor(record, key, System.Drawing.Color.FromArgb((int)uint.Parse(parts[2], Invariant)));
                     break;
                 case "S":
-                    Module1.SetString(record, key, parts[2].Replace("\\n", "\n").Replace("\\\\", "\\"));
+                    Module1.SetString(record, key, Regex.Replace(parts[2], @"\\(.)", m => m.Groups[1].Value == "n" ? "\n" : m.Groups[1].Value == "r" ? "\r" : m.Groups[1].Value));
                     break;
                 case "P":
                     for (int k = 0; k < 3; k++)

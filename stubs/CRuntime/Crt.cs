@@ -18,7 +18,7 @@ public static unsafe class Crt
 
     private static readonly object Sync = new object();
     private static readonly IntPtr[] FreeLists = new IntPtr[Classes];
-    private static long _hint = 0x10000000L;
+    private const long Start = 0x1000000L;
     private static byte* _next;
     private static byte* _end;
 
@@ -28,23 +28,20 @@ public static unsafe class Crt
     [DllImport("libc", SetLastError = true)]
     private static extern int munmap(IntPtr addr, UIntPtr length);
 
-    /// <summary>Maps length bytes below 2 GiB, trying hints upward from the last mapping.</summary>
+    /// <summary>Maps length bytes below 2 GiB at the lowest free hint, so that unmapped room is used again.</summary>
     private static byte* MapLow(long length)
     {
-        for (; _hint + length <= Limit; _hint += ArenaSize)
+        for (long hint = Start; hint + length <= Limit; hint += ArenaSize)
         {
             foreach (int fixedFlag in new[] { 0, MapFixedNoReplace })
             {
-                IntPtr p = mmap(new IntPtr(_hint), new UIntPtr((ulong)length), ProtReadWrite,
+                IntPtr p = mmap(new IntPtr(hint), new UIntPtr((ulong)length), ProtReadWrite,
                     MapPrivateAnonymous | MapNoReserve | fixedFlag, -1, IntPtr.Zero);
                 long at = p.ToInt64();
                 if (at == -1)
                     continue;
                 if (at > 0 && at + length <= Limit)
-                {
-                    _hint = at + ((length + ArenaSize - 1) / ArenaSize) * ArenaSize;
                     return (byte*)p;
-                }
                 munmap(p, new UIntPtr((ulong)length));
             }
         }
@@ -68,6 +65,8 @@ public static unsafe class Crt
             byte* block;
             if (c >= 24)
             {
+                // A mapping of its own, as large as asked: a doubled class would not fit twice below 2 GiB.
+                blockSize = size + Header;
                 block = MapLow(blockSize);
             }
             else if (FreeLists[c] != IntPtr.Zero)
@@ -107,7 +106,7 @@ public static unsafe class Crt
             int c = *(int*)block;
             if (c >= 24)
             {
-                munmap((IntPtr)block, new UIntPtr(1UL << c));
+                munmap((IntPtr)block, new UIntPtr(msize(p) + (ulong)Header));
                 return;
             }
             *(IntPtr*)(block + Header) = FreeLists[c];

@@ -73,6 +73,14 @@ namespace Tests.Ia
                 list.Flush();
                 Assert.Equal(0, list.GetEntryCount());
             }
+            // About 570 MB of entries, grown by realloc: the heap below 2 GiB takes back the room of freed large blocks.
+            using (var list = new NativeEntryList())
+            using (var context = new NativeContext())
+            {
+                for (int i = 0; i < 1700000; i++)
+                    list.Add(context);
+                Assert.Equal(1700000, list.GetEntryCount());
+            }
         }
     }
 }

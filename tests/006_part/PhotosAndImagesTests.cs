@@ -142,6 +142,30 @@ namespace Tests.Part006
         }
 
         [Fact]
+        public void LateWatcherEventsListNoPhotoThatIsGone()
+        {
+            // Events of a folder that is not watched, handed in as Mono hands them on: after the file changed again.
+            string other = Path.Combine(folder, "other");
+            Directory.CreateDirectory(other);
+            var watcher = new PhotoFolderWatcher();
+            watcher.FolderToWatch = folder;
+            Action<string, object> raise = (handler, args) => typeof(PhotoFolderWatcher).GetMethod(handler, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(watcher, new[] { null, args });
+            raise("OnFileCreated", new FileSystemEventArgs(WatcherChangeTypes.Created, other, "deleted.png"));
+            Assert.Empty(watcher.Photos);
+            File.WriteAllText(Path.Combine(other, "x.png"), "");
+            raise("OnFileCreated", new FileSystemEventArgs(WatcherChangeTypes.Created, other, "x.png"));
+            File.Move(Path.Combine(other, "x.png"), Path.Combine(other, "y.png"));
+            raise("OnFileChanged", new FileSystemEventArgs(WatcherChangeTypes.Changed, other, "y.png"));
+            Assert.Equal(new[] { "x.png", "y.png" }, watcher.Photos.Select(p => p.Name));
+            raise("OnFileRenamed", new RenamedEventArgs(WatcherChangeTypes.Renamed, other, "y.png", "x.png"));
+            Assert.Equal(new[] { "y.png" }, watcher.Photos.Select(p => p.Name));
+            File.Delete(Path.Combine(other, "y.png"));
+            raise("OnFileRenamed", new RenamedEventArgs(WatcherChangeTypes.Renamed, other, "z.png", "y.png"));
+            Assert.Empty(watcher.Photos);
+            watcher.Dispose();
+        }
+
+        [Fact]
         public void ScannerJoinsTheBoundsOfGeoreferencedImages()
         {
             Assert.False(new FolderScanner(folder, new SearchOptions()).IsValid);

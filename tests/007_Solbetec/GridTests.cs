@@ -296,6 +296,16 @@ namespace Tests.SolbetecSharedFiles
             Assert.Equal(3, Count(file));
             Assert.True(double.IsNaN(Mean(file, 103.5, 203.5)));
             Assert.False(new p007::SafeGridHandle2(Open(file)).Rebuild(0));
+
+            // The filter empties the first row: the rows after it are still walked in place.
+            file = Grid("b.grid", Soundings);
+            document = Open(file, false);
+            walker = new p007::SafeGridHandle2(document);
+            walker.GridFilter.MeanRange = new SoundingGridFilter.Range(-15, -14) { Enable = true };
+            Assert.True(walker.Rebuild(0));
+            Close(document);
+            Assert.Equal(2, Count(file));
+            Assert.True(double.IsNaN(Mean(file, 102.5, 201.5)));
         }
 
         [Fact]

@@ -21,8 +21,7 @@ namespace Tests.Solbetec
             Assert.Equal(-4.208333, longitude.Value, 6);
             Assert.Equal("4.208333W", string.Format(new GeoFormatter(FormatGeoEnumerations.DDD, true), "{0}", longitude.Value));
 
-            // The position notations; the Format_* members after them are 014's processing-option formats.
-            foreach (FormatGeoEnumerations format in Enum.GetValues(typeof(FormatGeoEnumerations)).Cast<FormatGeoEnumerations>().Where(f => f <= FormatGeoEnumerations.DDD_NH_MM))
+            foreach (FormatGeoEnumerations format in Enum.GetValues(typeof(FormatGeoEnumerations)))
             {
                 string lat = latitude.ToString(format), lon = longitude.ToString(format);
                 Assert.Matches("^(" + Latitude.RegEx(format) + ")$", lat);

@@ -40,6 +40,10 @@ namespace Tests.Solbetec
             new XmlSettingsSerializer(file).Store("Other", "text");
             var loaded = (SerializeableDictionary<string, double>)new XmlSettingsSerializer(file).Load("Values");
             Assert.Equal(values, loaded);
+            // A file that is not valid XML starts empty, and the next Store overwrites it.
+            File.WriteAllText(file, "<Settings><broken");
+            new XmlSettingsSerializer(file).Store("Other", "text");
+            Assert.Equal("text", new XmlSettingsSerializer(file).Load("Other"));
 
             XmlConfigSettings.Store("Tests009", values);
             Assert.Equal(values, (SerializeableDictionary<string, double>)XmlConfigSettings.Load("Tests009"));

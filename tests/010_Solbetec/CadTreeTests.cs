@@ -244,6 +244,7 @@ namespace Tests.SolbetecCad
 #pragma warning disable 618
                 top.Add(new TextLabel { Position = new Vertex3D(1, 2, 3), Angle = 0.25, Size = 9f });
 #pragma warning restore 618
+                RecordAttributes.SetName((ChildCollection)top[0], "C:\\new\\data\r\n");
                 Assert.True(CadFileLoader.SaveDocument(top, path));
             }
             using (CadDocumentLoader loader = new CadDocumentLoader(path))
@@ -251,6 +252,7 @@ namespace Tests.SolbetecCad
                 ChildCollection back = loader.Document;
                 ChildCollection layer = (ChildCollection)back[0];
                 Assert.Equal(Color.Red.ToArgb(), RecordAttributes.GetLineColor(layer).ToArgb());
+                Assert.Equal("C:\\new\\data\r\n", RecordAttributes.GetDisplayName(layer));
                 Assert.Equal(new Vertex3D(3, 4, 1), ((PointGeometry)layer[0]).Position);
                 Assert.Equal(1, ((MeshGeometry)layer[2]).FaceCount);
                 Assert.Equal(new Vertex(1, 1), ((VertexBuffer)((ArrayRange)back[1]).Single().Single())[2]);

@@ -10,7 +10,6 @@ using System.Threading;
 using p014::Solbetec.Geodetic;
 using p014::Solbetec.QINSy.SharedFiles.Communication;
 using p014::Solbetec.QINSy.SharedFiles.Project;
-using Solbetec.Format.Geo;
 using Solbetec.Geometry;
 using Xunit;
 using BatchContext = p014::BatchContext;
@@ -263,7 +262,7 @@ namespace Tests.SharedFiles
             block.SecondaryReference.Value = 7;
             using (var options = new NativeOptions(&block))
             {
-                Assert.Equal(FormatGeoEnumerations.Format_XML, options.GetGeoFormat());
+                Assert.Equal(NativeOptions.FormatGeoEnumerations.Format_XML, options.GetGeoFormat());
                 Assert.Equal(2, options.GetLevel());
                 Assert.Equal(ProjectGlobalReference.Magnetic, options.GetPrimaryReference());
                 Assert.Equal(ProjectGlobalReference.Grid, options.GetSecondaryReference());
@@ -273,7 +272,7 @@ namespace Tests.SharedFiles
                 Assert.False(options.TestFlag(FileAccessFlags.Read | FileAccessFlags.Execute));
             }
             using (var defaults = new NativeOptions())
-                Assert.Equal(FormatGeoEnumerations.Format_Tides, defaults.GetGeoFormat());
+                Assert.Equal(NativeOptions.FormatGeoEnumerations.Format_Tides, defaults.GetGeoFormat());
         }
 
         [Fact]

@@ -73,14 +73,17 @@ namespace Tests.QpdImporter
             File.WriteAllLines(PathOf("raw.txt"), new[] { "1 1 100.2 200.2 -3 50", "1 1 100.7 200.7 -40 70", "1 2 101.2 200.2 3 80", "2 1 100.2 200.2 -2 11" });
             File.WriteAllLines(PathOf("gain.txt"), new[] { "1 2" });
             var settings = new QpdProcessorSettings { NavigationSurface = PathOf("nav.grid"), RawDbFile = PathOf("raw.txt"), UseSidescanGainFile = true, SidescanGainFile = PathOf("gain.txt"),
-                UseClipRangePort = true, ClipRangePort = 10, QPDSystemIDs = { 1 } };
+                UseClipRangePort = true, ClipRangePort = 10, QPDSystemIDs = { 1, 2 } };
             settings.Items.Add(new CallerSettingsItem { QPDSystemId = 1, QPDChannelId = 1, QTGFile = PathOf("port.grid") });
             settings.Items.Add(new CallerSettingsItem { QPDSystemId = 1, QPDChannelId = 2, QTGFile = PathOf("starboard.grid") });
+            settings.Items.Add(new CallerSettingsItem { QPDSystemId = 2, QPDChannelId = 1, QTGFile = PathOf("second.grid") });
             using (var importer = new p016::QpdImporter(settings, "test"))
                 Assert.True(importer.Import());
             Assert.Equal(100.0, Sum(PathOf("port.grid"), 100.2, 200.2));
             Assert.True(double.IsNaN(Sum(PathOf("port.grid"), 100.7, 200.7)));
             Assert.Equal(80.0, Sum(PathOf("starboard.grid"), 101.2, 200.2));
+            // Each system's samples go only into its own channels' grids.
+            Assert.Equal(22.0, Sum(PathOf("second.grid"), 100.2, 200.2));
 
             settings.NavigationSurface = PathOf("raw.txt");
             using (var importer = new p016::QpdImporter(settings, "test"))

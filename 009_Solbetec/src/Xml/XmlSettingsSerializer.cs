@@ -69,9 +69,8 @@ namespace Solbetec.Xml
             {
                 if ( System.IO.File.Exists( _fileName ) )
                 {
-                    XmlTextReader reader = new XmlTextReader( _fileName );
-                    _xmlDocument.Load( reader );
-                    reader.Close();
+                    using ( XmlTextReader reader = new XmlTextReader( _fileName ) )
+                        _xmlDocument.Load( reader );
                 }
             }
             catch ( Exception )

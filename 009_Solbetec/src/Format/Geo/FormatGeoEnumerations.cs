@@ -54,13 +54,6 @@ namespace Solbetec.Format.Geo
         /// <summary>
         /// ±DDD.DDD mmm
         /// </summary>
-        DDD_NH_MM,
-        // Formats of processing options (014's NativeOptions.GetGeoFormat).
-        Format_Undefined,
-        Format_Tides,
-        Format_XML,
-        Format_CQim,
-        Format_AsciiInterpolated,
-        Format_AsciiNearest
+        DDD_NH_MM
     } //enum FormatGeoEnumerations
 } //namespace

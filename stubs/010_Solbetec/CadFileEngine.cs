@@ -196,7 +196,7 @@ internal static unsafe class CadFileEngine
                     Module1.SetColor(record, key, System.Drawing.Color.FromArgb((int)uint.Parse(parts[2], Invariant)));
                     break;
                 case "S":
-                    Module1.SetString(record, key, Regex.Replace(parts[2], @"\\(.)", m => m.Groups[1].Value == "n" ? "\n" : m.Groups[1].Value == "r" ? "\r" : m.Groups[1].Value));
+                    Module1.SetString(record, key, Regex.Unescape(parts[2]));
                     break;
                 case "P":
                     for (int k = 0; k < 3; k++)

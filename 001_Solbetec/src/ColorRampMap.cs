@@ -99,6 +99,11 @@ public class ColorRampMap : cvy, IDisposable
 
         // For example, with range 0..10, value 2.5 gives index 63, and a value equal to Maximum
         // gives 255, the last entry.
+        if (_range == 0.0)
+        {
+            return _colors[0];
+        }
+
         return _colors[(int)((value - minimum) / _range * 255.0)];
     }
 

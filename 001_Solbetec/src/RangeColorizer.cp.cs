@@ -71,7 +71,7 @@ public class RangeColorizer : cvy, IDisposable
         }
 
         // For example, with range 0..100, value 50 gives level 127, and value 100 gives 255.
-        level = (int)((value - minimum) / _range * 255.0);
+        level = (_range == 0.0) ? 0 : (int)((value - minimum) / _range * 255.0);
         return Color.FromArgb(level, level, level);
     }
 

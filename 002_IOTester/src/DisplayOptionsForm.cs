@@ -310,6 +310,8 @@ namespace IOTester
 			{
 				this.rbHex.Checked = false;
 			}
+			this.options.Clear();
+			this.options.AddRange(options);
 			this.UpdateExample();
 		}
 
@@ -769,61 +771,77 @@ namespace IOTester
 
 		private void btnFontTime_Click(object sender, EventArgs e)
 		{
-			this.fontDialogTime.ShowDialog();
-			this.TimeTagFont = this.fontDialogTime.Font;
+			if (this.fontDialogTime.ShowDialog() == DialogResult.OK)
+			{
+				this.TimeTagFont = this.fontDialogTime.Font;
+			}
 			this.UpdateExample();
 		}
 
 		private void btnFontID_Click(object sender, EventArgs e)
 		{
-			this.fontDialogPort.ShowDialog();
-			this.PortIDFont = this.fontDialogPort.Font;
+			if (this.fontDialogPort.ShowDialog() == DialogResult.OK)
+			{
+				this.PortIDFont = this.fontDialogPort.Font;
+			}
 			this.UpdateExample();
 		}
 
 		private void btnFontLength_Click(object sender, EventArgs e)
 		{
-			this.fontDialogLength.ShowDialog();
-			this.LengthFont = this.fontDialogLength.Font;
+			if (this.fontDialogLength.ShowDialog() == DialogResult.OK)
+			{
+				this.LengthFont = this.fontDialogLength.Font;
+			}
 			this.UpdateExample();
 		}
 
 		private void btnFontContent_Click(object sender, EventArgs e)
 		{
-			this.fontDialogContent.ShowDialog();
-			this.ContentFont = this.fontDialogContent.Font;
+			if (this.fontDialogContent.ShowDialog() == DialogResult.OK)
+			{
+				this.ContentFont = this.fontDialogContent.Font;
+			}
 			this.UpdateExample();
 		}
 
 		private void btnColorTime_Click(object sender, EventArgs e)
 		{
-			this.colorDialogTime.ShowDialog();
-			global::System.Drawing.Color color = this.colorDialogTime.Color;
-			this.TimeTagColor = color;
+			if (this.colorDialogTime.ShowDialog() == DialogResult.OK)
+			{
+				global::System.Drawing.Color color = this.colorDialogTime.Color;
+				this.TimeTagColor = color;
+			}
 			this.UpdateExample();
 		}
 
 		private void btnColorID_Click(object sender, EventArgs e)
 		{
-			this.colorDialogPort.ShowDialog();
-			global::System.Drawing.Color color = this.colorDialogPort.Color;
-			this.PortIDColor = color;
+			if (this.colorDialogPort.ShowDialog() == DialogResult.OK)
+			{
+				global::System.Drawing.Color color = this.colorDialogPort.Color;
+				this.PortIDColor = color;
+			}
 			this.UpdateExample();
 		}
 
 		private void btnColorLength_Click(object sender, EventArgs e)
 		{
-			this.colorDialogLength.ShowDialog();
-			global::System.Drawing.Color color = this.colorDialogLength.Color;
-			this.LengthColor = color;
+			if (this.colorDialogLength.ShowDialog() == DialogResult.OK)
+			{
+				global::System.Drawing.Color color = this.colorDialogLength.Color;
+				this.LengthColor = color;
+			}
 			this.UpdateExample();
 		}
 
 		private void btnColorContent_Click(object sender, EventArgs e)
 		{
-			this.colorDialogContent.ShowDialog();
-			global::System.Drawing.Color color = this.colorDialogContent.Color;
-			this.ContentColor = color;
+			if (this.colorDialogContent.ShowDialog() == DialogResult.OK)
+			{
+				global::System.Drawing.Color color = this.colorDialogContent.Color;
+				this.ContentColor = color;
+			}
 			this.UpdateExample();
 		}
 

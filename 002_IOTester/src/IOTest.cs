@@ -27,8 +27,8 @@ namespace IOTester
         private int[] m_replayRemap;
         /// <summary>
         /// Row index is the source port id and each cell holds a destination port id; only values
-        /// above 0 count as links. SetRedirections and CancelRedirections take both loop bounds
-        /// from dimension 1, so rows beyond that bound are not visited.
+        /// above 0 count as links. SetRedirections and CancelRedirections take the row bound from
+        /// dimension 0 and the column bound from dimension 1.
         /// </summary>
         private int[,] m_redirections;
         
@@ -760,7 +760,7 @@ namespace IOTester
         {
             this.m_redirections = redirections;
             int index1 = 0;
-            if (0 <= redirections.GetUpperBound(1))
+            if (0 <= redirections.GetUpperBound(0))
             {
                 do
                 {
@@ -790,7 +790,7 @@ namespace IOTester
                     }
                     ++index1;
                 }
-                while (index1 <= redirections.GetUpperBound(1));
+                while (index1 <= redirections.GetUpperBound(0));
             }
         }
         
@@ -802,7 +802,7 @@ namespace IOTester
         public void CancelRedirections()
         {
             int index1 = 0;
-            int m_redirection = this.m_redirections.GetUpperBound(1);
+            int m_redirection = this.m_redirections.GetUpperBound(0);
             if (0 <= m_redirection)
             {
                 do
@@ -832,7 +832,7 @@ namespace IOTester
                         while (index2 <= this.m_redirections.GetUpperBound(1));
                     }
                     ++index1;
-                    m_redirection = this.m_redirections.GetUpperBound(1);
+                    m_redirection = this.m_redirections.GetUpperBound(0);
                 }
                 while (index1 <= m_redirection);
             }

@@ -219,6 +219,18 @@ public partial class ImportData : System.IDisposable
     return;
   }
 
+  private bool HasMoreData()
+  {
+    try
+    {
+      return this.m_filestream.Position < this.m_filestream.Length;
+    }
+    catch (ObjectDisposedException)
+    {
+      return false;
+    }
+  }
+
   public void OpenFile(string filename)
   {
     // On the first call the readers are still null. The resulting exception is swallowed, as are
@@ -290,7 +302,7 @@ public partial class ImportData : System.IDisposable
     {
       while (this.replay && !this.pause)
       {
-        while (this.replay && !this.pause && this.m_filestream.Position < this.m_filestream.Length)
+        while (this.replay && !this.pause && this.HasMoreData())
         {
           // While quitThread is signalled, no message is read and OnCanInvoke is raised instead.
           if (this.m_quitThread.WaitOne(0, false))
@@ -362,6 +374,10 @@ public partial class ImportData : System.IDisposable
   public void ProcessHeader()
   {
     this.version = "";
+    this.m_beginOfData = 0L;
+    this.m_portids.Clear();
+    this.m_portinfo.Clear();
+    this.m_options.Clear();
     this.version = string.Concat(this.version, this.m_reader.ReadLine());
     if (this.version.Equals("IOT1") && this.bTimeTag)
     {
@@ -561,6 +577,8 @@ public partial class ImportData : System.IDisposable
     long offset;
     if (this.version == "IOT1" && this.fileOpen && this.bTimeTag)
     {
+      this.m_reader.Close();
+      this.m_filestream.Close();
       FileStream stream = new FileStream(this.m_filename, FileMode.Open, FileAccess.Read);
       this.m_filestream = stream;
       this.m_reader = new StreamReader(stream);
@@ -595,6 +613,9 @@ public partial class ImportData : System.IDisposable
     }
     else
     {
+      this.m_breader?.Close();
+      this.m_reader?.Close();
+      this.m_filestream?.Close();
       FileStream stream = new FileStream(this.m_filename, FileMode.Open, FileAccess.Read);
       this.m_filestream = stream;
       this.m_reader = new StreamReader(stream);
@@ -628,6 +649,11 @@ public partial class ImportData : System.IDisposable
         if (!string.IsNullOrEmpty(line))
           break;
       }
+    }
+
+    if (line == null)
+    {
+      throw new EndOfStreamException();
     }
 
     // The plus 2 is for the CRLF ending, matching how header offsets are counted.
@@ -666,8 +692,8 @@ public partial class ImportData : System.IDisposable
     }
 
     UTF8Encoding encoding = new UTF8Encoding();
-    byte[] buffer = new byte[line.Length];
     byte[] bytes = encoding.GetBytes(line);
+    byte[] buffer = new byte[bytes.Length];
     int count = 0;
     int index = 0;
     if (index < bytes.Length)
@@ -677,30 +703,29 @@ public partial class ImportData : System.IDisposable
         byte current = bytes[ index ];
         // An escape byte followed by up to three decimal digits stands for one byte with that
         // value. For example, A, escape, "010", B gives bytes 65, 10, 66. The cast keeps the low 8
-        // bits, so 300 gives 44. Digits are tested in the UTF-8 bytes but taken from the string at
-        // the same index, and the two agree only for single-byte text.
+        // bits, so 300 gives 44. Digits are tested in and taken from the UTF-8 bytes.
         if ((int)current == (int)this.m_EscapeChar)
         {
           int skip = 0;
-          byte first = bytes[ index + 1 ];
-          byte second = bytes[ index + 2 ];
-          byte third = bytes[ index + 3 ];
+          byte first = index + 1 < bytes.Length ? bytes[ index + 1 ] : (byte)0;
+          byte second = index + 2 < bytes.Length ? bytes[ index + 2 ] : (byte)0;
+          byte third = index + 3 < bytes.Length ? bytes[ index + 3 ] : (byte)0;
           if ((uint)(first - 48) <= 9u)
           {
             skip = 1;
-            digits = line[ index + 1 ].ToString();
+            digits = ((char)first).ToString();
           }
 
           if ((uint)(second - 48) <= 9u)
           {
             skip = skip + 1;
-            digits = string.Concat(digits, line[ index + 2 ].ToString());
+            digits = string.Concat(digits, ((char)second).ToString());
           }
 
           if ((uint)(third - 48) <= 9u)
           {
             skip = skip + 1;
-            digits = string.Concat(digits, line[ index + 3 ].ToString());
+            digits = string.Concat(digits, ((char)third).ToString());
           }
 
           int value = Convert.ToInt16(digits);

@@ -194,15 +194,16 @@ namespace IOTester
                                 int startIndex = str.IndexOf('_') + 1;
                                 int length = str.Length - startIndex;
                                 int num2 = Convert.ToInt16(str.Substring(startIndex, length));
-                                if (this.m_remap[index] != 0)
+                                int source = index;
+                                if (this.m_remap[source] != 0)
                                 {
-                                    index = this.m_remap[index];
+                                    source = this.m_remap[source];
                                 }
                                 if (this.m_remap[num2] != 0)
                                 {
                                     num2 = this.m_remap[num2];
                                 }
-                                numArray[index, num2] = num2;
+                                numArray[source, num2] = num2;
                             }
                         }
                     }

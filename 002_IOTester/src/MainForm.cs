@@ -1456,7 +1456,7 @@ namespace IOTester
 				// a second time.
 				if (d.address != null && iotest.serialPorts.ContainsKey(d.address))
 					iotest.serialPorts[d.address] = false;
-				else
+				else if (d.address != null)
 					this.iotest.serialPorts.Add(d.address, false);
 
 			}
@@ -1639,9 +1639,9 @@ namespace IOTester
 				}
 				foreach (Port port in iotest.ports)
 				{
-		            // Each port reports the end of its replay file through decrFileCount, which
-		            // unsubscribes that port once it has been counted down.
-		            port.OnDecrReplayFileCount += decrFileCount;
+		            // Handlers left from an earlier run are removed. A port is subscribed to
+		            // decrFileCount below only when its display has a replay file.
+		            port.OnDecrReplayFileCount -= decrFileCount;
 				}
 				foreach (Display display in displays)
 				{
@@ -1661,6 +1661,7 @@ namespace IOTester
                             var n = iotest.Replaying;
                             n++;
                             iotest.Replaying = n;
+                            iotest.GetPort(display.portID).OnDecrReplayFileCount += decrFileCount;
                         }
                     }
                     catch (Exception)
@@ -1725,7 +1726,7 @@ namespace IOTester
             {
                 stopReplay();
                 if (m_AutoExit != null)
-                    Close();
+                    BeginInvoke(new MethodInvoker(Close));
                     
             }
         }

@@ -309,7 +309,10 @@ namespace IOTester
             m_ioconnection.SetDtr(bDtr);
             m_ioconnection.SetRts(bRts);
             m_ioconnection.SetXOnXOff(bXOnXOff);
-            m_ioconnection.Open();
+            if (!m_ioconnection.Open())
+            {
+                return;
+            }
 
             if (OnPortConnected != null)
                 OnPortConnected();

@@ -812,7 +812,8 @@ namespace IOTester
                 {
                     comboxCOM.Items.Add(ip.ToString());
                 }
-                comboxCOM.SelectedIndex = 0;
+                if (comboxCOM.Items.Count > 0)
+                    comboxCOM.SelectedIndex = 0;
                 this.ttLabel.SetToolTip(this.comboxCOM, "Specify the server's ip address you want to connect to.");
             }
             else if (comboxConnectTo.Text == "UDP Multicast")

@@ -473,7 +473,8 @@ namespace IOTester
             // values again.
             if (ioconnection != null)
             {
-                cmbTermChar.SelectedText = ioconnection.cTerminationChar.ToString();
+                int termCode = ioconnection.cTerminationChar;
+                cmbTermChar.SelectedItem = (termCode == 10) ? "LF" : (termCode == 13) ? "CR" : ((char)termCode).ToString();
                 chkTermChar.Checked = ioconnection.bUseTerminationChar;
                 chkDtr.Checked = ioconnection.m_bUseDtr;
                 chkRts.Checked = ioconnection.m_bUseRts;

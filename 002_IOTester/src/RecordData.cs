@@ -241,7 +241,7 @@ public partial class RecordData : System.IDisposable
     // FileMode.Create overwrites an existing file.
     FileStream stream = new FileStream(filestring, FileMode.Create, FileAccess.ReadWrite);
     this.m_filestream = stream;
-    if (this.m_bBinary)
+    if (this.m_bBinary && !this.m_bAscii && !this.m_bIOTlog)
     {
       this.m_BinaryWriter = new BinaryWriter(stream);
     }
@@ -259,7 +259,7 @@ public partial class RecordData : System.IDisposable
     // Closing the writer also closes the stream; errors are swallowed.
     try
     {
-      if (!this.m_bBinary)
+      if (!this.m_bBinary || this.m_bAscii || this.m_bIOTlog)
       {
         this.m_TextWriter.Close();
       }

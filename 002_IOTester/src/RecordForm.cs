@@ -123,7 +123,13 @@ namespace IOTester
                 // message and raises no event.
                 if (!fileExists)
                 {
-                    System.IO.File.Delete(txtDestFile.Text);
+                    try
+                    {
+                        System.IO.File.Delete(txtDestFile.Text);
+                    }
+                    catch (Exception)
+                    {
+                    }
                 }
                 return;
             }

@@ -434,6 +434,8 @@ namespace IOTester
 				return;
 			}
 			m_options.Clear();
+			m_bTimeTag = chkTimeTag.Checked;
+			m_bPortId = chkPortID.Checked;
 			if (ValidFileString(txtDestFile.Text))
 			{
 				if (System.IO.File.Exists(txtDestFile.Text))

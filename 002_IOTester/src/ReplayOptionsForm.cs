@@ -607,7 +607,7 @@ namespace IOTester
                     OnCancel();
             }
             else
-                DialogResult = DialogResult.OK;
+                DialogResult = DialogResult.Cancel;
         }
         private void btnOK_Click(object sender, EventArgs e)
         {
@@ -655,6 +655,8 @@ namespace IOTester
             }
             else
             {
+                if (GetIntBytes(true) < 0)
+                    return;
                 bPressedPlay = false;
                 GetProperties();
                 DialogResult = DialogResult.OK;
@@ -773,11 +775,12 @@ namespace IOTester
         }
         public int GetIntCycle()
         {
-            // Empty text falls back to 500 ms, the same as the constructor default.
-            if (txtCycleTime.Text.Equals(""))
+            // Empty or unreadable text falls back to 500 ms, the same as the constructor default.
+            short nTemp;
+            if (txtCycleTime.Text.Equals("") || !Int16.TryParse(txtCycleTime.Text, out nTemp))
                 return 500;
             else
-                return Convert.ToInt16(txtCycleTime.Text);
+                return nTemp;
         }
         public bool CheckFile()
         {

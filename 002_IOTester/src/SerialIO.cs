@@ -39,6 +39,10 @@ namespace IOTester
 
         private void ReleasePort()
         {
+            if (this.m_serialPort == null)
+            {
+                return;
+            }
             this.m_serialPort.DataReceived -= new SerialDataReceivedEventHandler(this.GetData);
             this.m_serialPort.Close();
         }
@@ -71,6 +75,10 @@ namespace IOTester
             if (!this.m_bXOnXOff)
             {
                 this.m_serialPort.Handshake = Handshake.None;
+            }
+            else
+            {
+                this.m_serialPort.Handshake = Handshake.XOnXOff;
             }
             this.m_serialPort.Open();
             // Drops anything the driver buffered before the handler below is attached.

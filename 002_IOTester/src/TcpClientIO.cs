@@ -110,8 +110,9 @@ namespace IOTester
         }
 
         /// <summary>
-        /// Runs forever on its own thread. It first waits 3000 ms (0xbb8). Receive blocks until
-        /// data arrives, every exception is swallowed, and each pass ends with a 100 ms pause.
+        /// Runs on its own thread until the peer closes the link. It first waits 3000 ms (0xbb8).
+        /// Receive blocks until data arrives, every exception is swallowed, and each pass ends
+        /// with a 100 ms pause.
         /// </summary>
         public override void GetData()
         {
@@ -122,6 +123,11 @@ namespace IOTester
                 {
                     byte[] buffer = new byte[this.m_tcpclient.Client.ReceiveBufferSize];
                     int size = this.m_tcpclient.Client.Receive(buffer);
+                    if (size == 0)
+                    {
+                        this.Disconnect();
+                        return;
+                    }
                     byte[] destinationArray = new byte[size];
                     Array.Copy(buffer, destinationArray, size);
                     if (!this.m_bUseTerminationChar)

@@ -164,8 +164,14 @@ namespace IOTester
                             {
                                 byte[] buffer2 = new byte[receiveBufferSize];
                                 int size = client.Client.Receive(buffer2);
-                                // A readable socket that returns 0 bytes produces no message.
-                                if (size > 0)
+                                // A readable socket that returns 0 bytes produces no message and
+                                // means the client closed its side, so the client is dropped.
+                                if (size == 0)
+                                {
+                                    this.m_clients.Remove(client);
+                                    client.Close();
+                                }
+                                else if (size > 0)
                                 {
                                     byte[] destinationArray = new byte[size];
                                     Array.Copy(buffer2, destinationArray, size);
@@ -224,7 +230,12 @@ namespace IOTester
         /// </summary>
         public override void SendData(IOMessage message)
         {
-            foreach (TcpClient client in this.m_clients.ToArray())
+            TcpClient[] clients;
+            lock (this.m_clients)
+            {
+                clients = this.m_clients.ToArray();
+            }
+            foreach (TcpClient client in clients)
             {
                 try
                 {
@@ -232,35 +243,33 @@ namespace IOTester
                 }
                 catch (Exception)
                 {
-                    this.m_clients.Remove(client);
+                    lock (this.m_clients)
+                    {
+                        this.m_clients.Remove(client);
+                    }
                 }
             }
         }
 
         /// <summary>
-        /// Same drain loop as the client version. Here the lock is released in finally.
+        /// Drains the queue like the client version, but sends after releasing the queue's lock:
+        /// SendData takes the lock on m_clients, which GetData holds while it queues received
+        /// messages to redirected ports.
         /// </summary>
         public override void Send()
         {
             while (true)
             {
                 this.sendEvent.WaitOne();
-                Monitor.Enter(this.outputmessages);
-                try
+                IOMessage[] messages;
+                lock (this.outputmessages)
                 {
-                    if (this.outputmessages.Count > 0)
-                    {
-                        do
-                        {
-                            IOMessage message = this.outputmessages.Dequeue();
-                            this.SendData(message);
-                        }
-                        while (this.outputmessages.Count > 0);
-                    }
+                    messages = this.outputmessages.ToArray();
+                    this.outputmessages.Clear();
                 }
-                finally
+                foreach (IOMessage message in messages)
                 {
-                    Monitor.Exit(this.outputmessages);
+                    this.SendData(message);
                 }
             }
         }
@@ -299,8 +308,18 @@ namespace IOTester
         [return: MarshalAs(UnmanagedType.U1)]
         public override bool Reconnect()
         {
-            // Only starts the existing listener again.
-            return this.Open();
+            // Starts the existing listener again and, after a Disconnect, a new listener thread.
+            if (!this.Open())
+            {
+                return false;
+            }
+            if ((this.m_listenerThread != null) && !this.m_bListen)
+            {
+                this.m_bListen = true;
+                this.m_listenerThread = new Thread(new ThreadStart(this.StartServer));
+                this.m_listenerThread.Start();
+            }
+            return true;
         }
 
         public override void Close()

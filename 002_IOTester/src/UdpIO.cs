@@ -92,6 +92,10 @@ namespace IOTester
                 }
                 catch (Exception)
                 {
+                    if (this.m_socket == null)
+                    {
+                        return;
+                    }
                 }
             }
         }

@@ -110,8 +110,10 @@ internal class UnmanagedString: FeatureFlags, IDisposable
     {
         // A null s makes StringToHGlobalUni return IntPtr.Zero, so this check also covers a null
         // input string.
-        if (pString != IntPtr.Zero)
+        if (pString != IntPtr.Zero) {
             Marshal.FreeHGlobal(pString);
+            pString = IntPtr.Zero;
+        }
     }
 
     [HandleProcessCorruptedStateExceptions]

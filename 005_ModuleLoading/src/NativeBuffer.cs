@@ -50,6 +50,7 @@ public unsafe class NativeBuffer: IDisposable
             // allocate-then-construct order of the constructor.
             NativeModule.DestructBufferData(ptr);
             NativeModule.Delete(ptr);
+            MCppPtr = null;
         }
     }
     /// <summary>Returns whether the buffer holds data.</summary>

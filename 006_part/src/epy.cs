@@ -207,13 +207,20 @@ public class ImageInfoReader
 		DateTime creationTime = File.GetCreationTime(strFilename);
 		flightphoto.FileCreationTime = creationTime;
 		ImageHandle ecw = new ImageHandle();
-		if (ecw.Open(strFilename))
+		try
 		{
-			GeoBounds bounds = ecw.GetBounds();
-			flightphoto.MinimumX = bounds.GetMinimumX();
-			flightphoto.MaximumX = bounds.GetMaximumX();
-			flightphoto.MinimumY = bounds.GetMinimumY();
-			flightphoto.MaximumY = bounds.GetMaximumY();
+			if (ecw.Open(strFilename))
+			{
+				GeoBounds bounds = ecw.GetBounds();
+				flightphoto.MinimumX = bounds.GetMinimumX();
+				flightphoto.MaximumX = bounds.GetMaximumX();
+				flightphoto.MinimumY = bounds.GetMinimumY();
+				flightphoto.MaximumY = bounds.GetMaximumY();
+			}
+		}
+		finally
+		{
+			ecw.Dispose();
 		}
 		return flightphoto;
 	}
@@ -465,6 +472,7 @@ public partial class PhotoFolderWatcher : IDisposable
 			if (value != this.includeSubFolders)
 			{
 				this.includeSubFolders = value;
+				this.watcher.IncludeSubdirectories = value;
 				this.Rescan();
 			}
 		}
@@ -562,8 +570,8 @@ public partial class PhotoFolderWatcher : IDisposable
 
 	/// <summary>
 	/// Events stay off while the list is cleared and refilled, so watcher callbacks don't modify it
-	/// mid-scan. They are on again at the end even if the folder is missing, which leaves the list
-	/// empty.
+	/// mid-scan. They are on again at the end only if the folder exists; a missing folder leaves the
+	/// list empty.
 	/// </summary>
 	private void Rescan()
 	{
@@ -582,7 +590,7 @@ public partial class PhotoFolderWatcher : IDisposable
 				this.AddPhoto(files[i]);
 			}
 		}
-		this.watcher.EnableRaisingEvents = true;
+		this.watcher.EnableRaisingEvents = Directory.Exists(this.folderToWatch);
 	}
 
 	private void RaiseChanged()
@@ -916,6 +924,7 @@ public class WorldFileReader
 		}
 		catch (Exception exception)
 		{
+			this.isValid = false;
 			Debug.WriteLine(exception.Message);
 		}
 	}

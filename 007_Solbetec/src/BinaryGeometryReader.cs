@@ -10,13 +10,13 @@ using Solbetec.Geometry;
 public class BinaryGeometryReader
 {
     /// <summary>
-    /// Opens with File.Open(path, FileMode.Open), which requests read/write access with no sharing.
-    /// Read-only or locked files therefore fail to open. A truncated file throws
+    /// Opens with File.Open(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite), which requests
+    /// read access only and lets other programs keep the file open. A truncated file throws
     /// EndOfStreamException.
     /// </summary>
     public static List<Entity> ReadGeometry(String fileName)
     {
-        using (BinaryReader reader = new BinaryReader(File.Open(fileName, FileMode.Open)))
+        using (BinaryReader reader = new BinaryReader(File.Open(fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
         {
             List<Entity> returnList = new List<Entity>();
             Entity entity;

@@ -29,7 +29,7 @@ public partial class GridSampler : GridSamplerBase, IDisposable
 
     /// <summary>
     /// Loads the grid and builds a native sampler over it. If the file fails to load, the sampler
-    /// stays null, yet the object is still marked valid.
+    /// stays null and the object is not marked valid.
     /// </summary>
     public unsafe GridSampler(string fileName)
     {
@@ -67,7 +67,7 @@ public partial class GridSampler : GridSamplerBase, IDisposable
                     throw;
                 }
             }
-            _isValid = true;
+            _isValid = _sampler != null;
             constructed = true;
         }
         finally
@@ -130,12 +130,12 @@ public partial class GridSampler : GridSamplerBase, IDisposable
     public unsafe int Width
     {
         // Width and height are read from the native sampler at offsets 24 and 28.
-        get { return *(int*)((byte*)_sampler + 24); }
+        get { return _sampler == null ? 0 : *(int*)((byte*)_sampler + 24); }
     }
 
     public unsafe int Height
     {
-        get { return *(int*)((byte*)_sampler + 28); }
+        get { return _sampler == null ? 0 : *(int*)((byte*)_sampler + 28); }
     }
 
     public Envelope Extent

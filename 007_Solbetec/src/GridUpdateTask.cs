@@ -154,6 +154,14 @@ public class GridUpdateTask : BackgroundTask, IDisposable
     #region Dispose
     protected virtual void Dispose18(bool disposing)
     {
+        if (disposing)
+        {
+            IDisposable grid = (object)_sounding_grid as IDisposable;
+            if (grid != null)
+            {
+                grid.Dispose();
+            }
+        }
     }
 
     public sealed override void Dispose()

@@ -104,9 +104,8 @@ public class QtmImportThread : BackgroundTask, IDisposable
 
           FileInfo fileinfo = new FileInfo(tmpName);
 
-          // The extension match is exact and case-sensitive, so ".QPD" falls through to the last
-          // branch.
-          if (fileinfo.Extension == ".qpd")
+          // The point extension match ignores case, so ".QPD" is also handled as a point file.
+          if (String.Equals(fileinfo.Extension, ".qpd", StringComparison.OrdinalIgnoreCase))
           {
             // Reference import is used only when ReferenceData has entries. An empty list means
             // plain point import.

@@ -1086,7 +1086,7 @@ internal unsafe partial class Module1
 
     internal static bool AreEqual(IdValue* left, IdValue* right)
     {
-        return *(int*)left != *(int*)right;
+        return *(int*)left == *(int*)right;
     }
 
     internal static bool EqualsBuffer(NativeBuffer* buffer, NativeBuffer* other)

@@ -78,6 +78,7 @@ namespace Solbetec.SharedFiles.SoundingGrid
 			} while (reader.NodeType != System.Xml.XmlNodeType.EndElement); // End of element
 
 			reader.ReadEndElement(); // End of list
+			reader.ReadEndElement(); // Outer element
 		}
 
         public virtual void WriteXml(System.Xml.XmlWriter writer)

@@ -51,6 +51,7 @@ internal class NativeBuffer : DisposableBase, System.IDisposable {
     private unsafe void ReleaseBuffer()
         {
             Module1.delete((void*)this.__map);
+            this.__map = null;
         }
     /// <summary>
     /// Frees the buffer whatever the disposing flag is.
@@ -84,6 +85,7 @@ internal class UnmanagedString : DisposableBase, System.IDisposable {
             if (__name != System.IntPtr.Zero)
             {
                 System.Runtime.InteropServices.Marshal.FreeHGlobal(__name);
+                __name = System.IntPtr.Zero;
             }
         }
     protected virtual void Dispose4([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)

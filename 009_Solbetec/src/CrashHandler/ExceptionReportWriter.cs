@@ -76,17 +76,17 @@ namespace Solbetec.CrashHandler
                 }
 
                 // Get PhysicalMemory
-                searcher = new ManagementObjectSearcher("SELECT MaxCapacity FROM Win32_PhysicalMemoryArray");
+                searcher = new ManagementObjectSearcher("SELECT Capacity FROM Win32_PhysicalMemory");
+                long totalCapacity = 0;
     
                 foreach (ManagementObject PhysicalMemory in searcher.Get())
                 {
      
-                   // MaxCapacity is reported in kilobytes, hence the factor 1024. For example,
-                   // 16777216 KB becomes 17179869184 bytes. If several arrays are returned, the
-                   // last one wins.
-                   long maxCapacity = Convert.ToInt64(PhysicalMemory.Properties["MaxCapacity"].Value);
+                   // Capacity is reported in bytes, one row per installed memory module, so the
+                   // rows are summed to give the installed total.
+                   totalCapacity += Convert.ToInt64(PhysicalMemory.Properties["Capacity"].Value);
 
-                   TotalPhysicalMemory = FormatFileSize.Format(maxCapacity * 1024);
+                   TotalPhysicalMemory = FormatFileSize.Format(totalCapacity);
                 }
 
                 // Get Processor Information

@@ -186,6 +186,8 @@ namespace Solbetec.File
         filesystemwatcher.Renamed -= new RenamedEventHandler(OnFileSystemWatcher_Renamed);
         filesystemwatcher.Error -= new ErrorEventHandler(OnFileSystemWatcher_Error);
 
+        filesystemwatcher.EnableRaisingEvents = false;
+        filesystemwatcher.Dispose();
         Watchers.Remove(path);
         return true;
       }
@@ -273,6 +275,7 @@ namespace Solbetec.File
     private void OnFileSystemWatcher_Changed(object sender, FileSystemEventArgs e)
     {
       if (HandleFileSystemWatcherBug)
+      lock (_lastChangedEventTime)
       {
         DateTime lastWriteTime;
         if (_lastChangedEventTime.TryGetValue(e.FullPath, out lastWriteTime))
@@ -318,9 +321,11 @@ namespace Solbetec.File
 
     private void OnFileSystemWatcher_Error(object sender, ErrorEventArgs e)
     {
-      // Watcher errors, such as an internal buffer overflow, are rethrown on the thread that
-      // raised the event.
-      throw e.GetException();
+      // Watcher errors, such as an internal buffer overflow, are traced.
+      Exception ex = e.GetException();
+      System.Diagnostics.Trace.WriteLine(ex != null ? ex.Message : "FileSystemWatcher error");
+      if (ex != null)
+        System.Diagnostics.Trace.WriteLine(ex.StackTrace);
     }
   }
 }

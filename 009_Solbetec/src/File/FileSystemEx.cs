@@ -135,11 +135,11 @@ namespace Solbetec.File
 
         /// <summary>
         /// Turns '|'-separated wildcard masks into one case-insensitive pattern. For example,
-        /// "*.txt|*.log" gives ^(.*\.txt)|(.*\.log)$. Null masks and empty entries are dropped.
+        /// "*.txt|*.log" gives ^(?:(.*\.txt)|(.*\.log))$. Null masks and empty entries are dropped.
         /// </summary>
         public static Regex FileMasksToRegex(params string[] fileMasks)
         {
-            var s = new StringBuilder("^");
+            var s = new StringBuilder("^(?:");
             bool FirstMask = true;
 
             foreach (string entry in fileMasks.SelectMany(f => (f ?? string.Empty).Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries)))
@@ -169,7 +169,7 @@ namespace Solbetec.File
                 }
                 s.Append(')');
             }
-            s.Append("$");
+            s.Append(")$");
             return new Regex(s.ToString(), RegexOptions.IgnoreCase);
         }
     }

@@ -113,7 +113,9 @@ namespace Solbetec.File.Generic
       if (_currentBlock == null)
         throw new Exception("Could not find next block (ID:" + id + ")");
 
-      _currentBlock.SetCurPosToStart();
+      // A block with no data-end marker yet starts at its beginning.
+      if (_currentBlock.CurrentFileOffset < _currentBlock.FileOffset)
+        _currentBlock.SetCurPosToStart();
     }
 
     // Block must exist in table already
@@ -163,7 +165,7 @@ namespace Solbetec.File.Generic
       int bytesLeft = (int)BytesLeft;
       if(bytesLeft >= count)        // Have enough bytes before block end
       {
-        _currentBlock.CurrentFileOffset += count;
+        _currentBlock.CurrentFileOffset = System.Math.Max(_currentBlock.CurrentFileOffset, base.Position + count);
         return base.Read(array, offset, count);
       }
       else            // Not enough bytes before block end
@@ -174,16 +176,17 @@ namespace Solbetec.File.Generic
         int bytesRead = base.Read(array, offset, bytesLeft);
 
         SetNextBlock();
+        base.Position = _currentBlock.FileOffset;
         bytesRead += base.Read(array, offset+bytesLeft, count-bytesLeft);
-        _currentBlock.CurrentFileOffset = Position;
+        _currentBlock.CurrentFileOffset = System.Math.Max(_currentBlock.CurrentFileOffset, Position);
         return bytesRead;
       }
     }
 
     /// <summary>
-    /// A write that crosses the block end fills this block, appends a clone block, and writes the
-    /// rest there. Example: with 3 bytes left, writing 5 puts 3 here and 2 at the start of the new
-    /// block.
+    /// A write that crosses the block end fills this block, moves to the next block of the chain or
+    /// appends a clone block, and writes the rest there. Example: with 3 bytes left, writing 5 puts
+    /// 3 here and 2 at the start of the new block.
     /// </summary>
     public override void Write(byte[] array, int offset, int count)
     {
@@ -194,12 +197,27 @@ namespace Solbetec.File.Generic
       }
       else                // Not enough bytes before block end
       {
-        base.Write(array, offset, bytesLeft);
+        // Blocks are filled in turn until the rest fits in the current block.
+        while (bytesLeft < count)
+        {
+          base.Write(array, offset, bytesLeft);
+          offset += bytesLeft;
+          count -= bytesLeft;
 
-        _currentBlock = _blockTable.AddCloneBlock(_currentBlock);
-        AddCurrentBlock();
+          if (_currentBlock.NextBlockId != -1)
+          {
+            SetNextBlock();
+            base.Position = _currentBlock.FileOffset;
+          }
+          else
+          {
+            _currentBlock = _blockTable.AddCloneBlock(_currentBlock);
+            AddCurrentBlock();
+          }
+          bytesLeft = (int)BytesLeft;
+        }
 
-        base.Write(array, offset+bytesLeft, count-bytesLeft);
+        base.Write(array, offset, count);
       }
 
       // Records where the written data ends. SeekToEnd returns to this point.

@@ -68,14 +68,13 @@ namespace Solbetec.File.Points
 			line = "nrows        " + header.NumberOfRows.ToString();
 			streamWriter.WriteLine(line);
 
-			// Rounded to two decimals with the same "#.00" format, so 0.5 becomes ".50".
-			line = "xllcorner    " + header.Origin.X.ToString("#.00");
+			line = "xllcorner    " + header.Origin.X.ToString();
 			streamWriter.WriteLine(line);
 
-			line = "yllcorner    " + header.Origin.Y.ToString("#.00");
+			line = "yllcorner    " + header.Origin.Y.ToString();
 			streamWriter.WriteLine(line);
 
-			line = "cellsize     " + header.CellSize.ToString("#.00");
+			line = "cellsize     " + header.CellSize.ToString();
 			streamWriter.WriteLine(line);
 
 			line = "nodata_value " + header.NoDataValue.ToString();

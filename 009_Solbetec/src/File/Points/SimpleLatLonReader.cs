@@ -208,7 +208,7 @@ namespace Solbetec.File.Points
 				string[] strValues = line.Split(_separators, System.StringSplitOptions.RemoveEmptyEntries);
 				// Lines whose first token is not a number, such as headers, are skipped.
 				double lat;
-				if (!double.TryParse(strValues[0], out lat))
+				if (0 == strValues.Length || !double.TryParse(strValues[0], out lat))
 					return false;
 
 				double lon, temp, z, minutes, minutes1, minutes2, seconds2;
@@ -244,7 +244,7 @@ namespace Solbetec.File.Points
 								(double.TryParse(strValues[4], out z)))
 						{
 							// "52 30 4 15 10" gives Y = 52.5 and X = 4.25.
-							_current = new Vertex3D(lon + minutes / 60.0, lat + temp / 60.0, z);
+							_current = new Vertex3D(lon + (strValues[2][0] == '-' ? -minutes : minutes) / 60.0, lat + (strValues[0][0] == '-' ? -temp : temp) / 60.0, z);
 							return true;
 						}
 						break;
@@ -270,7 +270,7 @@ namespace Solbetec.File.Points
 								(double.TryParse(strValues[6], out z)))
 						{
 							// "52 30 36 4 15 0 10" gives Y = 52 + 0.5 + 0.01 = 52.51 and X = 4.25.
-							_current = new Vertex3D(lon + minutes2 / 60.0 + seconds2 / 3600.0, lat + temp / 60.0 + minutes1 / 3600.0, z);
+							_current = new Vertex3D(lon + (strValues[3][0] == '-' ? -1 : 1) * (minutes2 / 60.0 + seconds2 / 3600.0), lat + (strValues[0][0] == '-' ? -1 : 1) * (temp / 60.0 + minutes1 / 3600.0), z);
 							return true;
 						}
 						break;

@@ -88,15 +88,24 @@ namespace Solbetec.Geometry.Route
                     if (SegmentObjects.TryGetValue(TestSegment, out SInfo))
                     {
                         // The object is filed under the nearer end's distance. Equal distances go
-                        // to the back list. Add throws if another object on that side of the
-                        // segment already has exactly that distance.
+                        // to the back list. If another object on that side of the segment already
+                        // has exactly that distance, the next larger representable distance is used.
                         if (FrontDist < BackDist)
-                            SInfo.FrontNodeObjects.Add(FrontDist, Id);
+                            SInfo.FrontNodeObjects.Add(FreeKey(SInfo.FrontNodeObjects, FrontDist), Id);
                         else
-                            SInfo.BackNodeObjects.Add(BackDist, Id);
+                            SInfo.BackNodeObjects.Add(FreeKey(SInfo.BackNodeObjects, BackDist), Id);
                     }
                 }
             }
+        }
+        /// <summary>
+        /// Returns the smallest distance key not below the passed one that is unused in the map.
+        /// </summary>
+        private static double FreeKey(SortedDictionary<double, Reference> Map, double Key)
+        {
+            while (Map.ContainsKey(Key))
+                Key = BitConverter.Int64BitsToDouble(BitConverter.DoubleToInt64Bits(Key) + 1);
+            return Key;
         }
         /// <summary>
         /// Update where an object is in the route network.

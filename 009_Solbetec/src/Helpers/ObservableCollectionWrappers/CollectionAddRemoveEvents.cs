@@ -14,12 +14,14 @@ namespace Solbetec.Helpers.ObservableCollectionWrappers
     {
         private bool disposed;
         private INotifyCollectionChanged notifyCollectionChanged;
+        private List<T> knownItems;
         public event EventHandler<ItemEventArgs<T>> ItemAdded;
         public event EventHandler<ItemEventArgs<T>> ItemRemoved;
 
         public CollectionAddRemoveEvents(ObservableCollection<T> collection)
         {
             Collection = collection;
+            knownItems = collection.ToList();
             notifyCollectionChanged = collection;
             ListenCollectionChanged();
         }
@@ -27,6 +29,7 @@ namespace Solbetec.Helpers.ObservableCollectionWrappers
         public CollectionAddRemoveEvents(ReadOnlyObservableCollection<T> collection)
         {
             Collection = collection;
+            knownItems = collection.ToList();
             notifyCollectionChanged = collection;
             ListenCollectionChanged();
         }
@@ -90,15 +93,20 @@ namespace Solbetec.Helpers.ObservableCollectionWrappers
                         AddItems(e.NewItems.Cast<T>());
                     }
                     break;
-                // A reset raises removals only when the args carry OldItems; without them no
-                // ItemRemoved is raised.
+                // A reset raises removals for the args' OldItems; without them, ItemRemoved is
+                // raised for each previously known item no longer in the collection.
                 case NotifyCollectionChangedAction.Reset:
                     if (e.OldItems != null)
                     {
                         RemoveItems(e.OldItems.Cast<T>());
                     }
+                    else
+                    {
+                        RemoveItems(knownItems.Where(item => !Collection.Contains(item)).ToList());
+                    }
                     break;
             }
+            knownItems = Collection.ToList();
         }
 
         private void AddItems(IEnumerable<T> items)

@@ -68,7 +68,7 @@ namespace Solbetec.IO.TCP
             try
             {
                 // After Stop this throws, and the empty outer catch ends the accept chain. A
-                // failure here also skips starting the next accept.
+                // socket failure here is logged and the next accept is still started.
                 var client = _listener.EndAcceptTcpClient(async);
                 try
                 {
@@ -90,6 +90,21 @@ namespace Solbetec.IO.TCP
 
                 // Start listening for other clients again
                 _listener.BeginAcceptTcpClient(ConnectClients, this);
+            }
+            catch (SocketException ex)
+            {
+                var listener = _listener;
+                if (listener != null && ex.SocketErrorCode != SocketError.OperationAborted && ex.SocketErrorCode != SocketError.Interrupted)
+                {
+                    Logger(TraceLevel.Warning, string.Format("Exception while accepting client: {0}", ex));
+                    try
+                    {
+                        listener.BeginAcceptTcpClient(ConnectClients, this);
+                    }
+                    catch
+                    {
+                    }
+                }
             }
             catch
             {

@@ -96,7 +96,10 @@ namespace Solbetec.IO.TCP
             {
                 // BeginInvoke runs the handler on the thread pool, so the reader thread ends
                 // without waiting for it. Closed is not raised when Stop ended the reading.
-                this._closed.BeginInvoke(this, EventArgs.Empty, null, null);
+                foreach (ClosedEventHandler single in handler.GetInvocationList())
+                {
+                    single.BeginInvoke(this, EventArgs.Empty, null, null);
+                }
             }
         }
     }

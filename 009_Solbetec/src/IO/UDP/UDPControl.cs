@@ -10,7 +10,7 @@ namespace Solbetec.IO.UDP
 {
 
     /// <summary>
-    /// Binds a UdpClient when constructed. Each GetFiFo call starts a new asynchronous receive and
+    /// Binds a UdpClient when constructed. Each GetFiFo call starts a new asynchronous receive, unless one is still outstanding, and
     /// then returns whatever an earlier receive callback stored, so a datagram is normally returned
     /// on the call after it arrived. Only the latest datagram is kept; later ones overwrite earlier
     /// unread ones.
@@ -140,6 +140,7 @@ namespace Solbetec.IO.UDP
         int _errorCode;
         string _lastReceivedString = "";
         DateTime _lastReceivedTime = DateTime.MinValue;
+        int _receivePending;
 
         /// <summary>
         /// A null ipAddress binds to IPAddress.Any. Binding failures never escape the constructor;
@@ -273,7 +274,7 @@ namespace Solbetec.IO.UDP
         #endregion
 
         /// <summary>
-        /// Returns true once a receive has been started, not when data is present. Socket and
+        /// Returns true once a receive has been started or is outstanding, not when data is present. Socket and
         /// disposal errors are written to the console and reported as false.
         /// </summary>
         bool Poll()
@@ -282,17 +283,20 @@ namespace Solbetec.IO.UDP
             {
                 try
                 {
-                    _udpState.UdpClient.BeginReceive(ReceiveCallback, _udpState);
+                    if (Interlocked.CompareExchange(ref _receivePending, 1, 0) == 0)
+                        _udpState.UdpClient.BeginReceive(ReceiveCallback, _udpState);
                     return true;
                 }
                 catch (SocketException ex)
                 {
+                    Interlocked.Exchange(ref _receivePending, 0);
                     var errorMessage = string.Format("[{0:HH:mm:ss.f}] Error({1}): {2}", DateTime.Now,
                         ex.ErrorCode.ToString(), ex.Message);
                     Console.WriteLine(errorMessage);
                 }
                 catch (ObjectDisposedException ex)
                 {
+                    Interlocked.Exchange(ref _receivePending, 0);
                     var errorMessage = string.Format("[{0:HH:mm:ss.f}] Error: {1}", DateTime.Now, ex.Message);
                     Console.WriteLine(errorMessage);
                 }
@@ -324,6 +328,10 @@ namespace Solbetec.IO.UDP
                 var errorMessage = string.Format("[{0:HH:mm:ss.f}] Error: {1}", DateTime.Now, ex.Message);
                 Console.WriteLine(errorMessage);
                 return;
+            }
+            finally
+            {
+                Interlocked.Exchange(ref _receivePending, 0);
             }
 
 

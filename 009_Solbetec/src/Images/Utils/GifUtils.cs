@@ -21,9 +21,9 @@ namespace Solbetec.Images.Utils
             var width = map.Width;
             var rectangle = new Rectangle(0, 0, width, height);
             // The caller's bitmap is rewritten in place before quantizing. The pointer walk takes
-            // four bytes per pixel in B, G, R, A order, so the bitmap must be 32 bits per pixel
+            // four bytes per pixel in B, G, R, A order, so the bits are locked as 32 bits per pixel
             // with alpha.
-            var data = map.LockBits(rectangle, ImageLockMode.ReadWrite, map.PixelFormat);
+            var data = map.LockBits(rectangle, ImageLockMode.ReadWrite, PixelFormat.Format32bppArgb);
 
             var ptr = (byte*) data.Scan0.ToPointer();
 

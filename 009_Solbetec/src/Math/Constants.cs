@@ -55,7 +55,7 @@ namespace Solbetec.Math
         public const double LinkInMeters          = 0.201168d;
         public const double InchInMeters          = 0.0254d;
         public const double MillimeterInMeters    = 0.001d;
-        public const double PicaInMeters          = 0.00432222222d;
+        public const double PicaInMeters          = 0.00423333333d;
         public const double PointInMeters         = 0.00035277778d;
 
         /*

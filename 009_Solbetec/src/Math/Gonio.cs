@@ -32,7 +32,7 @@ namespace Solbetec.Math
 
             var cosLonDifference = System.Math.Cos(Conversions.AngleToRadians(lonDifference));
             var cosQ = sinLatA*sinLatB + cosLatA*cosLatB*cosLonDifference;
-            return Conversions.RadiansToAngle(60.0*System.Math.Acos(cosQ));
+            return Conversions.RadiansToAngle(60.0*System.Math.Acos(System.Math.Max(-1.0, System.Math.Min(1.0, cosQ))));
         }
 
 
@@ -63,7 +63,7 @@ namespace Solbetec.Math
             var sinLonDifference = System.Math.Sin(Conversions.AngleToRadians(lonDifference));
 
             var cosc = sinLatA*sinLatB + cosLatA*cosLatB*cosLonDifference;
-            distance = Conversions.RadiansToAngle(60.0*System.Math.Acos(cosc));
+            distance = Conversions.RadiansToAngle(60.0*System.Math.Acos(System.Math.Max(-1.0, System.Math.Min(1.0, cosc))));
 
             var cosa = cosLatA*tanLatB - sinLatA*cosLonDifference;
 
@@ -89,7 +89,7 @@ namespace Solbetec.Math
             var n = 6378137.0/w;
 
             var dy = Conversions.AngleToRadians(latB - latA)*(m + height);
-            var dx = Conversions.AngleToRadians(lonB - lonA)*(n + height)*System.Math.Cos(Conversions.AngleToRadians(latA));
+            var dx = Conversions.AngleToRadians(Conversions.Angle180To180(lonB - lonA))*(n + height)*System.Math.Cos(Conversions.AngleToRadians(latA));
             return System.Math.Sqrt(dy*dy + dx*dx);
         }
 
@@ -100,6 +100,7 @@ namespace Solbetec.Math
         public static void CalcRangeBearingRL(double dLatA, double dLonA, double dLatB, double dLonB,
             out double dDistance, out double dBearing)
         {
+            dLonB = dLonA + Conversions.Angle180To180(dLonB - dLonA);
             if (dLonA == dLonB)
             {
                 dDistance = 60*(dLatB - dLatA);
@@ -177,7 +178,8 @@ namespace Solbetec.Math
                                      System.Math.Sin(a)*
                                      System.Math.Sin(distance)
                                      *System.Math.Cos(bearing));
-            var b = System.Math.Asin(System.Math.Sin(distance)*System.Math.Sin(bearing)/System.Math.Sin(c));
+            var b = System.Math.Atan2(System.Math.Sin(distance)*System.Math.Sin(bearing)*System.Math.Sin(a),
+                                      System.Math.Cos(distance) - System.Math.Cos(a)*System.Math.Cos(c));
 
             resLon = Conversions.Angle180To180(Conversions.RadiansToAngle(lon + b));
             resLat = Conversions.RadiansToAngle(System.Math.PI/2 - c);

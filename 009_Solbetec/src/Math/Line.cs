@@ -293,18 +293,19 @@ namespace Solbetec.Math
             double dprod = vx * ux + vy * uy;
             // Calculate the cosinus of the angle between the two vectors
             double cosiAng = dprod / (vlen * ulen);
-            // Test if the angle is 180°, i.e. the lines are parallel and have 
-            // no intersection
-            if (System.Math.Abs(cosiAng) == 1.0)
+            double det_vu = uy * vx - ux * vy;
+            // Test if the angle is 0° or 180° (the sine is below 1e-8, under which rounding can move
+            // the intersection far off), i.e. the lines are parallel and have no intersection, or
+            // a line has no length
+            if (!(System.Math.Abs(cosiAng) < 1.0) || System.Math.Abs(det_vu / (vlen * ulen)) < 1.0E-08)
             {
                 intersection = new Vertex();
                 return false;
             }
 
-            // Only exactly parallel lines are rejected above. t is the fraction along vertex1 to
+            // Parallel and zero-length lines are rejected above. t is the fraction along vertex1 to
             // vertex2. Example: (0,0)-(2,2) with (0,2)-(2,0) gives det_vu -8, t 0.5 and the point
             // (1,1).
-            double det_vu = uy * vx - ux * vy;
 
             double t = (ux * qy - uy * qx) / det_vu;
 

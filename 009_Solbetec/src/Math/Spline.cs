@@ -44,10 +44,10 @@ namespace Solbetec.Math
 		};
 
         private static double[] HermiteSplineMatrix = new[]{
-			2d,	-2d, 1d,	1d,
-            -3d, 3d, -2d,  -1d,
-			0d, 0d, 1d,  0d,
-			1d, 0d, 0d,  0d
+			2d,	-3d, 0d,	1d,
+            -2d, 3d, 0d,  0d,
+			1d, -2d, 1d,  0d,
+			1d, -1d, 0d,  0d
 		};
 
         /// <summary>

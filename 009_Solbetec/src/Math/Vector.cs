@@ -85,14 +85,14 @@ namespace Solbetec.Math
         {
             double lengths = (Vector.Length(vtx1) * Vector.Length(vtx2));
             if (lengths == 0.0) throw new System.DivideByZeroException("Solbetec.Math.Vector.Angle");
-            return System.Math.Acos((Vector.DotProduct(vtx1, vtx2) / lengths));
+            return System.Math.Acos(System.Math.Max(-1.0, System.Math.Min(1.0, (Vector.DotProduct(vtx1, vtx2) / lengths))));
         }
 
         static public double Angle(Solbetec.Geometry.Vertex3D vtx1, Solbetec.Geometry.Vertex3D vtx2)
         {
             double lengths = Vector.Length(vtx1) * Vector.Length(vtx2);
             if (lengths == 0.0) throw new System.DivideByZeroException("Solbetec.Math.Vector.Angle");
-            return System.Math.Acos(Vector.DotProduct(vtx1, vtx2) / lengths);
+            return System.Math.Acos(System.Math.Max(-1.0, System.Math.Min(1.0, Vector.DotProduct(vtx1, vtx2) / lengths)));
         }
 
         /// <summary>

@@ -185,10 +185,16 @@ namespace Solbetec.Remoting
 		
 		public override void StopTask()
 		{
-			Process p = Process.GetProcessById(this.ApplicationPID);
+			Process p = this.Process;
 			
-            if (p !=  null)
-				p.Kill();
+			try
+			{
+	            if (p !=  null && !p.HasExited)
+					p.Kill();
+			}
+			catch (InvalidOperationException)
+			{
+			}
 			
 			base.StopTask();
 		}
@@ -209,11 +215,12 @@ namespace Solbetec.Remoting
 		{	
 			int freePost = 0;
 			
-			// Up to five attempts, 500 ms apart, each scanning ports 5100 to 7099. If all fail,
+			// Up to five attempts, 500 ms apart, each scanning up to port 7099, starting after the
+			// port last tried (5100 at first). If all fail,
 			// TcpPort stays 0 and Channel stays null.
 			for (int i = 0; i < 5; i++)
 			{
-				NetworkPortFinder.FindFreeTcpPort(5100, 7100, out freePost);
+				NetworkPortFinder.FindFreeTcpPort(freePost == 0 ? 5100 : freePost + 1, 7100, out freePost);
 
                 if (InitializeRemoteObject(freePost))
 				    return;

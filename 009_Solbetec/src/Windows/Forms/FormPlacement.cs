@@ -56,7 +56,7 @@ namespace Solbetec.Windows.Forms
         public void FromForm(Form form)
         {
             this.Rectangle = new Rectangle(form.Location, form.Size);
-            this.WindowState = form.WindowState;
+            this.WindowState = form.WindowState == FormWindowState.Minimized ? FormWindowState.Normal : form.WindowState;
             switch (form.WindowState)
             {
                 case FormWindowState.Normal:

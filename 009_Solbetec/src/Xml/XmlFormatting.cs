@@ -172,14 +172,19 @@ namespace Solbetec.Xml
                                 else //if names are not like
                                 {
                                     // Names differ, so the old columns are searched forward for
-                                    // the current new column, and any passed over are reported as
-                                    // removed. Example: old A, B, C against new C reports A and B
-                                    // empty, then compares C.
+                                    // the current new column, and any passed over that are not
+                                    // later in the new table are reported as removed. Example: old
+                                    // A, B, C against new C reports A and B empty, then compares C.
                                     end = FindColumn( oldXmlDS, newXmlDS.Tables[tb2].Columns[col2].ToString(), tb1, col1 );
                                     if ( end >= 0 ) //column found
                                     {
                                         for ( col4 = col1; col4 < end; col4++ )
                                         {
+                                            if ( FindColumn( newXmlDS, oldXmlDS.Tables[tb1].Columns[col1].ToString(), tb2, col2 + 1 ) >= 0 )
+                                            {
+                                                col1++;
+                                                continue;
+                                            }
                                             differenceXmlDS.Tables[tb3].Columns.Add( oldXmlDS.Tables[tb1].Columns[col1].ToString() );
                                             differenceXmlDS.Tables[tb3].Rows[0][col3] = "";
                                             col1++;
@@ -233,10 +238,16 @@ namespace Solbetec.Xml
                         end = FindTable( oldXmlDS, newXmlDS.Tables[tb2].ToString(), tb1 );
                         if ( end >= 0 ) //table found
                         {
-                            // Old tables passed over are reported as removed. tb1 moves with
+                            // Old tables passed over that are not later in the new input are
+                            // reported as removed. tb1 moves with
                             // tIndex, so Tables[tb1] is the same table as Tables[tIndex] here.
                             for ( tIndex = tb1; tIndex < end; tIndex++ )
                             {
+                                if ( FindTable( newXmlDS, oldXmlDS.Tables[tIndex].ToString(), tb2 + 1 ) >= 0 )
+                                {
+                                    tb1++;
+                                    continue;
+                                }
                                 differenceXmlDS.Tables.Add( oldXmlDS.Tables[tIndex].ToString() );
                                 differenceXmlDS.Tables[tb3].Columns.Clear();
                                 dr = differenceXmlDS.Tables[tb3].NewRow();
@@ -301,6 +312,11 @@ namespace Solbetec.Xml
                                         {
                                             for ( col4 = col1; col4 < end; col4++ )
                                             {
+                                                if ( FindColumn( newXmlDS, oldXmlDS.Tables[tb1].Columns[col1].ToString(), tb2, col2 + 1 ) >= 0 )
+                                                {
+                                                    col1++;
+                                                    continue;
+                                                }
                                                 differenceXmlDS.Tables[tb3].Columns.Add( oldXmlDS.Tables[tb1].Columns[col1].ToString() );
                                                 differenceXmlDS.Tables[tb3].Rows[0][col3] = "";
                                                 col1++;

@@ -105,9 +105,9 @@ public class CadFileLoader
             }
             foreach (uint keepId in keepIds)
             {
-                // List.Remove drops one occurrence per kept key, so if two containers share a kept
-                // key, one of them is still removed.
-                list.Remove(keepId);
+                // List.RemoveAll drops every occurrence of each kept key, so containers sharing a
+                // kept key are all kept.
+                list.RemoveAll(id => id == keepId);
             }
             foreach (uint num in list)
             {

@@ -956,6 +956,9 @@ internal partial class Module1
                     savedY = (*(double*)((byte*)hole + ((nint)8)));
                     (*(double*)((byte*)hole + ((nint)8))) = (double)(*(double*)((byte*)next + ((nint)8)));
                     (*(double*)((byte*)next + ((nint)8))) = (double)savedY;
+                    double savedZ = (*(double*)((byte*)hole + ((nint)16)));
+                    (*(double*)((byte*)hole + ((nint)16))) = (double)(*(double*)((byte*)next + ((nint)16)));
+                    (*(double*)((byte*)next + ((nint)16))) = (double)savedZ;
                     hole = next;
                     tail = (int)(((byte*)last - (byte*)next) / 24);
                     if (shift < tail)

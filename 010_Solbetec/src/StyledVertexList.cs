@@ -139,7 +139,11 @@ public partial class StyledVertexList : NativeObject, IList<Vertex>
 		{
 			if (disposing)
 			{
-				Module1.Free((void*)this.cursor);
+				if (this.cursor != null)
+				{
+					Module1.Free((void*)this.cursor);
+					this.cursor = null;
+				}
 			}
 		}
 

@@ -133,6 +133,7 @@ public partial class VertexView : IList<Vertex>
 			if (disposing)
 			{
 				Module1.Free((void*)this.cursor);
+				this.cursor = null;
 			}
 		}
 
@@ -177,6 +178,7 @@ public partial class NativeVertexTable : IDisposable
 			{
 				Module1.DestroyTable((NativeTableOwner*)table);
 				Module1.Free((void*)table);
+				this.table = null;
 			}
 		}
 	}
@@ -336,6 +338,7 @@ public partial class NativeVertexTable : IDisposable
 			{
 				// Frees the cursor only when disposing is true.
 				Module1.Free((void*)this.cursor);
+				this.cursor = null;
 			}
 		}
 

@@ -370,11 +370,14 @@ public partial class AsciiFormat : ResourceBase
         get { return (*(int*)((byte*)format_ + 64) == 13) ? Terminator.CarriageReturn : Terminator.NewLine; }
         set
         {
-            // Only CarriageReturn writes a code (13). Assigning NewLine leaves whatever code is
-            // already stored.
+            // CarriageReturn writes code 13. NewLine writes code 10.
             if (value == Terminator.CarriageReturn)
             {
                 *(int*)((byte*)format_ + 64) = 13;
+            }
+            else if (value == Terminator.NewLine)
+            {
+                *(int*)((byte*)format_ + 64) = 10;
             }
         }
     }

@@ -82,6 +82,7 @@ public class CommandPump
     [HandleProcessCorruptedStateExceptions]
     protected virtual void ReleaseResources([MarshalAs(UnmanagedType.U1)] bool disposing)
     {
+        this.stopRequested = true;
     }
 
     public void Dispose()

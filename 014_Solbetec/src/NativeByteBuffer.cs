@@ -25,9 +25,11 @@ internal class NativeByteBuffer : SharedFlags, IDisposable
 		if (disposing)
 		{
 			Module1.c((void*)this.buffer);
+			this.buffer = null;
 			return;
 		}
 		this.ReleaseNative();
+		this.buffer = null;
 	}
 
 	public void Dispose()

@@ -38,6 +38,7 @@ public class NativeWrapper : ReportBase, IDisposable
         {
             Module1.a(current);
             Module1.b((void*) current);
+            this.node = null;
         }
     }
 

@@ -28,6 +28,7 @@ internal class UnicodeStringHolder : SharedFlags, IDisposable
 		if (this.buffer != IntPtr.Zero)
 		{
 			Marshal.FreeHGlobal(this.buffer);
+			this.buffer = IntPtr.Zero;
 		}
 	}
 

@@ -370,6 +370,7 @@ public class NativeGroup : NativeObject
                 // The release sits in try, so the base call in finally runs even if Module1.c
                 // throws.
                 Module1.c((void*)nativeHandle);
+                nativeHandle = null;
             }
             finally
             {
@@ -381,6 +382,7 @@ public class NativeGroup : NativeObject
             try
             {
                 ReleaseUnmanagedResources();
+                nativeHandle = null;
             }
             finally
             {
@@ -582,6 +584,7 @@ public class NativeRecord : NativeObject
             {
                 // Release in try so base disposal in finally still runs if Module1.c throws.
                 Module1.c((void*)nativeHandle);
+                nativeHandle = null;
             }
             finally
             {
@@ -593,6 +596,7 @@ public class NativeRecord : NativeObject
             try
             {
                 ReleaseUnmanagedResources();
+                nativeHandle = null;
             }
             finally
             {
@@ -697,6 +701,7 @@ public class NativeCursor : NativeObject
             try
             {
                 Module1.c((void*)nativeHandle);
+                nativeHandle = null;
             }
             finally
             {
@@ -708,6 +713,7 @@ public class NativeCursor : NativeObject
             try
             {
                 ReleaseUnmanagedResources();
+                nativeHandle = null;
             }
             finally
             {
@@ -774,6 +780,7 @@ public class NativeSurface : NativeObject
             try
             {
                 Module1.c((void*)nativeHandle);
+                nativeHandle = null;
             }
             finally
             {
@@ -785,6 +792,7 @@ public class NativeSurface : NativeObject
             try
             {
                 ReleaseUnmanagedResources();
+                nativeHandle = null;
             }
             finally
             {
@@ -869,6 +877,7 @@ public class NativeLayer : NativeObject
             try
             {
                 Module1.c((void*)nativeHandle);
+                nativeHandle = null;
             }
             finally
             {
@@ -880,6 +889,7 @@ public class NativeLayer : NativeObject
             try
             {
                 ReleaseUnmanagedResources();
+                nativeHandle = null;
             }
             finally
             {
@@ -971,6 +981,7 @@ public class NativeFlagged : NativeObject
             try
             {
                 Module1.c((void*)nativeHandle);
+                nativeHandle = null;
             }
             finally
             {
@@ -982,6 +993,7 @@ public class NativeFlagged : NativeObject
             try
             {
                 ReleaseUnmanagedResources();
+                nativeHandle = null;
             }
             finally
             {
@@ -1066,6 +1078,7 @@ public class NativeKind : NativeObject
             try
             {
                 Module1.c((void*)nativeHandle);
+                nativeHandle = null;
             }
             finally
             {
@@ -1077,6 +1090,7 @@ public class NativeKind : NativeObject
             try
             {
                 ReleaseUnmanagedResources();
+                nativeHandle = null;
             }
             finally
             {
@@ -1163,6 +1177,7 @@ public class NativeVertexSet : NativeObject
             try
             {
                 Module1.c((void*)nativeHandle);
+                nativeHandle = null;
             }
             finally
             {
@@ -1174,6 +1189,7 @@ public class NativeVertexSet : NativeObject
             try
             {
                 ReleaseUnmanagedResources();
+                nativeHandle = null;
             }
             finally
             {
@@ -1255,6 +1271,7 @@ public class NativeLabel : NativeObject
             try
             {
                 Module1.c((void*)nativeHandle);
+                nativeHandle = null;
             }
             finally
             {
@@ -1266,6 +1283,7 @@ public class NativeLabel : NativeObject
             try
             {
                 ReleaseUnmanagedResources();
+                nativeHandle = null;
             }
             finally
             {

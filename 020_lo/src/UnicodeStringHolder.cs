@@ -23,6 +23,7 @@ internal class UnicodeStringHolder : ModuleBase, IDisposable
         if (this._String != IntPtr.Zero)
         {
             Marshal.FreeHGlobal(this._String);
+            this._String = IntPtr.Zero;
         }
     }
 

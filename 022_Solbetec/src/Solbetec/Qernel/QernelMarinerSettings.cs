@@ -460,8 +460,8 @@ namespace Solbetec.Qernel
             _showOverRadar = source._showOverRadar;
 
             // The lists are replaced after the properties are set. This order matters because the
-            // ShowInformationPoints setter above also edits the hidden view groups, and this step
-            // overwrites that edit with the source's list.
+            // ShowInformationPoints and ShowLightDescription setters above also edit the hidden
+            // groups, and this step overwrites those edits with the source's lists.
             _hiddenViewGroups.Clear();
             if (source._hiddenViewGroups.Count > 0)
             {
@@ -618,6 +618,7 @@ namespace Solbetec.Qernel
             {
                 _changed |= _showLightDescription != value;
                 _showLightDescription = value;
+                ShowTextGroup(TextGroups.LightDescription, value);
             }
         }
 

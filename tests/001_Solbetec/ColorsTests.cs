@@ -82,6 +82,7 @@ namespace Tests.Colors
             Assert.Equal(Color.Blue, grey.GetColor(-0.1));
             Assert.Equal(Color.Red, grey.GetColor(100.1));
             Assert.Equal(Color.Transparent, grey.GetColor(double.NaN));
+            Assert.Equal(Color.FromArgb(0, 0, 0), Grey(5, 5).GetColor(5));
         }
 
         [Fact]
@@ -93,6 +94,8 @@ namespace Tests.Colors
             Assert.True(ramp.GetColor(10).R > 250 && ramp.GetColor(10).B < 5);
             Assert.InRange(ramp.GetColor(5).R, 100, 155);
             Assert.Equal(0, ramp.GetColor(11).A);
+            ramp.SetRange(3, 3);
+            Assert.True(ramp.GetColor(3).B > 250 && ramp.GetColor(3).R < 5);
             Assert.Throws<ArgumentException>(() => new ColorRampMap(new[] { Color.Blue }, new[] { 0f, 1f }));
         }
 

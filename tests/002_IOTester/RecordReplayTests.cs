@@ -112,6 +112,19 @@ namespace Tests.IOTester
         }
 
         [Fact]
+        public void LogWithAccentsReadsAndAJumpIntoItsLastLineRestarts()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "iotester-accents.log");
+            File.WriteAllText(file, Header + "2026-01-01T10:00:00.000 1 \u00e4\u00f6%010\r\n2026-01-01T10:00:00.100 2 two%010\r\n");
+            var data = new ImportData(file, false, true, false, false, 10, 40, 500);
+            data.OpenFile(file);
+            Assert.Equal(Encoding.UTF8.GetBytes("\u00e4\u00f6\n"), data.GetNextV1Message().content);
+            data.StartReplayFrom((int)(new FileInfo(file).Length - data.beginOfData) - 4);
+            Assert.Equal(1, data.currentMessage.portID);
+            data.Dispose();
+        }
+
+        [Fact]
         public void SleepFollowsTheTimeTagsOrTheCycleAtTheReplaySpeed()
         {
             var data = new ImportData("unused", false, true, false, false, 10, 40, 300);

@@ -99,6 +99,10 @@ namespace IOTester
                         }
                     }
                 }
+                catch (ObjectDisposedException)
+                {
+                    return;
+                }
                 catch (Exception)
                 {
                 }

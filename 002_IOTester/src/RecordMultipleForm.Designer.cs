@@ -429,7 +429,13 @@ namespace IOTester
 			{
 				if (!bExisted)
 				{
-					System.IO.File.Delete(txtDestFile.Text);
+					try
+					{
+						System.IO.File.Delete(txtDestFile.Text);
+					}
+					catch (Exception)
+					{
+					}
 				}
 				return;
 			}

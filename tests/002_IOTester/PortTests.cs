@@ -93,6 +93,8 @@ namespace Tests.IOTester
                     Assert.Equal("ping\r\n", Read(peer, 6));
                     Assert.True(WaitFor(() => port.display.outgoingText.Contains("ping")));
                 }
+                // The server closing its side ends the link.
+                Assert.True(WaitFor(() => !((TcpClientIO)port.ioconnection).bConnected));
             }
             finally
             {
@@ -131,6 +133,8 @@ namespace Tests.IOTester
                     client.GetStream().Write(Encoding.ASCII.GetBytes("to server\n"), 0, 10);
                     Assert.True(WaitFor(() => server.display.incomingText.Contains("to server")));
                 }
+                // A client that closes its side is dropped.
+                Assert.True(WaitFor(() => ((TcpServerIO)server.ioconnection).clients.Count == 0));
 
                 // A UDP port sends to its address and listens on its bind port, here both itself.
                 udp.ioconnection.QueueMessage(new IOMessage(2, "datagram\n"));
@@ -214,6 +218,18 @@ namespace Tests.IOTester
             finally
             {
                 port.display.Dispose();
+            }
+        }
+
+        [Fact]
+        public void PropertiesShowTheConnectionsTerminationChar()
+        {
+            var connection = new TcpClientIO(5, "127.0.0.1", 1001);
+            connection.SetTermChar(true, 13);
+            using (var properties = new PropertiesForm())
+            {
+                properties.SetParameters("TCP Client", "client", connection);
+                Assert.Equal(13, properties.GetTerminationChar());
             }
         }
 

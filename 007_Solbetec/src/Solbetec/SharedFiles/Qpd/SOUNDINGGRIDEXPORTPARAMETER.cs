@@ -967,7 +967,7 @@ public class QpdSettingsFile
 	{
 		QpdImportSettings qpdImportSetting = null;
 		try {
-			using (Stream stream = File.Open(s, FileMode.Open)) {
+			using (Stream stream = File.Open(s, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)) {
 				BinaryFormatter formatter = new BinaryFormatter();
 				formatter.Binder = new SettingsBinder();
 				qpdImportSetting = formatter.Deserialize(stream) as QpdImportSettings;

@@ -82,6 +82,10 @@ namespace Tests.Part006
             File.WriteAllLines(Path.ChangeExtension(path, "tfw"), new[] { "0.5", "0", "0", "-0.5", "1000" });
             Assert.False(new WorldFileReader(path).IsValid);
             Assert.Null(new WorldFileReader(Path.Combine(folder, "missing.png")).Bounds);
+            // A world file beside an image that does not load gives no bounds of zero size.
+            File.WriteAllText(path, "not an image");
+            File.WriteAllLines(Path.ChangeExtension(path, "tfw"), new[] { "0.5", "0", "0", "-0.5", "1000", "5000" });
+            Assert.False(new WorldFileReader(path).IsValid);
         }
 
         [Fact]

@@ -53,6 +53,14 @@ namespace Tests.SolbetecSharedFiles
             }
             Assert.Equal(6, Read(model).Count);
             Assert.Equal(3, File.ReadAllLines(model).Count(l => l.StartsWith("import ")));
+            // A point file's extension in upper case still goes to the point import.
+            model = Temp(".qtm");
+            using (var task = new p007::QtmImportThread { FileName = model, ReferenceData = new List<int> { 1 } })
+            {
+                task.QpdFileNames.Add(Temp(".QPD", Survey));
+                Assert.True(task.Run());
+            }
+            Assert.Equal(new[] { -4.0 }, Read(model).Select(p => p.Z));
         }
 
         [Fact]

@@ -49,6 +49,9 @@ namespace Tests.SolbetecSharedFiles
             Assert.Equal(new[] { 1.0, 3, 5 }, polyline.Points.Select(p => p.X));
             Assert.Equal(new[] { 2.0, 4, 6 }, polyline.Points.Select(p => p.Y));
             Assert.All(polyline.Points, p => Assert.Equal(-11.0, p.Z));
+            // A file that another program holds open for writing is read all the same.
+            using (new FileStream(file, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite))
+                Assert.True(new p007::GeometryLoader().LoadGeometry(file));
         }
 
         [Fact]

@@ -340,6 +340,7 @@ internal class NativeBuffer : FeatureFlags, IDisposable
 	private unsafe void Free()
 	{
 		Module1.a((void*)data);
+		data = null;
 	}
 
 	[HandleProcessCorruptedStateExceptions]
@@ -349,6 +350,7 @@ internal class NativeBuffer : FeatureFlags, IDisposable
 		if (disposing)
 		{
 			Module1.a((void*)data);
+			data = null;
 			return;
 		}
 		Free();

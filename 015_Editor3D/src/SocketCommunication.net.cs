@@ -82,6 +82,7 @@ internal class NativeBuffer : RuntimeFlags, IDisposable
     private unsafe void ReleaseUnmanagedResources()
     {
         Module1.b((void*)_UnmanagedArrayPtr);
+        _UnmanagedArrayPtr = null;
     }
     
     [HandleProcessCorruptedStateExceptions]
@@ -93,6 +94,7 @@ internal class NativeBuffer : RuntimeFlags, IDisposable
             // Both disposal paths pass the same pointer to Module1.b, so either route releases the
             // buffer the same way.
             Module1.b((void*)_UnmanagedArrayPtr);
+            _UnmanagedArrayPtr = null;
         }
         else
         {

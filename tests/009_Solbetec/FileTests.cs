@@ -44,13 +44,14 @@ namespace Tests.Solbetec
                 Assert.True(created.Save(copy));
                 writer.Write(3.5);
                 writer.Write(4.5);
+                writer.Write(new[] { 5.5, 6.5, 7.5 }.SelectMany(BitConverter.GetBytes).ToArray());
             }
             created.Close();
 
             int version;
             Assert.Equal(new[] { 1.5, 2.5 }, ReadValues(copy, 2, out version));
             Assert.Equal(7, version);
-            Assert.Equal(new[] { 1.5, 2.5, 3.5, 4.5 }, ReadValues(file, 4, out version));
+            Assert.Equal(new[] { 1.5, 2.5, 3.5, 4.5, 5.5, 6.5, 7.5 }, ReadValues(file, 7, out version));
             Assert.Null(GenericFile.Open(Path.Combine(dir, "missing.blk")));
         }
 
@@ -73,6 +74,10 @@ namespace Tests.Solbetec
             string file = Path.Combine(Temp.Dir(), "ll.txt");
             File.WriteAllText(file, "52 30 N 4 15 W 10\n10 0 S 20 30 E -5\n");
             Assert.Equal(new[] { "-4.25,52.5,10", "20.5,-10,-5" }, new SimpleLatLonReader(file).Select(p => p.X + "," + p.Y + "," + p.Z));
+
+            file = Path.Combine(Temp.Dir(), "dm.txt");
+            File.WriteAllText(file, "-10 30 -20 45 -5\n\n52 30 4 15 10\n");
+            Assert.Equal(new[] { "-20.75,-10.5,-5", "4.25,52.5,10" }, new SimpleLatLonReader(file).Select(p => p.X + "," + p.Y + "," + p.Z));
         }
 
         [Fact]
@@ -85,6 +90,12 @@ namespace Tests.Solbetec
 
             Assert.True(ArcInfoPointsWriter.WriteFile(copy, reader.Header, reader));
             Assert.Equal(new[] { 1.0, 2, 3, 4 }, new ArcInfoPointsReader(copy).Select(p => p.Z));
+
+            file = Path.Combine(dir, "geo.asc");
+            File.WriteAllText(file, "ncols 2\nnrows 1\nxllcorner 4.1234\nyllcorner 52.5678\ncellsize 0.001\nNODATA_value -9999\n1 2");
+            reader = new ArcInfoPointsReader(file);
+            Assert.True(ArcInfoPointsWriter.WriteFile(copy = Path.Combine(dir, "geo2.asc"), reader.Header, reader));
+            Assert.Equal(reader.Select(p => p.X + "," + p.Y), new ArcInfoPointsReader(copy).Select(p => p.X + "," + p.Y));
         }
 
         [Fact]

@@ -37,6 +37,8 @@ namespace Tests.Solbetec
             Assert.True(Line.OffTrack(a, b, c) > 0);
             Assert.Equal(new Vertex3D(10, 0, 0), Line.ProjectOnLine(new Vertex3D(12, 3, 0), new Vertex3D(a), new Vertex3D(b)));
             Assert.Equal(24, Math.Abs(Polygon.Area(Line.Widen(new LineDouble(Points(0, 0, 10, 0)), 1).Vertices)), 9);
+            // Collinear segments add no corner.
+            Assert.Equal(2, Line.Wingline(new LineDouble(Points(0, 0, 10, 20, 30, 60)), 5).Vertices.Count);
         }
 
         [Fact]

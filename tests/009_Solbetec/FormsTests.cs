@@ -94,6 +94,14 @@ namespace Tests.Solbetec
                     gif.Save(new MemoryStream(), ImageFormat.Gif);
                 }
             }
+            // A 24-bit bitmap, as loaded from a photo, keeps its opaque colours.
+            using (var image = new Bitmap(3, 1, PixelFormat.Format24bppRgb))
+            {
+                for (int x = 0; x < 3; x++)
+                    image.SetPixel(x, 0, Color.FromArgb(255, 200, 0, 0));
+                using (var gif = GifUtils.MakeSaveableAsGif(image, 50, 0, false))
+                    Assert.All(Enumerable.Range(0, 3), x => Assert.Equal(Color.FromArgb(255, 200, 0, 0), gif.GetPixel(x, 0)));
+            }
         }
     }
 }

@@ -67,6 +67,12 @@ namespace Tests.Solbetec
             File.WriteAllText(newFile, "<Survey><Vessel><Name>Sea Star</Name><Speed>10</Speed></Vessel><Sensor><Type>MBES</Type></Sensor></Survey>");
             XmlFormatting.CreateDifferenceXml(oldFile, newFile, diff, "Difference");
             Assert.EndsWith("<Difference><Vessel><Speed>10</Speed></Vessel><Sensor><Type>MBES</Type></Sensor></Difference>", File.ReadAllText(diff).Trim());
+            // Tables in the other order: the moved table is compared, not reported twice.
+            File.WriteAllText(oldFile, "<Survey><Vessel><Name>Sea Star</Name><Speed>8</Speed></Vessel><Sensor><Type>MBES</Type></Sensor></Survey>");
+            File.WriteAllText(newFile, "<Survey><Sensor><Type>MBES</Type></Sensor><Vessel><Name>Sea Star</Name><Speed>10</Speed></Vessel></Survey>");
+            XmlFormatting.CreateDifferenceXml(oldFile, newFile, diff, "Difference");
+            Assert.Contains("<Speed>10</Speed>", File.ReadAllText(diff));
+            Assert.DoesNotContain("Sensor", File.ReadAllText(diff));
         }
 
         [Fact]

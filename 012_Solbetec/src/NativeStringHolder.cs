@@ -28,6 +28,7 @@ internal class NativeStringHolder : FeatureFlags, IDisposable
         if (this._handle != IntPtr.Zero)
         {
             Marshal.FreeHGlobal(this._handle);
+            this._handle = IntPtr.Zero;
         }
     }
 

@@ -350,7 +350,10 @@ internal class NativeUnicodeString : NativeResourceBase, System.IDisposable
         // Marshal.StringToHGlobalUni returns IntPtr.Zero for null text, so this check skips
         // freeing in that case.
         if (_handle != System.IntPtr.Zero)
+        {
             System.Runtime.InteropServices.Marshal.FreeHGlobal(_handle);
+            _handle = System.IntPtr.Zero;
+        }
     }
 
     [HandleProcessCorruptedStateExceptions]

@@ -146,6 +146,7 @@ public partial class NativeCounter
     private unsafe void a()
     {
         Module1.c((void*)nativePtr);
+        nativePtr = null;
     }
 }
 

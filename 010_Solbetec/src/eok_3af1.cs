@@ -118,6 +118,7 @@ public partial class ArrayRange : RecordBase
 			if (disposing)
 			{
 				Module1.Free((void*)this.cursor);
+				this.cursor = null;
 			}
 		}
 

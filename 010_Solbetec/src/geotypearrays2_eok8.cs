@@ -154,6 +154,7 @@ public partial class NativeCollection : IList<GeometryBase>
 			{
 				// Frees the cursor only when disposing is true.
 				Module1.Free((void*)this.cursor);
+				this.cursor = null;
 			}
 		}
 
@@ -249,6 +250,7 @@ public partial class VertexBuffer : AttributedGeometry, IList<Vertex>
 			if (disposing)
 			{
 				Module1.Free((void*)this.cursor);
+				this.cursor = null;
 			}
 		}
 
@@ -337,6 +339,7 @@ public partial class Vertex3DBuffer : AttributedGeometry, IList<Vertex3D>
 			if (disposing)
 			{
 				Module1.Free((void*)this.cursor);
+				this.cursor = null;
 			}
 		}
 

@@ -25,6 +25,7 @@ public partial class ChildCollection : RecordBase, IList<RecordBase>
 				// Frees the native cursor only when disposing is true. With false, nothing is
 				// freed.
 				Module1.Free((void*)this.cursor);
+				this.cursor = null;
 			}
 		}
 

@@ -145,6 +145,16 @@ namespace Tests.SolbetecCad
             }
             using (ChildCollection kept = CadFileLoader.LoadExcludingIds(dxf, CadFileFormats.AutoCadDXF, new uint[] { 2 }, new ConversionOptions()))
                 Assert.Equal(new[] { "other" }, kept.Select(RecordAttributes.GetDisplayName));
+            // Two layers sharing a kept key are both kept.
+            string twins = File("twins.dxf");
+            using (ChildCollection top = new ChildCollection())
+            {
+                CadContainerHelper.AddLayer(top, 2, "one", Color.Green).Add(new PointGeometry(new Vertex3D(1, 1, 1)));
+                CadContainerHelper.AddLayer(top, 2, "two", Color.Green).Add(new PointGeometry(new Vertex3D(2, 2, 2)));
+                AutoCadExporter.ExportDrawingDefault(twins, top, new ConversionOptions(), new DrawRenderOptions());
+            }
+            using (ChildCollection kept = CadFileLoader.LoadExcludingIds(twins, CadFileFormats.AutoCadDXF, new uint[] { 2 }, new ConversionOptions()))
+                Assert.Equal(new[] { "one", "two" }, kept.Select(RecordAttributes.GetDisplayName));
             using (ChildCollection layers = CadFileLoader.BuildLayers(dxf, new[] { "other", "survey" }, new[] { Color.Red, Color.Blue }))
             {
                 Assert.Equal(new[] { 1, 3 }, layers.Select(l => ((ChildCollection)l).Count));

@@ -44,7 +44,7 @@ namespace Tests.Part011
             format.TerminationCharacter = Terminator.CarriageReturn;
             format.TerminationCharacter = Terminator.NewLine;
             Assert.Equal("A description longer than fifteen characters", format.ToString());
-            Assert.Equal(new object[] { Delimiter.Other, 124, true, Terminator.CarriageReturn },
+            Assert.Equal(new object[] { Delimiter.Other, 124, true, Terminator.NewLine },
                 new object[] { format.SeparationCharacter, format.SeparationCharacterCode, format.Delimited, format.TerminationCharacter });
 
             format.AddCategory(0, "[Skip]", ValueType.Skip);

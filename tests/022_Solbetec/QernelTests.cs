@@ -27,7 +27,7 @@ namespace Tests.Qernel
         [Fact]
         public void MarinerSettingsSaveLoadAndCopyKeepTide()
         {
-            var settings = new QernelMarinerSettings { SafetyContour = 12.5, Tide = 1.8, ShowOverRadar = true, ShowPlaceNamesLabels = false };
+            var settings = new QernelMarinerSettings { SafetyContour = 12.5, Tide = 1.8, ShowOverRadar = true, ShowPlaceNamesLabels = false, ShowLightDescription = false };
             settings.SetDefaultHiddenGroups();
             var loaded = new QernelMarinerSettings();
             RoundTrip(settings.Serialize, loaded, loaded.Deserialize);
@@ -35,6 +35,7 @@ namespace Tests.Qernel
             Assert.Equal(12.5, loaded.SafetyContour);
             Assert.True(loaded.ShowOverRadar);
             Assert.False(loaded.ShowPlaceNamesLabels);
+            Assert.False(loaded.TextGroupVisible(QernelMarinerSettings.TextGroups.LightDescription));
             Assert.Equal(settings.HiddenViewGroups, loaded.HiddenViewGroups);
 
             var copy = new QernelMarinerSettings();

@@ -68,7 +68,7 @@ namespace Examples
                     if (!area.AllArea)
                     {
                         double[] xy = p[1].Split(',').Select(Number).ToArray();
-                        area.Area = new p008::ab4();
+                        area.Area = new p008::AreaPolygon();
                         for (int i = 0; i + 1 < xy.Length; i += 2)
                             area.Area.Add(new Vertex(xy[i], xy[i + 1]));
                     }

@@ -8,7 +8,7 @@ public class AreaFlagSettings : OperationSetting {
 //     Information stored in this field exposes the filter all area flag.
 //     </summary>
  
-    private ab4 _area;
+    private AreaPolygon _area;
  
 //     <summary>
 //     Information stored in this field exposes the filter area.
@@ -27,7 +27,7 @@ public System.Boolean AllArea
                 _allArea = value;
             }
         }
-public ab4 Area
+public AreaPolygon Area
         {
             get
             {
@@ -56,7 +56,7 @@ public ab4 Area
     public System.Boolean ValueEquals(AreaFlagSettings rhs)
         {
             int result;
-            ab4 area = rhs._area;
+            AreaPolygon area = rhs._area;
             // Static Object.Equals treats two null areas as equal and one null as unequal before
             // deferring to the area's own Equals.
             if (System.Object.Equals(_area, area) && _allArea == rhs._allArea)

@@ -14,7 +14,7 @@ public partial class QpdOperationHost
 	/// </summary>
 	public uint Apply(OperationsScheme scheme, SampleRecordReader reader)
 	{
-		var samples = new List<bj1>();
+		var samples = new List<SampleRecord>();
 		while (reader.HasSample())
 		{
 			samples.Add(reader.CurrentSample);
@@ -44,7 +44,7 @@ public partial class QpdOperationHost
 		return flaggedCount;
 	}
 
-	private bool IsFlagged(OperationsSettingsList operations, bj1 sample)
+	private bool IsFlagged(OperationsSettingsList operations, SampleRecord sample)
 	{
 		Vertex3D position = sample.Position;
 		bool flagged = false;
@@ -78,7 +78,7 @@ public partial class QpdOperationHost
 		return flagged;
 	}
 
-	private static bool IsOutOfRange(RangeSetting setting, bj1 sample)
+	private static bool IsOutOfRange(RangeSetting setting, SampleRecord sample)
 	{
 		int value;
 		switch (setting.FlagTarget)

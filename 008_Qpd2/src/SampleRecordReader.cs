@@ -25,11 +25,11 @@ public partial class SampleRecordReader : System.IDisposable {
     /// Valid only after HasSample returned true; reads fixed byte offsets that must match the
     /// native record layout.
     /// </summary>
-    public unsafe bj1 CurrentSample
+    public unsafe SampleRecord CurrentSample
     {
         get
         {
-            bj1 result = new bj1();
+            SampleRecord result = new SampleRecord();
             fdv* ptr2 = this.__record;
             Solbetec.Geometry.Vertex3D value = new Solbetec.Geometry.Vertex3D(*(double*)((nint)ptr2 + 24), *(double*)((nint)ptr2 + 32), *(double*)((nint)ptr2 + 40));
             result.ReferencePosition = value;

@@ -94,7 +94,7 @@ namespace Tests.Qpd2
             }
             Assert.Equal(new[] { "True 66 clean False", "True 100 clean True" }, reports);
 
-            scheme.Area = new p008::ab4 { new Vertex(0, 0), new Vertex(20, 0), new Vertex(20, 30), new Vertex(0, 30) };
+            scheme.Area = new p008::AreaPolygon { new Vertex(0, 0), new Vertex(20, 0), new Vertex(20, 30), new Vertex(0, 30) };
             using (var host = new p008::QpdOperationHost())
             using (var reader = new SampleRecordReader(file))
             {

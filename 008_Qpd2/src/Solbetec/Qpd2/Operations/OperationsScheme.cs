@@ -19,14 +19,14 @@ public class OperationsScheme : System.ICloneable, System.ComponentModel.INotify
 //     Information stored in this property exposes the schema description.
 //     </summary>
  
-    private ab4 _area;
+    private AreaPolygon _area;
  
 //     <summary>
 //     Information stored in this property exposes the area where the schema is valid.
 //     If area is null the schema will be valid everywhere.
 //     </summary>
  
-    private ab4 _updateArea;
+    private AreaPolygon _updateArea;
  
     private System.Boolean _readOnly;
  
@@ -159,7 +159,7 @@ public OperationsScheme()
                 _operations = value;
             }
         }
-    public ab4 Area
+    public AreaPolygon Area
         {
             get
             {

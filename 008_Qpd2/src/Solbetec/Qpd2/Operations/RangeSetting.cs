@@ -105,7 +105,7 @@ public class RangeSetting : System.ICloneable, System.IDisposable {
                     System.String text_id = value;
                     // Known targets are looked up by key; the placeholder is returned without a
                     // lookup.
-                    value = a89.a(text_id);
+                    value = StringTable.Get(text_id);
                 }
                 return value;
             }
@@ -185,14 +185,14 @@ public class RangeSetting : System.ICloneable, System.IDisposable {
         {
             get
             {
-                return aci.b(_range);
+                return RangeText.Format(_range);
             }
             set
             {
                 // Clears first, so Range holds only values parsed from the new text; if parsing
                 // fails, the old values are already gone.
                 _range.Clear();
-                foreach (int item in aci.a(value))
+                foreach (int item in RangeText.Parse(value))
                 {
                     // Add ignores duplicates, so repeated values in the text collapse to one.
                     _range.Add(item);

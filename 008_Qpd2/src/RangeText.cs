@@ -2,10 +2,10 @@ using System.Collections.Generic;
 using System.Globalization;
 
 /// <summary>Range text: values and runs separated by commas, such as "1-3,7".</summary>
-internal static class aci
+internal static class RangeText
 {
 	/// <summary>The values of the text; a part that is not a number or a run throws FormatException.</summary>
-	public static IEnumerable<int> a(string text)
+	public static IEnumerable<int> Parse(string text)
 	{
 		var values = new List<int>();
 		foreach (string part in (text ?? string.Empty).Split(new[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries))
@@ -20,7 +20,7 @@ internal static class aci
 	}
 
 	/// <summary>The set as text, each run of consecutive values written first-last (009's DecimalRange).</summary>
-	public static string b(SortedSet<int> values)
+	public static string Format(SortedSet<int> values)
 	{
 		return Solbetec.Format.Strings.DecimalRange.ToStringRange(values);
 	}

@@ -1,7 +1,7 @@
 using Solbetec.Geometry;
 
 /// <summary>One per-sample record, as SampleRecordReader.CurrentSample reads it.</summary>
-public class bj1
+public class SampleRecord
 {
 	public Vertex3D Position { get; set; }
 

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 
 /// <summary>The string table: display text by key; a key missing from it is returned as given.</summary>
-internal static class a89
+internal static class StringTable
 {
 	private static readonly Dictionary<string, string> Strings = new Dictionary<string, string>
 	{
@@ -12,7 +12,7 @@ internal static class a89
 		{ "FilterTarget.PositionMode", "Position mode" }
 	};
 
-	public static string a(string key)
+	public static string Get(string key)
 	{
 		string text;
 		return Strings.TryGetValue(key, out text) ? text : key;

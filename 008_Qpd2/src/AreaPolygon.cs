@@ -1,6 +1,6 @@
 /// <summary>
 /// An area: the corners of a polygon. A scheme or an area flag without one is valid everywhere.
 /// </summary>
-public class ab4 : Solbetec.Geometry.VertexList
+public class AreaPolygon : Solbetec.Geometry.VertexList
 {
 }

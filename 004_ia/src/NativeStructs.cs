@@ -30,7 +30,7 @@ public struct f4a
     [FieldOffset(8)] public f4b Element;
 }
 
-/// <summary>The native parameter block that gcr hands to Process; nothing reads into it.</summary>
+/// <summary>The native parameter block that ParameterBlock hands to Process; nothing reads into it.</summary>
 [NativeCppClass]
 [StructLayout(LayoutKind.Sequential, Size = 4)]
 internal struct f5b

@@ -25,11 +25,11 @@ public partial class NativeContext : IDisposable
 
 	private NativeElement element;
 
-	private gcr parameters;
+	private ParameterBlock parameters;
 
 	public NativeElement Element => element;
 
-	public gcr Parameters => parameters;
+	public ParameterBlock Parameters => parameters;
 
 	public unsafe f4a* NativePointer => native;
 
@@ -43,7 +43,7 @@ public partial class NativeContext : IDisposable
 		// The element is the part of the context block that starts 8 bytes in. It is not owned
 		// separately and is valid only while the context block is alive.
 		element = new NativeElement((f4b*)((nint)handle + 8));
-		parameters = new gcr();
+		parameters = new ParameterBlock();
 	}
 
 	public unsafe NativeContext()
@@ -72,7 +72,7 @@ public partial class NativeContext : IDisposable
 		native = created;
 		ownsNative = true;
 		element = new NativeElement((f4b*)((nint)created + 8));
-		parameters = new gcr();
+		parameters = new ParameterBlock();
 	}
 
 	private void Destroy()
@@ -436,9 +436,9 @@ public partial class NativeEntryList : IDisposable
 {
 	private unsafe f7k* native;
 
-	private gcr parameters;
+	private ParameterBlock parameters;
 
-	public gcr Parameters => parameters;
+	public ParameterBlock Parameters => parameters;
 
 	public unsafe f7k* NativePointer => native;
 
@@ -461,7 +461,7 @@ public partial class NativeEntryList : IDisposable
 			}
 		}
 		native = created;
-		parameters = new gcr();
+		parameters = new ParameterBlock();
 	}
 
 	private void Destroy()

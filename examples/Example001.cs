@@ -14,8 +14,8 @@ using ColorRampMap = p001::ColorRampMap;
 using NamedColorMapper = p001::NamedColorMapper;
 using NativeRenderOptions = p001::NativeRenderOptions;
 using RangeColorizer = p001::RangeColorizer;
-using Grid = p001::yx<double>;
-using ColorCode = p001::cwd;
+using Grid = p001::ValueGrid<double>;
+using ColorCode = p001::ColorCode;
 using NativeBand = p001::cun.a;
 
 namespace Examples

@@ -25,7 +25,7 @@ public partial class ColorBandList : cvy, IList<ColorBand>, IDisposable
 
     private double _maximum;
 
-    private cv2 _source;
+    private ColorBandSource _source;
 
     public string Name => _name;
 
@@ -67,7 +67,7 @@ public partial class ColorBandList : cvy, IList<ColorBand>, IDisposable
         }
     }
 
-    public cv2 Source
+    public ColorBandSource Source
     {
         get
         {

@@ -3,44 +3,44 @@ using System.Drawing;
 public class NamedColorMapper
 {
     /// <summary>
-    /// Maps each of the sixteen cwd members to a fixed color. Any other value, including an
-    /// out-of-range integer cast to cwd, gives Color.Empty.
+    /// Maps each of the sixteen ColorCode members to a fixed color. Any other value, including an
+    /// out-of-range integer cast to ColorCode, gives Color.Empty.
     /// </summary>
-    public static Color ToNamedColor(cwd value)
+    public static Color ToNamedColor(ColorCode value)
     {
         switch (value)
         {
-            case cwd.a:
+            case ColorCode.a:
                 return Color.Black;
-            case cwd.b:
+            case ColorCode.b:
                 return Color.DarkBlue;
-            case cwd.c:
+            case ColorCode.c:
                 return Color.Green;
-            case cwd.d:
+            case ColorCode.d:
                 return Color.LightBlue;
-            case cwd.e:
+            case ColorCode.e:
                 return Color.DarkRed;
-            case cwd.f:
+            case ColorCode.f:
                 return Color.Magenta;
-            case cwd.g:
+            case ColorCode.g:
                 return Color.Brown;
-            case cwd.h:
+            case ColorCode.h:
                 return Color.LightGray;
-            case cwd.i:
+            case ColorCode.i:
                 return Color.Gray;
-            case cwd.j:
+            case ColorCode.j:
                 return Color.Blue;
-            case cwd.k:
+            case ColorCode.k:
                 return Color.LightGreen;
-            case cwd.l:
+            case ColorCode.l:
                 return Color.LightCyan;
-            case cwd.m:
+            case ColorCode.m:
                 return Color.Red;
-            case cwd.n:
+            case ColorCode.n:
                 return Color.LightPink;
-            case cwd.o:
+            case ColorCode.o:
                 return Color.Yellow;
-            case cwd.p:
+            case ColorCode.p:
                 return Color.White;
             default:
                 return Color.Empty;

@@ -102,23 +102,23 @@ namespace Tests.Colors
         [Fact]
         public void ColourCodesHaveNames()
         {
-            Assert.Equal(Color.Black, NamedColorMapper.ToNamedColor(p001::cwd.a));
-            Assert.Equal(Color.Red, NamedColorMapper.ToNamedColor(p001::cwd.m));
-            Assert.Equal(Color.White, NamedColorMapper.ToNamedColor(p001::cwd.p));
-            Assert.Equal(Color.Empty, NamedColorMapper.ToNamedColor((p001::cwd)16));
+            Assert.Equal(Color.Black, NamedColorMapper.ToNamedColor(p001::ColorCode.a));
+            Assert.Equal(Color.Red, NamedColorMapper.ToNamedColor(p001::ColorCode.m));
+            Assert.Equal(Color.White, NamedColorMapper.ToNamedColor(p001::ColorCode.p));
+            Assert.Equal(Color.Empty, NamedColorMapper.ToNamedColor((p001::ColorCode)16));
         }
 
         [Fact]
         public void GridRendersBottomUpWithTransparentGaps()
         {
-            var values = new p001::yx<double>(new double[,] { { 0, 100 }, { double.NaN, 50 } });
+            var values = new p001::ValueGrid<double>(new double[,] { { 0, 100 }, { double.NaN, 50 } });
             Bitmap colored = BitmapRenderer.RenderColored(values, Grey(0, 100), 1.0);
             Assert.Equal(new Size(2, 2), colored.Size);
             Assert.Equal(Color.FromArgb(255, 0, 0, 0).ToArgb(), colored.GetPixel(0, 1).ToArgb());
             Assert.Equal(Color.White.ToArgb(), colored.GetPixel(1, 1).ToArgb());
             Assert.Equal(0, colored.GetPixel(0, 0).A);
 
-            var shades = new p001::yx<double>(new double[,] { { 1, 1 }, { 1, 0.5 } });
+            var shades = new p001::ValueGrid<double>(new double[,] { { 1, 1 }, { 1, 0.5 } });
             Bitmap shaded = BitmapRenderer.RenderShaded(values, shades, Grey(0, 100), 1.0, 100.0);
             Assert.InRange(shaded.GetPixel(1, 1).R, 250, 255);
             Assert.InRange(shaded.GetPixel(1, 0).R, 60, 68);

@@ -1,10 +1,10 @@
 /// <summary>A grid of values: a() columns wide, b() rows high, a(column, row) the value.</summary>
-public class yx<T>
+public class ValueGrid<T>
 {
     private readonly T[,] _values;
 
     /// <summary>The grid of values[row, column].</summary>
-    public yx(T[,] values)
+    public ValueGrid(T[,] values)
     {
         _values = values;
     }

@@ -1,4 +1,4 @@
 /// <summary>Where a ColorBandList's bands come from; the list only stores it.</summary>
-public class cv2
+public class ColorBandSource
 {
 }

@@ -13,7 +13,7 @@ using System.Runtime.InteropServices;
 /// </summary>
 public class BitmapRenderer
 {
-    public static Bitmap RenderShaded(ValueGrid<double> values, ValueGrid<double> shades, cvy colorizer, double opacity, double colorIntensity)
+    public static Bitmap RenderShaded(ValueGrid<double> values, ValueGrid<double> shades, IValueColorizer colorizer, double opacity, double colorIntensity)
     {
         if (values != null && values.b() >= 1)
         {
@@ -95,7 +95,7 @@ public class BitmapRenderer
         return null;
     }
 
-    public static Bitmap RenderColored(ValueGrid<double> values, cvy colorizer, double opacity)
+    public static Bitmap RenderColored(ValueGrid<double> values, IValueColorizer colorizer, double opacity)
     {
         if (values != null && values.b() >= 1)
         {

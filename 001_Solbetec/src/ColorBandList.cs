@@ -5,7 +5,7 @@ using System.Drawing;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 
-public partial class ColorBandList : cvy, IList<ColorBand>, IDisposable
+public partial class ColorBandList : IValueColorizer, IList<ColorBand>, IDisposable
 {
     private string _name;
 

@@ -8,7 +8,7 @@ using System.Runtime.InteropServices;
 /// Gradient mapper: builds a 256-entry lookup table once by painting the blend into a 256x1 bitmap,
 /// then maps each value to a table index.
 /// </summary>
-public class ColorRampMap : cvy, IDisposable
+public class ColorRampMap : IValueColorizer, IDisposable
 {
     private Color[] _colors;
 

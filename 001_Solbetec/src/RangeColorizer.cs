@@ -7,7 +7,7 @@ using System.Runtime.InteropServices;
 /// Grayscale mapper: values from Minimum to Maximum map linearly from black to white. Out-of-range
 /// values get the underflow or overflow color, which is Transparent until set.
 /// </summary>
-public class RangeColorizer : cvy, IDisposable
+public class RangeColorizer : IValueColorizer, IDisposable
 {
     private double _minimum;
 

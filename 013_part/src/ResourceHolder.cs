@@ -13,7 +13,7 @@ public class ResourceHolder : IDisposable
 
     private int end;
 
-    private ab7 data;
+    private ResourceData data;
 
     void Destroy()
     {
@@ -48,7 +48,7 @@ public class ResourceHolder : IDisposable
         set { mode = value; }
     }
 
-    public ab7 Data
+    public ResourceData Data
     {
         get { return data; }
         set { data = value; }

@@ -1,6 +1,6 @@
 /// <summary>
 /// The data a ResourceHolder holds; the holder only stores and hands it back.
 /// </summary>
-public class ab7
+public class ResourceData
 {
 }

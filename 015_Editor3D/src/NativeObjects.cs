@@ -265,11 +265,13 @@ public class NativeObject : IDisposable
     }
     
     /// <summary>
-    /// The base paths do nothing; each subclass releases nativeHandle itself, then calls this.
+    /// Each subclass releases nativeHandle itself, then calls this; the handle is cleared here,
+    /// so a second Dispose releases nothing.
     /// </summary>
     [HandleProcessCorruptedStateExceptions]
-    protected virtual void Dispose5([MarshalAs(UnmanagedType.U1)] bool managed)
+    protected virtual unsafe void Dispose5([MarshalAs(UnmanagedType.U1)] bool managed)
     {
+        nativeHandle = null;
         bool flag = managed;
         if (flag)
         {
@@ -372,7 +374,6 @@ public class NativeGroup : NativeObject
                 // The release sits in try, so the base call in finally runs even if Module1.c
                 // throws.
                 Module1.c((void*)nativeHandle);
-                nativeHandle = null;
             }
             finally
             {
@@ -384,7 +385,6 @@ public class NativeGroup : NativeObject
             try
             {
                 ReleaseUnmanagedResources();
-                nativeHandle = null;
             }
             finally
             {
@@ -586,7 +586,6 @@ public class NativeRecord : NativeObject
             {
                 // Release in try so base disposal in finally still runs if Module1.c throws.
                 Module1.c((void*)nativeHandle);
-                nativeHandle = null;
             }
             finally
             {
@@ -598,7 +597,6 @@ public class NativeRecord : NativeObject
             try
             {
                 ReleaseUnmanagedResources();
-                nativeHandle = null;
             }
             finally
             {
@@ -703,7 +701,6 @@ public class NativeCursor : NativeObject
             try
             {
                 Module1.c((void*)nativeHandle);
-                nativeHandle = null;
             }
             finally
             {
@@ -715,7 +712,6 @@ public class NativeCursor : NativeObject
             try
             {
                 ReleaseUnmanagedResources();
-                nativeHandle = null;
             }
             finally
             {
@@ -782,7 +778,6 @@ public class NativeSurface : NativeObject
             try
             {
                 Module1.c((void*)nativeHandle);
-                nativeHandle = null;
             }
             finally
             {
@@ -794,7 +789,6 @@ public class NativeSurface : NativeObject
             try
             {
                 ReleaseUnmanagedResources();
-                nativeHandle = null;
             }
             finally
             {
@@ -879,7 +873,6 @@ public class NativeLayer : NativeObject
             try
             {
                 Module1.c((void*)nativeHandle);
-                nativeHandle = null;
             }
             finally
             {
@@ -891,7 +884,6 @@ public class NativeLayer : NativeObject
             try
             {
                 ReleaseUnmanagedResources();
-                nativeHandle = null;
             }
             finally
             {
@@ -983,7 +975,6 @@ public class NativeFlagged : NativeObject
             try
             {
                 Module1.c((void*)nativeHandle);
-                nativeHandle = null;
             }
             finally
             {
@@ -995,7 +986,6 @@ public class NativeFlagged : NativeObject
             try
             {
                 ReleaseUnmanagedResources();
-                nativeHandle = null;
             }
             finally
             {
@@ -1080,7 +1070,6 @@ public class NativeKind : NativeObject
             try
             {
                 Module1.c((void*)nativeHandle);
-                nativeHandle = null;
             }
             finally
             {
@@ -1092,7 +1081,6 @@ public class NativeKind : NativeObject
             try
             {
                 ReleaseUnmanagedResources();
-                nativeHandle = null;
             }
             finally
             {
@@ -1179,7 +1167,6 @@ public class NativeVertexSet : NativeObject
             try
             {
                 Module1.c((void*)nativeHandle);
-                nativeHandle = null;
             }
             finally
             {
@@ -1191,7 +1178,6 @@ public class NativeVertexSet : NativeObject
             try
             {
                 ReleaseUnmanagedResources();
-                nativeHandle = null;
             }
             finally
             {
@@ -1273,7 +1259,6 @@ public class NativeLabel : NativeObject
             try
             {
                 Module1.c((void*)nativeHandle);
-                nativeHandle = null;
             }
             finally
             {
@@ -1285,7 +1270,6 @@ public class NativeLabel : NativeObject
             try
             {
                 ReleaseUnmanagedResources();
-                nativeHandle = null;
             }
             finally
             {

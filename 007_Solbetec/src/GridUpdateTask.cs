@@ -156,10 +156,9 @@ public class GridUpdateTask : BackgroundTask, IDisposable
     {
         if (disposing)
         {
-            IDisposable grid = (object)_sounding_grid as IDisposable;
-            if (grid != null)
+            if (_sounding_grid != null)
             {
-                grid.Dispose();
+                _sounding_grid.Dispose();
             }
         }
     }

@@ -52,6 +52,16 @@ namespace Tests.Solbetec
             Assert.Equal(new[] { 1.5, 2.5 }, ReadValues(copy, 2, out version));
             Assert.Equal(7, version);
             Assert.Equal(new[] { 1.5, 2.5, 3.5, 4.5, 5.5, 6.5, 7.5 }, ReadValues(file, 7, out version));
+            // Reopened, it grows into a new block, and a Dispose after Close writes nothing more.
+            using (var opened = GenericFile.Open(file))
+            {
+                opened.Stream.CurrentBlockType = BlockTypes.Vertex3D;
+                opened.Stream.SeekToEnd();
+                using (var writer = new BinaryWriterEx(opened.Stream))
+                    writer.Write(new[] { 8.5, 9.5 }.SelectMany(BitConverter.GetBytes).ToArray());
+                opened.Close();
+            }
+            Assert.Equal(new[] { 1.5, 2.5, 3.5, 4.5, 5.5, 6.5, 7.5, 8.5, 9.5 }, ReadValues(file, 9, out version));
             Assert.Null(GenericFile.Open(Path.Combine(dir, "missing.blk")));
         }
 
@@ -87,6 +97,10 @@ namespace Tests.Solbetec
             File.WriteAllText(file, "ncols 2\nnrows 2\nxllcorner 100.0\nyllcorner 200.0\ncellsize 10.0\nNODATA_value -9999\n1 2\n3 4");
             var reader = new ArcInfoPointsReader(file);
             Assert.Equal(new[] { "105,215,1", "115,215,2", "105,205,3", "115,205,4" }, reader.Select(p => p.X + "," + p.Y + "," + p.Z));
+            // Two spaces, or a space before the line end, part one cell from the next.
+            string spaced = Path.Combine(dir, "spaced.asc");
+            File.WriteAllText(spaced, "ncols 2\nnrows 2\nxllcorner 100.0\nyllcorner 200.0\ncellsize 10.0\nNODATA_value -9999\n1  2 \n3 4\n");
+            Assert.Equal(new[] { 1.0, 2, 3, 4 }, new ArcInfoPointsReader(spaced).Select(p => p.Z));
 
             Assert.True(ArcInfoPointsWriter.WriteFile(copy, reader.Header, reader));
             Assert.Equal(new[] { 1.0, 2, 3, 4 }, new ArcInfoPointsReader(copy).Select(p => p.Z));

@@ -39,6 +39,10 @@ namespace Tests.Solbetec
             Assert.Equal(24, Math.Abs(Polygon.Area(Line.Widen(new LineDouble(Points(0, 0, 10, 0)), 1).Vertices)), 9);
             // Collinear segments add no corner.
             Assert.Equal(2, Line.Wingline(new LineDouble(Points(0, 0, 10, 20, 30, 60)), 5).Vertices.Count);
+            // A copy of an integer line grows without moving the original's bounds.
+            var line = new LineInt { Vertices = { new System.Drawing.Point(0, 0), new System.Drawing.Point(3, 4) } };
+            new LineInt(line).Vertices.Add(new System.Drawing.Point(9, 9));
+            Assert.Equal(new System.Drawing.Rectangle(0, 0, 3, 4), line.ToRectangle());
         }
 
         [Fact]

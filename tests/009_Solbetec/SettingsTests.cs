@@ -44,6 +44,12 @@ namespace Tests.Solbetec
             File.WriteAllText(file, "<Settings><broken");
             new XmlSettingsSerializer(file).Store("Other", "text");
             Assert.Equal("text", new XmlSettingsSerializer(file).Load("Other"));
+            // A section that can't be serialized is logged in the application data folder, made when missing.
+            string data = Temp.Dir(), home = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", data);
+            try { new XmlSettingsSerializer(file).Store("Pair", Tuple.Create(1, 2)); }
+            finally { Environment.SetEnvironmentVariable("XDG_DATA_HOME", home); }
+            Assert.Single(Directory.GetFiles(data, "error.txt", SearchOption.AllDirectories));
 
             XmlConfigSettings.Store("Tests009", values);
             Assert.Equal(values, (SerializeableDictionary<string, double>)XmlConfigSettings.Load("Tests009"));

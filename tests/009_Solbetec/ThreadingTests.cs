@@ -33,11 +33,15 @@ namespace Tests.Solbetec
             var before = StatusState.Unstarted;
             var last = new SimpleThread(() => before = squares[2].Status) { StartAfter = squares[2].ID };
             var late = new SimpleThread(() => { }) { MaximalStartTime = DateTime.Now.AddDays(-1) };
-            var all = squares.Cast<ThreadBase>().Concat(new ThreadBase[] { last, late }).ToList();
+            // A task that depends on one that expired in the queue is stopped with it, not run.
+            bool ran = false;
+            var afterLate = new SimpleThread(() => ran = true) { StartAfter = late.ID, DependsOnPredecessor = true };
+            var all = squares.Cast<ThreadBase>().Concat(new ThreadBase[] { last, late, afterLate }).ToList();
             all.ForEach(manager.AddTask);
             all.Wait(null, 20);
             Assert.Equal(new object[] { 4, 9, 16 }, squares.Select(t => t.Result));
-            Assert.Equal(new[] { StatusState.Completed, StatusState.Completed, StatusState.Broken }, new[] { before, last.Status, late.Status });
+            Assert.Equal(new[] { StatusState.Completed, StatusState.Completed, StatusState.Broken, StatusState.Broken }, new[] { before, last.Status, late.Status, afterLate.Status });
+            Assert.False(ran);
             Assert.Equal(2, maxRunning);
         }
 

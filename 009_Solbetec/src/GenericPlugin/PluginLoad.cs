@@ -131,6 +131,10 @@ namespace Solbetec.GenericPlugin
 			{
 				message = "args.RequestingAssembly in null; no idea where to get anything";
 			}
+			else if (args.RequestingAssembly.IsDynamic || string.IsNullOrEmpty(args.RequestingAssembly.Location))
+			{
+				message = "args.RequestingAssembly has no file; no idea where to get anything";
+			}
 			else
 			{
 				// Only the simple name is used and version and culture are ignored; the DLL is

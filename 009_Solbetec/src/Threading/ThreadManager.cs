@@ -390,11 +390,14 @@ namespace Solbetec.Threading
                 var task = FindThreadByGuid(qtask.StartAfter);
                 // A predecessor that no list holds any more, for example after
                 // RemoveAllCompletedTasks, counts as done. A Broken predecessor also releases the
-                // task, unless RemoveCanceldTaskFromRunning already took it out of the queue.
+                // task, unless the task depends on it: then it is stopped with it, as
+                // RemoveCanceldTaskFromRunning stops the dependents of a running one.
                 if (task == null ||  // Not found, lets assume its already done.
                     task.Status == StatusState.Completed || 
-                    task.Status == StatusState.Broken)
+                    (task.Status == StatusState.Broken && !qtask.DependsOnPredecessor))
                     return true; // Completed OK for me to go.
+                if (task.Status == StatusState.Broken)
+                    qtask.Status = StatusState.Broken;
             }
             return false; // No run.
         }

@@ -18,14 +18,15 @@ namespace Solbetec.Xml
         private XmlDocument _xmlDocument;
 
         /// <summary>
-        /// This folder also receives error.txt; only DefaultFileName creates it.
+        /// This folder also receives error.txt; it is created when missing, as DefaultFileName
+        /// does, since a settings file named by the caller may lie elsewhere.
         /// </summary>
         internal static String ApplicationData
         {
             get
             {
                 String appData = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
-                return Path.Combine(Path.Combine(appData, Application.CompanyName), Application.ProductName);
+                return Directory.CreateDirectory(Path.Combine(Path.Combine(appData, Application.CompanyName), Application.ProductName)).FullName;
             }
         }
 

@@ -55,11 +55,13 @@ namespace Solbetec.File.Generic
     }
 
     /// <summary>
-    /// The block table is written on every close, before the underlying file is closed.
+    /// The block table is written on the first close, before the underlying file is closed; a
+    /// later close (a Dispose after Close) finds the file closed and writes nothing.
     /// </summary>
     public override void Close()
     {
-      SaveBlockTable();
+      if (CanWrite)
+        SaveBlockTable();
       base.Close();
     }
 

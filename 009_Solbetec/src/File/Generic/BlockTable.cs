@@ -5,7 +5,7 @@ namespace Solbetec.File.Generic
 {
   /// <summary>
   /// Keyed by block id. AddNewBlock and AddCloneBlock take ids from a counter in this instance that
-  /// starts at 0.
+  /// starts at 0; a table read from a file goes on after its highest id.
   /// </summary>
   [Serializable]
   public class BlockTable : Dictionary<int, BlockInfo>
@@ -80,7 +80,7 @@ namespace Solbetec.File.Generic
       return null;
     }
 
-    private int _newBlockId = 0;
+    internal int _newBlockId = 0;
   }
 
   internal class BlockTableBlock : Block
@@ -124,6 +124,7 @@ namespace Solbetec.File.Generic
           theInfo.NextBlockId = reader.ReadInt32();
 
           table.Add(theInfo.Id, theInfo);
+          table._newBlockId = System.Math.Max(table._newBlockId, theInfo.Id + 1);
         }
       }
       return table;

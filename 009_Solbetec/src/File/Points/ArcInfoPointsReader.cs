@@ -102,7 +102,7 @@ namespace Solbetec.File.Points
 			double value;
 			
 			// A value ends at a space, LF or the end of the file, and CR is dropped so CRLF files
-			// read the same. Two separators in a row give an empty token.
+			// read the same. Separators in a row, as before a line end, count as one.
 			while (!bSpaceFound)
 			{
 				character = _reader.Read();
@@ -115,7 +115,7 @@ namespace Solbetec.File.Points
 						break;
 					case 32:
 					case 10:
-						bSpaceFound = true;
+						bSpaceFound = line.Length > 0;
 						break;
 					case 13:
 						break;
@@ -125,8 +125,8 @@ namespace Solbetec.File.Points
 				}
 			}
 
-			// An empty token yields Empty with Z set to NoDataValue and does not advance the
-			// column.
+			// An empty token, which the loop above no longer gives, would yield Empty with Z set to
+			// NoDataValue.
 			if (string.IsNullOrEmpty(line))
 			{
 				_current = Solbetec.Geometry.Vertex3D.Empty;

@@ -10,13 +10,12 @@ namespace Solbetec.Geometry.Geometry2D
         {
         }
         /// <summary>
-        /// Shares the same list instance, so a vertex change made through either line shows in
-        /// both.
+        /// Copies the vertices into a list of its own, as LineDouble does.
         /// </summary>
         public LineInt(LineInt lineToCopy)
             : base()
         {
-            _vertices = lineToCopy._vertices;
+            _vertices.AddRange(lineToCopy._vertices);
         }
 
         private List<Point> _vertices = new List<Point>();

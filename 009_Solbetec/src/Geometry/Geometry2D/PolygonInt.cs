@@ -10,13 +10,12 @@ namespace Solbetec.Geometry.Geometry2D
         {
         }
         /// <summary>
-        /// Shares the same list instance, so a vertex change made through either polygon shows in
-        /// both.
+        /// Copies the vertices into a list of its own, as PolygonDouble does.
         /// </summary>
         public PolygonInt(PolygonInt polygonToCopy)
             : base()
         {
-            _vertices = polygonToCopy._vertices;
+            _vertices.AddRange(polygonToCopy._vertices);
         }
 
         private List<Point> _vertices = new List<Point>();

@@ -42,8 +42,15 @@ public unsafe class NativeGridHandle3 : IDisposable
         set { }
     }
 
+    /// <summary>Destroys and frees the grid handle the constructor made, once.</summary>
     protected virtual void Dispose16(bool disposing)
     {
+        if (_native != null)
+        {
+            GridEngine.Close(_native);
+            Module1.FreeNative((void*)_native);
+            _native = null;
+        }
     }
 
     public void Dispose()

@@ -36,7 +36,8 @@ public partial class PointSourceReader : GridSamplerBase, IDisposable
     _active = true;
     GridSource source = new GridSource();
     _source = source;
-    // If Open fails, _rings stays null and Reset leaves the enumerator unchanged.
+    // If Open fails, _rings stays null: Reset leaves the enumerator unchanged, and a filter or
+    // outline is not kept, as there are no points to filter.
     if (source.Open(fileName))
     {
       _rings = new VertexRingEnumerable(_source);
@@ -60,14 +61,16 @@ public partial class PointSourceReader : GridSamplerBase, IDisposable
 
   public void SetFilter(ContourSet filter)
   {
-    _rings.Contour = filter;
+    if (_rings != null)
+      _rings.Contour = filter;
     // Filter or outline changes mark the reader dirty.
     _dirty = true;
   }
 
   public void SetOutline(Envelope outline)
   {
-    _rings.Extent = outline;
+    if (_rings != null)
+      _rings.Extent = outline;
     _dirty = true;
   }
 

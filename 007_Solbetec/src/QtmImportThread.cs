@@ -70,8 +70,7 @@ public class QtmImportThread : BackgroundTask, IDisposable
   }
 
   /// <summary>
-  /// Returns true even when the import throws. The exception message is only traced, so callers
-  /// cannot tell from the result that the import failed.
+  /// Returns false when the import throws; the exception message is traced.
   /// </summary>
   public override bool DoTask()
   {
@@ -140,6 +139,7 @@ public class QtmImportThread : BackgroundTask, IDisposable
       s = ex.Message;
       Trace.WriteLine(s);
       Trace.WriteLine(ex.InnerException);
+      return false;
     }
 
     return true;

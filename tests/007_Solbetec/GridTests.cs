@@ -515,6 +515,11 @@ namespace Tests.SolbetecSharedFiles
             Assert.Equal(Color.Blue.ToArgb(), active.UnderflowColor.ToArgb());
             Assert.Equal(6.0, active.ValueOperation.Execute(new Vertex(0, 0), 10.0));
             Assert.True(double.IsNaN(read.RenderOptions[0].MinimumValue));
+            // Through XmlSerializer the active options come back too.
+            var xml = new System.Xml.Serialization.XmlSerializer(typeof(SoundingGridRenderOptionsContainer));
+            var text = new StringWriter();
+            xml.Serialize(text, container);
+            Assert.Equal(1, ((SoundingGridRenderOptionsContainer)xml.Deserialize(new StringReader(text.ToString()))).ActiveRenderOptions.Id);
         }
     }
 }

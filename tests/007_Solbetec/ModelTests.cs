@@ -61,6 +61,9 @@ namespace Tests.SolbetecSharedFiles
                 Assert.True(task.Run());
             }
             Assert.Equal(new[] { -4.0 }, Read(model).Select(p => p.Z));
+            // A model that can't be written fails the task.
+            using (var task = new p007::QtmImportThread { FileName = Path.Combine(Temp(""), "m.qtm") })
+                Assert.False(task.Run());
         }
 
         [Fact]
@@ -78,6 +81,8 @@ namespace Tests.SolbetecSharedFiles
                 Assert.False(p007::QtmImporter.Import(source, Temp(".qtm", "QTM\n1 1 1\n")));
             }
             Assert.Equal(3, Read(model).Count);
+            // A model that doesn't open gives no points, with a filter as without.
+            Assert.Empty(Read(Temp(".qtm"), square));
         }
 
         [Fact]

@@ -13,8 +13,10 @@ namespace Solbetec.SharedFiles.SoundingGrid
     public class SoundingGridAttributeRanges : Dictionary<SoundingGridAttribute, SoundingGridAttributeRange>, IXmlSerializable, System.IDisposable
     {
         /// <summary>
-        /// Every attribute starts with a default range, so a lookup on a fresh instance never
-        /// misses. Add throws on a duplicate key, so each attribute may appear here only once.
+        /// Every attribute but Custom starts with a default range, so a lookup of one of them on a
+        /// fresh instance never misses; Custom stands for a column named by its descriptor, which
+        /// has no range of its own. Add throws on a duplicate key, so each attribute may appear
+        /// here only once.
         /// </summary>
         public SoundingGridAttributeRanges()
         {

@@ -20,7 +20,8 @@ namespace Solbetec.SharedFiles.SoundingGrid
 
 		private int _lastRenderOptionsKey;
 
-		[XmlElement]
+		// Written after the list (Order), so that reading finds the options it names.
+		[XmlElement(Order = 3)]
 		public int ActiveRenderOptionsId
 		{
 			get
@@ -49,7 +50,7 @@ namespace Solbetec.SharedFiles.SoundingGrid
 			}
 		}
 
-		[XmlElement]
+		[XmlElement(Order = 1)]
 		public int LastRenderOptionsKey
 		{
 			get
@@ -62,6 +63,7 @@ namespace Solbetec.SharedFiles.SoundingGrid
 			}
 		}
 
+		[XmlArray(Order = 2)]
 		public List<SoundingGridRenderOptions> RenderOptions
 		{
 			get

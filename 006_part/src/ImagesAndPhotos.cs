@@ -478,11 +478,17 @@ public partial class PhotoFolderWatcher : IDisposable
 		}
 	}
 
+	/// <summary>
+	/// A copy of the list as it stands, taken under the lock the watcher's callbacks change it under.
+	/// </summary>
 	public ReadOnlyCollection<PhotoEntry> Photos
 	{
 		get
 		{
-			return this.photos.AsReadOnly();
+			lock (this.photos)
+			{
+				return new List<PhotoEntry>(this.photos).AsReadOnly();
+			}
 		}
 	}
 
@@ -576,7 +582,10 @@ public partial class PhotoFolderWatcher : IDisposable
 	private void Rescan()
 	{
 		this.watcher.EnableRaisingEvents = false;
-		this.photos.Clear();
+		lock (this.photos)
+		{
+			this.photos.Clear();
+		}
 		if (Directory.Exists(this.folderToWatch))
 		{
 			SearchOption allDirectories = SearchOption.TopDirectoryOnly;

@@ -78,7 +78,7 @@ namespace Examples
                 Console.WriteLine("first set to the last, last removed: {0}", string.Join(" ", list.Select(item => objects.FindIndex(o => o.Pointer == item.Pointer))));
             }
             var copies = new NativeObject[list.Count];
-            list.CopyTo(copies, copies.Length);
+            list.CopyTo(copies, 0);
             Console.WriteLine("copies borrow the handles: {0}", copies.All(c => list.Contains(c)));
             owner.Clear();
             Console.WriteLine("after clear: {0}", list.Count);

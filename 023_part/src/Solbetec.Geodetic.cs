@@ -121,15 +121,15 @@ public partial class NativeList : NativeObject, IList<NativeObject>
 		get { return false; }
 	}
 
-	public virtual unsafe void CopyTo(NativeObject[] Dest, int Count)
+	public virtual unsafe void CopyTo(NativeObject[] Dest, int arrayIndex)
 	{
 		// Each copy is built with the non-owning constructor, so the array's wrappers never own
 		// the list's elements. The begin pointer and the elements are 32-bit, as the x86 layout
-		// holds them.
+		// holds them. Every element is copied, from Dest[arrayIndex] on.
 		int* items = (int*)*(int*)((byte*)NativePointer + 4);
 		for (int index = 0; index < Count; index++)
 		{
-			Dest[index] = new NativeObject((NativeObjectHandle*)items[index], 0);
+			Dest[arrayIndex + index] = new NativeObject((NativeObjectHandle*)items[index], 0);
 		}
 	}
 
@@ -147,7 +147,7 @@ public partial class NativeList : NativeObject, IList<NativeObject>
 	{
 		// Borrowing wrappers of the elements as they stand now, as CopyTo gives them.
 		NativeObject[] items = new NativeObject[Count];
-		CopyTo(items, items.Length);
+		CopyTo(items, 0);
 		return ((IEnumerable<NativeObject>)items).GetEnumerator();
 	}
 

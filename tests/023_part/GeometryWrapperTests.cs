@@ -48,8 +48,9 @@ namespace Tests.Part023
             Assert.True(list.Remove(items[2]));
             Assert.False(list.Remove(items[2]));
             Assert.Equal(new[] { 4, 4, 1, 3 }, list.Select(o => items.FindIndex(i => i.Pointer == o.Pointer)));
-            var copies = new NativeObject[list.Count];
-            list.CopyTo(copies, copies.Length);
+            // A list built from it copies every element through CopyTo(array, 0).
+            var copies = new System.Collections.Generic.List<NativeObject>(list);
+            Assert.Equal(list.Select(o => (long)o.Pointer), copies.Select(o => (long)o.Pointer));
             Assert.Equal(3, list.IndexOf(items[3]));
             Assert.True(copies.All(list.Contains));
             Assert.Throws<System.ArgumentOutOfRangeException>(() => list[4] = items[0]);
